@@ -1,0 +1,18 @@
+using AppKit;
+
+namespace Daldevel.UIGrid;
+
+#pragma warning disable CA1416
+
+public enum UIButtonStyle
+{
+    /// <summary>
+    ///     Standard macOS button
+    /// </summary>
+    Rectangle,
+
+    /// <summary>
+    ///     Legacy macOS appearance button
+    /// </summary>
+    Rounded
+}

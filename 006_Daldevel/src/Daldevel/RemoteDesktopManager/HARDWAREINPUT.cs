@@ -1,0 +1,11 @@
+using System.Runtime.InteropServices;
+
+namespace Daldevel.RemoteDesktopManager;
+
+[StructLayout(LayoutKind.Sequential)]
+public struct HARDWAREINPUT
+{
+    public uint Msg;
+    public ushort ParamL;
+    public ushort ParamH;
+}

@@ -1,0 +1,6 @@
+namespace Daldevel.RemoteDesktopManager;
+
+public interface IInputMessageDispatcher
+{
+    uint DispatchInput(INPUT[] inputs);
+}

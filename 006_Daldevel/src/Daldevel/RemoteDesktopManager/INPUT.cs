@@ -1,0 +1,8 @@
+namespace Daldevel.RemoteDesktopManager;
+
+public struct INPUT
+{
+    public uint Type;
+
+    public MOUSEKEYBDHARDWAREINPUT Data;
+}

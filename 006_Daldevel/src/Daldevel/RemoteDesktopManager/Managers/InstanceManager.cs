@@ -1,0 +1,40 @@
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    using AppKit;
+    using Daldevel.RemoteDesktopManager.Shared.Utils;
+    using Foundation;
+    using MobileCoreServices;
+
+    public static class InstanceManager
+    {
+        public static string InstanceName { get; set; }
+        public static bool OneInstance { get; set; }
+
+        public static void BringToFront()
+        {
+            var apps = NSRunningApplication.GetRunningApplications(NSBundle.MainBundle.BundleIdentifier);
+            if (apps.Length > 0)
+            {
+                apps[0].Activate(NSApplicationActivationOptions.ActivateIgnoringOtherWindows);
+                var process = SystemManager.Process;
+            }
+        }
+
+        public static bool CheckInstance()
+        {
+            return CheckInstance(false);
+        }
+
+        public static bool CheckInstance(bool bringToFront)
+        {
+            if (!OneInstance)
+                return true;
+
+            bool instanceFound = NSRunningApplication.GetRunningApplications(NSBundle.MainBundle.BundleIdentifier).Length == 1;
+            if (!instanceFound && bringToFront)
+                BringToFront();
+
+            return instanceFound;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class ConnectionEditorResult : IConnectionEditorResult
+    {
+        public bool Edited { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    internal static class ServicesManager
+	{
+        public static ITerminalScriptService TerminalScriptService => ServiceContainer.Resolve<ITerminalScriptService>();
+
+	}
+}

@@ -1,0 +1,8 @@
+namespace Daldevel.RemoteDesktopManager.Business.Importers
+{
+    public interface IKeePassXmlImporterExecutionContext : ICsvPasswordImporterExecutionContext
+    {
+        (DocumentConnectionType DocumentConnectionType, string Preview, bool DisplayTabInformation)? GetDocumentConnectionTypeBasedOnFilename(string key);
+        string GetBaseGroup();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Business.Jamf
+{
+    public interface IJamfApiClientExecutionContext
+    {
+        void LogDebug(string message);
+    }
+}
