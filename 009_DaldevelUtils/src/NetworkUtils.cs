@@ -27,7 +27,7 @@ namespace Daldevel.Utils
             }
 
             try {
-                var url = "https://ip-lookup.example/GetPublicIp.ashx";
+                var url = Environment.GetEnvironmentVariable("RDM_PUBLIC_IP_URL") ?? "https://ip-lookup.example/GetPublicIp.ashx";
                 var client = new WebClient();
                 var htmlCode = client.DownloadString(url);
                 var reg = new Regex(@"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");

@@ -5,7 +5,6 @@ using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Reflection;
-using RemoteDesktopManager.Logger;
 
 namespace Daldevel.Utils
 {

@@ -1,0 +1,22 @@
+using AppKit;
+
+namespace Daldevel.Drawing
+{
+    /// <summary>
+    /// A platform-neutral image; on macOS it wraps an <see cref="NSImage"/>.
+    /// </summary>
+    public class Image
+    {
+        public Image(NSImage nativeImage)
+        {
+            this.NativeImage = nativeImage;
+        }
+
+        public NSImage NativeImage { get; }
+
+        public static implicit operator Image(NSImage nativeImage)
+        {
+            return nativeImage == null ? null : new Image(nativeImage);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Daldevel.Utils
+{
+    public static class StringUtils
+    {
+        public static int CharCount(string value, char character)
+        {
+            if (value == null)
+            {
+                return 0;
+            }
+
+            return value.Count(c => c == character);
+        }
+    }
+}
