@@ -50,4 +50,21 @@ namespace CoreGraphics
 
 		public static readonly CGRect Empty = default;
 	}
+
+	public struct CGPoint
+	{
+		public CGPoint(NFloat x, NFloat y)
+		{
+			X = x;
+			Y = y;
+		}
+
+		public CGPoint(double x, double y) : this((NFloat)x, (NFloat)y)
+		{
+		}
+
+		public NFloat X { get; set; }
+
+		public NFloat Y { get; set; }
+	}
 }

@@ -8,6 +8,42 @@ namespace Foundation
 	{
 		public void InvokeOnMainThread(Action action) => action();
 
+		readonly Dictionary<string, (NSObject Observable, string KeyPath)> bindings = new();
+
+		public virtual string Description => $"<{GetType().Name}>";
+
+		/// <summary>Binds a property of this object to a key path of another: reads and writes of the binding go there.</summary>
+		public void Bind(NSString binding, NSObject observable, string keyPath, NSDictionary options) => bindings[binding.ToString()] = (observable, keyPath);
+
+		internal object GetBindingValue(string binding) => bindings.TryGetValue(binding, out var b) ? ValueForKeyPath(b.Observable, b.KeyPath) : null;
+
+		internal bool SetBindingValue(string binding, object value)
+		{
+			if (!bindings.TryGetValue(binding, out var b))
+				return false;
+			var keys = b.KeyPath.Split('.');
+			var owner = ValueForKeyPath(b.Observable, string.Join('.', keys[..^1]));
+			Exported(owner, keys[^1])?.SetValue(owner, value);
+			return true;
+		}
+
+		/// <summary>Key-value coding: each key names an [Export]ed property or a dictionary key.</summary>
+		internal static object ValueForKeyPath(object target, string keyPath)
+			=> keyPath.Length == 0 ? target : keyPath.Split('.').Aggregate(target, (value, key) => value is NSDictionary dictionary ? dictionary[key] : Exported(value, key)?.GetValue(value));
+
+		static System.Reflection.PropertyInfo Exported(object target, string key)
+			=> target?.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+				.FirstOrDefault(p => (p.GetCustomAttributes(typeof(ExportAttribute), true).FirstOrDefault() as ExportAttribute)?.Selector == key);
+
+		// Key-value observing: nothing observes the stand-in's objects.
+		public void WillChangeValue(string forKey)
+		{
+		}
+
+		public void DidChangeValue(string forKey)
+		{
+		}
+
 		public virtual void Dispose()
 		{
 		}
@@ -24,6 +60,8 @@ namespace Foundation
 		public override bool Equals(object obj) => obj is NSString other && other.value == value;
 
 		public override int GetHashCode() => value?.GetHashCode() ?? 0;
+
+		public static explicit operator NSString(string value) => new NSString(value);
 	}
 
 	public class NSNumber : NSObject
@@ -31,6 +69,8 @@ namespace Foundation
 		public NSNumber(double value) => DoubleValue = value;
 
 		public double DoubleValue { get; }
+
+		public static implicit operator NSNumber(int value) => new NSNumber(value);
 
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
@@ -66,6 +106,12 @@ namespace Foundation
 		}
 
 		public NSObject ObjectForKey(NSObject key) => values.TryGetValue(key, out var value) ? value : null;
+
+		public NSObject this[string key] => ObjectForKey(new NSString(key));
+
+		public bool ContainsKey(NSObject key) => values.ContainsKey(key);
+
+		internal void SetObject(NSObject obj, NSObject key) => values[key] = obj;
 	}
 
 	/// <summary>This machine's names, as the system reports them.</summary>
@@ -89,5 +135,76 @@ namespace Foundation
 		}
 
 		public string LocalizedName => Environment.MachineName;
+	}
+
+	public class NSMutableDictionary : NSDictionary
+	{
+		public void Add(NSObject key, NSObject value) => SetObject(value, key);
+	}
+
+	public class NSMutableArray<T> : NSObject, IEnumerable<T> where T : NSObject
+	{
+		readonly List<T> items = new();
+
+		public T this[nuint index] => items[(int)index];
+
+		public void Add(T obj) => items.Add(obj);
+
+		public void AddObjects(params T[] objects) => items.AddRange(objects);
+
+		public void RemoveAllObjects() => items.Clear();
+
+		public IEnumerator<T> GetEnumerator() => items.GetEnumerator();
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	/// <summary>Orders objects by the value at a key path(strings in ordinal order, numbers by value).</summary>
+	public class NSSortDescriptor : NSObject
+	{
+		public NSSortDescriptor(string key, bool ascending)
+		{
+			Key = key;
+			Ascending = ascending;
+		}
+
+		public string Key { get; }
+
+		public bool Ascending { get; }
+
+		internal int Compare(NSObject x, NSObject y)
+		{
+			object a = ValueForKeyPath(x, Key), b = ValueForKeyPath(y, Key);
+			int order = a is NSNumber m && b is NSNumber n ? m.DoubleValue.CompareTo(n.DoubleValue) : string.CompareOrdinal(a?.ToString(), b?.ToString());
+			return Ascending ? order : -order;
+		}
+	}
+
+	public class NSFormatter : NSObject
+	{
+	}
+
+	public class NSNumberFormatter : NSFormatter
+	{
+		public NSNumber Minimum { get; set; }
+
+		public NSNumber Maximum { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Constructor)]
+	public class ExportAttribute : Attribute
+	{
+		public ExportAttribute(string selector) => Selector = selector;
+
+		public string Selector { get; }
+	}
+
+	public class NSCoder : NSObject
+	{
+	}
+
+	public class NSObjectFlag
+	{
+		public static readonly NSObjectFlag Empty = new();
 	}
 }

@@ -9,10 +9,10 @@ public enum UIButtonStyle
     /// <summary>
     ///     Standard macOS button
     /// </summary>
-    Rectangle,
+    Rect,
 
     /// <summary>
     ///     Legacy macOS appearance button
     /// </summary>
-    Rounded
+    RoundRect
 }
