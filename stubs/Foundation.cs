@@ -17,14 +17,13 @@ namespace Foundation
 
 		internal object GetBindingValue(string binding) => bindings.TryGetValue(binding, out var b) ? ValueForKeyPath(b.Observable, b.KeyPath) : null;
 
-		internal bool SetBindingValue(string binding, object value)
+		internal void SetBindingValue(string binding, object value)
 		{
 			if (!bindings.TryGetValue(binding, out var b))
-				return false;
+				return;
 			var keys = b.KeyPath.Split('.');
 			var owner = ValueForKeyPath(b.Observable, string.Join('.', keys[..^1]));
 			Exported(owner, keys[^1])?.SetValue(owner, value);
-			return true;
 		}
 
 		/// <summary>Key-value coding: each key names an [Export]ed property or a dictionary key.</summary>
