@@ -58,14 +58,14 @@ namespace Daldevel.Tests
             Assert.Equal((236, 58), Size(grid));
             Assert.Equal(172, (double)grid.GetMinimumSize(false, true).Height);
 
-            // A fixed cell's width goes to 0; a flexible cell lets go of the row's right edge.
+            // A fixed cell's width goes to 0; a flexible cell's zero width turns on.
             name.Visible = false;
             Assert.Equal(0, Width(name));
             flexible.Visible = false;
-            Assert.True(flexible.NativeView.Constraints[0].Active);
+            Assert.True(Constraint(flexible.NativeView, NSLayoutAttribute.Width).Active);
             name.Visible = true;
             Assert.True(name.ChangeWidth(150));
-            Assert.Equal(150, (double)name.NativeView.Constraints[0].Constant);
+            Assert.Equal(150, Width(name));
             Assert.False(flexible.ChangeWidth(150));
         }
 
