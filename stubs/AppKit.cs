@@ -149,4 +149,16 @@ namespace AppKit
 
 		public override void Dispose() => pixels.Dispose();
 	}
+
+	[Flags]
+	public enum NSEventModifierMask : ulong
+	{
+		AlphaShiftKeyMask = 1 << 16,
+	}
+
+	public class NSEvent : NSObject
+	{
+		/// <summary>The modifier keys held down now: none unless set.</summary>
+		public static NSEventModifierMask CurrentModifierFlags { get; set; }
+	}
 }

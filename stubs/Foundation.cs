@@ -10,7 +10,18 @@ namespace Foundation
 
 		public virtual void Dispose()
 		{
+			Dispose(true);
 		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+	}
+
+	public class NSThread : NSObject
+	{
+		/// <summary>The process's first thread stands for the main thread.</summary>
+		public static bool IsMain => Environment.CurrentManagedThreadId == 1;
 	}
 
 	public class NSString : NSObject
@@ -31,6 +42,10 @@ namespace Foundation
 		public NSNumber(double value) => DoubleValue = value;
 
 		public double DoubleValue { get; }
+
+		public static NSNumber FromInt32(int value) => new NSNumber(value);
+
+		public static NSNumber FromBoolean(bool value) => new NSNumber(value ? 1 : 0);
 
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
@@ -62,6 +77,14 @@ namespace Foundation
 		{
 			var dictionary = new NSDictionary();
 			dictionary.values[key] = obj;
+			return dictionary;
+		}
+
+		public static NSDictionary FromObjectsAndKeys(NSObject[] objects, NSObject[] keys)
+		{
+			var dictionary = new NSDictionary();
+			for (var i = 0; i < keys.Length; i++)
+				dictionary.values[keys[i]] = objects[i];
 			return dictionary;
 		}
 

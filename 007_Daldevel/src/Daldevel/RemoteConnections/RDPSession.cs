@@ -618,7 +618,7 @@ public class RDPSession : NSObject, IRDPSession
             !string.IsNullOrEmpty(settings.GatewayPassword) &&
             (reason == NativeRdp.AuthReason.FirstPassword || reason == NativeRdp.AuthReason.SmartCardPin))
         {
-            return false;
+            return true;
         }
 
         return OnGatewayAuthentication?.Invoke(ref username, ref password, ref domain) ?? false;

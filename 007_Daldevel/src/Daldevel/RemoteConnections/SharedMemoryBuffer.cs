@@ -5,8 +5,8 @@ namespace Daldevel.RemoteConnections {
     public class SharedMemoryBuffer : IMemoryBuffer {
         private const int O_RDONLY = 0x00000000; ///* open for reading only */
         private const int O_RDWR = 0x00000002; ///* open for reading and writing */
-        private const int O_CREAT = 0x00000200; //* create if nonexistant */
-        private const int O_EXCL = 0x00000800; ///* error if already exists */
+        private const int O_CREAT = 0x00000040; //* create if nonexistant */
+        private const int O_EXCL = 0x00000080; ///* error if already exists */
 
         private bool unlink;
 
@@ -46,7 +46,7 @@ namespace Daldevel.RemoteConnections {
 
             instance.Handle = Daldevel.Posix.SystemCall.mmap(nint.Zero, (nuint) size, Daldevel.Posix.MmapProts.PROT_READ | Daldevel.Posix.MmapProts.PROT_WRITE, Daldevel.Posix.MmapFlags.MAP_SHARED, fd, 0);
 
-            if (instance.Handle == nint.Zero) {
+            if (instance.Handle == -1) {
                 Daldevel.Posix.SystemCall.shm_unlink(instance.Name);
                 return null;
             }
@@ -74,7 +74,7 @@ namespace Daldevel.RemoteConnections {
 
             instance.Handle = Daldevel.Posix.SystemCall.mmap(nint.Zero, (nuint) size, Daldevel.Posix.MmapProts.PROT_READ, Daldevel.Posix.MmapFlags.MAP_SHARED, fd, 0);
 
-            if (instance.Handle == nint.Zero) {
+            if (instance.Handle == -1) {
                 return null;
             }
 

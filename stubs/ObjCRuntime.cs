@@ -1,0 +1,37 @@
+// Stand-in for macOS's ObjCRuntime (host): a native handle is a handle of the managed object it stands for.
+// Only the members that the project's files call.
+using System.Runtime.InteropServices;
+using Foundation;
+
+namespace ObjCRuntime
+{
+	public readonly struct NativeHandle(IntPtr handle)
+	{
+		readonly IntPtr handle = handle;
+
+		public static NativeHandle Zero => default;
+
+		public static explicit operator IntPtr(NativeHandle value) => value.handle;
+	}
+
+	/// <summary>The C library's dynamic loader; a string constant is an exported pointer to a C string.</summary>
+	public static class Dlfcn
+	{
+		public static IntPtr dlopen(string path, int mode) => NativeLibrary.TryLoad(path, out var handle) ? handle : IntPtr.Zero;
+
+		public static void dlclose(IntPtr handle)
+		{
+			if (handle != IntPtr.Zero)
+				NativeLibrary.Free(handle);
+		}
+
+		public static NSString GetStringConstant(IntPtr handle, string symbol) =>
+			handle != IntPtr.Zero && NativeLibrary.TryGetExport(handle, symbol, out var address)
+				? new NSString(Marshal.PtrToStringUTF8(Marshal.ReadIntPtr(address))) : null;
+	}
+
+	public static class Runtime
+	{
+		public static NSObject GetNSObject(IntPtr handle) => handle == IntPtr.Zero ? null : GCHandle.FromIntPtr(handle).Target as NSObject;
+	}
+}
