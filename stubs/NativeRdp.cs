@@ -1,6 +1,6 @@
 // Stand-in for the native RDP engine (Daldevel.Rdp.Native.NativeRdp: the maker's binding to its FreeRDP build)
 // and the plain types of its signatures. No protocol: it stores the settings, "connects" by raising the
-// certificate and authentication callbacks, paints each frame into the buffer it is handed (every byte the
+// certificate, PIN and authentication callbacks and showing a white 2×2 pointer, paints each frame into the buffer it is handed (every byte the
 // frame number, 1 to 255 over again) and raises a region update, records input, echoes clipboard text and
 // virtual-channel data, resizes the desktop on a monitor layout, and stops on disconnect.
 // Log lines follow the WLOG_* variables. Only the members that the project's files call.
@@ -136,13 +136,13 @@ namespace Daldevel.Rdp.Native
 
 		public static void WLog_ERR(string tag, string message) => Print(4, tag, message);
 
+		static readonly string[] levelNames = { "TRACE", "DEBUG", "INFO", "WARN", "ERROR", "FATAL", "OFF" };
+
 		static void Print(int level, string tag, string message)
 		{
-			var threshold = Array.IndexOf(new[] { "TRACE", "DEBUG", "INFO", "WARN", "ERROR", "FATAL", "OFF" },
-				Environment.GetEnvironmentVariable("WLOG_LEVEL") ?? "INFO");
-			if (level < threshold)
+			if (level < Array.IndexOf(levelNames, Environment.GetEnvironmentVariable("WLOG_LEVEL") ?? "INFO"))
 				return;
-			var line = $"[{level}] [{tag}] {message}{Environment.NewLine}";
+			var line = $"[{levelNames[level]}] [{tag}] {message}{Environment.NewLine}";
 			switch (Environment.GetEnvironmentVariable("WLOG_APPENDER")) {
 			case "NULL":
 				break;
@@ -175,6 +175,7 @@ namespace Daldevel.Rdp.Native
 		uint width, height;
 		(uint Width, uint Height)? pendingSize;
 		byte frame;
+		IntPtr cursor;
 		readonly HashSet<string> channels = new();
 
 		// Connection
@@ -313,10 +314,23 @@ namespace Daldevel.Rdp.Native
 				: !(OnVerifyX509CertificateEx != null ? OnVerifyX509CertificateEx(string.Empty, Host, (short)Port, 0)
 					: OnVerifyCertificate?.Invoke(Host, (short)Port, Host, $"CN={Host}", $"CN={Host}", string.Empty, 0) ?? true)
 					? new RdpError(FREERDP_ERROR_TLS_CONNECT_FAILED)
+				: SmartcardLogon && !RequestPin() ? new RdpError(FREERDP_ERROR_AUTHENTICATION_FAILED)
 				: !Authenticate(OnAuthenticate, true, Username, Password, Domain) ? new RdpError(FREERDP_ERROR_AUTHENTICATION_FAILED)
 				: null;
 			connected = error == null;
+			if (connected) {
+				cursor = Marshal.AllocHGlobal(16);
+				Marshal.Copy(Enumerable.Repeat((byte)0xFF, 16).ToArray(), 0, cursor, 16);
+				OnNewCursor?.Invoke(1, cursor, 0, 0, 2, 2, 0, 0);
+				OnSetCursor?.Invoke(1);
+			}
 			return connected;
+		}
+
+		bool RequestPin()
+		{
+			var pin = string.Empty;
+			return OnPinRequest?.Invoke(ref pin) ?? false;
 		}
 
 		bool Authenticate(AuthenticateHandler handler, bool needed, string username, string password, string domain)
@@ -408,6 +422,10 @@ namespace Daldevel.Rdp.Native
 
 		public void Disconnect()
 		{
+			if (connected) {
+				OnFreeCursor?.Invoke(1);
+				Marshal.FreeHGlobal(cursor);
+			}
 			connected = false;
 			signal.Set();
 		}

@@ -42,6 +42,10 @@ namespace Daldevel.Tests
             using var done = Signal(out var completed);
             session.OnRegionUpdated = (x, y, w, h) => painted();
             session.OnDisconnectionCompleted = () => completed();
+            var cursors = new List<string>();
+            session.OnNewCursor = (cursor, data, x, y, w, h, hotX, hotY) => cursors.Add($"new {cursor} {w}x{h} {Marshal.ReadByte((IntPtr)data)}");
+            session.OnSetCursor = cursor => cursors.Add($"set {cursor}");
+            session.OnFreeCursor = cursor => { cursors.Add($"free {cursor}"); return 0; };
 
             Assert.Equal(0u, session.Connect());
             var engine = Engine(session);
@@ -57,6 +61,7 @@ namespace Daldevel.Tests
             session.Disconnect();
             Assert.True(done.Wait(5000));
             Assert.False(session.Connected);
+            Assert.Equal(new[] { "new 1 2x2 255", "set 1", "free 1" }, cursors);
             app.Dispose();
         }
 
@@ -155,6 +160,13 @@ namespace Daldevel.Tests
 
             Assert.Equal(0u, session.Connect());
             Assert.Equal(1, asked);
+
+            // Smartcard logon asks for the PIN.
+            settings = Settings();
+            settings.SmartcardLogonEnabled = true;
+            using var smartcard = Session(settings);
+            smartcard.OnPinRequest = (ref string pin) => { pin = "1234"; return true; };
+            Assert.Equal(0u, smartcard.Connect());
         }
 
         [Fact]
@@ -171,6 +183,11 @@ namespace Daldevel.Tests
             using var untrusted = Session(Settings());
             untrusted.OnVerifyX509Certificate = (data, host, port, flags) => 0;
             Assert.Equal(NativeRdp.FREERDP_ERROR_TLS_CONNECT_FAILED, untrusted.Connect());
+
+            settings = Settings();
+            settings.SmartcardLogonEnabled = true;
+            using var noPin = Session(settings);
+            Assert.Equal(NativeRdp.FREERDP_ERROR_AUTHENTICATION_FAILED, noPin.Connect());
         }
 
         [Fact]
