@@ -248,8 +248,16 @@ namespace AppKit
 		NoTabsNoBorder = 6,
 	}
 
+	[Flags]
+	public enum NSEventModifierMask : ulong
+	{
+		AlphaShiftKeyMask = 1 << 16,
+	}
+
 	public class NSEvent : NSObject
 	{
+		/// <summary>The modifier keys held down now: none unless set.</summary>
+		public static NSEventModifierMask CurrentModifierFlags { get; set; }
 	}
 
 	public class NSResponder : NSObject

@@ -45,7 +45,18 @@ namespace Foundation
 
 		public virtual void Dispose()
 		{
+			Dispose(true);
 		}
+
+		protected virtual void Dispose(bool disposing)
+		{
+		}
+	}
+
+	public class NSThread : NSObject
+	{
+		/// <summary>The process's first thread stands for the main thread.</summary>
+		public static bool IsMain => Environment.CurrentManagedThreadId == 1;
 	}
 
 	public class NSString : NSObject
@@ -70,6 +81,10 @@ namespace Foundation
 		public double DoubleValue { get; }
 
 		public static implicit operator NSNumber(int value) => new NSNumber(value);
+
+		public static NSNumber FromInt32(int value) => new NSNumber(value);
+
+		public static NSNumber FromBoolean(bool value) => new NSNumber(value ? 1 : 0);
 
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
@@ -101,6 +116,14 @@ namespace Foundation
 		{
 			var dictionary = new NSDictionary();
 			dictionary.values[key] = obj;
+			return dictionary;
+		}
+
+		public static NSDictionary FromObjectsAndKeys(NSObject[] objects, NSObject[] keys)
+		{
+			var dictionary = new NSDictionary();
+			for (var i = 0; i < keys.Length; i++)
+				dictionary.values[keys[i]] = objects[i];
 			return dictionary;
 		}
 

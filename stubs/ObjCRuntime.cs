@@ -1,5 +1,8 @@
-// Stand-in for macOS's ObjCRuntime(host): a native object's handle is a plain pointer-sized value.
+// Stand-in for macOS's ObjCRuntime (host): a native handle is a handle of the managed object it stands for.
 // Only the members that the project's files call.
+using System.Runtime.InteropServices;
+using Foundation;
+
 namespace ObjCRuntime
 {
 	public readonly struct NativeHandle
@@ -8,6 +11,31 @@ namespace ObjCRuntime
 
 		public IntPtr Handle { get; }
 
+		public static NativeHandle Zero => default;
+
 		public static implicit operator NativeHandle(IntPtr value) => new NativeHandle(value);
+
+		public static explicit operator IntPtr(NativeHandle value) => value.Handle;
+	}
+
+	/// <summary>The C library's dynamic loader; a string constant is an exported pointer to a C string.</summary>
+	public static class Dlfcn
+	{
+		public static IntPtr dlopen(string path, int mode) => NativeLibrary.TryLoad(path, out var handle) ? handle : IntPtr.Zero;
+
+		public static void dlclose(IntPtr handle)
+		{
+			if (handle != IntPtr.Zero)
+				NativeLibrary.Free(handle);
+		}
+
+		public static NSString GetStringConstant(IntPtr handle, string symbol) =>
+			handle != IntPtr.Zero && NativeLibrary.TryGetExport(handle, symbol, out var address)
+				? new NSString(Marshal.PtrToStringUTF8(Marshal.ReadIntPtr(address))) : null;
+	}
+
+	public static class Runtime
+	{
+		public static NSObject GetNSObject(IntPtr handle) => handle == IntPtr.Zero ? null : GCHandle.FromIntPtr(handle).Target as NSObject;
 	}
 }
