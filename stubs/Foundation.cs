@@ -32,6 +32,8 @@ namespace Foundation
 
 		public double DoubleValue { get; }
 
+		public static NSNumber FromBoolean(bool value) => new NSNumber(value ? 1 : 0);
+
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
@@ -66,6 +68,8 @@ namespace Foundation
 		}
 
 		public NSObject ObjectForKey(NSObject key) => values.TryGetValue(key, out var value) ? value : null;
+
+		internal void SetObjectForKey(NSObject obj, NSObject key) => values[key] = obj;
 	}
 
 	/// <summary>This machine's names, as the system reports them.</summary>

@@ -11,5 +11,10 @@ namespace Daldevel.Utils
 
             return value.Count(c => c == character);
         }
+
+        public static string NullToEmpty(this string value)
+        {
+            return value ?? string.Empty;
+        }
     }
 }

@@ -299,8 +299,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static long? StartupElapsedMilliseconds => startupWatch?.ElapsedMilliseconds;
 
-        public static string Version => SystemManager.AssemblyVersion.ToString();
-
         private static Stopwatch startupWatch = null;
 
         public static void ApplicationLoaded()

@@ -10,7 +10,6 @@ using RemoteDesktopManager.DotNet;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Business.Options;
 using Daldevel.RemoteDesktopManager.Business.Entities;
-using Daldevel.RemoteDesktopManager.GenericControls.Logging;
 using Daldevel.Cryptography;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.Utils;

@@ -112,6 +112,6 @@ namespace Daldevel.RemoteDesktopManager.Services
 
 		public string ReplaceInvalidPathChars(string path) => FileManager.ReplaceInvalidPathChars(path);
 
-		public IFileSystemWatcher CreateFileSystemWatcher() => new Daldevel.RemoteDesktopManager.FileSystemWatcher();
+		public IFileSystemWatcher CreateFileSystemWatcher() => new Daldevel.RemoteDesktopManager.Services.FileSystemWatcher();
 	}
 }

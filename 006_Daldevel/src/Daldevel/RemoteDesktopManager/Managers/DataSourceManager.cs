@@ -1,0 +1,17 @@
+using System.Linq;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    public static class DataSourceManager
+    {
+        /// <summary>
+        /// Data sources read from an older file: when none is the default one, the first becomes it.
+        /// </summary>
+        public static void MigrateDataSources(BaseConnectionDataSource[] dataSources)
+        {
+            if (dataSources.Length > 0 && !dataSources.Any(ds => ds.IsDefault))
+                dataSources[0].IsDefault = true;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// Writes the app's errors to its log and its debug traces to the debug log.
+    /// </summary>
+    public static class LogManager
+    {
+        private static readonly object locker = new object();
+
+        public static void LogDebug(Exception ex, bool showError = false, bool includeStackTrace = false)
+        {
+            Write(FileManager.LogDebugFileName, includeStackTrace ? ex.ToString() : ex.Message);
+            if (showError)
+                Kernel.UIService.ShowErrorMessage(ex.Message);
+        }
+
+        public static void LogDebugErrorWithoutErrorHandling(Exception ex)
+        {
+            Write(FileManager.LogDebugFileName, ex.ToString());
+        }
+
+        public static void LogSilentError(Exception ex)
+        {
+            LogSilentError(ex.ToString());
+        }
+
+        public static void LogSilentError(string message)
+        {
+            Write(FileManager.LogFileName, message);
+        }
+
+        internal static void Write(string fileName, string message)
+        {
+            try
+            {
+                lock (locker)
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                    File.AppendAllText(fileName, DateTime.Now.ToString("o") + "\t" + message + Environment.NewLine);
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+        }
+    }
+}

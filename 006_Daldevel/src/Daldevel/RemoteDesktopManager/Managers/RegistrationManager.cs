@@ -1,0 +1,22 @@
+using System;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The licence held on this computer: its serial and the data source that holds it.
+    /// </summary>
+    public static class RegistrationManager
+    {
+        public static Guid LicenseDatasourceID { get; set; }
+
+        public static string Serial { get; set; }
+
+        /// <summary>
+        /// The token that the licence server issued for the serial; no licence server answers here, so there is none.
+        /// </summary>
+        public static string GetJwtForSerial(string serial)
+        {
+            return null;
+        }
+    }
+}

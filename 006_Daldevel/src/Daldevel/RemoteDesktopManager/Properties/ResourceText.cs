@@ -1,0 +1,79 @@
+using System.Globalization;
+using System.Reflection;
+using System.Resources;
+using System.Text.RegularExpressions;
+
+namespace Daldevel.RemoteDesktopManager.Properties
+{
+    /// <summary>
+    /// The English texts of the resource classes, made from their keys ("lblUnknown" reads "Unknown").
+    /// </summary>
+    internal static class ResourceText
+    {
+        public static string FromKey(string key)
+        {
+            if (key.StartsWith("lbl"))
+                key = key.Substring(3);
+
+            var words = Regex.Split(key, "(?<=[a-z0-9])(?=[A-Z])|(?<=[A-Z])(?=[A-Z][a-z])");
+            for (int i = 1; i < words.Length; i++)
+            {
+                if (words[i].Length < 2 || words[i] != words[i].ToUpperInvariant())
+                    words[i] = words[i].ToLowerInvariant();
+            }
+
+            return string.Join(" ", words);
+        }
+    }
+
+    /// <summary>
+    /// Looks a key up among the static texts of one resource class; an unknown key has no text.
+    /// </summary>
+    internal class KeyResourceManager : ResourceManager
+    {
+        private readonly System.Type resourceType;
+
+        public KeyResourceManager(System.Type resourceType)
+        {
+            this.resourceType = resourceType;
+        }
+
+        public override string GetString(string name, CultureInfo culture)
+        {
+            return resourceType.GetProperty(name, BindingFlags.Public | BindingFlags.Static)?.GetValue(null) as string;
+        }
+    }
+
+    public static class BusinessResources
+    {
+        public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(BusinessResources));
+    }
+
+    public static class MsgResources
+    {
+        public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(MsgResources));
+
+        public static string ErrorInSave => ResourceText.FromKey(nameof(ErrorInSave));
+
+        public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
+
+        public static string UnableToDisconnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToDisconnectSonicWallVPN));
+
+        public static string UnableToLoadOptionFile => ResourceText.FromKey(nameof(UnableToLoadOptionFile));
+
+        public static string UnableToOpenCommunicationSessionContinue => ResourceText.FromKey(nameof(UnableToOpenCommunicationSessionContinue));
+
+        public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
+    }
+
+    public static class UIResources
+    {
+        public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
+
+        public static string lblNo => ResourceText.FromKey(nameof(lblNo));
+
+        public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));
+
+        public static string lblYes => ResourceText.FromKey(nameof(lblYes));
+    }
+}

@@ -1,0 +1,25 @@
+namespace Daldevel.Utils
+{
+    public static class ArrayUtils
+    {
+        public static void ForEach<T>(this T[] values, Action<T> action)
+        {
+            Array.ForEach(values, action);
+        }
+
+        public static bool IsEmpty<T>(this T[] values)
+        {
+            return values.Length == 0;
+        }
+
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> values)
+        {
+            return values == null || !values.Any();
+        }
+
+        public static void Remove<T>(this List<T> values, Predicate<T> match)
+        {
+            values.RemoveAll(match);
+        }
+    }
+}

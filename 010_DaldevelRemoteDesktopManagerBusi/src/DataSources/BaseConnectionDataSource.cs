@@ -1,0 +1,48 @@
+using System;
+using System.Xml.Serialization;
+
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// A data source as the options hold it: its identity, its credentials and how it is saved.
+    /// </summary>
+    public class BaseConnectionDataSource
+    {
+        public Guid ID { get; set; }
+
+        public bool IsDefault { get; set; }
+
+        public string Name { get; set; }
+
+        public string Password { get; set; }
+
+        public bool ProtectWithFingerprint { get; set; }
+
+        [XmlIgnore]
+        public SerializationMode SerializationMode { get; set; }
+
+        public bool SharedSettingsSupported { get; set; }
+
+        public string UserName { get; set; }
+
+        public void AssignCredentials(BaseConnectionDataSource dataSource)
+        {
+            UserName = dataSource.UserName;
+            Password = dataSource.Password;
+        }
+
+        public bool DatasourceMatches(BaseConnectionDataSource dataSource)
+        {
+            return ID == dataSource.ID;
+        }
+
+        /// <summary>
+        /// Brings a data source read from an older file to the current form: each one has its own identity.
+        /// </summary>
+        public void Migrate()
+        {
+            if (ID == Guid.Empty)
+                ID = Guid.NewGuid();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class EnvironmentVariable
+    {
+        public string Name { get; set; }
+
+        public string Value { get; set; }
+    }
+}

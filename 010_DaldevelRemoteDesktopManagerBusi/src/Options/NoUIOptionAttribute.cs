@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Business.Options
+{
+    [AttributeUsage(AttributeTargets.Property)]
+    public class NoUIOptionAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Daldevel.RemoteDesktopManager.Business.Options
+{
+    public class TerminalOption
+    {
+    }
+}

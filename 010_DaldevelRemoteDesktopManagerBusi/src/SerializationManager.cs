@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Xml.Serialization;
+using Daldevel.RemoteDesktopManager.Utils;
+
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Saves the app's objects as XML (files, bytes, strings) and reads them back.
+    /// </summary>
+    public static class SerializationManager
+    {
+        private static readonly ConcurrentDictionary<Type, XmlSerializer> serializers = new ConcurrentDictionary<Type, XmlSerializer>();
+
+        public static bool UseConnectionLoaderManager { get; set; }
+
+        public static object LoadObjectFromBytes(byte[] data, Type type)
+        {
+            using (var stream = new MemoryStream(data))
+            {
+                return GetSerializer(type).Deserialize(stream);
+            }
+        }
+
+        public static object LoadObjectFromFile(string fileName, Type type)
+        {
+            return LoadObjectFromBytes(File.ReadAllBytes(fileName), type);
+        }
+
+        public static byte[] SaveObjectToBytes(object data)
+        {
+            using (var stream = new MemoryStream())
+            {
+                GetSerializer(data.GetType()).Serialize(stream, data);
+                return stream.ToArray();
+            }
+        }
+
+        public static void SaveObjectToFile(string fileName, object data)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            File.WriteAllBytes(fileName, SaveObjectToBytes(data));
+        }
+
+        public static string SaveObjectToString(object data)
+        {
+            return SerializationUtils.SaveObjectToString(data);
+        }
+
+        /// <summary>
+        /// The serializer of a type, made here once: the serializer assembly that the options name
+        /// ([XmlSerializerAssembly]) is not part of the source, so it is not looked for.
+        /// </summary>
+        internal static XmlSerializer GetSerializer(Type type)
+        {
+            return serializers.GetOrAdd(type, t => new XmlSerializer(t, new XmlAttributeOverrides()));
+        }
+    }
+}

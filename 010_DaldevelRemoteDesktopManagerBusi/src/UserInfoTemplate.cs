@@ -1,0 +1,6 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class UserInfoTemplate
+    {
+    }
+}

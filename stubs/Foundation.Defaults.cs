@@ -1,0 +1,69 @@
+// Stand-in for macOS's Foundation framework(host): user defaults (kept in memory), threads and run loops.
+// Only the members that the project's files call.
+namespace Foundation
+{
+	public class NSUserDefaults : NSObject
+	{
+		readonly Dictionary<string, NSObject> values = new();
+
+		public static NSUserDefaults StandardUserDefaults { get; } = new NSUserDefaults();
+
+		public NSDictionary ToDictionary()
+		{
+			var dictionary = new NSDictionary();
+			lock (values)
+				foreach (var pair in values)
+					dictionary.SetObjectForKey(pair.Value, new NSString(pair.Key));
+			return dictionary;
+		}
+
+		public bool BoolForKey(string key)
+		{
+			lock (values)
+				return values.TryGetValue(key, out var value) && value is NSNumber number && number.DoubleValue != 0;
+		}
+
+		public string StringForKey(string key)
+		{
+			lock (values)
+				return values.TryGetValue(key, out var value) ? value?.ToString() : null;
+		}
+
+		public void SetString(string value, string key)
+		{
+			lock (values)
+				values[key] = new NSString(value);
+		}
+
+		public void SetValueForKey(NSObject value, NSString key)
+		{
+			lock (values)
+				values[key.ToString()] = value;
+		}
+
+		public void RemoveObject(string key)
+		{
+			lock (values)
+				values.Remove(key);
+		}
+	}
+
+	public class NSThread : NSObject
+	{
+		static readonly int mainThreadId = Environment.CurrentManagedThreadId;
+
+		public static bool IsMain => Environment.CurrentManagedThreadId == mainThreadId;
+	}
+
+	public class NSRunLoop : NSObject
+	{
+		public static NSRunLoop Current => new NSRunLoop();
+	}
+
+	public static class NSObjectMainThreadExtensions
+	{
+		public static void BeginInvokeOnMainThread(this NSObject obj, Action action) => Task.Run(action);
+
+		public static bool ContainsKey(this NSDictionary dictionary, NSObject key) => dictionary.ObjectForKey(key) != null;
+	}
+}
