@@ -263,11 +263,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public int WakeOnLanAutoCloseMessageSeconds { get; set; }
 
         /// <summary>
-        /// Called before the options are written.
+        /// Called before the options are written: options that keep state apart from their properties write it back
+        /// here; the base keeps none.
         /// </summary>
         public virtual void BeforeSave()
         {
-            DeleteOnStartUp.RemoveAll(string.IsNullOrEmpty);
         }
 
         /// <summary>
