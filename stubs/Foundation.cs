@@ -8,6 +8,8 @@ namespace Foundation
 	{
 		public void InvokeOnMainThread(Action action) => action();
 
+		public void BeginInvokeOnMainThread(Action action) => Task.Run(action);
+
 		readonly Dictionary<string, (NSObject Observable, string KeyPath)> bindings = new();
 
 		public virtual string Description => $"<{GetType().Name}>";
