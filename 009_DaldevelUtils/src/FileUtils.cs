@@ -20,5 +20,13 @@ namespace Daldevel.Utils
         {
             return File.ReadAllText(fileName);
         }
+
+        /// <summary>
+        /// The two paths joined; a missing part counts as empty.
+        /// </summary>
+        public static string Combine(string path1, string path2)
+        {
+            return Path.Combine(path1 ?? string.Empty, path2 ?? string.Empty);
+        }
     }
 }

@@ -16,5 +16,26 @@ namespace Daldevel.Utils
         {
             return value ?? string.Empty;
         }
+
+        /// <summary>
+        /// The value without the pair of double quotes around it, if it has one.
+        /// </summary>
+        public static string RemoveQuotes(this string value)
+        {
+            if (value != null && value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"')
+            {
+                return value.Substring(1, value.Length - 2);
+            }
+
+            return value;
+        }
+
+        /// <summary>
+        /// The number that the text holds, 0 when it holds none.
+        /// </summary>
+        public static int ToInt(this string value)
+        {
+            return int.TryParse(value, out var result) ? result : 0;
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Xml.Serialization;
+
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
@@ -6,5 +8,118 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class Connection
     {
         public bool LocalTemplate { get; set; }
+
+        public Guid ID { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        /// <summary>
+        /// The folder path of the entry.
+        /// </summary>
+        public string Group { get; set; }
+
+        public ConnectionType ConnectionType { get; set; }
+
+        public bool OpenEmbedded { get; set; }
+
+        public string Url { get; set; }
+
+        /// <summary>
+        /// The ID of the item that the entry was imported or synchronized from.
+        /// </summary>
+        public string SynchronizedItemID { get; set; }
+
+        public CredentialsConnection Credentials { get; set; } = new CredentialsConnection();
+
+        public DataEntryConnection DataEntry { get; set; } = new DataEntryConnection();
+
+        public ConnectionMetaInformation MetaInformation { get; set; } = new ConnectionMetaInformation();
+
+        public OTPConnection OTP { get; set; } = new OTPConnection();
+
+        public WebConnection Web { get; set; } = new WebConnection();
+
+        // The host fields are kept where the entry's type keeps them: a web site's in Web, a data entry's
+        // (PasswordEchoNet) in DataEntry, any other's in Credentials.
+
+        [XmlIgnore]
+        public string HostUserName
+        {
+            get => this.GetHostField(w => w.UserName, d => d.WebUserName, c => c.UserName);
+            set => this.SetHostField(value, (w, v) => w.UserName = v, (d, v) => d.WebUserName = v, (c, v) => c.UserName = v);
+        }
+
+        [XmlIgnore]
+        public string HostDomain
+        {
+            get => this.GetHostField(w => w.Domain, d => d.WebDomain, c => c.Domain);
+            set => this.SetHostField(value, (w, v) => w.Domain = v, (d, v) => d.WebDomain = v, (c, v) => c.Domain = v);
+        }
+
+        [XmlIgnore]
+        public string HostPassword
+        {
+            get => this.GetHostField(w => w.Password, d => d.WebPassword, c => c.Password);
+            set => this.SetHostField(value, (w, v) => w.Password = v, (d, v) => d.WebPassword = v, (c, v) => c.Password = v);
+        }
+
+        private string GetHostField(Func<WebConnection, string> web, Func<DataEntryConnection, string> dataEntry, Func<CredentialsConnection, string> credentials)
+        {
+            return this.ConnectionType switch { ConnectionType.Web => web(this.Web), ConnectionType.PasswordEchoNet => dataEntry(this.DataEntry), _ => credentials(this.Credentials) };
+        }
+
+        private void SetHostField(string value, Action<WebConnection, string> web, Action<DataEntryConnection, string> dataEntry, Action<CredentialsConnection, string> credentials)
+        {
+            switch (this.ConnectionType)
+            {
+                case ConnectionType.Web: web(this.Web, value); break;
+                case ConnectionType.PasswordEchoNet: dataEntry(this.DataEntry, value); break;
+                default: credentials(this.Credentials, value); break;
+            }
+        }
+
+        /// <summary>
+        /// The address the entry opens: a data entry's is in DataEntry, any other's in Web.
+        /// </summary>
+        [XmlIgnore]
+        public string WebBrowserUrl
+        {
+            get => this.ConnectionType == ConnectionType.PasswordEchoNet ? this.DataEntry.Url : this.Web.Url;
+            set
+            {
+                if (this.ConnectionType == ConnectionType.PasswordEchoNet)
+                {
+                    this.DataEntry.Url = value;
+                }
+                else
+                {
+                    this.Web.Url = value;
+                }
+            }
+        }
+
+        [XmlIgnore]
+        public string HostUrl
+        {
+            get => this.WebBrowserUrl;
+            set => this.WebBrowserUrl = value;
+        }
+
+        /// <summary>
+        /// A copy of the entry: a shallow one shares the sub-objects (credentials, web...), a deep one has its own;
+        /// a renewed one has a new ID.
+        /// </summary>
+        public Connection Clone(bool shallow, bool renew = false)
+        {
+            var clone = shallow ? (Connection)this.MemberwiseClone() : (Connection)SerializationManager.LoadObjectFromBytes(SerializationManager.SaveObjectToBytes(this), typeof(Connection));
+            if (renew)
+            {
+                clone.ID = Guid.NewGuid();
+            }
+
+            return clone;
+        }
     }
 }

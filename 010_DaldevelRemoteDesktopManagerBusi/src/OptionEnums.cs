@@ -46,7 +46,9 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionDisplayMode
     {
         External,
-        Internal
+        Internal,
+        InformationIconAndTab,
+        InformationTabWithoutIcon
     }
 
     public enum ConnectionLogGridDateKind

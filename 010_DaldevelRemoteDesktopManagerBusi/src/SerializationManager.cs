@@ -56,5 +56,16 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return serializers.GetOrAdd(type, t => new XmlSerializer(t, new XmlAttributeOverrides()));
         }
+
+        /// <summary>
+        /// Reads an object of type T from its XML text; no object there is an error.
+        /// </summary>
+        public static T LoadObjectFromStringNotNull<T>(string xml)
+        {
+            using (var reader = new StringReader(xml))
+            {
+                return (T)(GetSerializer(typeof(T)).Deserialize(reader) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
+            }
+        }
     }
 }

@@ -59,7 +59,11 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string UnableToDisconnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToDisconnectSonicWallVPN));
 
+        public static string UnableToFindTheKeePassDatabase => ResourceText.FromKey(nameof(UnableToFindTheKeePassDatabase));
+
         public static string UnableToLoadOptionFile => ResourceText.FromKey(nameof(UnableToLoadOptionFile));
+
+        public static string UnableToLoadTheData => ResourceText.FromKey(nameof(UnableToLoadTheData));
 
         public static string UnableToOpenCommunicationSessionContinue => ResourceText.FromKey(nameof(UnableToOpenCommunicationSessionContinue));
 
@@ -71,6 +75,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
+
+        public static string lblSecureNotes => ResourceText.FromKey(nameof(lblSecureNotes));
 
         public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));
 

@@ -1,0 +1,7 @@
+namespace Daldevel.Utils
+{
+    public enum CompressionUtilsMode
+    {
+        GZip
+    }
+}

@@ -1,0 +1,40 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The information fields of an entry: its five custom fields and the custom fields past them.
+    /// </summary>
+    public class ConnectionMetaInformation
+    {
+        public CustomFieldEntity[] CustomFieldEntities { get; set; } = new CustomFieldEntity[0];
+
+        public string CustomField1Title { get; set; }
+
+        public string CustomField1Value { get; set; }
+
+        public string CustomField2Title { get; set; }
+
+        public string CustomField2Value { get; set; }
+
+        public string CustomField3Title { get; set; }
+
+        public string CustomField3Value { get; set; }
+
+        public string CustomField4Title { get; set; }
+
+        public string CustomField4Value { get; set; }
+
+        public string CustomField5Title { get; set; }
+
+        public string CustomField5Value { get; set; }
+
+        public void SetCustomField1ValueOrSensitive(string value) => this.CustomField1Value = value;
+
+        public void SetCustomField2ValueOrSensitive(string value) => this.CustomField2Value = value;
+
+        public void SetCustomField3ValueOrSensitive(string value) => this.CustomField3Value = value;
+
+        public void SetCustomField4ValueOrSensitive(string value) => this.CustomField4Value = value;
+
+        public void SetCustomField5ValueOrSensitive(string value) => this.CustomField5Value = value;
+    }
+}

@@ -1,0 +1,13 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of an entry.
+    /// </summary>
+    public enum ConnectionType
+    {
+        Credential,
+        Note,
+        PasswordEchoNet,
+        Web
+    }
+}

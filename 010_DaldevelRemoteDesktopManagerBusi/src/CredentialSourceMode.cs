@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// Where a value comes from.
+    /// </summary>
+    public enum CredentialSourceMode
+    {
+        Inherit,
+        Field
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of a custom field.
+    /// </summary>
+    public enum CustomFieldType
+    {
+        Text
+    }
+}

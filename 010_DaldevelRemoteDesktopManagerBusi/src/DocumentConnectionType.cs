@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of a document.
+    /// </summary>
+    public enum DocumentConnectionType
+    {
+        Unknown,
+        Text
+    }
+}
