@@ -23,7 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
         {
             var records = new List<string[]>();
             using (var reader = new StreamReader(fileName))
-            using (var parser = new CsvParser(reader, new CsvConfiguration(CultureInfo.InvariantCulture) { DetectColumnCountChanges = false }))
+            using (var parser = new CsvParser(reader, new CsvConfiguration(CultureInfo.InvariantCulture)))
             {
                 while (parser.Read())
                 {

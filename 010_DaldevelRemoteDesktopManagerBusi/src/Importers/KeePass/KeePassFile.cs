@@ -22,12 +22,6 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers.KeePass
 
     public class KeePassFileMetaBinary
     {
-        [XmlAttribute]
-        public string ID { get; set; }
-
-        [XmlAttribute]
-        public string Compressed { get; set; }
-
         [XmlText]
         public string Binary { get; set; }
     }
