@@ -371,7 +371,7 @@ public static class HubClientUtils
             var httpClient = HttpUtils.CreateHttpClient(httpClientHandler);
             
             var domainSuffix = daldevelEnvironment.GetCloudDomainSuffix();
-            httpClient.BaseAddress = new Uri($"https://cloud.daldevel.{domainSuffix}/api/");
+            httpClient.BaseAddress = new Uri(Environment.GetEnvironmentVariable("RDM_CLOUD_URL") ?? $"https://cloud.daldevel.{domainSuffix}/api/");
             
             //Verify if user is connected
             var loginJwtMessage = new HttpRequestMessage(HttpMethod.Post, "login/jwt");

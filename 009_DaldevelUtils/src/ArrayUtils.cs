@@ -21,5 +21,10 @@ namespace Daldevel.Utils
         {
             values.RemoveAll(match);
         }
+
+        public static IEnumerable<T> OrEmpty<T>(this IEnumerable<T> values)
+        {
+            return values ?? Enumerable.Empty<T>();
+        }
     }
 }

@@ -16,5 +16,15 @@ namespace Daldevel.Utils
         {
             return value ?? string.Empty;
         }
+
+        public static Guid ToGuid(this string value)
+        {
+            return Guid.Parse(value);
+        }
+
+        public static Guid? ToNullableGuid(this string value)
+        {
+            return Guid.TryParse(value, out var guid) ? guid : null;
+        }
     }
 }

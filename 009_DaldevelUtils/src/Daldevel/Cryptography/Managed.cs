@@ -5,13 +5,16 @@ namespace Daldevel.Cryptography
 {
     /// <summary>
     /// Keys and password encryption: AES-256 (CBC, PKCS7) under a key derived from the password with PBKDF2-SHA256;
-    /// the salt and the IV lead the cipher text.
+    /// the salt and the IV lead the cipher text. Asymmetric: ECIES over P-256 (the sender's one-time public key, then
+    /// AES-256-GCM under the SHA-256 of the shared secret).
     /// </summary>
     public static class Managed
     {
         private const int SALT_SIZE = 16;
+        private const int NONCE_SIZE = 12;
+        private const int TAG_SIZE = 16;
 
-        public static byte[] GenerateKey(int size)
+        public static byte[] GenerateKey(int size = 32)
         {
             return RandomNumberGenerator.GetBytes(size);
         }
@@ -63,6 +66,82 @@ namespace Daldevel.Cryptography
             catch (Exception ex) when (ex is FormatException || ex is CryptographicException || ex is ArgumentException)
             {
                 throw new DaldevelCryptoException("Unable to decrypt the value.", ex);
+            }
+        }
+    
+        /// <summary>
+        /// The value encrypted under the key, as Base64; null stays null.
+        /// </summary>
+        public static string EncryptWithKeyAsBase64String(string value, byte[] key)
+        {
+            return value == null ? null : Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(value), key));
+        }
+
+        /// <exception cref="DaldevelCryptoException">The value is not one, or the key is not its own.</exception>
+        public static string DecryptWithKeyAsUtf8String(string value, byte[] key)
+        {
+            try
+            {
+                return value == null ? null : Encoding.UTF8.GetString(Decrypt(Convert.FromBase64String(value), key));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException || ex is ArgumentException)
+            {
+                throw new DaldevelCryptoException("Unable to decrypt the value.", ex);
+            }
+        }
+
+        /// <summary>
+        /// A new P-256 key pair: the private key as PKCS#8, the public key as SubjectPublicKeyInfo.
+        /// </summary>
+        public static KeyPair GenerateKeyPair()
+        {
+            using (var ecdh = ECDiffieHellman.Create(ECCurve.NamedCurves.nistP256))
+            {
+                return new KeyPair { PrivateKey = ecdh.ExportPkcs8PrivateKey(), PublicKey = ecdh.ExportSubjectPublicKeyInfo() };
+            }
+        }
+
+        public static byte[] EncryptAsymmetric(byte[] data, byte[] publicKey, byte[] associatedData)
+        {
+            using (var recipient = ECDiffieHellman.Create())
+            using (var sender = ECDiffieHellman.Create(ECCurve.NamedCurves.nistP256))
+            {
+                recipient.ImportSubjectPublicKeyInfo(publicKey, out _);
+                var senderKey = sender.ExportSubjectPublicKeyInfo();
+                var nonce = GenerateKey(NONCE_SIZE);
+                var tag = new byte[TAG_SIZE];
+                var cipher = new byte[data.Length];
+                using (var gcm = new AesGcm(sender.DeriveKeyFromHash(recipient.PublicKey, HashAlgorithmName.SHA256), TAG_SIZE))
+                {
+                    gcm.Encrypt(nonce, data, cipher, tag, associatedData);
+                }
+                return senderKey.Concat(nonce).Concat(tag).Concat(cipher).ToArray();
+            }
+        }
+
+        /// <exception cref="DaldevelCryptoException">The data is not for this private key, or is damaged.</exception>
+        public static byte[] DecryptAsymmetric(byte[] data, byte[] privateKey, byte[] associatedData)
+        {
+            try
+            {
+                using (var recipient = ECDiffieHellman.Create())
+                using (var sender = ECDiffieHellman.Create())
+                {
+                    recipient.ImportPkcs8PrivateKey(privateKey, out _);
+                    sender.ImportSubjectPublicKeyInfo(data, out var senderKeySize);
+                    var body = data.AsSpan(senderKeySize);
+                    var cipher = body.Slice(NONCE_SIZE + TAG_SIZE);
+                    var plain = new byte[cipher.Length];
+                    using (var gcm = new AesGcm(recipient.DeriveKeyFromHash(sender.PublicKey, HashAlgorithmName.SHA256), TAG_SIZE))
+                    {
+                        gcm.Decrypt(body.Slice(0, NONCE_SIZE), cipher, body.Slice(NONCE_SIZE, TAG_SIZE), plain, associatedData);
+                    }
+                    return plain;
+                }
+            }
+            catch (Exception ex) when (ex is CryptographicException || ex is ArgumentException)
+            {
+                throw new DaldevelCryptoException("Unable to decrypt the data.", ex);
             }
         }
     }

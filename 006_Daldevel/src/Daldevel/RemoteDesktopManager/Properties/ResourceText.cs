@@ -64,6 +64,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenCommunicationSessionContinue => ResourceText.FromKey(nameof(UnableToOpenCommunicationSessionContinue));
 
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
+
+        public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
     }
 
     public static class UIResources

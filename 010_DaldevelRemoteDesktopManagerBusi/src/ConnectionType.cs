@@ -1,0 +1,15 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of an entry.
+    /// </summary>
+    public enum ConnectionType
+    {
+        Group,
+        Credential,
+        RDPConfigured,
+        SSHShell,
+        Web,
+        PAM
+    }
+}
