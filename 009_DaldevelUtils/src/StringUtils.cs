@@ -37,5 +37,15 @@ namespace Daldevel.Utils
         {
             return int.TryParse(value, out var result) ? result : 0;
         }
+
+        public static Guid ToGuid(this string value)
+        {
+            return Guid.Parse(value);
+        }
+
+        public static Guid? ToNullableGuid(this string value)
+        {
+            return Guid.TryParse(value, out var guid) ? guid : null;
+        }
     }
 }

@@ -36,5 +36,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public void SetCustomField4ValueOrSensitive(string value) => this.CustomField4Value = value;
 
         public void SetCustomField5ValueOrSensitive(string value) => this.CustomField5Value = value;
+
+        public bool CustomField1Hidden { get; set; }
     }
 }

@@ -8,6 +8,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         Credential,
         Note,
         PasswordEchoNet,
-        Web
+        Web,
+        Group,
+        RDPConfigured,
+        SSHShell,
+        PAM
     }
 }

@@ -2688,9 +2688,9 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
             {
                 var token = SerializationUtils.SaveObjectToString(new SerialToken
                 {
-                    Serial = Managers.RegistrationManager.Serial,
+                    Serial = RegistrationManager.Serial,
                     SerialJwt = RegistrationManager.GetJwtForSerial(RegistrationManager.Serial),
-                    DataSourceID = Managers.RegistrationManager.LicenseDatasourceID
+                    DataSourceID = RegistrationManager.LicenseDatasourceID
                 });
 
                 return UnsafeEncryptionManager.Obfuscate(token, Key());
@@ -2706,8 +2706,8 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
                 value = UnsafeEncryptionManager.Deobfuscate(value, Key());
                 var token = SerializationUtils.LoadObjectFromString<SerialToken>(value, true);
 
-                Managers.RegistrationManager.Serial = token.Serial;
-                Managers.RegistrationManager.LicenseDatasourceID = token.DataSourceID;
+                RegistrationManager.Serial = token.Serial;
+                RegistrationManager.LicenseDatasourceID = token.DataSourceID;
             }
         }
 
@@ -3183,7 +3183,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         public bool ShouldSerializeToken()
         {
-            return Managers.RegistrationManager.LicenseDatasourceID != Guid.Empty && !string.IsNullOrEmpty(this.Token);
+            return RegistrationManager.LicenseDatasourceID != Guid.Empty && !string.IsNullOrEmpty(this.Token);
         }
 
         public bool ShouldSerializeTwoFactorDuo()
