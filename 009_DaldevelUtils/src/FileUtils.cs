@@ -20,5 +20,21 @@ namespace Daldevel.Utils
         {
             return File.ReadAllText(fileName);
         }
+
+        public static string Combine(string path1, string path2)
+        {
+            return Path.Combine(path1 ?? string.Empty, path2 ?? string.Empty);
+        }
+
+        /// <summary>
+        /// The path without the characters that a path cannot hold, and without surrounding blanks and quotes.
+        /// </summary>
+        public static string TrimIllegalPathChars(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return path;
+
+            return new string(path.Where(c => Array.IndexOf(Path.GetInvalidPathChars(), c) < 0).ToArray()).Trim().Trim('"');
+        }
     }
 }

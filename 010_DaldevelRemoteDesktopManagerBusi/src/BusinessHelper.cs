@@ -12,5 +12,13 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             return value?.GetType().GetProperty(propertyName)?.GetValue(value);
         }
+
+        /// <summary>
+        /// Where the registry says an application is installed; macOS has no registry, so the usual folder.
+        /// </summary>
+        public static string GetRegistryInstallPath(string applicationName, string defaultPath)
+        {
+            return defaultPath;
+        }
     }
 }

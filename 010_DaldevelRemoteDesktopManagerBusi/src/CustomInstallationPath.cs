@@ -6,5 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class CustomInstallationPath
     {
         public string Path { get; set; }
+
+        public string Name { get; set; }
     }
 }

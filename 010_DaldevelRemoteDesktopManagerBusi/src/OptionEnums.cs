@@ -92,7 +92,11 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum DefaultEntryAction
     {
         Ask,
-        View
+        View,
+        Default,
+        OpenEmail,
+        OpenContact,
+        OpenPassword
     }
 
     public enum DisconnectAction
@@ -195,7 +199,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum OpenConnectionMode
     {
-        OpenEmbedded
+        OpenEmbedded,
+        Default,
+        OpenEmail,
+        OpenNewWindow,
+        ShowPassword
     }
 
     public enum PasswordManagerProFilterMode

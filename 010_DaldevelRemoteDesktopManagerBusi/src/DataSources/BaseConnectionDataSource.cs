@@ -44,5 +44,12 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             if (ID == Guid.Empty)
                 ID = Guid.NewGuid();
         }
+
+        /// <summary>
+        /// Gives a new data source of this kind its usual settings; the base kind has none.
+        /// </summary>
+        public virtual void SetDefaultSettings()
+        {
+        }
     }
 }

@@ -32,6 +32,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             callback(Array.Empty<string>());
         }
 
+        /// <summary>
+        /// Shows the credentials of a contact for editing; without a window they stay as they are.
+        /// </summary>
+        public static void EditContactCredentials(Managers.ConnectionEngine engine, Business.Connection connection, Business.CredentialInfo credentialInfo, bool isViewMode)
+        {
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

@@ -2,6 +2,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 {
     using Daldevel.RemoteDesktopManager.Business;
     using Daldevel.RemoteDesktopManager.Properties;
+    using Daldevel.Utils;
     using System;
     using System.Collections.Generic;
     using System.IO;

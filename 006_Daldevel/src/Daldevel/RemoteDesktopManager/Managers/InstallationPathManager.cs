@@ -1,9 +1,9 @@
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     using Daldevel.RemoteDesktopManager.Business;
-    using Daldevel.RemoteDesktopManager.Business.Connections;
     using Daldevel.RemoteDesktopManager.Properties;
     using Daldevel.RemoteDesktopManager.Services;
+    using Daldevel.Utils;
     using System;
     using System.IO;
     using System.Linq;

@@ -47,6 +47,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class BusinessResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(BusinessResources));
+
+        public static string SkypeInstallationPathLabel => ResourceText.FromKey(nameof(SkypeInstallationPathLabel));
     }
 
     public static class MsgResources

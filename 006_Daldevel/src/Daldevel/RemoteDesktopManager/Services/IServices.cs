@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {
@@ -41,5 +42,28 @@ namespace Daldevel.RemoteDesktopManager.Services
 
     public interface ITerminalScriptService
     {
+    }
+
+    public interface IBaseConnectionTypeService<TConnectionType, TDescriptor>
+    {
+        TDescriptor[] Descriptors { get; }
+    }
+
+    public interface IContactTypeService
+    {
+        ContactTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface IDataSourceTypeService
+    {
+    }
+
+    public interface IInstallationPathService
+    {
+    }
+
+    public interface ISupportService
+    {
+        bool IsSupported(IConnectionTypeDescriptor descriptor);
     }
 }

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// Works on the entries of one data source, with the settings that the data source shares.
+    /// </summary>
+    public class ConnectionEngine
+    {
+        public BaseConnectionDataSource DataSource { get; set; }
+
+        public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
+
+        public List<Connection> Connections { get; } = new List<Connection>();
+
+        public DataSourceSettings DataSourceSettings { get; } = new DataSourceSettings();
+
+        public Connection FindConnection(string id)
+        {
+            return Connections.Find(c => string.Equals(c.ID.ToString(), id, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}

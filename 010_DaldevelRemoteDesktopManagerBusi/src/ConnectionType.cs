@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of an entry.
+    /// </summary>
+    public enum ConnectionType
+    {
+        Contact,
+        Skype
+    }
+}

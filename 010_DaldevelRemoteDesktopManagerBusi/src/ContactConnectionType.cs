@@ -1,0 +1,16 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum ContactConnectionType
+    {
+        Default,
+        Unknown,
+        Employee,
+        Company,
+        Customer,
+        Team,
+        Supplier,
+        Family,
+        Support,
+        Site
+    }
+}

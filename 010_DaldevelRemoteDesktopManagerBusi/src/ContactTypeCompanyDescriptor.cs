@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeCompanyDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeCompanyDescriptor()
+            : base(ContactConnectionType.Company)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeCustomerDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeCustomerDescriptor()
+            : base(ContactConnectionType.Customer)
+        {
+        }
+    }
+}

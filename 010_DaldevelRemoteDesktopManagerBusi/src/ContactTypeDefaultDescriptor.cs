@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeDefaultDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeDefaultDescriptor()
+            : base(ContactConnectionType.Default)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeEmployeeDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeEmployeeDescriptor()
+            : base(ContactConnectionType.Employee)
+        {
+        }
+    }
+}

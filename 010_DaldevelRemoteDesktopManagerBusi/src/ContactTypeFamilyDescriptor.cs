@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeFamilyDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeFamilyDescriptor()
+            : base(ContactConnectionType.Family)
+        {
+        }
+    }
+}

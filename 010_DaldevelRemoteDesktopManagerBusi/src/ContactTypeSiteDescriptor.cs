@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeSiteDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeSiteDescriptor()
+            : base(ContactConnectionType.Site)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeSupplierDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeSupplierDescriptor()
+            : base(ContactConnectionType.Supplier)
+        {
+        }
+    }
+}

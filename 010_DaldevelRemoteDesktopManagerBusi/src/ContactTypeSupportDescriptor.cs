@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeSupportDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeSupportDescriptor()
+            : base(ContactConnectionType.Support)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class ContactTypeTeamDescriptor : ContactTypeDescriptor
+    {
+        public ContactTypeTeamDescriptor()
+            : base(ContactConnectionType.Team)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    public class RDMOConnectionDataSource : BaseConnectionDataSource
+    {
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for macOS's AppKit framework (host): NSWorkspace, which finds an installed application by its name.
+// Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories.
+// Only the members that the project's files call.
+namespace AppKit
+{
+	public class NSWorkspace : Foundation.NSObject
+	{
+		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
+
+		public List<string> ApplicationDirectories { get; } = new() { "/Applications", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Applications") };
+
+		public string FullPathForApplication(string appName)
+		{
+			var bundle = appName.EndsWith(".app") ? appName : appName + ".app";
+			return ApplicationDirectories.Select(d => Path.Combine(d, bundle)).FirstOrDefault(Directory.Exists);
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace Daldevel.Tests
+{
+    // The app keeps its state in static managers: the tests that use it run one after the other (each such class is in
+    // the "App state" collection), each in its own data folder.
+    public abstract class DataFolderTests : IDisposable
+    {
+        protected readonly string folder = Directory.CreateTempSubdirectory("rdm-tests-").FullName;
+
+        protected DataFolderTests()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
+        }
+
+        public void Dispose() => Directory.Delete(folder, true);
+    }
+}

@@ -1,0 +1,92 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
+
+namespace Daldevel.Tests
+{
+    // The entry-type catalogue (006): descriptors of the entry kinds, data-source kinds, installed clients.
+    [Collection("App state")]
+    public class EntryTypeTests : DataFolderTests
+    {
+        static ConnectionEngine Engine(params Connection[] connections)
+        {
+            var engine = new ConnectionEngine();
+            engine.Connections.AddRange(connections);
+            return engine;
+        }
+
+        [Fact]
+        public void AContactIsFoundByItsKindAndNamedWithItsVariables()
+        {
+            Environment.SetEnvironmentVariable("RDM_TEST_COMPANY", "Contoso");
+            var contact = new Connection { ConnectionType = ConnectionType.Contact, Name = "Alice (%RDM_TEST_COMPANY%)" };
+            contact.MetaInformation.ContactType = ContactConnectionType.Employee;
+            var service = new ContactTypeService();
+
+            Assert.Equal("Alice (Contoso)", service.FormatContactName(Engine(contact), contact.ID.ToString()));
+            Assert.Equal("Employee", ContactTypeManager.Find(contact).TypeID);
+            Assert.Equal("ContactDefault", service.GetTypeID(ContactConnectionType.Default, null));
+            Assert.Equal(string.Empty, ContactTypeManager.GetSoftwareContactName(Engine(), null));
+            Assert.Equal("Bob", ContactTypeManager.GetSoftwareContactName(Engine(), new SoftwareContactItem { DisplayName = "Bob" }));
+        }
+
+        [Fact]
+        public void AKindWithoutDescriptorIsNotSupported()
+        {
+            Assert.True(ContactTypeManager.IsSupported(ContactConnectionType.Site, null));
+            Assert.False(ContactTypeManager.IsSupported(ContactConnectionType.Unknown, null));
+            Assert.False(ContactTypeManager.IsSupported(ContactConnectionType.Site, "NoSuchAddOn"));
+            Assert.Null(ContactTypeManager.Find(new Connection { ConnectionType = ConnectionType.Skype }));
+        }
+
+        [Fact]
+        public void TheDataSourceKindsAreListedAndTheLocalOneKeepsItsEntriesInAFile()
+        {
+            var service = new DataSourceTypeService();
+            Assert.Equal(20, service.DataSourceTypes.Length);
+            Assert.Equal(typeof(XmlConnectionDataSource), service.FindType("XmlConnectionDataSource"));
+            Assert.Null(service.FindType("Nothing"));
+
+            var local = new XmlConnectionDataSource();
+            service.SetDefaultSettings(local);
+            Assert.Equal(Path.Combine(FileManager.DataSourceDefaultDirectory, "Connections.xml"), local.FileName);
+
+            local.FileName = Path.Combine(folder, "entries", "Connections.xml");
+            Assert.Empty(local.LoadConnections());
+            var entry = new Connection { Name = "Mail server", ConnectionType = ConnectionType.Contact };
+            local.SaveConnections(Engine(), new[] { entry });
+
+            var loaded = Assert.Single(new XmlConnectionDataSource { FileName = local.FileName }.LoadConnections());
+            Assert.Equal((entry.ID, "Mail server", ConnectionType.Contact), (loaded.ID, loaded.Name, loaded.ConnectionType));
+        }
+
+        [Fact]
+        public void AnInstalledClientIsFoundInTheOptionsOrAtItsUsualPlace()
+        {
+            var skype = InstallationPathManager.RegisterInstallationPaths().Single();
+            var service = new InstallationPathService();
+            OptionManager.Options.SkypeInstallationPath = string.Empty;
+            Assert.Equal(new[] { string.Empty }, InstallationPathManager.GetPaths(Engine(), skype, true, true));
+
+            Environment.SetEnvironmentVariable("RDM_TEST_FOLDER", folder);
+            OptionManager.Options.SkypeInstallationPath = "%RDM_TEST_FOLDER%;/no/such/folder";
+            Assert.Equal(new[] { folder, "/no/such/folder" }, service.GetPaths(Engine(), skype, true, false));
+            Assert.Equal(new[] { "%RDM_TEST_FOLDER%", "/no/such/folder" }, skype.PathValue);
+            File.WriteAllText(Path.Combine(folder, "skype.exe"), "");
+            Assert.False(InstallationPathManager.CheckFileNameIsValid(folder, skype));
+
+            // the client is there once its executable is named, or once macOS knows its application bundle
+            InstallationPathManager.Save(skype, "%RDM_TEST_FOLDER%", "skype.exe");
+            Assert.True(InstallationPathManager.CheckFileNameIsValid("%RDM_TEST_FOLDER%", skype));
+            Assert.Equal(new[] { folder }, InstallationPathManager.GetPaths(Engine(), skype, true, false));
+            InstallationPathManager.Save(skype, "", null);
+            Assert.False(InstallationPathManager.CheckFileNameIsValid(folder, skype));
+            AppKit.NSWorkspace.SharedWorkspace.ApplicationDirectories.Add(folder);
+            Directory.CreateDirectory(Path.Combine(folder, "skype.exe.app"));
+            Assert.True(InstallationPathManager.CheckFileNameIsValid(folder, skype));
+            Assert.Null(service.GetPath(Engine(), "Nothing", true, true, false));
+            Assert.False(service.EnsureConfigured(Engine(), "Nothing"));
+        }
+    }
+}
