@@ -88,5 +88,39 @@ namespace Daldevel.Tests
             Assert.Null(service.GetPath(Engine(), "Nothing", true, true, false));
             Assert.False(service.EnsureConfigured(Engine(), "Nothing"));
         }
+
+        [Fact]
+        public void ASessionToolIsPreparedWithTheEntryAndRun()
+        {
+            var tool = new Connection { ConnectionType = ConnectionType.MacroTool, Name = "echo" };
+            tool.Tools.CommandLine = "echo '$HOST$' $USERNAME$ $PASSWORD$; exit 3";
+            tool.Tools.ConnectionType = SessionToolConnectionType.CommandLine;
+            var server = new Connection { Host = "db01 & co", HostUserName = "alice", HostPassword = "secret" };
+            server.Tools.UserName = "tool-user";
+            var engine = Engine();
+
+            var prepared = SessionToolTypeManager.Prepare(engine, tool, server);
+            Assert.Equal("echo 'db01 & co' alice secret; exit 3", prepared.Tools.CommandLine);
+            Assert.Equal("tool-user", prepared.Tools.UserName);
+            Assert.NotSame(tool, prepared);
+
+            var result = SessionToolTypeManager.Run(engine, prepared, server);
+            Assert.Equal((3, "db01 & co alice secret\n", false), (result.ExitCode, result.Output, result.TimedOut));
+            Assert.Same(SessionToolTypeManager.Find(engine, SessionToolConnectionType.CommandLine, ""), engine.Descriptor.FindSessionToolConnectionType(SessionToolConnectionType.CommandLine, null));
+        }
+
+        [Fact]
+        public void OnlySessionToolsWithARunnerRunAndWindowsToolsAreNotSupported()
+        {
+            var service = new SessionToolConnectionTypeService();
+            Assert.True(service.CanExecute(Engine(), SessionToolConnectionType.CommandLine));
+            Assert.False(service.CanExecute(Engine(), SessionToolConnectionType.AppleScript));
+            Assert.Null(SessionToolTypeManager.Run(Engine(), new Connection { Tools = { ConnectionType = SessionToolConnectionType.AppleScript } }, null));
+
+            Assert.True(SessionToolTypeManager.IsSupported(Engine(), new ToolConnection { ConnectionType = SessionToolConnectionType.AppleScript }));
+            Assert.False(SessionToolTypeManager.IsSupported(Engine(), new ToolConnection { ConnectionType = SessionToolConnectionType.VBScript }));
+            Assert.False(SessionToolTypeManager.IsSupported(Engine(), new ToolConnection { ConnectionType = SessionToolConnectionType.AppleScript, ConnectionSubType = "AddOn" }));
+            Assert.False(SupportManager.IsAddSupport(SessionToolTypeManager.Find(null, SessionToolConnectionType.WMI, null)));
+        }
     }
 }

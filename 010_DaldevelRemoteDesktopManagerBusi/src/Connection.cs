@@ -22,5 +22,22 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return Managers.VariableManager.ExpandVariables(engine, Name);
         }
+
+        public string ConnectionSubType { get; set; }
+
+        public string Host { get; set; }
+
+        public string HostDomain { get; set; }
+
+        public string HostPassword { get; set; }
+
+        public string HostUserName { get; set; }
+
+        public PowerShellConnection PowerShell { get; set; } = new PowerShellConnection();
+
+        [System.Xml.Serialization.XmlIgnore]
+        public TempConnectionData TempConnectionData { get; set; } = new TempConnectionData();
+
+        public ToolConnection Tools { get; set; } = new ToolConnection();
     }
 }

@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionType
     {
         Contact,
-        Skype
+        Skype,
+        MacroTool
     }
 }

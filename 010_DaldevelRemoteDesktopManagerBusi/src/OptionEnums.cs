@@ -96,7 +96,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         Default,
         OpenEmail,
         OpenContact,
-        OpenPassword
+        OpenPassword,
+        RunMacro,
+        CreateMacroTool,
+        EditMacro,
+        EditConnectionInformation
     }
 
     public enum DisconnectAction
@@ -203,7 +207,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         Default,
         OpenEmail,
         OpenNewWindow,
-        ShowPassword
+        ShowPassword,
+        Run,
+        CreateMacroTool,
+        EditMacro,
+        ConnectionProperties
     }
 
     public enum PasswordManagerProFilterMode

@@ -28,6 +28,14 @@ namespace Daldevel.RemoteDesktopManager.Business
             return LoadObjectFromBytes(File.ReadAllBytes(fileName), type);
         }
 
+        public static T LoadObjectFromString<T>(string data)
+        {
+            using (var reader = new StringReader(data))
+            {
+                return (T)GetSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
         public static byte[] SaveObjectToBytes(object data)
         {
             using (var stream = new MemoryStream())

@@ -22,5 +22,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return Connections.Find(c => string.Equals(c.ID.ToString(), id, StringComparison.OrdinalIgnoreCase));
         }
+
+        public ConnectionEngineContext Context { get; } = new ConnectionEngineContext();
+
+        public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Security;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// Replaces the variables written in a value (%NAME% of the environment, ~ for the home folder).
+    /// Replaces the variables written in a value: %NAME% of the environment, ~ for the home folder, and the values of an
+    /// entry ($NAME$, $HOST$, $USERNAME$, $DOMAIN$, $PASSWORD$).
     /// </summary>
     public static class VariableManager
     {
@@ -18,6 +21,28 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 value = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + value.Substring(1);
 
             return value;
+        }
+
+        /// <summary>
+        /// Writes the values of an entry in place of its variables. The text is XML (an entry's saved form), so the values
+        /// are escaped; the password only goes in when the data source allows passwords to be sent.
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool allowSendKeyPassword)
+        {
+            if (string.IsNullOrEmpty(value) || connection == null)
+                return value;
+
+            value = Replace(value, "$NAME$", connection.Name);
+            value = Replace(value, "$HOST$", connection.Host);
+            value = Replace(value, "$USERNAME$", connection.HostUserName);
+            value = Replace(value, "$DOMAIN$", connection.HostDomain);
+
+            return allowSendKeyPassword ? Replace(value, "$PASSWORD$", connection.HostPassword) : value;
+        }
+
+        private static string Replace(string value, string variable, string replacement)
+        {
+            return value.Replace(variable, SecurityElement.Escape(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -44,9 +44,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
-    public interface IBaseConnectionTypeService<TConnectionType, TDescriptor>
+    public interface IBaseConnectionTypeService
     {
-        TDescriptor[] Descriptors { get; }
+        IConnectionTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface IBaseConnectionTypeService<TConnectionType, TDescriptor> : IBaseConnectionTypeService
+    {
+        new TDescriptor[] Descriptors { get; }
     }
 
     public interface IContactTypeService
@@ -65,5 +70,9 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ISupportService
     {
         bool IsSupported(IConnectionTypeDescriptor descriptor);
+    }
+
+    public interface ISessionToolTypeService : IBaseConnectionTypeService<SessionToolConnectionType, SessionToolConnectionTypeDescriptor>
+    {
     }
 }

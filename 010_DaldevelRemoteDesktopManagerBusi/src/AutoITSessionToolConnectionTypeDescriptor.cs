@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class AutoITSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public AutoITSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.AutoIT, isSupported: false)
+        {
+        }
+    }
+}

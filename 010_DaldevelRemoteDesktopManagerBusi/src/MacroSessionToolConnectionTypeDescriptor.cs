@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class MacroSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public MacroSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.Macro)
+        {
+        }
+    }
+}

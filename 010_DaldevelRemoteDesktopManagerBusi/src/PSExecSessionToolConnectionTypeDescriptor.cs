@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class PSExecSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public PSExecSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.PSExec, isSupported: false)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class PowerShellLocalSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public PowerShellLocalSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.PowerShellLocal)
+        {
+        }
+    }
+}

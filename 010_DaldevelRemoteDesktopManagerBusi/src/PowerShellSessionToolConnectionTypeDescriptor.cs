@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class PowerShellSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public PowerShellSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.PowerShell, isSupported: false)
+        {
+        }
+    }
+}

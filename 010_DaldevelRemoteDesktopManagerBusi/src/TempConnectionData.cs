@@ -1,0 +1,13 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// What an entry holds only while the app runs: never saved.
+    /// </summary>
+    public class TempConnectionData
+    {
+        /// <summary>
+        /// The entry that this one was made from, for a tool that an older entry held.
+        /// </summary>
+        public Connection ParentLegacy { get; set; }
+    }
+}

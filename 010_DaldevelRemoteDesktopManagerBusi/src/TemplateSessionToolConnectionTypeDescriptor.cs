@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class TemplateSessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public TemplateSessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.Template)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class WMISessionToolConnectionTypeDescriptor : SessionToolConnectionTypeDescriptor
+    {
+        public WMISessionToolConnectionTypeDescriptor()
+            : base(SessionToolConnectionType.WMI, isSupported: false)
+        {
+        }
+    }
+}
