@@ -122,5 +122,23 @@ namespace Daldevel.Tests
             Assert.False(SessionToolTypeManager.IsSupported(Engine(), new ToolConnection { ConnectionType = SessionToolConnectionType.AppleScript, ConnectionSubType = "AddOn" }));
             Assert.False(SupportManager.IsAddSupport(SessionToolTypeManager.Find(null, SessionToolConnectionType.WMI, null)));
         }
+
+        [Fact]
+        public void AConnectionStringValueIsReadAndChangedTheWayItsClientReadsIt()
+        {
+            var service = new ConnectionStringService();
+            var sql = "Server=db01;uid=sa;Database=main";
+
+            Assert.Equal("sa", service.GetParamValueFromConnectionString(sql, service.UserIdParamNames));
+            Assert.Null(service.GetParamValueFromConnectionString(sql, service.PasswordParamNames));
+            Assert.Equal("server=db01;uid=admin;database=main;Password=\"p;w\"", service.UpdateConnectionStringToNewValue(
+                service.UpdateConnectionStringToNewValue(sql, service.UserIdParamNames, "admin", ConnectionStringDataProviderType.SqlClient),
+                service.PasswordParamNames, "p;w", ConnectionStringDataProviderType.SqlClient));
+            Assert.Equal("driver={PostgreSQL};pwd={p;w}", service.UpdateConnectionStringToNewValue("Driver={PostgreSQL};Pwd=old", service.PasswordParamNames, "p;w", ConnectionStringDataProviderType.Odbc));
+
+            var provider = service.GetDataProvidersDisplayNamesFromDataSource(service.GetDataSourceTypeFromDisplayName("PostgreSQL"))[0];
+            Assert.Equal(ConnectionStringDataProviderType.Npgsql, service.GetDataProviderTypeFromDisplayName(provider));
+            Assert.Empty(service.GetDataProvidersDisplayNamesFromDataSource(ConnectionStringDataSourceType.Unknown));
+        }
     }
 }

@@ -75,4 +75,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ISessionToolTypeService : IBaseConnectionTypeService<SessionToolConnectionType, SessionToolConnectionTypeDescriptor>
     {
     }
+
+    public interface IConnectionStringService
+    {
+    }
 }
