@@ -140,5 +140,21 @@ namespace Daldevel.Tests
             Assert.Equal(ConnectionStringDataProviderType.Npgsql, service.GetDataProviderTypeFromDisplayName(provider));
             Assert.Empty(service.GetDataProvidersDisplayNamesFromDataSource(ConnectionStringDataSourceType.Unknown));
         }
+
+        [Fact]
+        public void FolderAndCredentialKindsAreFoundAndAFolderGivesItsMachinesHost()
+        {
+            var folder = new Connection { ConnectionType = ConnectionType.Group, Host = "srv01:8443", HostUserName = "admin" };
+            folder.GroupDetails.GroupType = GroupConnectionType.Server;
+            var groups = new GroupConnectionTypeService();
+            var credential = new Connection { ConnectionType = ConnectionType.Credential, Credentials = { CredentialType = CredentialResolverConnectionType.PrivateKey } };
+
+            Assert.Equal("GroupServer", groups.Find(Engine(), folder.GroupDetails.GroupType, null).TypeID);
+            Assert.Null(groups.Find(Engine(), GroupConnectionType.Unknown, null));
+            Assert.Equal(("srv01:8443", "admin", 0), (groups.GetHostWithPort(Engine(), folder), groups.GetHostUserName(Engine(), folder), groups.GetHostPort(Engine(), folder)));
+            Assert.Equal("CredentialPrivateKey", new CredentialTypeService().Find(Engine(), credential).TypeID);
+            Assert.Null(new CredentialTypeService().Find(Engine(), folder));
+            Assert.Contains(ApplicationManager.ConnectionTypeDescriptors, d => d.TypeID == "GroupSqlServer");
+        }
     }
 }

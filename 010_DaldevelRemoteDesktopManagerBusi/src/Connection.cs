@@ -39,5 +39,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         public TempConnectionData TempConnectionData { get; set; } = new TempConnectionData();
 
         public ToolConnection Tools { get; set; } = new ToolConnection();
+
+        public CredentialsConnection Credentials { get; set; } = new CredentialsConnection();
+
+        public GroupDetails GroupDetails { get; set; } = new GroupDetails();
     }
 }

@@ -7,6 +7,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         Contact,
         Skype,
-        MacroTool
+        MacroTool,
+        Credential,
+        Group
     }
 }

@@ -15,6 +15,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 List<IConnectionTypeDescriptor> nls = new List<IConnectionTypeDescriptor>();
                 nls.AddRange(SessionToolTypeManager.Descriptors);
+                nls.AddRange(CredentialTypeManager.Descriptors);
+                nls.AddRange(GroupConnectionTypeManager.Descriptors);
                 nls.AddRange(ContactTypeManager.Descriptors);
                 return nls.ToArray();
             }

@@ -1,8 +1,48 @@
+using System;
+using System.Linq;
+using Daldevel.RemoteDesktopManager.Business;
+
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     public static class GroupConnectionTypeManager
     {
+        private static readonly GroupConnectionTypeDescriptor[] descriptors = Enum.GetValues<GroupConnectionType>()
+            .Where(t => t != GroupConnectionType.Unknown)
+            .Select(t => new GroupConnectionTypeDescriptor(t))
+            .ToArray();
+
         public static bool LegacyImage { get; private set; }
+
+        /// <summary>
+        /// The kinds of folder: one for each kind but the unknown one.
+        /// </summary>
+        public static GroupConnectionTypeDescriptor[] Descriptors => descriptors.ToArray();
+
+        public static GroupConnectionTypeDescriptor Find(GroupConnectionType connectionType, string connectionSubType)
+        {
+            return descriptors.FirstOrDefault(d => d.ConnectionType == connectionType && string.Equals(d.SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// A folder that stands for a machine (a server, a workstation...) has the host and the credentials of that machine.
+        /// </summary>
+        public static string GetHost(Connection connection) => connection.Host;
+
+        public static string GetHostDomain(Connection connection) => connection.HostDomain;
+
+        public static string GetHostPassword(Connection connection) => connection.HostPassword;
+
+        public static string GetHostUserName(Connection connection) => connection.HostUserName;
+
+        /// <summary>
+        /// A folder has no port of its own: its host is written as it was given (with the port, when one was).
+        /// </summary>
+        public static string GetHostWithPort(Connection connection) => connection.Host;
+
+        public static string GetTypeID(GroupConnectionType connectionType, string connectionSubType)
+        {
+            return "Group" + connectionType + connectionSubType;
+        }
 
         /// <summary>
         /// Folders show the image of older versions.

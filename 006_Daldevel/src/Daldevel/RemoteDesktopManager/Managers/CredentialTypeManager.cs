@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Daldevel.RemoteDesktopManager.Business;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The catalogue of credential kinds.
+    /// </summary>
+    public static class CredentialTypeManager
+    {
+        private static readonly List<CredentialResolverConnectionTypeDescriptor> descriptors = new List<CredentialResolverConnectionTypeDescriptor>
+        {
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.Default),
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.PrivateKey),
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.ConnectionString),
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.CurrentConnectionCredential),
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.Script),
+            new CredentialResolverConnectionTypeDescriptor(CredentialResolverConnectionType.SSHCertificateManagement),
+        };
+
+        public static CredentialResolverConnectionTypeDescriptor[] Descriptors => descriptors.ToArray();
+
+        public static CredentialResolverConnectionTypeDescriptor Find(ConnectionEngine engine, Connection connection)
+        {
+            if (connection == null || connection.ConnectionType != ConnectionType.Credential)
+                return null;
+
+            return Find(engine, connection.Credentials.CredentialType, connection.Credentials.ConnectionSubType);
+        }
+
+        public static CredentialResolverConnectionTypeDescriptor Find(ConnectionEngine engine, CredentialResolverConnectionType connectionType, string connectionSubType)
+        {
+            return descriptors.FirstOrDefault(d => d.ConnectionType == connectionType && string.Equals(d.SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public static string GetTypeID(CredentialResolverConnectionType connectionType, string connectionSubType)
+        {
+            return "Credential" + connectionType + connectionSubType;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The folder part of an entry: its kind.
+    /// </summary>
+    public class GroupDetails
+    {
+        public string ConnectionSubType { get; set; }
+
+        public GroupConnectionType GroupType { get; set; }
+    }
+}
