@@ -11,7 +11,7 @@ namespace Daldevel.Tests
     {
         static ConnectionEngine Engine(params Connection[] connections)
         {
-            var engine = new ConnectionEngine();
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine();
             engine.Connections.AddRange(connections);
             return engine;
         }
@@ -155,6 +155,41 @@ namespace Daldevel.Tests
             Assert.Equal("CredentialPrivateKey", new CredentialTypeService().Find(Engine(), credential).TypeID);
             Assert.Null(new CredentialTypeService().Find(Engine(), folder));
             Assert.Contains(ApplicationManager.ConnectionTypeDescriptors, d => d.TypeID == "GroupSqlServer");
+        }
+
+        [Fact]
+        public void DocumentKindsAreListedAndFoundByFileAndAnEntrysDocumentIsPrepared()
+        {
+            var service = new DocumentTypeService();
+            Assert.Equal(28, service.Descriptors.Length);
+            Assert.Equal(DocumentConnectionType.Pdf, service.Find(Engine(), "/tmp/Report.PDF").ConnectionType);
+            Assert.Null(service.Find(Engine(), "notes"));
+            Assert.Equal(DocumentConnectionType.ActiveDocument, service.GetDocumentTypeFromExtension("archive.zip"));
+            Assert.Equal(new[] { "*" }, service.GetFilter(Engine(), DocumentConnectionType.Unknown, ""));
+
+            var entry = new Connection { ConnectionType = ConnectionType.Document, Name = "Notes" };
+            entry.Document.DocumentType = DocumentConnectionType.Text;
+            entry.Document.DocumentDataMode = DocumentDataMode.Data;
+            entry.Document.Filename = Path.GetFileName(folder) + ".txt";
+            entry.Document.Data = "first line"u8.ToArray();
+            Assert.True(service.IsEditor(entry));
+            Assert.Equal("first line", service.ExportDocumentToText(Engine(), entry));
+
+            var file = service.PrepareDocument(Engine(), entry);
+            Assert.Equal("first line", File.ReadAllText(file));
+            Assert.True(new FileInfo(file).IsReadOnly);
+            service.SetReadOnlyStateOnOpen(Engine(), entry, file, OpenConnectionMode.Default);
+            Assert.False(new FileInfo(file).IsReadOnly);
+            service.SetReadOnlyStateOnOpen(Engine(), entry, file, OpenConnectionMode.Reload);
+            Assert.True(new FileInfo(file).IsReadOnly);
+
+            entry.Document.DocumentDataMode = DocumentDataMode.AttachmentDBV2;
+            Assert.Null(service.ExportDocumentToBytes(Engine(), entry));
+            entry.Document.DocumentDataMode = DocumentDataMode.Filename;
+            entry.Document.Filename = file;
+            Assert.Equal("first line", service.ExportDocumentToString(Engine(), entry));
+            File.SetAttributes(file, FileAttributes.Normal);
+            File.Delete(file);
         }
     }
 }

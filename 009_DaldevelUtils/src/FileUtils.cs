@@ -36,5 +36,16 @@ namespace Daldevel.Utils
 
             return new string(path.Where(c => Array.IndexOf(Path.GetInvalidPathChars(), c) < 0).ToArray()).Trim().Trim('"');
         }
+
+        public static string GetExtension(string fileName)
+        {
+            return Path.GetExtension(fileName);
+        }
+
+        public static void SetFileReadOnly(string fileName, bool readOnly)
+        {
+            if (File.Exists(fileName))
+                new FileInfo(fileName).IsReadOnly = readOnly;
+        }
     }
 }

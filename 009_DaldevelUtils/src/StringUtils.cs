@@ -16,5 +16,10 @@ namespace Daldevel.Utils
         {
             return value ?? string.Empty;
         }
+
+        public static string FromBytes(byte[] bytes)
+        {
+            return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
+        }
     }
 }

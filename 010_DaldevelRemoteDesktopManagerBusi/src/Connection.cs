@@ -43,5 +43,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public CredentialsConnection Credentials { get; set; } = new CredentialsConnection();
 
         public GroupDetails GroupDetails { get; set; } = new GroupDetails();
+
+        public DocumentConnection Document { get; set; } = new DocumentConnection();
+
+        [System.Xml.Serialization.XmlIgnore]
+        public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
+
+        public ConnectionSecurity Security { get; set; } = new ConnectionSecurity();
     }
 }

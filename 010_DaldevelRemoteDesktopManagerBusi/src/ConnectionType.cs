@@ -9,6 +9,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         Skype,
         MacroTool,
         Credential,
-        Group
+        Group,
+        Document
     }
 }

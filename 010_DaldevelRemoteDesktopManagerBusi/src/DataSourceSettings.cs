@@ -6,5 +6,14 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class DataSourceSettings
     {
         public DefaultBoolean AllowSubConnection { get; set; }
+
+        public OfflineMode OfflineMode { get; set; }
+
+        /// <summary>
+        /// The largest document (in MB) that the offline copy takes.
+        /// </summary>
+        public int OfflineModeDocumentSyncMaximumFileSize { get; set; }
+
+        public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
     }
 }

@@ -100,7 +100,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         RunMacro,
         CreateMacroTool,
         EditMacro,
-        EditConnectionInformation
+        EditConnectionInformation,
+        ExternalTool,
+        Properties,
+        Credentials,
+        Launch
     }
 
     public enum DisconnectAction
@@ -211,7 +215,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         Run,
         CreateMacroTool,
         EditMacro,
-        ConnectionProperties
+        ConnectionProperties,
+        EditProperties,
+        EditConnection,
+        Launch,
+        Reload
     }
 
     public enum PasswordManagerProFilterMode

@@ -6,5 +6,7 @@ namespace RemoteDesktopManager
     public static class FilterConsts
     {
         public const string CFG_RDM_FILTER = "cfg;rdm";
+
+        public static readonly string[] ALL_FILES_FILTER = { "*" };
     }
 }

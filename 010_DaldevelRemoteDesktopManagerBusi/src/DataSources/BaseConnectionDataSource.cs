@@ -51,5 +51,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public virtual void SetDefaultSettings()
         {
         }
+
+        /// <summary>
+        /// The content of an entry's attachment; the kinds of data source in the build keep no attachments.
+        /// </summary>
+        public virtual byte[] LoadAttachment(string connectionID, PrivateAttachmentType type)
+        {
+            return null;
+        }
     }
 }

@@ -2,5 +2,6 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
 {
     public class UserEntity
     {
+        public string UserID { get; set; }
     }
 }

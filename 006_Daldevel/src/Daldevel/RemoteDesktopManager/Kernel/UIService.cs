@@ -39,6 +39,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
         }
 
+        /// <summary>
+        /// Shows a progress message while the action runs; without a window the action simply runs.
+        /// </summary>
+        public static void ShowWaitProgress(string message, Action action)
+        {
+            action();
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

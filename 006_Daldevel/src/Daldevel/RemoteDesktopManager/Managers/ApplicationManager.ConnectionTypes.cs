@@ -16,6 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 List<IConnectionTypeDescriptor> nls = new List<IConnectionTypeDescriptor>();
                 nls.AddRange(SessionToolTypeManager.Descriptors);
                 nls.AddRange(CredentialTypeManager.Descriptors);
+                nls.AddRange(DocumentTypeManager.Descriptors);
                 nls.AddRange(GroupConnectionTypeManager.Descriptors);
                 nls.AddRange(ContactTypeManager.Descriptors);
                 return nls.ToArray();

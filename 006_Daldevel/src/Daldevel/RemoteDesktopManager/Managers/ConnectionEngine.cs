@@ -6,9 +6,10 @@ using Daldevel.RemoteDesktopManager.Business.DataSources;
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// Works on the entries of one data source, with the settings that the data source shares.
+    /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
+    /// Engine.ConnectionEngine.
     /// </summary>
-    public class ConnectionEngine
+    public abstract class ConnectionEngine
     {
         public BaseConnectionDataSource DataSource { get; set; }
 
@@ -26,5 +27,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public ConnectionEngineContext Context { get; } = new ConnectionEngineContext();
 
         public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+
+        public bool AllowOffline(OfflineMode mode)
+        {
+            return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
+        }
     }
 }

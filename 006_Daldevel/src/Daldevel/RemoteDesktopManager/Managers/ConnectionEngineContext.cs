@@ -9,5 +9,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Passwords may be typed into sessions and tools.
         /// </summary>
         public bool AllowSendKeyPassword { get; set; }
+
+        public Business.Entities.UserEntity User { get; set; } = new Business.Entities.UserEntity();
     }
 }

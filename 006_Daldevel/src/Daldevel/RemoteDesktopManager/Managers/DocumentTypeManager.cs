@@ -9,6 +9,7 @@ using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.Utils;
 using Daldevel.RemoteDesktopManager.Core;
 using System.IO;
+using RemoteDesktopManager;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {

@@ -13,5 +13,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= CurrentEngine;
         }
+
+        public static ConnectionEngine MainEngine => CurrentEngine;
+
+        /// <summary>
+        /// The engine named, else the current one (the main one, for the calls that work on shared entries only).
+        /// </summary>
+        public static void AssertNotNull(ref ConnectionEngine engine, bool useMainEngine)
+        {
+            engine ??= useMainEngine ? MainEngine : CurrentEngine;
+        }
     }
 }

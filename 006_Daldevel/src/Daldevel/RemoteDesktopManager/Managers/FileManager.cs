@@ -73,7 +73,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string ResourcesDirectory => Path.Combine(ApplicationDirectory, "Resources");
 
-        public static string TempDirectory => Path.Combine(Path.GetTempPath(), APPLICATION_FOLDER);
+        public static string TempDirectory => CreateDirectory(Path.Combine(Path.GetTempPath(), APPLICATION_FOLDER));
 
         public static string UpdateHistoryFileName => Path.Combine(ApplicationSupportDirectory, "UpdateHistory.xml");
 

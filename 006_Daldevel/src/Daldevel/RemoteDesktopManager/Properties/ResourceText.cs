@@ -57,6 +57,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string ErrorInSave => ResourceText.FromKey(nameof(ErrorInSave));
 
+        public static string TheStoredDocumentIsOverXMbAndWillNotBeSyncedAskAdministratorToUpgradeMax => "The stored document is over {0} MB and will not be synced; ask your administrator to raise the maximum.";
+
+        public static string UnableToRetrieveX => "Unable to retrieve {0}.";
+
         public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
 
         public static string UnableToDisconnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToDisconnectSonicWallVPN));

@@ -79,4 +79,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IConnectionStringService
     {
     }
+
+    public interface IDocumentTypeService : IBaseConnectionTypeService<DocumentConnectionType, DocumentTypeDescriptor>
+    {
+    }
 }

@@ -1,0 +1,16 @@
+using Daldevel.RemoteDesktopManager.Business;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    public static class OfflineManager
+    {
+        /// <summary>
+        /// Whether a document goes into the offline copy: the entry's own choice, else the data source's.
+        /// </summary>
+        public static SynchronizeDocumentToOfflineMode GetSynchronizeDocumentToOfflineMode(ConnectionEngine engine, Connection connection)
+        {
+            var mode = connection.Security.SynchronizeDocumentToOfflineMode;
+            return mode != SynchronizeDocumentToOfflineMode.Default ? mode : engine.DataSourceSettings.SynchronizeDocumentToOfflineMode;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The security part of an entry.
+    /// </summary>
+    public class ConnectionSecurity
+    {
+        public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
+    }
+}

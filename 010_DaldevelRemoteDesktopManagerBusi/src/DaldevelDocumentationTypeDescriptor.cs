@@ -1,0 +1,12 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class DaldevelDocumentationTypeDescriptor : DocumentTypeDescriptor
+    {
+        public DaldevelDocumentationTypeDescriptor()
+            : base(DocumentConnectionType.DaldevelDocumentation)
+        {
+        }
+
+        public override bool SupportEmbedded => true;
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class DefaultDocumentTypeDescriptor : DocumentTypeDescriptor
+    {
+        public DefaultDocumentTypeDescriptor()
+            : base(DocumentConnectionType.ActiveDocument)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public class PowerPointDocumentTypeDescriptor : DocumentTypeDescriptor
+    {
+        public PowerPointDocumentTypeDescriptor()
+            : base(DocumentConnectionType.PowerPoint, "ppt", "pptx")
+        {
+        }
+    }
+}
