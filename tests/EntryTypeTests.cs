@@ -191,5 +191,32 @@ namespace Daldevel.Tests
             File.SetAttributes(file, FileAttributes.Normal);
             File.Delete(file);
         }
+
+        [Fact]
+        public void OverridesOfThisMachineAndOfTheUserReplaceAnEntrysHostAndCredentials()
+        {
+            var service = new ConnectionOverrideService();
+            var engine = Engine();
+            var entry = new Connection { Host = "srv01", HostUserName = "alice" };
+            OptionManager.LoadSensitiveOptions();
+            service.SetLocalConnectionOverrides(new[] { new BaseConnectionOverride { ConnectionID = entry.ID.ToString(), Host = "10.0.0.5" } });
+            ConnectionOverrideManager.ConnectionLocalOverridesSaverString = null;
+            OptionManager.LoadSensitiveOptions();
+
+            Assert.True(service.HasOverride(engine, entry));
+            Assert.False(service.HasCredentialsOverride(entry, engine.Context));
+            Assert.Equal(ConnectionSettingOverrideMode.None, service.GetOverrideMode(engine, entry));
+            service.AddConnectionOverride(engine, entry, new BaseConnectionOverride { UserName = "bob", Password = "pw" }, OverrideMode.Context);
+            Assert.Equal(ConnectionSettingOverrideMode.User, service.GetOverrideMode(engine, entry));
+
+            var copy = new Connection { ID = entry.ID, Host = "srv01", HostUserName = "alice" };
+            service.ApplyOverride(engine, copy, OverrideMode.Template);
+            Assert.Equal(("10.0.0.5", "alice"), (copy.Host, copy.HostUserName));
+            service.ApplyOverride(engine, copy, OverrideMode.Automatic, applyCredentials: false);
+            Assert.Equal("alice", copy.HostUserName);
+            service.ApplyOverride(engine, copy, OverrideMode.Context);
+            Assert.Equal(("10.0.0.5", "bob", "pw"), (copy.Host, copy.HostUserName, copy.HostPassword));
+            Assert.True(service.HasCredentialsOverride(entry, engine.Context, OverrideMode.Automatic));
+        }
     }
 }

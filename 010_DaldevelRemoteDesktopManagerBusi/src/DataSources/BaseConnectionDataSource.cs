@@ -59,5 +59,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         {
             return null;
         }
+
+        /// <summary>
+        /// The signed-in user of the data source.
+        /// </summary>
+        [XmlIgnore]
+        public Managers.ContextSubDataSource Context { get; } = new Managers.ContextSubDataSource();
     }
 }

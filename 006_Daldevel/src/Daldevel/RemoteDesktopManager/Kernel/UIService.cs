@@ -40,6 +40,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
+        /// Shows the overrides of an entry for editing; without a window they stay as they are.
+        /// </summary>
+        public static void EditConnectionOverride(Managers.ConnectionEngine engine, Business.Connection connection, Business.OverrideMode mode)
+        {
+        }
+
+        /// <summary>
         /// Shows a progress message while the action runs; without a window the action simply runs.
         /// </summary>
         public static void ShowWaitProgress(string message, Action action)

@@ -11,6 +11,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public abstract class ConnectionEngine
     {
+        private readonly ContextSubDataSource context = new ContextSubDataSource();
+
         public BaseConnectionDataSource DataSource { get; set; }
 
         public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
@@ -24,7 +26,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return Connections.Find(c => string.Equals(c.ID.ToString(), id, StringComparison.OrdinalIgnoreCase));
         }
 
-        public ConnectionEngineContext Context { get; } = new ConnectionEngineContext();
+        /// <summary>
+        /// The signed-in user of the data source (of the engine itself while it has none).
+        /// </summary>
+        public ContextSubDataSource Context => DataSource?.Context ?? context;
 
         public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
 

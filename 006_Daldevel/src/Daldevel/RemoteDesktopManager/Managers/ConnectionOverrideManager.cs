@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Business;
+
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
@@ -19,6 +21,50 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             ConnectionLocalOverridesSaverString = OptionManager.OptionSensitive.ConnectionLocalOverrides;
+        }
+
+        /// <summary>
+        /// This machine's overrides.
+        /// </summary>
+        public static BaseConnectionOverride[] ConnectionLocalOverrides => BaseConnectionOverride.FromSaverString(ConnectionLocalOverridesSaverString);
+
+        public static void ApplyOverride(ConnectionEngine engine, Connection connection, OverrideMode mode, bool applyCredentials = true)
+        {
+            FindOverride(engine.Context, connection, mode)?.Apply(connection, applyCredentials);
+        }
+
+        /// <summary>
+        /// Shows the overrides of the entry for editing; without a window they stay as they are.
+        /// </summary>
+        public static void EditConnectionOverride(ConnectionEngine engine, Connection connection, OverrideMode mode)
+        {
+            Kernel.UIService.EditConnectionOverride(engine, connection, mode);
+        }
+
+        public static bool HasCredentialsOverride(Connection connection, ContextSubDataSource context, OverrideMode mode = OverrideMode.Template)
+        {
+            return FindOverride(context, connection, mode)?.HasCredentials == true;
+        }
+
+        public static bool HasOverride(ConnectionEngine engine, Connection connection, OverrideMode mode = OverrideMode.Template)
+        {
+            return FindOverride(engine.Context, connection, mode) != null;
+        }
+
+        /// <summary>
+        /// Keeps this machine's overrides in the sensitive options and saves them.
+        /// </summary>
+        public static void SetLocalConnectionOverrides(BaseConnectionOverride[] localOverrides)
+        {
+            ConnectionLocalOverridesSaverString = BaseConnectionOverride.ToSaverString(localOverrides);
+            OptionManager.OptionSensitive.ConnectionLocalOverrides = ConnectionLocalOverridesSaverString;
+            OptionManager.SaveOptionsSensitive();
+        }
+
+        private static BaseConnectionOverride FindOverride(ContextSubDataSource context, Connection connection, OverrideMode mode)
+        {
+            var userOverride = mode == OverrideMode.Template ? null : context.UserOverride.GetConnectionOverride(connection, mode);
+            return userOverride ?? (mode == OverrideMode.Context ? null : BaseConnectionOverride.Find(ConnectionLocalOverridesSaverString, connection));
         }
     }
 }

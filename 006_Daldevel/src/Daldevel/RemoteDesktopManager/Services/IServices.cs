@@ -83,4 +83,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IDocumentTypeService : IBaseConnectionTypeService<DocumentConnectionType, DocumentTypeDescriptor>
     {
     }
+
+    public interface IConnectionOverrideService
+    {
+    }
 }

@@ -1,9 +1,9 @@
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// What the signed-in user of an engine's data source may do.
+    /// The signed-in user of a data source (or of one of its vaults): what the user may do and the user's overrides.
     /// </summary>
-    public class ConnectionEngineContext
+    public class ContextSubDataSource
     {
         /// <summary>
         /// Passwords may be typed into sessions and tools.
@@ -11,5 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public bool AllowSendKeyPassword { get; set; }
 
         public Business.Entities.UserEntity User { get; set; } = new Business.Entities.UserEntity();
+
+        public UserConnectionOverrides UserOverride { get; } = new UserConnectionOverrides();
     }
 }
