@@ -28,5 +28,27 @@ namespace Daldevel.Utils
         {
             return Path.Combine(path1 ?? string.Empty, path2 ?? string.Empty);
         }
+
+        /// <summary>
+        /// The path without the characters that a path cannot hold, and without surrounding blanks and quotes.
+        /// </summary>
+        public static string TrimIllegalPathChars(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return path;
+
+            return new string(path.Where(c => Array.IndexOf(Path.GetInvalidPathChars(), c) < 0).ToArray()).Trim().Trim('"');
+        }
+
+        public static string GetExtension(string fileName)
+        {
+            return Path.GetExtension(fileName);
+        }
+
+        public static void SetFileReadOnly(string fileName, bool readOnly)
+        {
+            if (File.Exists(fileName))
+                new FileInfo(fileName).IsReadOnly = readOnly;
+        }
     }
 }

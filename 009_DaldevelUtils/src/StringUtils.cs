@@ -47,5 +47,10 @@ namespace Daldevel.Utils
         {
             return Guid.TryParse(value, out var guid) ? guid : null;
         }
+
+        public static string FromBytes(byte[] bytes)
+        {
+            return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
+        }
     }
 }

@@ -203,5 +203,31 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return PAM;
         }
+
+        /// <summary>
+        /// The name with its variables expanded.
+        /// </summary>
+        public string GetNameExpanded(RemoteDesktopManager.Managers.ConnectionEngine engine)
+        {
+            return RemoteDesktopManager.Managers.VariableManager.ExpandVariables(engine, Name);
+        }
+
+        public string ConnectionSubType { get; set; }
+
+        public string Host { get; set; }
+
+        public PowerShellConnection PowerShell { get; set; } = new PowerShellConnection();
+
+        [System.Xml.Serialization.XmlIgnore]
+        public TempConnectionData TempConnectionData { get; set; } = new TempConnectionData();
+
+        public ToolConnection Tools { get; set; } = new ToolConnection();
+
+        public GroupDetails GroupDetails { get; set; } = new GroupDetails();
+
+        public DocumentConnection Document { get; set; } = new DocumentConnection();
+
+        [System.Xml.Serialization.XmlIgnore]
+        public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
     }
 }

@@ -38,5 +38,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public void SetCustomField5ValueOrSensitive(string value) => this.CustomField5Value = value;
 
         public bool CustomField1Hidden { get; set; }
+        public string ConnectionSubType { get; set; }
+
+        public string ContactPassword { get; set; }
+
+        public ContactConnectionType ContactType { get; set; }
     }
 }

@@ -10,5 +10,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         public SecurityRoleOverride RoleOverride { get; set; }
 
         public List<ConnectionPermission> Permissions { get; set; } = [];
+        public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
     }
 }

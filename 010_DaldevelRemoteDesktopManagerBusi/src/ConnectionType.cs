@@ -12,6 +12,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         Group,
         RDPConfigured,
         SSHShell,
-        PAM
+        PAM,
+        Contact,
+        Skype,
+        MacroTool,
+        Document
     }
 }

@@ -10,5 +10,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string Password { get; set; }
 
         public string UserName { get; set; }
+        public string ConnectionSubType { get; set; }
+
+        public CredentialResolverConnectionType CredentialType { get; set; }
     }
 }

@@ -94,7 +94,19 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum DefaultEntryAction
     {
         Ask,
-        View
+        View,
+        Default,
+        OpenEmail,
+        OpenContact,
+        OpenPassword,
+        RunMacro,
+        CreateMacroTool,
+        EditMacro,
+        EditConnectionInformation,
+        ExternalTool,
+        Properties,
+        Credentials,
+        Launch
     }
 
     public enum DisconnectAction
@@ -197,7 +209,19 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum OpenConnectionMode
     {
-        OpenEmbedded
+        OpenEmbedded,
+        Default,
+        OpenEmail,
+        OpenNewWindow,
+        ShowPassword,
+        Run,
+        CreateMacroTool,
+        EditMacro,
+        ConnectionProperties,
+        EditProperties,
+        EditConnection,
+        Launch,
+        Reload
     }
 
     public enum PasswordManagerProFilterMode

@@ -44,5 +44,26 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             if (ID == Guid.Empty)
                 ID = Guid.NewGuid();
         }
+
+        /// <summary>
+        /// Gives a new data source of this kind its usual settings; the base kind has none.
+        /// </summary>
+        public virtual void SetDefaultSettings()
+        {
+        }
+
+        /// <summary>
+        /// The content of an entry's attachment; the kinds of data source in the build keep no attachments.
+        /// </summary>
+        public virtual byte[] LoadAttachment(string connectionID, PrivateAttachmentType type)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The signed-in user of the data source.
+        /// </summary>
+        [XmlIgnore]
+        public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
     }
 }

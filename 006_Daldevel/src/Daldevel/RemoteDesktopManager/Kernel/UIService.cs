@@ -32,6 +32,28 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             callback(Array.Empty<string>());
         }
 
+        /// <summary>
+        /// Shows the credentials of a contact for editing; without a window they stay as they are.
+        /// </summary>
+        public static void EditContactCredentials(Managers.ConnectionEngine engine, Business.Connection connection, Business.CredentialInfo credentialInfo, bool isViewMode)
+        {
+        }
+
+        /// <summary>
+        /// Shows the overrides of an entry for editing; without a window they stay as they are.
+        /// </summary>
+        public static void EditConnectionOverride(Managers.ConnectionEngine engine, Business.Connection connection, Business.OverrideMode mode)
+        {
+        }
+
+        /// <summary>
+        /// Shows a progress message while the action runs; without a window the action simply runs.
+        /// </summary>
+        public static void ShowWaitProgress(string message, Action action)
+        {
+            action();
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

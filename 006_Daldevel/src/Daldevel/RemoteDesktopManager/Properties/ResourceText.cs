@@ -47,6 +47,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class BusinessResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(BusinessResources));
+
+        public static string SkypeInstallationPathLabel => ResourceText.FromKey(nameof(SkypeInstallationPathLabel));
     }
 
     public static class MsgResources
@@ -54,6 +56,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(MsgResources));
 
         public static string ErrorInSave => ResourceText.FromKey(nameof(ErrorInSave));
+
+        public static string TheStoredDocumentIsOverXMbAndWillNotBeSyncedAskAdministratorToUpgradeMax => "The stored document is over {0} MB and will not be synced; ask your administrator to raise the maximum.";
+
+        public static string UnableToRetrieveX => "Unable to retrieve {0}.";
 
         public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
 

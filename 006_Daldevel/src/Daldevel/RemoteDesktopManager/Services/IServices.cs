@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {
@@ -40,6 +41,50 @@ namespace Daldevel.RemoteDesktopManager.Services
     }
 
     public interface ITerminalScriptService
+    {
+    }
+
+    public interface IBaseConnectionTypeService
+    {
+        IConnectionTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface IBaseConnectionTypeService<TConnectionType, TDescriptor> : IBaseConnectionTypeService
+    {
+        new TDescriptor[] Descriptors { get; }
+    }
+
+    public interface IContactTypeService
+    {
+        ContactTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface IDataSourceTypeService
+    {
+    }
+
+    public interface IInstallationPathService
+    {
+    }
+
+    public interface ISupportService
+    {
+        bool IsSupported(IConnectionTypeDescriptor descriptor);
+    }
+
+    public interface ISessionToolTypeService : IBaseConnectionTypeService<SessionToolConnectionType, SessionToolConnectionTypeDescriptor>
+    {
+    }
+
+    public interface IConnectionStringService
+    {
+    }
+
+    public interface IDocumentTypeService : IBaseConnectionTypeService<DocumentConnectionType, DocumentTypeDescriptor>
+    {
+    }
+
+    public interface IConnectionOverrideService
     {
     }
 }

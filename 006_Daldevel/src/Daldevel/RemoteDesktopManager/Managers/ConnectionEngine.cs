@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
+    /// Engine.ConnectionEngine.
+    /// </summary>
+    public abstract class ConnectionEngine
+    {
+        private readonly ContextSubDataSource context = new ContextSubDataSource();
+
+        public BaseConnectionDataSource DataSource { get; set; }
+
+        public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
+
+        public List<Connection> Connections { get; } = new List<Connection>();
+
+        public DataSourceSettings DataSourceSettings { get; } = new DataSourceSettings();
+
+        public Connection FindConnection(string id)
+        {
+            return Connections.Find(c => string.Equals(c.ID.ToString(), id, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// The signed-in user of the data source (of the engine itself while it has none).
+        /// </summary>
+        public ContextSubDataSource Context => DataSource?.Context ?? context;
+
+        public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+
+        public bool AllowOffline(OfflineMode mode)
+        {
+            return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
+        }
+    }
+}

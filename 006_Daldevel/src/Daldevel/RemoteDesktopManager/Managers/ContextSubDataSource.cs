@@ -1,0 +1,17 @@
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The signed-in user of a data source (or of one of its vaults): what the user may do and the user's overrides.
+    /// </summary>
+    public class ContextSubDataSource
+    {
+        /// <summary>
+        /// Passwords may be typed into sessions and tools.
+        /// </summary>
+        public bool AllowSendKeyPassword { get; set; }
+
+        public Business.Entities.UserEntity User { get; set; } = new Business.Entities.UserEntity();
+
+        public UserConnectionOverrides UserOverride { get; } = new UserConnectionOverrides();
+    }
+}
