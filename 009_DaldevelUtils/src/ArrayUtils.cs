@@ -21,5 +21,10 @@ namespace Daldevel.Utils
         {
             values.RemoveAll(match);
         }
+
+        public static T[] ToSingleArray<T>(this T value)
+        {
+            return new[] { value };
+        }
     }
 }

@@ -121,5 +121,77 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             return clone;
         }
+
+        public SyncConnection Sync { get; set; } = new SyncConnection();
+
+        public string Host { get; set; }
+
+        /// <summary>
+        /// Other hosts of the entry, separated by semicolons.
+        /// </summary>
+        public string AlternateHosts { get; set; }
+
+        public VMRCConnection VMRC { get; set; } = new VMRCConnection();
+
+        /// <summary>
+        /// The ID of the synchronizer entry that made the entry; empty for an entry made by hand.
+        /// </summary>
+        public string CreationSource { get; set; }
+
+        public string Status { get; set; }
+
+        public string StatusMessage { get; set; }
+
+        [XmlIgnore]
+        public OfflineAction OfflineAction { get; set; }
+
+        public string CredentialRepositoryID { get; set; }
+
+        public string CredentialConnectionID { get; set; }
+
+        public string CredentialConnectionGroup { get; set; }
+
+        public string CredentialDynamicDescription { get; set; }
+
+        public string CredentialDynamicValue { get; set; }
+
+        public string CredentialPrivateVaultSearchString { get; set; }
+
+        /// <summary>
+        /// The ID of the entry that holds this one as a sub-entry.
+        /// </summary>
+        public string ParentID { get; set; }
+
+        /// <summary>
+        /// The entries that this one holds inside itself (the legacy form of sub-entries).
+        /// </summary>
+        public List<Connection> Children { get; set; } = new List<Connection>();
+
+        [XmlIgnore]
+        public TempConnectionData TempConnectionData { get; set; } = new TempConnectionData();
+
+        [XmlIgnore]
+        public string IDString => this.ID.ToString();
+
+        /// <summary>
+        /// The entry's folder paths (Group holds them separated by semicolons).
+        /// </summary>
+        [XmlIgnore]
+        public string[] Groups => (this.Group ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries);
+
+        [XmlIgnore]
+        public string GroupMain => this.Group ?? string.Empty;
+
+        [XmlIgnore]
+        public bool IsSubConnection => !string.IsNullOrEmpty(this.ParentID);
+
+        [XmlIgnore]
+        public bool IsChildLegacy => this.TempConnectionData.ParentLegacy != null;
+
+        public void RemoveChildLegacy(Connection child)
+        {
+            this.Children.Remove(child);
+            child.TempConnectionData.ParentLegacy = null;
+        }
     }
 }

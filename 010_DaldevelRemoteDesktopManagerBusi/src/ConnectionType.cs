@@ -8,6 +8,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         Credential,
         Note,
         PasswordEchoNet,
-        Web
+        Web,
+        Group,
+        VirtualGroup,
+        SynchronizerGroup,
+        Synchronizer,
+        RDP,
+        RDPConfigured,
+        VMRC
     }
 }

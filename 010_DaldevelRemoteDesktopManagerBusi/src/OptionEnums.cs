@@ -364,7 +364,10 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum WaitProgressMode
     {
-        WindowsPropertySheetAnimation
+        WindowsPropertySheetAnimation,
+        Cancellable,
+        MarqueeProgressBar,
+        Percentage
     }
 
     public enum WebBrowserApplication

@@ -9,6 +9,17 @@ namespace Daldevel.RemoteDesktopManager.Business
         UserName,
         Password,
         Notes,
-        Url
+        Url,
+        SessionName,
+        Host,
+        Group,
+        AlternateHosts,
+        BitwardenSessionName,
+        BitwardenHostIP,
+        BitwardenUsername,
+        BitwardenPassword,
+        BitwardenOTPInformation,
+        BitwardenSshPrivateKey,
+        BitwardenDescription
     }
 }

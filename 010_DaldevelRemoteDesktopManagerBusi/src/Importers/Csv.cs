@@ -19,11 +19,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
         /// Reads a comma-separated file; values may be quoted and hold commas and line ends. With a header, the first
         /// line names the columns; without one, every line is a row and the header is empty.
         /// </summary>
-        public static Csv Load(string fileName, bool hasHeader)
+        public static Csv Load(string fileName, bool hasHeader, string delimiter = ",")
         {
             var records = new List<string[]>();
             using (var reader = new StreamReader(fileName))
-            using (var parser = new CsvParser(reader, new CsvConfiguration(CultureInfo.InvariantCulture)))
+            using (var parser = new CsvParser(reader, new CsvConfiguration(CultureInfo.InvariantCulture) { Delimiter = delimiter }))
             {
                 while (parser.Read())
                 {

@@ -28,6 +28,20 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
         {
         }
 
+        /// <summary>
+        /// One field of the generic CSV import: the entry's field (a name like Host, or Container.Property) and what
+        /// fills it, where $column$ stands for the row's value in that column.
+        /// </summary>
+        public CsvImportMapping(string field, string mappingField)
+        {
+            this.Field = field;
+            this.MappingField = mappingField;
+        }
+
+        public string Field { get; }
+
+        public string MappingField { get; set; }
+
         public string CustomFieldsFieldName { get; }
 
         public string DescriptionFieldName { get; }

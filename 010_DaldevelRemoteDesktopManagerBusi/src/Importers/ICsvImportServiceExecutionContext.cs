@@ -1,4 +1,3 @@
-using Daldevel.RemoteDesktopManager.Business.Vaults;
 
 namespace Daldevel.RemoteDesktopManager.Business.Importers
 {

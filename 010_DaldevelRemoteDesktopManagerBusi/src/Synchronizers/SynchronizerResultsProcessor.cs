@@ -1,6 +1,5 @@
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business.Importers;
-using Daldevel.RemoteDesktopManager.DataSources;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.Utils;
 

@@ -47,11 +47,41 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class BusinessResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(BusinessResources));
+
+        public static string LogMessage_SyncAddedConnectionX => "Added the entry {0}";
+
+        public static string LogMessage_SyncAddedItemIDConnectionX => "Matched the existing entry {0}";
+
+        public static string LogMessage_SyncDeletedConnectionX => "Deleted the entry {0}";
+
+        public static string LogMessage_SyncExpiredConnectionX => "Expired the entry {0}";
+
+        public static string LogMessage_SyncMovedConnectionXToY => "Moved the entry {0} to {1}";
+
+        public static string LogMessage_SyncUpdatedConnectionX => "Updated the entry {0}";
     }
 
     public static class MsgResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(MsgResources));
+
+        public static string AnUnexpectedErrorHasOccuredPleaseCheckTheExecutionLog => ResourceText.FromKey(nameof(AnUnexpectedErrorHasOccuredPleaseCheckTheExecutionLog));
+
+        public static string Deleting => ResourceText.FromKey(nameof(Deleting));
+
+        public static string FetchingX => "Fetching {0}...";
+
+        public static string LoadingAccountList => ResourceText.FromKey(nameof(LoadingAccountList));
+
+        public static string Moving => ResourceText.FromKey(nameof(Moving));
+
+        public static string Saving => ResourceText.FromKey(nameof(Saving));
+
+        public static string ThisEntryIsExpired => ResourceText.FromKey(nameof(ThisEntryIsExpired));
+
+        public static string UnableToConnectToTheVMwareServerPleaseCheckTheApplicationLogs => ResourceText.FromKey(nameof(UnableToConnectToTheVMwareServerPleaseCheckTheApplicationLogs));
+
+        public static string UnableToRetrieveXCredentials => "Unable to retrieve the {0} credentials";
 
         public static string ErrorInSave => ResourceText.FromKey(nameof(ErrorInSave));
 
@@ -74,6 +104,18 @@ namespace Daldevel.RemoteDesktopManager.Properties
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
+        public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
+
+        public static string lblAdding => ResourceText.FromKey(nameof(lblAdding));
+
+        public static string lblExpiring => ResourceText.FromKey(nameof(lblExpiring));
+
+        public static string lblRemoteMachines => ResourceText.FromKey(nameof(lblRemoteMachines));
+
+        public static string lblSynchronizer => ResourceText.FromKey(nameof(lblSynchronizer));
+
+        public static string lblUpdating => ResourceText.FromKey(nameof(lblUpdating));
+
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
 
         public static string lblSecureNotes => ResourceText.FromKey(nameof(lblSecureNotes));
@@ -81,5 +123,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));
 
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
+    }
+
+    public static class StaticResources
+    {
+        public static string Bitwarden => "Bitwarden";
     }
 }

@@ -1,0 +1,12 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of a folder entry.
+    /// </summary>
+    public enum GroupConnectionType
+    {
+        Unknown,
+        Normal,
+        SqlServer
+    }
+}

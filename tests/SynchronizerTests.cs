@@ -1,0 +1,175 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.Synchronizers;
+
+namespace Daldevel.Tests
+{
+    // The synchronizers' caller hands in its execution context: this one keeps the data source's entries in a list.
+    class SyncContext : ISynchronizerExecutionContext
+    {
+        public readonly List<Connection> Entries = new List<Connection>();
+        public readonly List<string> Messages = new List<string>();
+
+        public bool AllowVirtualGroups => false;
+        public void AddLog(Connection source, string message) { }
+        public Connection? ApplyVariables(Connection connection) => connection;
+        public void BeginBatch() { }
+        public void EndBatch() { }
+        public bool CanProcessResults(SyncConnectionResult result) => true;
+        public Connection? CreateDefaultTypeTemplate(GroupConnectionType type, string groupPath) => new Connection { ConnectionType = ConnectionType.Group, Group = groupPath };
+        public Connection? CreateGroupConnection(string groupPath) => new Connection { ConnectionType = ConnectionType.Group, Group = groupPath, Name = groupPath.Split('\\').Last() };
+        public void DeleteConnection(Connection connection) => Entries.Remove(connection);
+        public string ExpandEnvironmentVariables(string value) => Environment.ExpandEnvironmentVariables(value);
+        public Connection? FindConnectionGroup(string groupPath) => Entries.FirstOrDefault(c => c.ConnectionType == ConnectionType.Group && c.Group == groupPath);
+        public Connection[] GetAllConnections() => Entries.ToArray();
+        public OTPInfo? GetConfiguredOTPInfo(Connection connection) => connection.OTP.Key == null ? null : new OTPInfo { Key = connection.OTP.Key };
+        public Connection[] GetConnectionsFromCreationSource(string creationSource) => Entries.Where(c => c.CreationSource == creationSource).ToArray();
+        public IEnumerable<Connection> GetConnectionsInGroup(string group, bool excludeGroup) => Entries.Where(c => c.Group.StartsWith(group + "\\") || !excludeGroup && c.Group == group).ToArray();
+        public string GetNameExpanded(Connection connection) => connection.Name;
+        public Connection[] GetSubConnections(Connection connection) => Entries.Where(c => c.ParentID == connection.IDString).ToArray();
+        public bool HasSubConnections(Connection connection) => GetSubConnections(connection).Length > 0;
+        public void HideProgress() { }
+        public bool IsGroupDuplicate(Connection connection) => false;
+        public bool IsMassSavingAllowed() => false;
+        public void LogDebug(string message) { }
+        public void LogDebug(Exception exception) { }
+        public void LogError(Exception ex) => Messages.Add(ex.Message);
+        public void LogInfo(string message) { }
+        public void MoveSubConnections(Connection connection) { }
+        public void PostProcessAction(SyncConnectionResult result) { }
+        public void Refresh() { }
+        public bool SaveConnection(Connection connection)
+        {
+            if (!Entries.Contains(connection))
+                Entries.Add(connection);
+            return true;
+        }
+        public void SaveConnections(Connection[] connectionsToSave) => connectionsToSave.ToList().ForEach(c => SaveConnection(c));
+        public bool ShowMatchingDialog(List<SyncMatchEntry> entries, out List<SyncMatchEntry> selectedEntries)
+        {
+            selectedEntries = entries;
+            return true;
+        }
+        public void ShowProgress(string message, int current, int total) { }
+        public void ShowWaitProgress(string v, WaitProgressMode statusbar) { }
+        public string[] SplitGroupPath(string groupPath) => groupPath.Split('\\');
+        public void UnParentSubConnections(Connection[] connections) => connections.ToList().ForEach(c => c.ParentID = null);
+        public Connection CreateFromTemplate(string templateId, bool allowEmpty, ConnectionType defaultType) => new Connection { ConnectionType = defaultType, Description = "from " + templateId };
+        public Connection CreateConnectionByTypeName(string connectionTypeName, string subType) => new Connection { ConnectionType = Enum.Parse<ConnectionType>(connectionTypeName) };
+        public Connection FindTemplateByName(string name) => null;
+        public void SetHostPort(Connection connection, int port) => connection.Host += ":" + port;
+        public void SetConnectionSubType(Connection connection, string entrySubType) { }
+        public bool SetPropertyDirect(object source, string containerName, string propertyName, object value)
+        {
+            var target = containerName == "" ? source : source.GetType().GetProperty(containerName)?.GetValue(source);
+            var property = target?.GetType().GetProperty(propertyName);
+            property?.SetValue(target, value);
+            return property != null;
+        }
+        public void ShowErrorMessage(string message) => Messages.Add(message);
+        public void LogSilentError(string message) => Messages.Add(message);
+        public void LogSilentError(Exception exception) => Messages.Add(exception.Message);
+        public void LogSilentErrorWithoutErrorHandling(Exception exception) => Messages.Add(exception.Message);
+        public Connection CreateConnectionInstance(ConnectionType connectionType) => new Connection { ConnectionType = connectionType };
+    }
+
+    public class SynchronizerTests : IDisposable
+    {
+        readonly string folder = Directory.CreateTempSubdirectory("rdm-sync-").FullName;
+        readonly SyncContext context = new SyncContext();
+
+        public void Dispose() => Directory.Delete(folder, true);
+
+        static SyncConnectionLog Run(SynchronizerBase synchronizer, Connection syncEntry)
+        {
+            var result = new SyncConnectionResult(1, "local", "default");
+            synchronizer.Sync(result, syncEntry);
+            return SynchronizerResultsProcessor.ProcessResult(synchronizer.Context, result);
+        }
+
+        Connection Entry(string name) => context.Entries.Single(c => c.Name == name);
+
+        [Fact]
+        public void CsvSynchronizerAddsThenDeletesWhatTheFileNoLongerHas()
+        {
+            var file = Path.Combine(folder, "servers.csv");
+            File.WriteAllText(file, "Name,Host,Port,ConnectionType,Group,UserName,Password,Description,VMRC.VMName\n" +
+                "web01,10.0.0.1,3390,RDP,Web,alice,s3cret,front,vm-web\n" +
+                "db01,10.0.0.2,,RDP,,bob,pw,,\n");
+            var syncEntry = new Connection { Name = "CSV", ConnectionType = ConnectionType.Synchronizer };
+            syncEntry.Sync.FileName = file;
+            syncEntry.Sync.DestinationGroup = "Servers";
+            syncEntry.Sync.EntryMismatchAction = SyncEntryMismatchAction.Delete;
+
+            var log = Run(new CsvSynchronizer(context), syncEntry);
+
+            var web = Entry("web01");
+            Assert.Equal((ConnectionType.RDP, "Servers\\Web", "10.0.0.1:3390", "alice", "s3cret", "front"), (web.ConnectionType, web.Group, web.Host, web.HostUserName, web.HostPassword, web.Description));
+            Assert.Equal(syncEntry.IDString, web.CreationSource);
+            Assert.Equal("Servers", Entry("db01").Group);
+            Assert.Equal(new[] { "Servers", "Servers\\Web" }, context.Entries.Where(c => c.ConnectionType == ConnectionType.Group).Select(c => c.Group).Order());
+            Assert.Contains("Added the entry web01", log.Message);
+            Assert.Equal("vm-web", web.VMRC.VMName);
+
+            File.WriteAllText(file, "Name,Host,ConnectionType,Group\nweb01,10.0.0.1,RDP,Web\napp01,10.0.0.3,RDP,\n");
+            log = Run(new CsvSynchronizer(context), syncEntry);
+
+            Assert.Same(web, Entry("web01"));
+            Assert.DoesNotContain(context.Entries, c => c.Name == "db01");
+            Assert.Equal("Servers", Entry("app01").Group);
+            Assert.Equal($"Found entries: 2{Environment.NewLine}Deleted the entry db01{Environment.NewLine}Added the entry app01", log.Message);
+        }
+
+        [Fact]
+        public void CsvSynchronizerReportsAMissingFile()
+        {
+            var syncEntry = new Connection();
+            syncEntry.Sync.FileName = Path.Combine(folder, "missing.csv");
+
+            var log = Run(new CsvSynchronizer(context), syncEntry);
+
+            Assert.Equal("", log.Message);
+            Assert.Equal(2, context.Messages.Count);
+        }
+
+        // The entries that a synchronizer made before and no longer finds are moved or expired as the entry says.
+        [Theory]
+        [InlineData(SyncEntryMismatchAction.Move)]
+        [InlineData(SyncEntryMismatchAction.Expire)]
+        public void ResultsProcessorMovesOrExpiresMismatchedEntries(SyncEntryMismatchAction mismatchAction)
+        {
+            var syncEntry = new Connection();
+            syncEntry.Sync.EntryMismatchAction = mismatchAction;
+            syncEntry.Sync.EntryMismatchDestinationGroup = "Old";
+            var gone = new Connection { Name = "gone", Group = "A;B", CreationSource = syncEntry.IDString };
+            context.Entries.Add(gone);
+            var synchronizer = new CsvSynchronizer(context);
+            var result = new SyncConnectionResult(1, "local", "default") { CompletedTaskCount = 1 };
+            result.AddAction(synchronizer.CompareConnections(syncEntry, [new Connection { Name = "kept" }]));
+
+            var log = SynchronizerResultsProcessor.ProcessResult(context, result);
+
+            Assert.Equal("", gone.CreationSource);
+            if (mismatchAction == SyncEntryMismatchAction.Move)
+            {
+                Assert.Equal("Old\\A;Old\\B", gone.Group);
+                Assert.Contains("Moved the entry gone to Old", log.Message);
+            }
+            else
+            {
+                Assert.Equal(("{7B926104-9C7E-4c91-BDAC-DFCCC36B8D70}", "This entry is expired"), (gone.Status, gone.StatusMessage));
+                Assert.Contains("Expired the entry gone", log.Message);
+            }
+            Assert.Contains("Added the entry kept", log.Message);
+        }
+
+        [Fact]
+        public void ResultsProcessorWaitsForAllTasks()
+        {
+            var result = new SyncConnectionResult(2, "local", "default") { CompletedTaskCount = 1 };
+            result.AddAction(new SyncConnectionAction(new Connection()) { NewConnections = [new Connection()] });
+
+            Assert.Equal("", SynchronizerResultsProcessor.ProcessResult(context, result).Message);
+            Assert.Empty(context.Entries);
+        }
+    }
+}
