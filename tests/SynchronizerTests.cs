@@ -4,10 +4,17 @@ using Daldevel.RemoteDesktopManager.Business.Synchronizers;
 namespace Daldevel.Tests
 {
     // The synchronizers' caller hands in its execution context: this one keeps the data source's entries in a list.
-    class SyncContext : ISynchronizerExecutionContext
+    class SyncContext : IBitwardenSynchronizerExecutionContext
     {
         public readonly List<Connection> Entries = new List<Connection>();
         public readonly List<string> Messages = new List<string>();
+        public readonly List<string> Tags = new List<string>();
+
+        public void AddTag(string tag, Connection connection) => Tags.Add(connection.Name + ":" + tag);
+        public string[] GetFolders(BitwardenCredentialMode credentialMode, bool isInitialized, PasswordManagerAccess.Bitwarden.Vault vault) => vault.Accounts.Select(a => a.Folder).Distinct().ToArray();
+        public string GetBitwardenDeviceId() => "device-1";
+        public void ShowWaitProgress(string message) { }
+        public void HideWaitProgress() { }
 
         public bool AllowVirtualGroups => false;
         public void AddLog(Connection source, string message) { }
@@ -117,6 +124,70 @@ namespace Daldevel.Tests
             Assert.DoesNotContain(context.Entries, c => c.Name == "db01");
             Assert.Equal("Servers", Entry("app01").Group);
             Assert.Equal($"Found entries: 2{Environment.NewLine}Deleted the entry db01{Environment.NewLine}Added the entry app01", log.Message);
+        }
+
+        const string sshKey = @"{""id"":""k1"",""type"":5,""name"":""deploy key"",""sshKey"":{""privateKey"":""-----BEGIN KEY-----""}}";
+        const string vault = @"{""profile"":{""organizations"":[{""id"":""o1"",""name"":""Acme""}]},
+            ""folders"":[{""id"":""f1"",""name"":""Servers/Linux""}], ""collections"":[{""id"":""c1"",""name"":""Ops"",""organizationId"":""o1""}],
+            ""ciphers"":[{""id"":""a1"",""type"":1,""name"":""db"",""folderId"":""f1"",""notes"":""main"",
+                ""login"":{""username"":""root"",""password"":""PASSWORD"",""totp"":""otpauth://totp/db?secret=jbsw y3dp&issuer=x"",""uris"":[{""uri"":""ssh://db.test""}]}},
+              {""id"":""a2"",""type"":1,""name"":""router"",""collectionIds"":[""c1""],""login"":{""username"":""admin"",""password"":""pw""}}, " + sshKey + "]}";
+
+        [Fact]
+        public void BitwardenSynchronizerMakesCredentialsUnderFoldersAndCollections()
+        {
+            var password = "s3cret";
+            using var server = new LocalServer((request, body) => request.Url.AbsolutePath switch
+            {
+                "/identity/connect/token" => body.Contains("client_secret=good") ? (200, @"{""access_token"":""t1""}") : (400, "{}"),
+                "/api/sync" => (200, vault.Replace("PASSWORD", password)),
+                "/api/ciphers/k1" => (200, sshKey),
+                _ => (404, ""),
+            });
+            var syncEntry = new Connection { Name = "Bitwarden" };
+            syncEntry.Sync.BitwardenHostMode = BitwardenHostMode.Custom;
+            syncEntry.Sync.BitwardenCustomUrl = server.Url;
+            (syncEntry.Sync.BitwardenClientID, syncEntry.Sync.BitwardenClientSecret) = ("user.1", "good");
+            syncEntry.Sync.DestinationGroup = "Bitwarden";
+            syncEntry.Sync.BitwardenCreateTags = true;
+            var synchronizer = new BitwardenSynchronizer(context);
+
+            var log = Run(synchronizer, syncEntry);
+
+            var db = Entry("db");
+            Assert.Equal((ConnectionType.Credential, "Bitwarden\\My Vault\\Servers\\Linux", "root", "s3cret", "main", "JBSWY3DP", "ssh://db.test", "a1"),
+                (db.ConnectionType, db.Group, db.HostUserName, db.HostPassword, db.Description, db.OTP.Key, db.HostUrl, db.SynchronizedItemID));
+            Assert.Equal("Bitwarden\\Acme\\Ops", Entry("router").Group);
+            Assert.Equal(new[] { "router:Ops", "router:Acme" }, context.Tags);
+            Assert.Contains(context.Entries, c => c.ConnectionType == ConnectionType.Group && c.Group == "Bitwarden\\My Vault\\Servers\\Linux");
+            Assert.Contains("GET /api/sync Bearer t1", server.Requests);
+            Assert.Contains("Added the entry router", log.Message);
+
+            // Only the folder's logins, and the changed password updates the entry.
+            password = "changed";
+            syncEntry.Sync.BitwardenFolders = ["Servers"];
+            syncEntry.Sync.EntryMismatchAction = SyncEntryMismatchAction.Delete;
+            log = Run(synchronizer, syncEntry);
+
+            Assert.Equal("changed", Entry("db").HostPassword);
+            Assert.DoesNotContain(context.Entries, c => c.Name == "router");
+            Assert.Contains("Updated the entry db", log.Message);
+
+            Assert.Equal("-----BEGIN KEY-----", synchronizer.BitwardenManager.GetSshKey("k1", "user.1", "good", "", BitwardenHostMode.Custom, server.Url).Result.PrivateKey);
+            Assert.Null(synchronizer.BitwardenManager.GetAccount("a9", "user.1", "good", "", BitwardenHostMode.Custom, server.Url).Result);
+
+            syncEntry.Sync.BitwardenClientSecret = "bad";
+            Assert.Equal("", Run(synchronizer, syncEntry).Message);
+            Assert.Equal("Unable to retrieve the Bitwarden credentials", context.Messages.Last());
+        }
+
+        [Theory]
+        [InlineData("otpauth://totp/x?issuer=y&secret=abcd==", "ABCD")]
+        [InlineData("otpauth://totp/x?issuer=y", "")]
+        [InlineData(" jbsw-y3dp ", "JBSWY3DP")]
+        public void BitwardenSecretIsTheBase32Key(string totp, string secret)
+        {
+            Assert.Equal(secret, BitwardenManager.ExtractSecret(totp));
         }
 
         [Fact]
