@@ -4,7 +4,7 @@ using Daldevel.RemoteDesktopManager.Business.Synchronizers;
 namespace Daldevel.Tests
 {
     // The synchronizers' caller hands in its execution context: this one keeps the data source's entries in a list.
-    class SyncContext : IBitwardenSynchronizerExecutionContext
+    class SyncContext : IBitwardenSynchronizerExecutionContext, IVMWareSynchronizerExecutionContext
     {
         public readonly List<Connection> Entries = new List<Connection>();
         public readonly List<string> Messages = new List<string>();
@@ -15,6 +15,8 @@ namespace Daldevel.Tests
         public string GetBitwardenDeviceId() => "device-1";
         public void ShowWaitProgress(string message) { }
         public void HideWaitProgress() { }
+        public Connection? FindConnection(Guid id) => Entries.FirstOrDefault(c => c.ID == id);
+        public VMWareConsoleType GetVMWareConsoleType(Connection syncConnection) => VMWareConsoleType.Fusion;
 
         public bool AllowVirtualGroups => false;
         public void AddLog(Connection source, string message) { }
@@ -188,6 +190,86 @@ namespace Daldevel.Tests
         public void BitwardenSecretIsTheBase32Key(string totp, string secret)
         {
             Assert.Equal(secret, BitwardenManager.ExtractSecret(totp));
+        }
+
+        [Fact]
+        public void VMwareRestSynchronizerMakesRdpEntriesOfTheGuestAddresses()
+        {
+            using var server = new LocalServer((request, body) => request.HttpMethod == "GET" && request.Headers["vmware-api-session-id"] != "s1" ? (401, "") : (request.HttpMethod + " " + request.Url.PathAndQuery) switch
+            {
+                "POST /api/session" => request.Headers["Authorization"] == "Basic " + Convert.ToBase64String("admin:pw"u8.ToArray()) ? (201, "\"s1\"") : (401, ""),
+                "GET /api/vcenter/vm?datacenters=dc-1&" => (200, @"[{""vm"":""vm-1"",""name"":""web01""},{""vm"":""vm-2"",""name"":""test-db""},{""vm"":""vm-3"",""name"":""app01""}]"),
+                "GET /api/vcenter/folder?datacenters=dc-1&type=VIRTUAL_MACHINE" => (200, @"[{""folder"":""group-v5"",""name"":""Prod""}]"),
+                "GET /api/vcenter/vm?folders=group-v5" => (200, @"[{""vm"":""vm-1""},{""vm"":""vm-3""}]"),
+                "GET /api/vcenter/vm/vm-1/guest/identity" => (200, @"{""ip_address"":""10.0.0.1""}"),
+                "GET /api/vcenter/vm/vm-1/guest/networking/interfaces" => (200, @"[{""ip"":{""ip_addresses"":[{""ip_address"":""10.0.0.1""},{""ip_address"":""192.168.1.1""}]}}]"),
+                "DELETE /api/session" => (204, ""),
+                _ => (503, ""),
+            });
+            var syncEntry = new Connection();
+            (syncEntry.Sync.Host, syncEntry.Sync.UserName, syncEntry.Sync.Password) = (server.Url, "admin", "pw");
+            syncEntry.Sync.VMwareApiMode = VMWareApiMode.Rest;
+            syncEntry.Sync.VMWareDatacenterId = "dc-1";
+            syncEntry.Sync.ExcludeByNameFilter = "^test-";
+            syncEntry.Sync.VMWareConnectionType = VMWareSyncConnectionType.RdpDefault;
+            syncEntry.Sync.HostSource = SyncHostSource.DefaultAdapter;
+            syncEntry.Sync.DestinationGroup = "VMs";
+            syncEntry.Sync.Fields = [new SyncField { Field = SyncFieldName.Group, Enabled = true }];
+
+            Run(new VMWareSynchronizer(context), syncEntry);
+
+            var web = context.Entries.Single(c => c.ConnectionType == ConnectionType.RDP);
+            Assert.Equal(("web01", "10.0.0.1", "192.168.1.1", "VMs\\Prod", "vm-1"), (web.Name, web.Host, web.AlternateHosts, web.Group, web.SynchronizedItemID));
+            Assert.Equal("DELETE /api/session ", server.Requests.Last());
+        }
+
+        static string Soap(string method, string result) =>
+            $@"<soapenv:Envelope xmlns:soapenv=""http://schemas.xmlsoap.org/soap/envelope/""><soapenv:Body><{method}Response xmlns=""urn:vim25"">{result}</{method}Response></soapenv:Body></soapenv:Envelope>";
+
+        static string Vm(string id, string name, string parent) =>
+            $@"<objects><obj type=""VirtualMachine"">{id}</obj><propSet><name>name</name><val>{name}</val></propSet><propSet><name>parent</name><val type=""Folder"">{parent}</val></propSet></objects>";
+
+        [Fact]
+        public void VMwareSoapSynchronizerMakesVmrcEntriesMatchedOnTheVmId()
+        {
+            var vmName = "web07";
+            var password = "pw";
+            using var server = new LocalServer((request, body) =>
+            {
+                var method = System.Xml.Linq.XDocument.Parse(body).Descendants().First(e => e.Name.LocalName == "Body").Elements().Single().Name.LocalName;
+                return method switch
+                {
+                    "RetrieveServiceContent" => (200, Soap(method, @"<returnval><rootFolder type=""Folder"">group-d1</rootFolder><propertyCollector type=""PropertyCollector"">propertyCollector</propertyCollector>
+                        <viewManager type=""ViewManager"">ViewManager</viewManager><sessionManager type=""SessionManager"">SessionManager</sessionManager></returnval>")),
+                    "Login" when body.Contains("<password>" + password + "</password>") => (200, Soap(method, "<returnval><key>k</key></returnval>")),
+                    "Login" => (500, @"<soapenv:Envelope xmlns:soapenv=""http://schemas.xmlsoap.org/soap/envelope/""><soapenv:Body><soapenv:Fault><faultstring>Cannot complete login</faultstring></soapenv:Fault></soapenv:Body></soapenv:Envelope>"),
+                    "CreateContainerView" => (200, Soap(method, @"<returnval type=""ContainerView"">session[1]v</returnval>")),
+                    "RetrievePropertiesEx" => (200, Soap(method, "<returnval>" + Vm("vm-7", vmName, "group-v9") +
+                        @"<objects><obj type=""Folder"">group-v9</obj><propSet><name>name</name><val>Linux</val></propSet><propSet><name>parent</name><val type=""Folder"">group-v4</val></propSet></objects>
+                        <objects><obj type=""Folder"">group-v4</obj><propSet><name>name</name><val>vm</val></propSet><propSet><name>parent</name><val type=""Datacenter"">datacenter-2</val></propSet></objects><token>t</token></returnval>")),
+                    "ContinueRetrievePropertiesEx" => (200, Soap(method, "<returnval>" + Vm("vm-8", "db08", "group-v4") + "</returnval>")),
+                    _ => (200, Soap(method, "")),
+                };
+            });
+            var syncEntry = new Connection { HostUserName = "vmrc-user" };
+            context.Entries.Add(syncEntry);
+            (syncEntry.Sync.Host, syncEntry.Sync.UserName, syncEntry.Sync.Password) = (server.Url, "admin", "pw");
+            syncEntry.Sync.DestinationGroup = "VMs";
+            syncEntry.Sync.Fields = [new SyncField { Field = SyncFieldName.Group, Enabled = true }];
+
+            Run(new VMWareSynchronizer(context), syncEntry);
+            vmName = "web07-renamed";
+            var log = Run(new VMWareSynchronizer(context), syncEntry);
+
+            var web = context.Entries.Single(c => c.VMRC.VMid == "vm-7");
+            Assert.Equal((ConnectionType.VMRC, "web07-renamed", "VMs\\Linux", server.Url, "web07", "vmrc-user", VMWareConsoleType.Fusion),
+                (web.ConnectionType, web.Name, web.Group, web.VMRC.Host, web.VMRC.VMName, web.VMRC.UserName, web.VMRC.VMWareConsole));
+            Assert.Equal("VMs", context.Entries.Single(c => c.VMRC.VMid == "vm-8").Group);
+            Assert.Equal("Found entries: 2" + Environment.NewLine + "Updated the entry web07-renamed", log.Message);
+
+            password = "changed";
+            Assert.Equal("", Run(new VMWareSynchronizer(context), syncEntry).Message);
+            Assert.Equal(["vCenter: Cannot complete login", "vCenter: Cannot complete login", "Unable to connect to the VMware server, please check the application logs"], context.Messages);
         }
 
         [Fact]

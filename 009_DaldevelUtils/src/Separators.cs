@@ -9,6 +9,8 @@ namespace Daldevel.Utils
 
         public const char COMMA = ',';
 
+        public const char SEMICOLON = ';';
+
         /// <summary>
         /// Line ends: CR LF, CR and LF.
         /// </summary>

@@ -28,7 +28,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Synchronizers
 
         protected virtual string DebugHeader => this.GetType().Name;
 
-        public abstract (Connection[], bool) CreateConnections(Connection syncConnection);
+        public abstract (Connection[] createdConnections, bool hasError) CreateConnections(Connection syncConnection);
 
         public abstract bool ValidatePreSyncParameters(Connection connection);
 

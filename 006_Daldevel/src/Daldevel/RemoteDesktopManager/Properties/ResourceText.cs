@@ -79,7 +79,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string ThisEntryIsExpired => ResourceText.FromKey(nameof(ThisEntryIsExpired));
 
-        public static string UnableToConnectToTheVMwareServerPleaseCheckTheApplicationLogs => ResourceText.FromKey(nameof(UnableToConnectToTheVMwareServerPleaseCheckTheApplicationLogs));
+        public static string UnableToConnectToTheVMwareServerPleaseCheckTheApplicationLogs => "Unable to connect to the VMware server, please check the application logs";
 
         public static string UnableToRetrieveXCredentials => "Unable to retrieve the {0} credentials";
 
