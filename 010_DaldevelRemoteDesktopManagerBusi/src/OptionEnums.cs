@@ -81,7 +81,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum DebugLevel
     {
-        None
+        None,
+        Low
     }
 
     public enum DefaultBoolean

@@ -31,7 +31,7 @@ namespace Daldevel.RemoteDesktopManager.Business.AzureVMs
     public class AzureVMsApiClient
     {
         // Constants
-        private const string AZURE_MANAGEMENT_BASE_URL = "https://management.azure.com";
+        private static readonly string AZURE_MANAGEMENT_BASE_URL = Environment.GetEnvironmentVariable("RDM_AZURE_MANAGEMENT_URL") ?? "https://management.azure.com";
         private const string AZURE_NETWORK_INTERFACE_APIVERSION = "2023-05-01";
         private const string AZURE_RESOURCE_API_VERSION = "2021-04-01";
         private const string AZURE_VM_API_VERSION = "2023-03-01";
