@@ -172,7 +172,8 @@ namespace Daldevel.Tests
             log = Run(synchronizer, syncEntry);
 
             Assert.Equal("changed", Entry("db").HostPassword);
-            Assert.DoesNotContain(context.Entries, c => c.Name == "router");
+            Assert.DoesNotContain(context.Entries, c => c.Name == "router" || c.Group == "Bitwarden\\Acme\\Ops");
+            Assert.Equal(4, context.Entries.Count(c => c.ConnectionType == ConnectionType.Group));
             Assert.Contains("Updated the entry db", log.Message);
 
             Assert.Equal("-----BEGIN KEY-----", synchronizer.BitwardenManager.GetSshKey("k1", "user.1", "good", "", BitwardenHostMode.Custom, server.Url).Result.PrivateKey);

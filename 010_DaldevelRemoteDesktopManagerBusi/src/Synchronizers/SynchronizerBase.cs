@@ -113,7 +113,9 @@ namespace Daldevel.RemoteDesktopManager.Business.Synchronizers
             }
 
             var mismatched = new List<Connection>();
-            foreach (var connection in existing.Where(e => !matched.Contains(e)))
+            // A folder entry stays while any made entry is in it.
+            foreach (var connection in existing.Where(e => !matched.Contains(e) && !(e.ConnectionType == ConnectionType.Group
+                && createdConnections.SelectMany(c => c.Groups).Any(g => g.Equals(e.Group, StringComparison.OrdinalIgnoreCase) || g.StartsWith(e.Group + "\\", StringComparison.OrdinalIgnoreCase)))))
             {
                 mismatched.Add(connection);
                 this.ExecuteAfterMismatchAction(syncConnection, (connection, null), mismatched);
