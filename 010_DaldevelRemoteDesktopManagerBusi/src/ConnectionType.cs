@@ -16,6 +16,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         Contact,
         Skype,
         MacroTool,
-        Document
+        Document,
+        VirtualGroup,
+        SynchronizerGroup,
+        Synchronizer,
+        RDP,
+        VMRC
     }
 }

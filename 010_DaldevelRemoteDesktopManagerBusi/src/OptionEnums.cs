@@ -81,7 +81,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum DebugLevel
     {
-        None
+        None,
+        Low
     }
 
     public enum DefaultBoolean
@@ -388,7 +389,10 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum WaitProgressMode
     {
-        WindowsPropertySheetAnimation
+        WindowsPropertySheetAnimation,
+        Cancellable,
+        MarqueeProgressBar,
+        Percentage
     }
 
     public enum WebBrowserApplication
