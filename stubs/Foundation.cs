@@ -14,6 +14,11 @@ namespace Foundation
 
 		public virtual string Description => $"<{GetType().Name}>";
 
+		ObjCRuntime.NativeHandle handle;
+
+		/// <summary>The object's native handle: a handle of the managed object, kept for the object's life.</summary>
+		public ObjCRuntime.NativeHandle Handle => handle.Handle != IntPtr.Zero ? handle : (handle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(this)));
+
 		/// <summary>Binds a property of this object to a key path of another: reads and writes of the binding go there.</summary>
 		public void Bind(NSString binding, NSObject observable, string keyPath, NSDictionary options) => bindings[binding.ToString()] = (observable, keyPath);
 
@@ -100,6 +105,8 @@ namespace Foundation
 		public ulong Length =>(ulong)bytes.Length;
 
 		public static NSData FromArray(byte[] bytes) => new NSData((byte[])bytes.Clone());
+
+		public static NSData FromString(string value) => new NSData(System.Text.Encoding.UTF8.GetBytes(value));
 
 		public Stream AsStream() => new MemoryStream(bytes, false);
 

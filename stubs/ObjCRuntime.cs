@@ -16,6 +16,14 @@ namespace ObjCRuntime
 		public static implicit operator NativeHandle(IntPtr value) => new NativeHandle(value);
 
 		public static explicit operator IntPtr(NativeHandle value) => value.Handle;
+
+		public static bool operator ==(NativeHandle left, NativeHandle right) => left.Handle == right.Handle;
+
+		public static bool operator !=(NativeHandle left, NativeHandle right) => left.Handle != right.Handle;
+
+		public override bool Equals(object obj) => obj is NativeHandle other && other.Handle == Handle;
+
+		public override int GetHashCode() => Handle.GetHashCode();
 	}
 
 	/// <summary>The C library's dynamic loader; a string constant is an exported pointer to a C string.</summary>
@@ -37,5 +45,13 @@ namespace ObjCRuntime
 	public static class Runtime
 	{
 		public static NSObject GetNSObject(IntPtr handle) => handle == IntPtr.Zero ? null : GCHandle.FromIntPtr(handle).Target as NSObject;
+	}
+
+	/// <summary>An Objective-C selector: its name.</summary>
+	public class Selector
+	{
+		public Selector(string name) => Name = name;
+
+		public string Name { get; }
 	}
 }

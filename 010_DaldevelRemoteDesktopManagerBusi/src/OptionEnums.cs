@@ -77,11 +77,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         LastMonth
     }
 
-    public enum DebugLevel
-    {
-        None
-    }
-
     public enum DefaultBoolean
     {
         Unset,

@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml.Serialization;
 using Daldevel.RemoteDesktopManager.Utils;
 
-namespace Daldevel.RemoteDesktopManager.Business
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// Saves the app's objects as XML (files, bytes, strings) and reads them back.

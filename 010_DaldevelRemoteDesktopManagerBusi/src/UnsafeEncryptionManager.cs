@@ -3,7 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Daldevel.Cryptography;
 
-namespace Daldevel.RemoteDesktopManager.Business
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// Hides a value under a key that the code names ("unsafe": the key is in the program): AES-256 under the SHA-256
@@ -19,6 +19,117 @@ namespace Daldevel.RemoteDesktopManager.Business
         public static string Deobfuscate(string value, string key)
         {
             return Encoding.UTF8.GetString(Managed.Decrypt(Convert.FromBase64String(value), SHA256.HashData(Encoding.UTF8.GetBytes(key))));
+        }
+
+        /// <summary>
+        /// Leads the salt of a value that is encrypted with it; the salt is itself encrypted under the machine's name.
+        /// </summary>
+        public const string Separator = "|";
+
+        private const int SaltIterations = 1000;
+
+        public static byte[] Deobfuscate(byte[] value, string key)
+        {
+            return Managed.Decrypt(value, SHA256.HashData(Encoding.UTF8.GetBytes(key)));
+        }
+
+        public static Stream Obfuscate(Stream value, string key)
+        {
+            var plain = new MemoryStream();
+            value.CopyTo(plain);
+            return new MemoryStream(Managed.Encrypt(plain.ToArray(), SHA256.HashData(Encoding.UTF8.GetBytes(key))));
+        }
+
+        /// <summary>
+        /// The MD5 of the value, as lower-case hexadecimal.
+        /// </summary>
+        public static string CalculateMD5(byte[] value)
+        {
+            return Convert.ToHexStringLower(MD5.HashData(value));
+        }
+
+        public static string CalculateMD5(string value)
+        {
+            return CalculateMD5(Encoding.UTF8.GetBytes(value));
+        }
+
+        /// <summary>
+        /// The SHA-256 of the value, as lower-case hexadecimal.
+        /// </summary>
+        public static string CreateHash(string value)
+        {
+            return Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(value)));
+        }
+
+        public static byte[] GenerateKey()
+        {
+            return Managed.GenerateKey(32);
+        }
+
+        /// <summary>
+        /// The pass phrase that the program holds for what it keeps on this computer.
+        /// </summary>
+        public static string GetKey()
+        {
+            return "{0E6B4D5C-3F2A-4C61-9B7E-8D21A5F4C930}";
+        }
+
+        /// <summary>
+        /// A salt that ties a value to this computer: the given salt followed by the machine's name.
+        /// </summary>
+        public static string CreateMachineSalt(string salt)
+        {
+            return salt + Environment.MachineName;
+        }
+
+        /// <summary>
+        /// AES-256 under the key that PBKDF2 derives from the pass phrase and the salt.
+        /// </summary>
+        public static byte[] EncryptWithSalt(byte[] value, string passPhrase, string saltValue)
+        {
+            return Managed.Encrypt(value, SaltKey(passPhrase, saltValue));
+        }
+
+        public static byte[] DecryptWithSalt(byte[] value, string passPhrase, string saltValue)
+        {
+            return Managed.Decrypt(value, SaltKey(passPhrase, saltValue));
+        }
+
+        public static string EncryptWithSalt(string value, string passPhrase, string saltValue)
+        {
+            return Convert.ToBase64String(EncryptWithSalt(Encoding.UTF8.GetBytes(value), passPhrase, saltValue));
+        }
+
+        public static string DecryptWithSalt(string value, string passPhrase, string saltValue)
+        {
+            return Encoding.UTF8.GetString(DecryptWithSalt(Convert.FromBase64String(value), passPhrase, saltValue));
+        }
+
+        public static void ExecuteAfterDeserialization(ISerializationEvents value)
+        {
+            value?.AfterDeserialization();
+        }
+
+        /// <summary>
+        /// Reads an object from a file written as salt, separator and XML, each encrypted as the keychain's values are;
+        /// a missing file gives a new instance when asked for, else the default.
+        /// </summary>
+        public static T LoadObjectFromEncryptedFile<T>(string fileName, bool createAnInstanceIfNotExists, string machineName = null)
+        {
+            if (!File.Exists(fileName))
+                return createAnInstanceIfNotExists ? Activator.CreateInstance<T>() : default;
+
+            var value = File.ReadAllText(fileName);
+            int separatorIndex = value.IndexOf(Separator, StringComparison.Ordinal);
+            var salt = separatorIndex > -1 ? DecryptWithSalt(value.Substring(0, separatorIndex), GetKey(), machineName ?? Environment.MachineName) : string.Empty;
+            var obj = (T)SerializationManager.LoadObjectFromBytes(Encoding.UTF8.GetBytes(DecryptWithSalt(value.Substring(separatorIndex + 1), GetKey(), salt)), typeof(T));
+            ExecuteAfterDeserialization(obj as ISerializationEvents);
+            return obj;
+        }
+
+        private static byte[] SaltKey(string passPhrase, string saltValue)
+        {
+            return Rfc2898DeriveBytes.Pbkdf2(passPhrase, SHA256.HashData(Encoding.UTF8.GetBytes(saltValue ?? string.Empty)), SaltIterations, HashAlgorithmName.SHA256, 32);
         }
     }
 

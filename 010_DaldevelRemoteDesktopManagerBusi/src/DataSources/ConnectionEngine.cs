@@ -1,6 +1,7 @@
 using System.Collections.Generic;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 
-namespace Daldevel.RemoteDesktopManager.Business.DataSources
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// Works on the entries of one data source, with the settings that the data source shares.

@@ -32,6 +32,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogFileName, message);
         }
 
+        public static void LogSilentError(Exception ex, bool includeStackTrace)
+        {
+            LogSilentError(includeStackTrace ? ex.ToString() : ex.Message);
+        }
+
+        public static void LogError(string message)
+        {
+            Write(FileManager.LogFileName, message);
+        }
+
+        /// <summary>
+        /// Writes the trace to the debug log when the options' debug level reaches the trace's level.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level = DebugLevel.Basic)
+        {
+            if (OptionManager.Options.IsDebugLevel(level))
+                Write(FileManager.LogDebugFileName, message);
+        }
+
         internal static void Write(string fileName, string message)
         {
             try

@@ -1,15 +1,85 @@
 using System;
+using System.Diagnostics;
+using System.Reflection;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// The licence held on this computer: its serial and the data source that holds it.
+    /// A serial counts only once the licence server has issued its token; until then the copy runs its trial, which
+    /// counts from the first start of the app (the options' creation date).
     /// </summary>
     public static class RegistrationManager
     {
+        public const int TrialDays = 30;
+
         public static Guid LicenseDatasourceID { get; set; }
 
         public static string Serial { get; set; }
+
+        /// <summary>
+        /// A pre-release build: its informational version carries a pre-release label ("2025.1.0-beta").
+        /// </summary>
+        public static bool IsBeta => typeof(RegistrationManager).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>()?.InformationalVersion.Split('+')[0].Contains('-') == true;
+
+        public static bool IsRegistered => !string.IsNullOrEmpty(Serial) && GetJwtForSerial(Serial) != null;
+
+        public static bool IsTrial => !IsRegistered;
+
+        public static DateTime TrialStart => OptionManager.Options.CreationDate.Date;
+
+        public static int TrialRemainingDays => Math.Max(0, TrialDays - (DateTime.Today - TrialStart).Days);
+
+        /// <summary>
+        /// The end of the trial; a registered licence's end comes with the server's token, and none is held here.
+        /// </summary>
+        public static DateTime? LicenseExpiration => IsTrial ? TrialStart.AddDays(TrialDays) : null;
+
+        /// <summary>
+        /// Opens the store's page that the environment variable RDM_STORE_URL names; without it the user is told so.
+        /// </summary>
+        public static void Buy()
+        {
+            var url = Environment.GetEnvironmentVariable("RDM_STORE_URL");
+            if (string.IsNullOrEmpty(url))
+            {
+                Kernel.UIService.ShowWarningMessage("No store is configured on this computer.");
+                return;
+            }
+
+            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+        }
+
+        /// <summary>
+        /// Tells the user when the trial is over and no licence is registered.
+        /// </summary>
+        public static void CheckRegistration(ConnectionEngine engine)
+        {
+            if (!IsReady(engine))
+            {
+                Kernel.UIService.ShowWarningMessage(GetExpirationLabel());
+            }
+        }
+
+        public static string GetExpirationLabel()
+        {
+            return GetExpirationLabel(LicenseExpiration, false);
+        }
+
+        public static string GetExpirationLabel(DateTime? date, bool isSubscription)
+        {
+            if (date == null)
+            {
+                return string.Empty;
+            }
+
+            if (date.Value.Date <= DateTime.Today)
+            {
+                return $"Expired on {date.Value:d}";
+            }
+
+            return (isSubscription ? "Subscription ends on " : "Expires on ") + date.Value.ToString("d");
+        }
 
         /// <summary>
         /// The token that the licence server issued for the serial; no licence server answers here, so there is none.
@@ -17,6 +87,30 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static string GetJwtForSerial(string serial)
         {
             return null;
+        }
+
+        /// <summary>
+        /// The app may run: a registered licence, or days left in the trial.
+        /// </summary>
+        public static bool IsReady(ConnectionEngine engine = null)
+        {
+            return IsRegistered || TrialRemainingDays > 0;
+        }
+
+        /// <summary>
+        /// Asks the licence server for a trial licence; no licence server answers here, so the request is refused.
+        /// </summary>
+        public static void RequestTrial()
+        {
+            Kernel.UIService.ShowWarningMessage("The licence server cannot be reached: the trial cannot be extended.");
+        }
+
+        /// <summary>
+        /// An enterprise licence is registered; it needs the server's token like any other.
+        /// </summary>
+        public static bool ValidateEnterprise()
+        {
+            return IsRegistered;
         }
     }
 }

@@ -70,6 +70,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
+        public static string lblCancel => ResourceText.FromKey(nameof(lblCancel));
+
+        public static string lblConfigureNow => ResourceText.FromKey(nameof(lblConfigureNow));
+
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
 
         public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));

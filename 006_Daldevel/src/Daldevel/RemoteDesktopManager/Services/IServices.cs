@@ -42,4 +42,16 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ITerminalScriptService
     {
     }
+
+    public interface IKeychainService
+    {
+    }
+
+    public interface IUnsafeEncryptionService
+    {
+    }
+
+    public interface IRegistrationService
+    {
+    }
 }
