@@ -8,18 +8,8 @@ using Daldevel.RemoteDesktopManager.Services;
 namespace Daldevel.Tests
 {
     // The app keeps its options in static managers: these tests run one after the other, each in its own data folder.
-    public class OptionTests : IDisposable
+    public class OptionTests : DataFolderTests
     {
-        readonly string folder = Directory.CreateTempSubdirectory("rdm-options-").FullName;
-
-        public OptionTests()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
-        }
-
-        public void Dispose() => Directory.Delete(folder, true);
-
         [Fact]
         public void OptionsAreWrittenAndReadBack()
         {

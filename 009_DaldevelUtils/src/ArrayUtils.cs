@@ -7,6 +7,19 @@ namespace Daldevel.Utils
             Array.ForEach(values, action);
         }
 
+        /// <summary>
+        /// Both arrays hold the same bytes; two nulls are equal, a null and an array are not.
+        /// </summary>
+        public static bool AreEqual(byte[] first, byte[] second)
+        {
+            if (first == null || second == null)
+            {
+                return first == second;
+            }
+
+            return first.AsSpan().SequenceEqual(second);
+        }
+
         public static bool IsEmpty<T>(this T[] values)
         {
             return values.Length == 0;

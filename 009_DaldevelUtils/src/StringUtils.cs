@@ -16,5 +16,35 @@ namespace Daldevel.Utils
         {
             return value ?? string.Empty;
         }
+
+        /// <summary>
+        /// The bytes that a hexadecimal string spells ("0aFF" gives 0x0A, 0xFF).
+        /// </summary>
+        public static byte[] HexStringToByteArray(string value)
+        {
+            return Convert.FromHexString(value);
+        }
+
+        public static System.Security.SecureString ToSecureString(string value)
+        {
+            var secure = new System.Security.SecureString();
+            foreach (var character in value ?? string.Empty)
+            {
+                secure.AppendChar(character);
+            }
+
+            secure.MakeReadOnly();
+            return secure;
+        }
+
+        public static string FromSecureString(System.Security.SecureString value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            return new System.Net.NetworkCredential(string.Empty, value).Password;
+        }
     }
 }

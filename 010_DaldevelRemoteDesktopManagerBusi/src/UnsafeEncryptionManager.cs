@@ -2,6 +2,8 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 using Daldevel.Cryptography;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager
 {
@@ -135,9 +137,90 @@ namespace Daldevel.RemoteDesktopManager
 
     /// <summary>
     /// The master key that the application password opens; null while no application password is entered.
+    /// The options' encryption information holds what opens it: the iteration count (4 bytes), a format byte, the salt
+    /// (16 bytes) and the SHA-256 of the master key, which PBKDF2-SHA256 derives from the password and the salt.
     /// </summary>
     public static class UnsafeAdvancedEncryptionManager
     {
+        private const byte Format = 1;
+        private const int HeaderSize = 5;
+        private const int SaltSize = 16;
+
         public static byte[] Masterkey { get; set; }
+
+        /// <summary>
+        /// Makes a new salt and the master key of the password, and keeps what verifies it in the options.
+        /// </summary>
+        public static void GenerateEncryptionInfo(string password, int nIterations = 1000)
+        {
+            var salt = Managed.GenerateKey(SaltSize);
+            Masterkey = DeriveKey(password, salt, nIterations);
+            OptionManager.Options.EncryptionInfo = Convert.ToBase64String(BitConverter.GetBytes(nIterations).Append(Format).Concat(salt).Concat(SHA256.HashData(Masterkey)).ToArray());
+        }
+
+        /// <summary>
+        /// The password opens the master key of the options' encryption information; the key is then kept.
+        /// </summary>
+        public static bool VerifyApplicationPassword(string password)
+        {
+            var info = Convert.FromBase64String(OptionManager.Options.EncryptionInfo);
+            if (info.Length != HeaderSize + SaltSize + 32)
+            {
+                return false;
+            }
+
+            var key = DeriveKey(password, info.AsSpan(HeaderSize, SaltSize).ToArray(), BitConverter.ToInt32(info, 0));
+            if (!CryptographicOperations.FixedTimeEquals(SHA256.HashData(key), info.AsSpan(HeaderSize + SaltSize)))
+            {
+                return false;
+            }
+
+            Masterkey = key;
+            return true;
+        }
+
+        /// <summary>
+        /// Encrypts under the given key, else under the master key.
+        /// </summary>
+        public static byte[] ApplicationPasswordEncrypt(byte[] data, byte[] key)
+        {
+            return Managed.Encrypt(data, key ?? Masterkey);
+        }
+
+        /// <summary>
+        /// Decrypts under the given key, else under the master key; null when the key does not open the data.
+        /// </summary>
+        public static byte[] ApplicationPasswordDecrypt(byte[] data, byte[] key)
+        {
+            try
+            {
+                return Managed.Decrypt(data, key ?? Masterkey);
+            }
+            catch (Exception ex) when (ex is CryptographicException || ex is ArgumentException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The password of a data source that an earlier version encrypted with the application password itself;
+        /// null when the password does not open it.
+        /// </summary>
+        public static string LocalDecryptWithPassword(BaseConnectionDataSource dataSource, string password)
+        {
+            try
+            {
+                return Managed.DecryptWithPasswordAsUtf8String(dataSource.Password, password, 10_000, null);
+            }
+            catch (DaldevelCryptoException)
+            {
+                return null;
+            }
+        }
+
+        private static byte[] DeriveKey(string password, byte[] salt, int iterations)
+        {
+            return Rfc2898DeriveBytes.Pbkdf2(password, salt, iterations, HashAlgorithmName.SHA256, 32);
+        }
     }
 }

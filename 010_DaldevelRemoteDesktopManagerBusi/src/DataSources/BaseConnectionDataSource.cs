@@ -44,5 +44,56 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             if (ID == Guid.Empty)
                 ID = Guid.NewGuid();
         }
+
+        public string Duo { get; set; }
+
+        public string DuoApiHostname { get; set; }
+
+        public string DuoIntegrationKey { get; set; }
+
+        public string DuoSecretKey { get; set; }
+
+        public string DuoUsername { get; set; }
+
+        public string GoogleAuthenticator { get; set; }
+
+        [XmlIgnore]
+        public bool IsLogged { get; set; }
+
+        /// <summary>
+        /// The two-factor check of this session has passed.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsTwoFactorChecked { get; set; }
+
+        /// <summary>
+        /// The data source asks for its second factor and this session has not passed it yet.
+        /// </summary>
+        public bool IsTwoFactorLocked => TwoFactorInfo != null && TwoFactorInfo.IsAvailable && !IsTwoFactorChecked;
+
+        public TwoFactorInfo TwoFactorInfo { get; set; }
+
+        public VaultMode VaultMode { get; set; }
+
+        /// <summary>
+        /// The data source whose vault this one shows when its vault mode is on.
+        /// </summary>
+        [XmlIgnore]
+        public BaseConnectionDataSource VaultModeParentDataSource { get; set; }
+
+        public string VersionStamp { get; set; }
+
+        public string Yubikey { get; set; }
+
+        /// <summary>
+        /// The data source's two-factor settings, those of the parent data source when this one shows its vault.
+        /// </summary>
+        public TwoFactorInfo GetResolvedTwoFactorInfo()
+        {
+            if (VaultMode != VaultMode.Off && VaultModeParentDataSource != null)
+                return VaultModeParentDataSource.GetResolvedTwoFactorInfo();
+
+            return TwoFactorInfo ?? new TwoFactorInfo();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 namespace Daldevel.RemoteDesktopManager
@@ -11,5 +12,14 @@ namespace Daldevel.RemoteDesktopManager
         public BaseConnectionDataSource DataSource { get; set; }
 
         public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
+
+        public DataSourceContext Context { get; } = new DataSourceContext();
+
+        public DataSourceSettings DataSourceSettings => Context.DataSourceSettings;
+
+        /// <summary>
+        /// The engine works on the offline copy of its data source.
+        /// </summary>
+        public bool IsOffline { get; set; }
     }
 }

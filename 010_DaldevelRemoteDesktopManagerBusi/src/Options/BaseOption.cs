@@ -19,8 +19,25 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         public List<string> DeleteOnStartUp { get; } = new List<string>();
 
+        /// <summary>
+        /// The data sources as the option file holds them; a value held back while locked (none) leaves them as they are.
+        /// </summary>
         [XmlIgnore]
-        public BaseConnectionDataSource[] EncryptedDataSources => DataSourcesLegacy;
+        public BaseConnectionDataSource[] EncryptedDataSources
+        {
+            get => DataSourcesLegacy;
+            set
+            {
+                if (value != null)
+                    DataSourcesLegacy = value;
+            }
+        }
+
+        /// <summary>
+        /// The data sources as read while the application password has not opened them yet.
+        /// </summary>
+        [XmlIgnore]
+        public BaseConnectionDataSource[] EncryptedDataSourcesPlain { get; set; }
 
         public SortableBindingList<string> LogMessageFilters { get; } = new SortableBindingList<string>();
 
@@ -28,7 +45,8 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 
         public int AgentConnectionTimeOut { get; set; }
 
-        public string ApplicationPassword { get; set; }
+        [XmlIgnore]
+        public System.Security.SecureString ApplicationPassword { get; set; }
 
         public bool ApplicationPasswordEncrypt { get; set; }
 

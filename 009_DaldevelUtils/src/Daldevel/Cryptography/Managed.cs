@@ -11,6 +11,49 @@ namespace Daldevel.Cryptography
     {
         private const int SALT_SIZE = 16;
 
+        private const int HASH_SIZE = 32;
+
+        /// <summary>
+        /// A PBKDF2-SHA256 hash of the password: the iteration count (4 bytes), the salt and the hash.
+        /// </summary>
+        public static byte[] HashPassword(byte[] password, int iterations)
+        {
+            var salt = GenerateKey(SALT_SIZE);
+            var hash = Rfc2898DeriveBytes.Pbkdf2(password, salt, iterations, HashAlgorithmName.SHA256, HASH_SIZE);
+            return BitConverter.GetBytes(iterations).Concat(salt).Concat(hash).ToArray();
+        }
+
+        /// <summary>
+        /// The password is the one that HashPassword hashed; no hash verifies nothing.
+        /// </summary>
+        public static bool VerifyPassword(byte[] password, byte[] hashedPassword)
+        {
+            if (hashedPassword == null || hashedPassword.Length != 4 + SALT_SIZE + HASH_SIZE)
+                return false;
+
+            var iterations = BitConverter.ToInt32(hashedPassword, 0);
+            var hash = Rfc2898DeriveBytes.Pbkdf2(password, hashedPassword.AsSpan(4, SALT_SIZE).ToArray(), iterations, HashAlgorithmName.SHA256, HASH_SIZE);
+            return CryptographicOperations.FixedTimeEquals(hash, hashedPassword.AsSpan(4 + SALT_SIZE));
+        }
+
+        public static string EncryptWithKeyAsBase64String(string value, byte[] key)
+        {
+            return Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(value), key));
+        }
+
+        /// <exception cref="DaldevelCryptoException">The value is not one, or the key is not its own.</exception>
+        public static string DecryptWithKeyAsUtf8String(string value, byte[] key)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(Decrypt(Convert.FromBase64String(value), key));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException || ex is ArgumentException)
+            {
+                throw new DaldevelCryptoException("Unable to decrypt the value.", ex);
+            }
+        }
+
         public static byte[] GenerateKey(int size)
         {
             return RandomNumberGenerator.GetBytes(size);

@@ -32,6 +32,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             callback(Array.Empty<string>());
         }
 
+        /// <summary>
+        /// Hides the app's windows behind the lock; without a window the lock is only reported.
+        /// </summary>
+        public static void LockUI()
+        {
+            ShowMessage("Lock", "The application is locked.");
+        }
+
+        /// <summary>
+        /// Redraws the entries' views; without a window there is none.
+        /// </summary>
+        public static void RefreshView()
+        {
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

@@ -7,6 +7,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class ThreadManager
     {
+        private static IThreadTool tool;
+
+        /// <summary>
+        /// Runs the action on the main thread and waits for it; at once when no tool is registered or on that thread.
+        /// </summary>
+        public static void Invoke(Action action)
+        {
+            if (tool == null || tool.IsMain)
+                action();
+            else
+                tool.DoInvokeOnMainThread(action);
+        }
+
+        public static void RegisterTool(IThreadTool threadTool)
+        {
+            tool = threadTool;
+        }
+
         public interface IThreadTool
         {
             bool IsMain { get; }

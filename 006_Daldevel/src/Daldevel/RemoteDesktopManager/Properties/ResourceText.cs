@@ -55,6 +55,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string ErrorInSave => ResourceText.FromKey(nameof(ErrorInSave));
 
+        public static string TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow => ResourceText.FromKey(nameof(TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow));
+
         public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
 
         public static string UnableToDisconnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToDisconnectSonicWallVPN));

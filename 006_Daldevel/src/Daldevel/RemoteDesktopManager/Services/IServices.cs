@@ -54,4 +54,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IRegistrationService
     {
     }
+
+    public interface ITwoFactorService
+    {
+    }
 }

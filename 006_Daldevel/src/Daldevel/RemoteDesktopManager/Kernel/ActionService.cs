@@ -1,0 +1,15 @@
+using System;
+
+namespace Daldevel.RemoteDesktopManager.Kernel
+{
+    /// <summary>
+    /// The app's actions as the managers call them: without a window the options are not shown, only named.
+    /// </summary>
+    public static class ActionService
+    {
+        public static void ShowOptions(OptionPanel panel)
+        {
+            Console.Error.WriteLine("Options: " + panel);
+        }
+    }
+}

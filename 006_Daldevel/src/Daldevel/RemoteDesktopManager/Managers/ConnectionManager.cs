@@ -1,0 +1,35 @@
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// Opens and closes the engines' sessions on their data sources.
+    /// </summary>
+    public static class ConnectionManager
+    {
+        /// <summary>
+        /// Logs the engine's data source off; its entries stay away until it is refreshed.
+        /// </summary>
+        public static void Logoff(ConnectionEngine engine, bool silent)
+        {
+            engine.DataSource.IsLogged = false;
+            if (!silent)
+            {
+                LogManager.LogDebug("ConnectionManager.Logoff: " + engine.DataSource.Name);
+            }
+        }
+
+        /// <summary>
+        /// Brings the engine back on its data source (logged on, online); true when that changed what it shows.
+        /// </summary>
+        public static bool RefreshConnections(ConnectionEngine engine)
+        {
+            if (engine.DataSource.IsLogged && !engine.IsOffline)
+            {
+                return false;
+            }
+
+            engine.DataSource.IsLogged = true;
+            engine.IsOffline = false;
+            return true;
+        }
+    }
+}

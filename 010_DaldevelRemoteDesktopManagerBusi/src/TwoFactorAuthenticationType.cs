@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum TwoFactorAuthenticationType
+    {
+        None,
+        GoogleAuthenticator,
+        Yubikey,
+        Duo
+    }
+}

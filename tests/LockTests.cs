@@ -1,0 +1,158 @@
+using AppKit;
+using Daldevel.RemoteDesktopManager;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Business.Shared.Managers;
+using Daldevel.RemoteDesktopManager.Managers;
+
+namespace Daldevel.Tests
+{
+    // The application lock over the app's own options, each test in its own data folder.
+    public class LockTests : DataFolderTests
+    {
+        public LockTests()
+        {
+            // A fresh option file: the managers keep the options that they hold when there is none.
+            Directory.CreateDirectory(Path.GetDirectoryName(FileManager.CurrentOptionFileName));
+            File.WriteAllText(FileManager.CurrentOptionFileName, "<Option />");
+            OptionManager.LoadOptions();
+            OptionManager.LoadSensitiveOptions();
+            OptionManager.OptionSensitive.DataSources = Array.Empty<BaseConnectionDataSource>();
+            LocalEncryptionManager.Key = OptionManager.OptionEncryption.LocalKeyStored;
+            LockManager.ClearApplicationLogon();
+            LockManager.IsLocked = false;
+        }
+
+        static ConnectionEngine Engine(DefaultBoolean goOffline = DefaultBoolean.False)
+        {
+            var engine = new ConnectionEngine { DataSource = new BaseConnectionDataSource { Name = "Local", IsLogged = true } };
+            engine.DataSourceSettings.AutoLockOnStandby = DefaultBoolean.True;
+            engine.DataSourceSettings.AutoLockAutomaticallyReconnectOnActivity = DefaultBoolean.True;
+            engine.DataSourceSettings.AutoLockGoOfflineIfAvailable = goOffline;
+            engine.DataSourceSettings.AutoLockTimeOut = 5;
+            return engine;
+        }
+
+        [Fact]
+        public void TheAppLocksAndOnlyItsPasswordUnlocksIt()
+        {
+            LockManager.SaveApplicationLogon("correct horse");
+
+            LockManager.Lock(false);
+
+            Assert.True(LockManager.IsLocked);
+            Assert.False(LockManager.ValidateApplicationLogon("wrong"));
+            Assert.True(LockManager.ValidateApplicationLogon("correct horse"));
+            Assert.True(File.Exists(FileManager.CurrentOptionEncryptionFileName));
+        }
+
+        [Fact]
+        public void WithoutAPasswordTheLockIsNotSetUp()
+        {
+            Assert.False(LockManager.CanLockApplication);
+
+            LockManager.Lock(false);
+
+            Assert.False(LockManager.IsLocked);
+        }
+
+        [Fact]
+        public void AnEncryptingPasswordKeepsTheLocalKeyUnderItsMasterKey()
+        {
+            var localKey = LocalEncryptionManager.Key;
+            OptionManager.Options.ApplicationPasswordEncrypt = true;
+            LockManager.SaveApplicationLogon("s3cret");
+
+            Assert.True(OptionManager.OptionEncryption.IsEncryptedByLock);
+            Assert.NotEqual(localKey, OptionManager.OptionEncryption.LocalKeyStored);
+            Assert.False(LockManager.ValidateApplicationLogon("S3cret"));
+            Assert.True(LockManager.ValidateApplicationLogon("s3cret"));
+
+            // The next start: the password opens the master key, which opens the local key.
+            OptionManager.Options.ApplicationPassword = null;
+            LocalEncryptionManager.Key = null;
+            LockManager.DecryptOptions("s3cret");
+            Assert.Equal(localKey, LocalEncryptionManager.Key);
+
+            LockManager.ClearApplicationLogon();
+            Assert.False(LockManager.CanLockWithApplicationPassword);
+            Assert.Null(UnsafeAdvancedEncryptionManager.Masterkey);
+        }
+
+        [Fact]
+        public void ALegacyPasswordStampIsCheckedAndUpgraded()
+        {
+            OptionManager.Options.DataSourcesLegacy = new[] { new BaseConnectionDataSource { VersionStamp = UnsafeEncryptionManager.CalculateMD5("old") } };
+
+            Assert.True(LockManager.CanLockWithApplicationPassword);
+            Assert.False(LockManager.ValidateApplicationLogon("new"));
+            Assert.True(LockManager.ValidateApplicationLogon("old"));
+            Assert.NotNull(OptionManager.OptionEncryption.Hash);
+        }
+
+        [Fact]
+        public void TheIntegratedFlagLocksWithTheSystemPasswordWhichNothingHereAccepts()
+        {
+            LockManager.SaveIntegratedFlag();
+
+            Assert.True(LockManager.CanLockWithWindowsPassword);
+            Assert.False(LockManager.ValidateIntegratedSecurity(Environment.UserName, "anything"));
+        }
+
+        [Fact]
+        public void AFingerprintProtectedDataSourceCanLockTheApp()
+        {
+            OptionManager.OptionSensitive.DataSources = new[] { new BaseConnectionDataSource() };
+            LockManager.ProtectWithFingerprint = true;
+
+            LockManager.Lock(false);
+
+            Assert.True(LockManager.IsLocked);
+            Assert.False(Daldevel.RemoteDesktopManager.Services.LocalAuthenticationHelper.EvaluatePolicy(true, "Unlock").HasSucceeded);
+        }
+
+        [Fact]
+        public void SleepDisconnectsTheDataSourceAndWakingReconnectsIt()
+        {
+            var engine = Engine();
+            EngineCurrencyManager.DataSourceEngine = engine;
+            LockManager.Hook();
+
+            NSWorkspace.SharedWorkspace.NotificationCenter.PostNotificationName(NSWorkspace.WillSleepNotification, null);
+            Assert.False(engine.DataSource.IsLogged);
+            Assert.Equal(AutoDisconnectState.StandBy, LockManager.AutoDisconnectState);
+
+            NSWorkspace.SharedWorkspace.NotificationCenter.PostNotificationName(NSWorkspace.DidWakeNotification, null);
+            Assert.True(engine.DataSource.IsLogged);
+            Assert.Equal(AutoDisconnectState.None, LockManager.AutoDisconnectState);
+        }
+
+        [Fact]
+        public void AnIdleDataSourceGoesOfflineAndComesBackOnActivityWithinItsTimeOut()
+        {
+            var engine = Engine(DefaultBoolean.True);
+            LockManager.DisconnectDataSource(engine, AutoDisconnectState.Idle);
+            Assert.True(engine.IsOffline);
+
+            LockManager.CheckDisconnectState(engine, 10 * 60 * 1000);
+            Assert.True(engine.IsOffline);
+
+            LockManager.CheckDisconnectState(engine, 1000);
+            Assert.False(engine.IsOffline);
+            Assert.Equal(AutoDisconnectState.None, LockManager.AutoDisconnectState);
+        }
+
+        [Fact]
+        public void ASecondFactorWithoutItsDescriptorNeverPasses()
+        {
+            var engine = Engine();
+            var info = new TwoFactorInfo { AuthenticationType = TwoFactorAuthenticationType.GoogleAuthenticator, Secret = "JBSWY3DPEHPK3PXP" };
+            engine.DataSource.TwoFactorInfo = info;
+
+            Assert.True(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, null));
+            Assert.False(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, info));
+            Assert.False(LockManager.EnsureDataSourceUnlockedTwoFactorLegacy(engine));
+            Assert.False(new Daldevel.RemoteDesktopManager.Services.TwoFactorService().ValidateServerMode(info));
+        }
+    }
+}
