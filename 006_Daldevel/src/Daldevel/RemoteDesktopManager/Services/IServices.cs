@@ -58,4 +58,32 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ITwoFactorService
     {
     }
+
+    public interface ILastPassService
+    {
+    }
+
+    public interface IZohoVaultService
+    {
+    }
+
+    public interface ITeamPassService
+    {
+    }
+
+    public interface IPMProService
+    {
+    }
+
+    public interface ICyberArkAimService
+    {
+    }
+
+    public interface IPrivateKeyService
+    {
+    }
+
+    public interface ISecurityProviderService
+    {
+    }
 }

@@ -10,7 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public string[,] GetItem(string host, string apikey, string id, string username, string password)
         {
-            var items = Task.Run(() => TeamPassHelper.GetItemInformation(id, username, password)).Result;
+            var items = Task.Run(() => TeamPassHelper.GetItemInformation(host, apikey, id, username, password)).Result;
 
             return new string[,] { { items[0].Login, items[0].Password } };
         }
