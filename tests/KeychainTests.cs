@@ -1,6 +1,7 @@
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using Daldevel.RemoteDesktopManager;
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Foundation;
@@ -103,6 +104,50 @@ namespace Daldevel.Tests
             var hidden = new MemoryStream();
             service.Obfuscate(new MemoryStream(new byte[] { 4, 5 }), "k").CopyTo(hidden);
             Assert.Equal(new byte[] { 4, 5 }, service.Deobfuscate(hidden.ToArray(), "k"));
+        }
+
+        [Fact]
+        public void APrivateKeyGivesItsOpenSshPublicKeyOnlyWithItsPassPhrase()
+        {
+            using var rsa = RSA.Create(2048);
+            var pem = new string(PemEncoding.Write("ENCRYPTED PRIVATE KEY", rsa.ExportEncryptedPkcs8PrivateKey("phrase", new PbeParameters(PbeEncryptionAlgorithm.Aes256Cbc, HashAlgorithmName.SHA256, 1000))));
+            var service = new PrivateKeyService();
+
+            var publicKey = service.GetPublicKeyFromPrivateKey(null, pem, "phrase", false);
+            Assert.StartsWith("ssh-rsa ", publicKey);
+            Assert.Contains(Convert.ToHexString(rsa.ExportParameters(false).Modulus), Convert.ToHexString(Convert.FromBase64String(publicKey.Substring(8))));
+            Assert.Null(service.GetPublicKeyFromPrivateKey(null, pem, "wrong", true));
+            using var ecdsa = ECDsa.Create(ECCurve.NamedCurves.nistP256);
+            Assert.StartsWith("ecdsa-sha2-nistp256 ", service.GetPublicKeyFromPrivateKey(null, ecdsa.ExportECPrivateKeyPem(), null, false));
+        }
+
+        [Fact]
+        public void AnEntryUsesItsOwnKeyElseItsGatewayOwnersKey()
+        {
+            var service = new PrivateKeyService();
+            var owner = new Connection { PrivateKey = new DataPrivateKey { PrivateKey = "owner" } };
+            var entry = new Connection();
+
+            Assert.Null(service.ResolvePrivateKey(null, entry, owner, CredentialRepositoryDestination.None));
+            service.ApplyPrivateKey(null, entry, owner);
+            Assert.Equal("owner", entry.PrivateKey.PrivateKey);
+            entry.PrivateKey = new DataPrivateKey { PrivateKey = "own" };
+            Assert.Equal("own", service.ResolvePrivateKey(null, entry, owner).PrivateKey);
+        }
+
+        [Fact]
+        public void ThePassphraseProviderOpensOnlyWithTheSharedPassPhrase()
+        {
+            var service = new SecurityProviderService();
+            var provider = (SecurityProviderManager.PassphraseSecurityProvider)service.CreateSecurityProvider("passphrase");
+            provider.Passphrase = "shared";
+            var hidden = provider.Encrypt("secret");
+
+            Assert.Equal("secret", provider.Decrypt(hidden));
+            provider.Passphrase = "other";
+            Assert.Throws<Daldevel.Cryptography.DaldevelCryptoException>(() => provider.Decrypt(hidden));
+            Assert.Equal(new[] { "Default", "Passphrase" }, service.Providers.Select(p => p.Name));
+            Assert.Null(service.CreateSecurityProvider("Vault"));
         }
     }
 }

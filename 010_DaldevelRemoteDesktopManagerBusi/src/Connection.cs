@@ -6,5 +6,10 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class Connection
     {
         public bool LocalTemplate { get; set; }
+
+        /// <summary>
+        /// The private key that the entry signs in with, if it has its own.
+        /// </summary>
+        public DataPrivateKey PrivateKey { get; set; }
     }
 }
