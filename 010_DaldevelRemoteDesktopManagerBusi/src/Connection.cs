@@ -207,7 +207,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// <summary>
         /// The name with its variables expanded.
         /// </summary>
-        public string GetNameExpanded(RemoteDesktopManager.Managers.ConnectionEngine engine)
+        public string GetNameExpanded(ConnectionEngine engine)
         {
             return RemoteDesktopManager.Managers.VariableManager.ExpandVariables(engine, Name);
         }
@@ -296,5 +296,8 @@ namespace Daldevel.RemoteDesktopManager.Business
             this.Children.Remove(child);
             child.TempConnectionData.ParentLegacy = null;
         }
+        /// The private key that the entry signs in with, if it has its own.
+        /// </summary>
+        public DataPrivateKey PrivateKey { get; set; }
     }
 }

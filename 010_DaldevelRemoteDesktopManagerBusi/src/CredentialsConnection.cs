@@ -13,5 +13,24 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ConnectionSubType { get; set; }
 
         public CredentialResolverConnectionType CredentialType { get; set; }
+
+        public string AccountID { get; set; }
+
+        /// <summary>
+        /// The API token, or the ID of a token kept on this computer.
+        /// </summary>
+        public string ApiToken { get; set; }
+
+        /// <summary>
+        /// The server's address (https://host:port).
+        /// </summary>
+        public string Host { get; set; }
+
+        public string ResourceID { get; set; }
+
+        /// <summary>
+        /// The ID or the name of the secret that the entry reads.
+        /// </summary>
+        public string SearchString { get; set; }
     }
 }

@@ -15,5 +15,16 @@ namespace Daldevel.RemoteDesktopManager.Business
         public int OfflineModeDocumentSyncMaximumFileSize { get; set; }
 
         public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
+
+        public DefaultBoolean AutoLockAutomaticallyReconnectOnActivity { get; set; }
+
+        public DefaultBoolean AutoLockGoOfflineIfAvailable { get; set; }
+
+        public DefaultBoolean AutoLockOnStandby { get; set; }
+
+        /// <summary>
+        /// Minutes of inactivity before the data source is disconnected.
+        /// </summary>
+        public int AutoLockTimeOut { get; set; }
     }
 }

@@ -79,12 +79,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         LastMonth
     }
 
-    public enum DebugLevel
-    {
-        None,
-        Low
-    }
-
     public enum DefaultBoolean
     {
         Unset,

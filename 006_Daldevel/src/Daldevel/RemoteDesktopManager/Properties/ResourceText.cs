@@ -89,6 +89,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string TheStoredDocumentIsOverXMbAndWillNotBeSyncedAskAdministratorToUpgradeMax => "The stored document is over {0} MB and will not be synced; ask your administrator to raise the maximum.";
 
         public static string UnableToRetrieveX => "Unable to retrieve {0}.";
+        public static string TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow => ResourceText.FromKey(nameof(TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow));
 
         public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
 
@@ -122,6 +123,9 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblSynchronizer => ResourceText.FromKey(nameof(lblSynchronizer));
 
         public static string lblUpdating => ResourceText.FromKey(nameof(lblUpdating));
+        public static string lblCancel => ResourceText.FromKey(nameof(lblCancel));
+
+        public static string lblConfigureNow => ResourceText.FromKey(nameof(lblConfigureNow));
 
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
 
