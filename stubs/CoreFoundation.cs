@@ -3,7 +3,7 @@
 // Only the members that the project's files call.
 namespace CoreFoundation
 {
-	public class CFString
+	public partial class CFString
 	{
 	}
 }

@@ -4,7 +4,7 @@ using System.Net;
 
 namespace Foundation
 {
-	public class NSObject : IDisposable
+	public partial class NSObject : IDisposable
 	{
 		public void InvokeOnMainThread(Action action) => action();
 
@@ -89,7 +89,7 @@ namespace Foundation
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public class NSData : NSObject
+	public partial class NSData : NSObject
 	{
 		readonly byte[] bytes;
 
@@ -104,7 +104,7 @@ namespace Foundation
 		public byte[] ToArray() =>(byte[])bytes.Clone();
 	}
 
-	public class NSDictionary : NSObject
+	public partial class NSDictionary : NSObject
 	{
 		readonly Dictionary<NSObject, NSObject> values = new();
 
@@ -159,7 +159,7 @@ namespace Foundation
 		public string LocalizedName => Environment.MachineName;
 	}
 
-	public class NSMutableDictionary : NSDictionary
+	public partial class NSMutableDictionary : NSDictionary
 	{
 		public void Add(NSObject key, NSObject value) => SetObject(value, key);
 	}

@@ -45,6 +45,9 @@ namespace Daldevel.Rdp
 	public class RdpError(uint code)
 	{
 		public uint Code { get; } = code;
+
+		/// <summary>The error as text, to send to another process: its code.</summary>
+		public string Serialize() => Code.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 }
 
@@ -321,8 +324,8 @@ namespace Daldevel.Rdp.Native
 			if (connected) {
 				cursor = Marshal.AllocHGlobal(16);
 				Marshal.Copy(Enumerable.Repeat((byte)0xFF, 16).ToArray(), 0, cursor, 16);
-				OnNewCursor?.Invoke(1, cursor, 0, 0, 2, 2, 0, 0);
-				OnSetCursor?.Invoke(1);
+				OnNewCursor?.Invoke(cursor, cursor, 0, 0, 2, 2, 0, 0);
+				OnSetCursor?.Invoke(cursor);
 			}
 			return connected;
 		}
@@ -423,7 +426,7 @@ namespace Daldevel.Rdp.Native
 		public void Disconnect()
 		{
 			if (connected) {
-				OnFreeCursor?.Invoke(1);
+				OnFreeCursor?.Invoke(cursor);
 				Marshal.FreeHGlobal(cursor);
 			}
 			connected = false;

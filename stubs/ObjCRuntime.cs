@@ -21,20 +21,24 @@ namespace ObjCRuntime
 	/// <summary>The C library's dynamic loader; a string constant is an exported pointer to a C string.</summary>
 	public static class Dlfcn
 	{
-		public static IntPtr dlopen(string path, int mode) => NativeLibrary.TryLoad(path, out var handle) ? handle : IntPtr.Zero;
+		public static IntPtr dlopen(string path, int mode) => path == FoundationPath ? FoundationHandle : NativeLibrary.TryLoad(path, out var handle) ? handle : IntPtr.Zero;
+
+		// macOS's Foundation is the stand-in itself: its string constants hold their own names.
+		const string FoundationPath = "/System/Library/Frameworks/Foundation.framework/Foundation";
+		static readonly IntPtr FoundationHandle = GCHandle.ToIntPtr(GCHandle.Alloc(FoundationPath));
 
 		public static void dlclose(IntPtr handle)
 		{
-			if (handle != IntPtr.Zero)
+			if (handle != IntPtr.Zero && handle != FoundationHandle)
 				NativeLibrary.Free(handle);
 		}
 
 		public static NSString GetStringConstant(IntPtr handle, string symbol) =>
-			handle != IntPtr.Zero && NativeLibrary.TryGetExport(handle, symbol, out var address)
+			handle == FoundationHandle ? new NSString(symbol) : handle != IntPtr.Zero && NativeLibrary.TryGetExport(handle, symbol, out var address)
 				? new NSString(Marshal.PtrToStringUTF8(Marshal.ReadIntPtr(address))) : null;
 	}
 
-	public static class Runtime
+	public static partial class Runtime
 	{
 		public static NSObject GetNSObject(IntPtr handle) => handle == IntPtr.Zero ? null : GCHandle.FromIntPtr(handle).Target as NSObject;
 	}

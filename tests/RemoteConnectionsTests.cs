@@ -61,7 +61,8 @@ namespace Daldevel.Tests
             session.Disconnect();
             Assert.True(done.Wait(5000));
             Assert.False(session.Connected);
-            Assert.Equal(new[] { "new 1 2x2 255", "set 1", "free 1" }, cursors);
+            var pointer = cursors[0].Split(' ')[1];   // the engine's pointer
+            Assert.Equal(new[] { $"new {pointer} 2x2 255", $"set {pointer}", $"free {pointer}" }, cursors);
             app.Dispose();
         }
 

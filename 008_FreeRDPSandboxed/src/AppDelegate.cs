@@ -4,7 +4,6 @@ using Foundation;
 using AppKit;
 using Daldevel.FreeRDP.Wrapper;
 using Daldevel.RemoteConnections;
-using Daldevel.RemoteConnections.Macos;
 
 namespace FreeRDPSandboxed
 {

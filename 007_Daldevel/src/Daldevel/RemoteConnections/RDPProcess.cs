@@ -137,7 +137,7 @@ namespace Daldevel.RemoteConnections
             }
 
             //We are about to kill the process by force after it has not terminated normally
-            Task.Delay(3000).ContinueWith(task => {
+            System.Threading.Tasks.Task.Delay(3000).ContinueWith(task => {
                 if(processID == -1)
                 {
                     return;

@@ -22,3 +22,4 @@ public delegate void OnDefaultCursor();
 public delegate void OnUserNotification(ulong correlationId, bool cancel, string message, uint timeoutMs,
     NativeRdp.UserNotificationMessage notificationMessage);
 public delegate bool OnPinRequest(ref string pin);
+public delegate void OnClientConnected();

@@ -1,0 +1,130 @@
+using System.Diagnostics;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Daldevel.FreeRDP.Wrapper;
+using Daldevel.RemoteConnections;
+using Foundation;
+
+namespace Daldevel.Tests
+{
+    // The app side starts the built helper program (008) as a second process and drives its session over the
+    // distributed-objects stand-in; one class, so that one helper runs at a time.
+    public class FreeRDPSandboxedTests
+    {
+        static readonly string helperFolder = typeof(FreeRDPSandboxedTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "FreeRDPSandboxed").Value;
+
+        static NSMutableDictionary Settings()
+        {
+            var settings = new NSMutableDictionary();
+            foreach (var (key, value) in new (string, NSObject)[] { ("Host", new NSString("127.0.0.1")), ("Username", new NSString("alice")), ("Password", new NSString("secret")),
+                ("Width", NSNumber.FromInt32(64)), ("Height", NSNumber.FromInt32(48)), ("DynamicResolution", NSNumber.FromBoolean(true)), ("IsJumpHost", NSNumber.FromBoolean(true)) })
+                settings.Add(new NSString(key), value);
+            return settings;
+        }
+
+        static RDPProcess Launch(out ManualResetEventSlim exited)
+        {
+            var process = new RDPProcess(helperFolder);
+            var signal = exited = new ManualResetEventSlim();
+            process.OnConnectionStatusChangeCallback = (sender, e) => signal.Set();
+            Assert.True(process.Launch(true));
+            return process;
+        }
+
+        [Fact]
+        public void AppSideRunsASessionInTheHelperProcess()
+        {
+            using var process = Launch(out var exited);
+            var app = process.RDMProxy;
+            var rdp = process.RDPProxy;
+            var events = new List<string>();
+            using var painted = new ManualResetEventSlim();
+            using var resized = new ManualResetEventSlim();
+            using var done = new ManualResetEventSlim();
+            app.VerifyX509CertificateCallback = (data, host, port, flags) => { events.Add($"certificate {host}"); return 1; };
+            app.RegionUpdatedCallback = (x, y, w, h) => painted.Set();
+            app.DesktopSizeChangedCallback = (w, h) => { events.Add($"size {w}x{h}"); resized.Set(); };
+            app.ClipboardUpdatedCallback = text => events.Add($"clipboard {text}");
+            app.JumpMessageReceivedCallback = (channel, data) => events.Add($"{channel} {data}");
+            app.DisconnectionCompletedCallback = done.Set;
+
+            rdp.SetSettings(Settings());
+            Assert.Equal(0u, rdp.Connect());
+            rdp.StartUpdateProcess();
+            Assert.True(painted.Wait(5000));
+            Assert.Equal((true, 64, 48), (rdp.Connected, rdp.Width, rdp.Height));
+            using (var frame = SharedMemoryBuffer.NewInstanceRead(process.ID, 64 * 48 * 4)) {
+                var pixels = new byte[64 * 48 * 4];
+                Marshal.Copy(frame.Handle, pixels, 0, pixels.Length);
+                Assert.All(pixels, b => Assert.NotEqual(0, b));
+            }
+
+            rdp.SendKeyboardInput(1, 30);
+            rdp.SendMouseInput(0x9000, 10, 20);
+            rdp.SendClipboard("copied text");
+            rdp.SendOnVirtualChannel("RDMJump", "open host");
+            Assert.True(rdp.SendMonitorLayout(100, 60, 100, 100));
+            Assert.True(resized.Wait(5000));
+            rdp.Disconnect();
+
+            Assert.True(done.Wait(5000));
+            Assert.False(rdp.Connected);
+            Assert.Equal(new[] { "certificate 127.0.0.1", "clipboard copied text", "RDMJump open host", "size 100x60" }, events);
+            process.Stop();
+            Assert.True(exited.Wait(5000));
+        }
+
+        [Fact]
+        public void ExceptionInTheHelperReachesTheAppSide()
+        {
+            using var process = Launch(out var exited);
+
+            var error = Assert.Throws<RdpIpcException>(() => process.RDPProxy.SendKeyboardInput(1, 30));   // no session yet
+
+            Assert.StartsWith("System.NullReferenceException: ", error.Message);
+            process.Stop();
+            Assert.True(exited.Wait(5000));
+        }
+
+        [Fact]
+        public void HelperEndsWithItsParent()
+        {
+            var id = Guid.NewGuid().ToString("N");
+            var server = NSConnection.Create(NSPort.Create(), null);
+            var app = new RDMProxy();
+            using var connected = new ManualResetEventSlim();
+            app.ClientConnectedCallback = connected.Set;
+            server.RootObject = app;
+            server.RegisterName($"net.daldevel.{id}");
+            server.RunInNewThread();
+            using var parent = Process.Start("sleep", "60");
+            using var exited = new ManualResetEventSlim();
+            using var helper = new ExternalProcess(Path.Combine(helperFolder, "FreeRDPSandboxed.app/Contents/MacOS/FreeRDPSandboxed")) { OnConnectionStatusChanged = (sender, e) => exited.Set() };
+            Assert.True(helper.Start([id, parent.Id.ToString()], out _, true));
+            Assert.True(connected.Wait(10000));
+
+            parent.Kill();
+
+            Assert.True(exited.Wait(10000));
+            server.Invalidate();
+        }
+
+        [Fact]
+        public void LaunchFailsWithoutAHelperThatConnects()
+        {
+            var folder = Directory.CreateTempSubdirectory().FullName;
+            Assert.Throws<ArgumentException>(() => new RDPProcess(folder).Launch(true));
+            var helper = Path.Combine(folder, "FreeRDPSandboxed.app/Contents/MacOS/FreeRDPSandboxed");
+            Directory.CreateDirectory(Path.GetDirectoryName(helper));
+            File.WriteAllText(helper, "#!/bin/sh\nexec sleep 60\n");
+            File.SetUnixFileMode(helper, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            using var process = new RDPProcess(folder);
+
+            Assert.False(process.Launch(true));   // waits 20 s for the helper
+
+            Assert.Null(process.RDPProxy);
+            process.Stop();
+            Directory.Delete(folder, true);
+        }
+    }
+}
