@@ -252,6 +252,8 @@ namespace AppKit
 	public enum NSEventModifierMask : ulong
 	{
 		AlphaShiftKeyMask = 1 << 16,
+		AlternateKeyMask = 1 << 19,
+		CommandKeyMask = 1 << 20,
 	}
 
 	public class NSEvent : NSObject
