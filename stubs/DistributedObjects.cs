@@ -93,39 +93,56 @@ namespace Foundation
 		/// <summary>A proxy of the object registered under the name, as a T; null if nothing is registered.</summary>
 		public static T GetRootProxy<T>(string name, string hostName) where T : NSObject
 		{
-			var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
-			try {
+			NetworkStream Connect()
+			{
+				var socket = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
 				socket.Connect(new UnixDomainSocketEndPoint(PathOf(name)));
+				return new NetworkStream(socket, true);
+			}
+			try {
+				return Runtime.GetNSObject<T>((IntPtr)new NSDistantObject(Connect).Handle);
 			} catch (SocketException) {
-				socket.Dispose();
 				return null;
 			}
-			return Runtime.GetNSObject<T>((IntPtr)new NSDistantObject(new NetworkStream(socket, true)).Handle);
 		}
 	}
 
-	/// <summary>The proxy of an object in another process: one message at a time over its connection.</summary>
+	/// <summary>
+	/// The proxy of an object in another process. A message waits for its reply on the proxy's connection; one sent while
+	/// another is under way (from a callback of the object, or from another thread) goes over a connection of its own.
+	/// </summary>
 	public class NSDistantObject : NSObject
 	{
+		readonly Func<NetworkStream> connect;
 		readonly NetworkStream stream;
-		readonly BinaryReader reader;
 
-		internal NSDistantObject(NetworkStream stream)
+		internal NSDistantObject(Func<NetworkStream> connect)
 		{
-			this.stream = stream;
-			reader = new BinaryReader(stream);
+			this.connect = connect;
+			stream = connect();
 		}
 
 		protected internal override object ForwardInvocation(string selector, object[] args)
 		{
+			if (!Monitor.TryEnter(stream)) {
+				using var other = connect();
+				return Call(other, selector, args);
+			}
+			try {
+				return Call(stream, selector, args);
+			} finally {
+				Monitor.Exit(stream);
+			}
+		}
+
+		static object Call(NetworkStream stream, string selector, object[] args)
+		{
 			object[] reply;
-			lock (stream) {
-				try {
-					Wire.Send(stream, selector, args);
-					reply = (object[])Wire.Read(reader);
-				} catch (IOException) {
-					throw new ObjCException(new NSException("NSInvalidReceivePortException", "connection went invalid while waiting for a reply", null));
-				}
+			try {
+				Wire.Send(stream, selector, args);
+				reply = (object[])Wire.Read(new BinaryReader(stream));
+			} catch (Exception e) when (e is IOException or SocketException) {
+				throw new ObjCException(new NSException("NSInvalidReceivePortException", "connection went invalid while waiting for a reply", null));
 			}
 			if ((bool)reply[0])
 				return reply[1];

@@ -42,7 +42,7 @@ namespace Daldevel.Tests
             using var resized = new ManualResetEventSlim();
             using var done = new ManualResetEventSlim();
             app.AuthenticateCallback = (ref string user, ref string password, ref string domain) => { events.Add($"password for {user}"); password = "secret"; return true; };
-            app.VerifyX509CertificateCallback = (data, host, port, flags) => { events.Add($"certificate {host}"); return 1; };
+            app.VerifyX509CertificateCallback = (data, host, port, flags) => { events.Add($"certificate {host} {rdp.Connected}"); return 1; };   // asks the helper back
             app.NewCursorCallback = (id, data, x, y, w, h, hotX, hotY) => events.Add($"pointer {w}x{h} {Marshal.ReadByte((IntPtr)data)}");   // read from shared memory
             app.RegionUpdatedCallback = (x, y, w, h) => painted.Set();
             app.DesktopSizeChangedCallback = (w, h) => { events.Add($"size {w}x{h}"); resized.Set(); };
@@ -71,7 +71,7 @@ namespace Daldevel.Tests
 
             Assert.True(done.Wait(5000));
             Assert.False(rdp.Connected);
-            Assert.Equal(new[] { "certificate 127.0.0.1", "password for alice", "pointer 2x2 255", "clipboard copied text", "RDMJump open host", "size 100x60" }, events);
+            Assert.Equal(new[] { "certificate 127.0.0.1 False", "password for alice", "pointer 2x2 255", "clipboard copied text", "RDMJump open host", "size 100x60" }, events);
             process.Stop();
             Assert.True(exited.Wait(5000));
         }
