@@ -13,10 +13,10 @@ namespace Daldevel.Tests
     {
         static readonly string helperFolder = typeof(FreeRDPSandboxedTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "FreeRDPSandboxed").Value;
 
-        static NSMutableDictionary Settings()
+        static NSMutableDictionary Settings(string host = "127.0.0.1")
         {
             var settings = new NSMutableDictionary();
-            foreach (var (key, value) in new (string, NSObject)[] { ("Host", new NSString("127.0.0.1")), ("Username", new NSString("alice")),
+            foreach (var (key, value) in new (string, NSObject)[] { ("Host", new NSString(host)), ("Username", new NSString("alice")),
                 ("Width", NSNumber.FromInt32(64)), ("Height", NSNumber.FromInt32(48)), ("DynamicResolution", NSNumber.FromBoolean(true)), ("IsJumpHost", NSNumber.FromBoolean(true)) })
                 settings.Add(new NSString(key), value);
             return settings;
@@ -77,15 +77,21 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void ExceptionInTheHelperReachesTheAppSide()
+        public void HelperErrorsReachTheAppSide()
         {
             using var process = Launch(out var exited);
+            var rdp = process.RDPProxy;
 
-            var error = Assert.Throws<RdpIpcException>(() => process.RDPProxy.SendKeyboardInput(1, 30));   // no session yet
+            var error = Assert.Throws<RdpIpcException>(() => rdp.SendKeyboardInput(1, 30));   // no session yet
+            rdp.SetSettings(Settings(host: ""));
+            var code = rdp.Connect();
 
             Assert.StartsWith("System.NullReferenceException: ", error.Message);
+            Assert.NotEqual(0u, code);
+            Assert.Equal(code.ToString(), rdp.GetConnectionError());
             process.Stop();
             Assert.True(exited.Wait(5000));
+            Daldevel.Posix.SystemCall.shm_unlink($"/{process.ID}");   // the failed session's frame buffer outlives the stopped helper
         }
 
         [Fact]
