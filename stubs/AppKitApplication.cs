@@ -32,7 +32,7 @@ namespace AppKit
 		{
 			var type = Assembly.GetEntryAssembly()!.GetTypes().First(t => typeof(NSApplicationDelegate).IsAssignableFrom(t) && t.GetCustomAttribute<RegisterAttribute>()?.Name == "AppDelegate");
 			SharedApplication.Delegate = (NSApplicationDelegate)Activator.CreateInstance(type);
-			SharedApplication.Delegate.DidFinishLaunching(new NSNotification(new NSString("NSApplicationDidFinishLaunchingNotification"), SharedApplication, null));
+			SharedApplication.Delegate.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", SharedApplication, null));
 			SharedApplication.terminated.Wait();
 		}
 
@@ -62,7 +62,7 @@ namespace AppKit
 				Thread.Sleep(200);
 				var now = Running();
 				foreach (var id in running.Except(now))
-					NotificationCenter.Post(new NSNotification(new NSString("NSWorkspaceDidTerminateApplicationNotification"), this,
+					NotificationCenter.Post(new NSNotification("NSWorkspaceDidTerminateApplicationNotification", this,
 						NSDictionary.FromObjectAndKey(NSNumber.FromInt32(id), new NSString("NSApplicationProcessIdentifier"))));
 				running = now;
 			}

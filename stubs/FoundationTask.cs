@@ -9,14 +9,14 @@ namespace Foundation
 {
 	public class NSNotification : NSObject
 	{
-		internal NSNotification(NSString name, NSObject obj, NSDictionary userInfo)
+		public NSNotification(string name, NSObject obj, NSDictionary userInfo)
 		{
 			Name = name;
 			Object = obj;
 			UserInfo = userInfo;
 		}
 
-		internal NSString Name { get; }
+		public string Name { get; }
 
 		public NSObject Object { get; }
 
@@ -25,24 +25,22 @@ namespace Foundation
 
 	public class NSNotificationCenter : NSObject
 	{
-		readonly List<(NSObject Token, NSString Name, Action<NSNotification> Handler)> observers = new();
+		readonly List<(NSObject Token, string Name, NSObject FromObject, Action<NSNotification> Handler)> observers = new();
 
 		public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
 
-		public NSObject AddObserver(NSString name, Action<NSNotification> handler)
+		/// <summary>Calls the handler with each notification of that name (from that object, if given).</summary>
+		public NSObject AddObserver(NSString aName, Action<NSNotification> notify, NSObject fromObject = null)
 		{
 			var token = new NSObject();
 			lock (observers)
-				observers.Add((token, name, handler));
+				observers.Add((token, aName.ToString(), fromObject, notify));
 			return token;
 		}
 
 		/// <summary>Sends the observer the selector's message with each notification of that name (from that object, if given).</summary>
-		public void AddObserver(NSObject observer, Selector selector, NSString name, NSObject anObject)
-			=> AddObserver(name, notification => {
-				if (anObject is null || notification.Object == anObject)
-					observer.Perform(selector.Name, [notification]);
-			});
+		public void AddObserver(NSObject observer, Selector aSelector, NSString aName, NSObject anObject)
+			=> AddObserver(aName, notification => observer.Perform(aSelector.Name, [notification]), anObject);
 
 		public void RemoveObservers(IEnumerable<NSObject> tokens)
 		{
@@ -54,7 +52,8 @@ namespace Foundation
 		{
 			Action<NSNotification>[] handlers;
 			lock (observers)
-				handlers = observers.Where(observer => observer.Name.Equals(notification.Name)).Select(observer => observer.Handler).ToArray();
+				handlers = observers.Where(observer => observer.Name == notification.Name && (observer.FromObject is null || observer.FromObject == notification.Object))
+					.Select(observer => observer.Handler).ToArray();
 			foreach (var handler in handlers)
 				handler(notification);
 		}
@@ -156,7 +155,7 @@ namespace Foundation
 		public void ReadInBackground() => new Thread(() => {
 			var data = AvailableData();
 			if (data.Length > 0 || Interlocked.Exchange(ref ended, 1) == 0)
-				NSNotificationCenter.DefaultCenter.Post(new NSNotification(ReadCompletionNotification, this, NSDictionary.FromObjectAndKey(data, new NSString("NSFileHandleNotificationDataItem"))));
+				NSNotificationCenter.DefaultCenter.Post(new NSNotification(ReadCompletionNotification.ToString(), this, NSDictionary.FromObjectAndKey(data, new NSString("NSFileHandleNotificationDataItem"))));
 		}) { IsBackground = true }.Start();
 	}
 
@@ -192,7 +191,7 @@ namespace Foundation
 					info.Environment[pair.Key.ToString()] = pair.Value?.ToString();
 			}
 			process = new Process { StartInfo = info, EnableRaisingEvents = true };
-			process.Exited += (sender, e) => NSNotificationCenter.DefaultCenter.Post(new NSNotification(DidTerminateNotification, this, null));
+			process.Exited += (sender, e) => NSNotificationCenter.DefaultCenter.Post(new NSNotification(DidTerminateNotification.ToString(), this, null));
 			process.Start();
 			(StandardOutput as NSPipe)?.ReadHandle.Open(process.StandardOutput.BaseStream);
 			(StandardError as NSPipe)?.ReadHandle.Open(process.StandardError.BaseStream);
