@@ -124,13 +124,16 @@ namespace Daldevel.Tests
             Assert.Throws<ArgumentException>(() => new RDPProcess(folder).Launch(true));
             var helper = Path.Combine(folder, "FreeRDPSandboxed.app/Contents/MacOS/FreeRDPSandboxed");
             Directory.CreateDirectory(Path.GetDirectoryName(helper));
-            File.WriteAllText(helper, "#!/bin/sh\nexec sleep 60\n");
+            File.WriteAllText(helper, "#!/bin/sh\necho \"started with $2\" >&2\nexec sleep 60\n");
             File.SetUnixFileMode(helper, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             using var process = new RDPProcess(folder);
+            var output = new List<string>();
+            process.OnOutputReceivedCallback = (text, isError) => output.Add($"{(isError ? "error" : "out")}: {text}");
 
             Assert.False(process.Launch(true));   // waits 20 s for the helper
 
             Assert.Null(process.RDPProxy);
+            Assert.Equal(new[] { $"error: started with {Environment.ProcessId}" }, output);
             process.Stop();
             Directory.Delete(folder, true);
         }
