@@ -1,48 +1,8 @@
-// Stand-in for macOS's AppKit (host): NSWorkspace, which finds an installed application by its name, and the
-// workspace's notifications (the computer goes to sleep, wakes up), and the window that hosts a sheet.
-// Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories; nothing
-// sleeps here: the run posts the notifications itself. Only the members that the project's files call.
+// Stand-in for macOS's AppKit (host): NSWorkspace, which finds an installed application by its name, reports each
+// process that ends, and posts the workspace's notifications (the computer goes to sleep, wakes up); the window that
+// hosts a sheet. Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories;
+// nothing sleeps here: the run posts the sleep and wake notifications itself. Only the members that the project's files call.
 using Foundation;
-
-namespace Foundation
-{
-	public class NSNotification : NSObject
-	{
-		public NSNotification(string name, NSObject obj) => (Name, Object) = (name, obj);
-
-		public string Name { get; }
-
-		public NSObject Object { get; }
-	}
-
-	public class NSNotificationEventArgs : EventArgs
-	{
-		public NSNotificationEventArgs(NSNotification notification) => Notification = notification;
-
-		public NSNotification Notification { get; }
-	}
-
-	public class NSNotificationCenter : NSObject
-	{
-		readonly List<(string Name, Action<NSNotification> Handler)> observers = new();
-
-		public NSObject AddObserver(NSString aName, Action<NSNotification> notify, NSObject fromObject = null)
-		{
-			lock (observers)
-				observers.Add((aName.ToString(), notify));
-			return new NSObject();
-		}
-
-		public void PostNotificationName(string aName, NSObject anObject)
-		{
-			Action<NSNotification>[] handlers;
-			lock (observers)
-				handlers = observers.Where(o => o.Name == aName).Select(o => o.Handler).ToArray();
-			foreach (var handler in handlers)
-				handler(new NSNotification(aName, anObject));
-		}
-	}
-}
 
 namespace AppKit
 {
@@ -50,6 +10,7 @@ namespace AppKit
 	{
 	}
 
+	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>
 	public class NSWorkspace : NSObject
 	{
 		public const string WillSleepNotification = "NSWorkspaceWillSleepNotification";
@@ -58,6 +19,30 @@ namespace AppKit
 		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
 
 		public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
+
+		NSWorkspace() => new Thread(Watch) { IsBackground = true }.Start();
+
+		void Watch()
+		{
+			var running = Running();
+			while (true) {
+				Thread.Sleep(200);
+				var now = Running();
+				foreach (var id in running.Except(now))
+					NotificationCenter.Post(new NSNotification("NSWorkspaceDidTerminateApplicationNotification", this,
+						NSDictionary.FromObjectAndKey(NSNumber.FromInt32(id), new NSString("NSApplicationProcessIdentifier"))));
+				running = now;
+			}
+		}
+
+		static HashSet<int> Running()
+		{
+			var processes = System.Diagnostics.Process.GetProcesses();
+			var ids = processes.Select(p => p.Id).ToHashSet();
+			foreach (var process in processes)
+				process.Dispose();
+			return ids;
+		}
 
 		public List<string> ApplicationDirectories { get; } = new() { "/Applications", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Applications") };
 

@@ -4,7 +4,7 @@ using System.Net;
 
 namespace Foundation
 {
-	public class NSObject : IDisposable
+	public partial class NSObject : IDisposable
 	{
 		public void InvokeOnMainThread(Action action) => action();
 
@@ -14,10 +14,6 @@ namespace Foundation
 
 		public virtual string Description => $"<{GetType().Name}>";
 
-		ObjCRuntime.NativeHandle handle;
-
-		/// <summary>The object's native handle: a handle of the managed object, kept for the object's life.</summary>
-		public ObjCRuntime.NativeHandle Handle => handle.Handle != IntPtr.Zero ? handle : (handle = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(this)));
 
 		/// <summary>Binds a property of this object to a key path of another: reads and writes of the binding go there.</summary>
 		public void Bind(NSString binding, NSObject observable, string keyPath, NSDictionary options) => bindings[binding.ToString()] = (observable, keyPath);
@@ -96,7 +92,7 @@ namespace Foundation
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public class NSData : NSObject
+	public partial class NSData : NSObject
 	{
 		readonly byte[] bytes;
 
@@ -113,7 +109,7 @@ namespace Foundation
 		public byte[] ToArray() =>(byte[])bytes.Clone();
 	}
 
-	public class NSDictionary : NSObject
+	public partial class NSDictionary : NSObject
 	{
 		readonly Dictionary<NSObject, NSObject> values = new();
 
@@ -168,7 +164,7 @@ namespace Foundation
 		public string LocalizedName => Environment.MachineName;
 	}
 
-	public class NSMutableDictionary : NSDictionary
+	public partial class NSMutableDictionary : NSDictionary
 	{
 		public void Add(NSObject key, NSObject value) => SetObject(value, key);
 	}
