@@ -217,5 +217,21 @@ namespace Daldevel.Tests
             Assert.Equal(("10.0.0.5", "bob", "pw"), (copy.Host, copy.HostUserName, copy.HostPassword));
             Assert.True(service.HasCredentialsOverride(entry, engine.Context, OverrideMode.Automatic));
         }
+
+        [Theory]
+        [InlineData("server01:3390", "server01", 3390, "server01:3390")]
+        [InlineData("server01:3389", "server01", 3389, "server01")]
+        [InlineData("[fe80::1]:3391", "fe80::1", 3391, "[fe80::1]:3391")]
+        [InlineData("fe80::1", "fe80::1", 3389, "fe80::1")]
+        public void AHostWithPortIsSplitAndTheDefaultPortLeftOut(string given, string host, int port, string written)
+        {
+            var rdp = new RDPConnectionTypeDescriptor();
+            var connection = new Connection { ConnectionType = rdp.ConnectionType };
+
+            rdp.SetHostWithPort(connection, given);
+
+            Assert.Equal((host, port, written), (rdp.GetHost(connection), rdp.GetHostPort(connection), rdp.GetHostFull(connection)));
+            Assert.Equal((22, 0), (new NativeSshShellConnectionTypeDescriptor().GetHostPort(new Connection()), new WebBrowserConnectionTypeDescriptor().GetHostPort(new Connection())));
+        }
     }
 }

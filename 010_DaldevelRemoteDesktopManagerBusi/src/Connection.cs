@@ -229,5 +229,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         [System.Xml.Serialization.XmlIgnore]
         public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
+
+        public int HostPort { get; set; }
     }
 }

@@ -5,6 +5,30 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public enum DataEntryConnectionType
     {
-        WebBrowserUrl
+        WebBrowserUrl,
+        Alarm,
+        Bank,
+        CreditCard,
+        Credential,
+        DriverLicense,
+        Other,
+        DoorCode,
+        Email,
+        IPList,
+        ITAsset,
+        Passport,
+        SafeDeposit,
+        SecureNote,
+        Web,
+        Software,
+        SocialSecurityNumber,
+        Membership,
+        WiFi,
+        CryptoColdStorage,
+        DomainRegistrar,
+        FireArm,
+        InsuranceNumber,
+        Vehicle,
+        OTP
     }
 }

@@ -4,13 +4,9 @@ using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
-using Daldevel.RemoteDesktopManager.Business.Templates;
 using Daldevel.RemoteDesktopManager.DataSource;
 using Daldevel.RemoteDesktopManager.Kernel;
-using Daldevel.RemoteDesktopManager.Storages;
-using Daldevel.RemoteDesktopManager.Storages.MemoryStorages;
 using Daldevel.Utils;
-using Daldevel.VPNUtil.Api;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {

@@ -31,5 +31,44 @@ namespace Daldevel.RemoteDesktopManager.Services
         public abstract string GetHostUserName(ConnectionEngine engine, Connection connection, bool resolving = true);
 
         public abstract string GetHostWithPort(ConnectionEngine engine, Connection connection);
+
+        public virtual string GetHostExtended(ConnectionEngine engine, Connection connection) => GetHost(engine, connection);
+
+        public virtual string GetHostFull(ConnectionEngine engine, Connection connection) => GetHostWithPort(engine, connection);
+
+        public virtual bool GetHostHasPromptForCredentials(ConnectionEngine engine, Connection connection) => false;
+
+        public virtual string GetTypeName(ConnectionEngine engine, Connection connection) => string.Empty;
+
+        /// <summary>
+        /// The kinds whose host and credentials are read only keep them as they are.
+        /// </summary>
+        public virtual void SetHost(ConnectionEngine engine, Connection connection, string host)
+        {
+        }
+
+        public virtual void SetHostDomain(ConnectionEngine engine, Connection connection, string domain)
+        {
+        }
+
+        public virtual void SetHostFull(ConnectionEngine engine, Connection connection, string host)
+        {
+        }
+
+        public virtual bool SetHostPassword(ConnectionEngine engine, Connection connection, string password) => false;
+
+        public virtual bool SetHostPassword(ConnectionEngine engine, Connection connection, System.Security.SecureString password) => false;
+
+        public virtual void SetHostPort(ConnectionEngine engine, Connection connection, int port)
+        {
+        }
+
+        public virtual void SetHostUserName(ConnectionEngine engine, Connection connection, string userName)
+        {
+        }
+
+        public virtual void SetHostWithPort(ConnectionEngine engine, Connection connection, string host)
+        {
+        }
     }
 }

@@ -40,6 +40,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IConnectionTypeService
+    {
+    }
+
+    public interface IDataEntryConnectionTypeService
+    {
+    }
+
     public interface ITerminalScriptService
     {
     }

@@ -1,0 +1,22 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// How the credentials of an entry are looked up: resolved or as stored, and for what they are used.
+    /// </summary>
+    public class CredentialResolveParameters
+    {
+        public CredentialResolveParameters(Connection connection)
+        {
+        }
+
+        public CredentialResolveParameters(CredentialResolveParameters parameters, Connection connection)
+        {
+            CredentialResolveMode = parameters.CredentialResolveMode;
+            Destination = parameters.Destination;
+        }
+
+        public CredentialResolveMode CredentialResolveMode { get; set; }
+
+        public CredentialRepositoryDestination Destination { get; set; }
+    }
+}

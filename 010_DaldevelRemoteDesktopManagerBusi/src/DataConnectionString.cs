@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// A connection string kept in an entry.
+    /// </summary>
+    public class DataConnectionString
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using Daldevel.RemoteDesktopManager.Managers;
+
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// One kind of data entry (a web login, a credit card...); each engine works on its own copy.
+    /// </summary>
+    public abstract class DataEntryConnectionTypeDescriptor(DataEntryConnectionType connectionType) : BaseConnectionTypeDescriptor
+    {
+        public DataEntryConnectionType ConnectionType => connectionType;
+
+        /// <summary>
+        /// The kind and its sub type, as DataEntryConnectionTypeManager.GetTypeID writes them.
+        /// </summary>
+        public override string TypeID => $"DataEntry{ConnectionType}{SubType}";
+
+        /// <summary>
+        /// The copy actions that this kind adds to an entry's menu: none unless a kind has some.
+        /// </summary>
+        public virtual ConnectionCustomAction[] ClipboardCustomActions => Array.Empty<ConnectionCustomAction>();
+
+        public ConnectionEngine Engine { get; private set; }
+
+        public bool IsOfType(DataEntryConnectionType connectionType, string connectionSubType)
+        {
+            return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public DataEntryConnectionTypeDescriptor NewInstance() => (DataEntryConnectionTypeDescriptor)MemberwiseClone();
+
+        public void LoadEngine(ConnectionEngine engine) => Engine = engine;
+    }
+}

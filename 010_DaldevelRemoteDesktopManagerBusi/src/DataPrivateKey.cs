@@ -1,0 +1,9 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// A private key kept in an entry.
+    /// </summary>
+    public class DataPrivateKey
+    {
+    }
+}

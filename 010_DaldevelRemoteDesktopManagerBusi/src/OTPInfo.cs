@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The one-time password settings read from an entry.
+    /// </summary>
+    public class OTPInfo
+    {
+        public string Key { get; set; }
+    }
+}

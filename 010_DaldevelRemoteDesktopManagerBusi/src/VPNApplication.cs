@@ -1,0 +1,16 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of VPN (or tunnel) that an entry opens before its session.
+    /// </summary>
+    public enum VPNApplication
+    {
+        Inherited,
+        ExistingSession,
+        ExistingGateway,
+        JumpHost,
+        NativeSSH,
+        VPNLink,
+        DaldevelGateway
+    }
+}
