@@ -218,20 +218,81 @@ namespace Daldevel.Tests
             Assert.True(service.HasCredentialsOverride(entry, engine.Context, OverrideMode.Automatic));
         }
 
-        [Theory]
-        [InlineData("server01:3390", "server01", 3390, "server01:3390")]
-        [InlineData("server01:3389", "server01", 3389, "server01")]
-        [InlineData("[fe80::1]:3391", "fe80::1", 3391, "[fe80::1]:3391")]
-        [InlineData("fe80::1", "fe80::1", 3389, "fe80::1")]
-        public void AHostWithPortIsSplitAndTheDefaultPortLeftOut(string given, string host, int port, string written)
+        [Fact]
+        public void AnEntrysKindIsFoundAndSupportedUnlessItHasNoDescriptor()
         {
-            var rdp = new RDPConnectionTypeDescriptor();
-            var connection = new Connection { ConnectionType = rdp.ConnectionType };
+            var engine = Engine();
+            var rdp = new Connection { ConnectionType = ConnectionType.RDP };
+            var card = DataEntryConnectionTypeManager.CreateConnection(engine, DataEntryConnectionType.CreditCard);
 
-            rdp.SetHostWithPort(connection, given);
+            Assert.True(ConnectionTypeManager.IsSupported(engine, rdp));
+            Assert.IsType<RDPConnectionTypeDescriptor>(ConnectionTypeManager.GetDescriptor(engine, rdp));
+            Assert.Same(engine.Descriptor.FindConnectionTypeDescriptor(rdp), new ConnectionTypeService().Find(engine, ConnectionType.RDP, null));
+            Assert.Contains(ApplicationManager.ConnectionTypeDescriptors, d => d.TypeID == "VNC");
+            Assert.True(ConnectionTypeManager.IsSupported(engine, card));
+            Assert.IsType<DataEntryCreditCardConnectionTypeDescriptor>(ConnectionTypeManager.GetDescriptor(engine, card));
+            Assert.False(ConnectionTypeManager.IsSupported(engine, new Connection { ConnectionType = ConnectionType.Skype }));
+            Assert.False(ConnectionTypeManager.IsSupported(engine, ConnectionType.RDP, "NoSuchAddOn"));
+            Assert.Equal(string.Empty, ConnectionTypeManager.GetHost(engine, new Connection { ConnectionType = ConnectionType.Skype, Host = "h" }));
+        }
 
-            Assert.Equal((host, port, written), (rdp.GetHost(connection), rdp.GetHostPort(connection), rdp.GetHostFull(connection)));
-            Assert.Equal((22, 0), (new NativeSshShellConnectionTypeDescriptor().GetHostPort(new Connection()), new WebBrowserConnectionTypeDescriptor().GetHostPort(new Connection())));
+        [Fact]
+        public void AnEntrysHostPortAndCredentialsAreReadAndSetTheWayItsKindKeepsThem()
+        {
+            var engine = Engine();
+            var rdp = new Connection { ConnectionType = ConnectionType.RDP };
+            ConnectionTypeManager.SetHostWithPort(engine, rdp, "server01:3390");
+            ConnectionTypeManager.SetHostUserName(engine, rdp, "alice");
+            ConnectionTypeManager.SetHostDomain(engine, rdp, "CORP");
+            ConnectionTypeManager.SetHostPassword(engine, rdp, "s3cret");
+            var info = ConnectionTypeManager.GetHostCredentialInfo(engine, rdp, null, new CredentialResolveParameters(rdp));
+
+            Assert.Equal(("server01", 3390, "server01:3390"), (ConnectionTypeManager.GetHost(engine, rdp), ConnectionTypeManager.GetHostPort(engine, rdp), ConnectionTypeManager.GetHostWithPort(engine, rdp)));
+            Assert.Equal(("alice", "CORP", "s3cret"), (info.UserName, info.Domain, info.Password));
+
+            var web = new Connection { ConnectionType = ConnectionType.WebBrowser, WebBrowserUrl = "https://portal.test:8443/login" };
+            Assert.Equal(("portal.test", 8443), (ConnectionTypeManager.GetHost(engine, web), ConnectionTypeManager.GetHostPort(engine, web)));
+
+            var credential = new Connection { ConnectionType = ConnectionType.Credential };
+            credential.Credentials.UserName = "bob";
+            Assert.Equal("bob", ConnectionTypeManager.GetHostCredentialInfo(engine, credential, null, new CredentialResolveParameters(credential) { CredentialResolveMode = CredentialResolveMode.Resolved }).UserName);
+
+            var card = DataEntryConnectionTypeManager.CreateConnection(engine, DataEntryConnectionType.CreditCard);
+            card.DataEntry.WebUserName = "carol";
+            Assert.Equal(("carol", 0), (ConnectionTypeManager.GetHostUserName(engine, card), ConnectionTypeManager.GetHostPort(engine, card)));
+        }
+
+        [Theory]
+        [InlineData(ConnectionType.RDP, "server01:3389", "server01", 3389, "server01")]
+        [InlineData(ConnectionType.RDP, "fe80::1", "fe80::1", 3389, "fe80::1")]
+        [InlineData(ConnectionType.SSHShell, "[fe80::1]:2222", "fe80::1", 2222, "[fe80::1]:2222")]
+        [InlineData(ConnectionType.VNC, " server02 ", "server02", 5900, "server02")]
+        public void AHostWithPortIsSplitAndTheKindsDefaultPortLeftOut(ConnectionType type, string given, string host, int port, string written)
+        {
+            var engine = Engine();
+            var connection = new Connection { ConnectionType = type };
+
+            ConnectionTypeManager.SetHostFull(engine, connection, given);
+
+            Assert.Equal((host, port, written), (ConnectionTypeManager.GetHost(engine, connection), ConnectionTypeManager.GetHostPort(engine, connection), ConnectionTypeManager.GetHostFull(engine, connection)));
+        }
+
+        [Fact]
+        public void CopyingOrViewingADataEntrysSecretsIsLogged()
+        {
+            var engine = Engine();
+            var card = new DataEntryConnectionTypeService().CreateConnection(engine, DataEntryConnectionType.CreditCard);
+            card.Name = "Visa";
+
+            DataEntryConnectionTypeManager.TouchCopyPassword(engine, card, new OpenSessionComment { Comment = "audit" }, "PIN");
+            DataEntryConnectionTypeManager.TouchViewSensitiveData(engine, card);
+            DataEntryConnectionTypeManager.TouchCopyUserName(engine, null, null, null);
+
+            var log = File.ReadAllLines(FileManager.ConnectionLogFileName);
+            Assert.Equal(2, log.Length);
+            Assert.Contains($"{card.ID}\tVisa\tDataEntryCopyPassword\tCopied password to clipboard [PIN]\taudit", log[0]);
+            Assert.Contains("DataEntryViewSensitiveData\tSensitive data viewed", log[1]);
+            Assert.True(card.DataEntry.HasType(DataEntryConnectionType.CreditCard));
         }
     }
 }

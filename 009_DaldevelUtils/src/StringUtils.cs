@@ -52,5 +52,13 @@ namespace Daldevel.Utils
         {
             return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
         }
+
+        public static string FromSecureString(System.Security.SecureString value)
+        {
+            if (value == null)
+                return null;
+
+            return new System.Net.NetworkCredential(string.Empty, value).Password;
+        }
     }
 }

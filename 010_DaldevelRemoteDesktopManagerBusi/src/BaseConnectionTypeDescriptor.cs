@@ -16,5 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public virtual string SubType => null;
 
         public abstract string TypeID { get; }
+
+        public virtual string TypeName(Connection connection) => TypeID;
     }
 }

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using System;
+using System.Collections.Generic;
 using Daldevel.Cryptography;
 
 namespace Daldevel.RemoteDesktopManager.Business
@@ -231,5 +232,59 @@ namespace Daldevel.RemoteDesktopManager.Business
         public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
 
         public int HostPort { get; set; }
+
+        /// <summary>
+        /// The fixed credential choices ("my personal credentials", "none", "inherited"...), that name no entry.
+        /// </summary>
+        private static readonly HashSet<string> staticCredentialIDs = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "0C0C8D0A-CE6D-40E7-84D0-343D488E2DBA", "9F3C3BCF-068A-4927-B996-CA52154CAE3B", "245A4245-48E7-4DF5-9C4C-11861D8E1F81",
+            "B87B29D9-9239-4D7B-86D8-9B53DCD3BA9F", "1310CF82-6FAB-4B7A-9EEA-3E2E451CA2CF", "E2CC9029-CA3A-4308-BA54-16D5029BC8ED",
+            "88E4BE76-4C5B-4694-AA9C-D53B7E0FE0DC", "56EDBCA3-E76A-457B-8F6A-6B78F3D084CE", "0BCD4B51-1E29-4FCF-9B01-15684E1FA033",
+            "96F36952-FA6D-42DF-BB25-3316A9CD9498"
+        };
+
+        public string CredentialConnectionID { get; set; }
+
+        public string CredentialDynamicValue { get; set; }
+
+        public string CredentialPrivateVaultSearchString { get; set; }
+
+        public ConnectionDisplayMode DisplayMode { get; set; }
+
+        public string HostConnectionID { get; set; }
+
+        public HostSourceMode HostSourceMode { get; set; }
+
+        public string PersonalConnectionID { get; set; }
+
+        public bool PromptCredentials { get; set; }
+
+        public int SubMode { get; set; }
+
+        public SyncConnection Sync { get; set; } = new SyncConnection();
+
+        public TerminalConnection Terminal { get; set; } = new TerminalConnection();
+
+        public VPNConnection VPN { get; set; } = new VPNConnection();
+
+        public static bool IsStaticCredentialID(string credentialConnectionID) => credentialConnectionID != null && staticCredentialIDs.Contains(credentialConnectionID);
+
+        public Connection Copy(RemoteDesktopManager.Managers.ConnectionEngine engine) => Clone(false);
+
+        /// <summary>
+        /// The entry's ID; its other forms (with the vault, the data source) do not apply to these entries.
+        /// </summary>
+        public string GetConnectionID(bool withRepository, bool withDataSource, bool forShortcut) => ID.ToString();
+
+        public bool IsGroupType() => ConnectionType == ConnectionType.Group;
+
+        public bool IsPamProviderType() => ConnectionType == ConnectionType.PamProvider;
+
+        public bool IsPamScriptConfigurationType() => ConnectionType == ConnectionType.PamScriptConfiguration;
+
+        public bool IsPamType() => ConnectionType == ConnectionType.PamProfile;
+
+        public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
     }
 }

@@ -113,6 +113,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         TemplateGroup,
         ScriptDashboard,
         PamProvider,
-        AddOn
+        AddOn,
+        PamScriptConfiguration
     }
 }

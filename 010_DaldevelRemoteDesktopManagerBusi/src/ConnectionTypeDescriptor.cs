@@ -78,8 +78,6 @@ namespace Daldevel.RemoteDesktopManager.Business
             return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
         }
 
-        public virtual string TypeName(Connection connection) => ConnectionType.ToString();
-
         public virtual bool CanCloseWithKillProcess(Connection connection) => false;
 
         public virtual BaseConnectionOverride CreateConnectionOverride() => new BaseConnectionOverride();

@@ -1,9 +1,18 @@
 // The kinds of session: web sites, cloud and server consoles, reports.
+using System;
+
 namespace Daldevel.RemoteDesktopManager.Business
 {
+    /// <summary>
+    /// A web site's host and port are those of its address.
+    /// </summary>
     public class WebBrowserConnectionTypeDescriptor() : ConnectionTypeDescriptor(ConnectionType.WebBrowser)
     {
         public override bool SupportEmbedded => true;
+
+        public override string GetHost(Connection connection) => Uri.TryCreate(connection.WebBrowserUrl, UriKind.Absolute, out var uri) ? uri.Host : connection.WebBrowserUrl ?? string.Empty;
+
+        public override int GetHostPort(Connection connection) => Uri.TryCreate(connection.WebBrowserUrl, UriKind.Absolute, out var uri) ? uri.Port : 0;
     }
 
     public class AzureConnectionTypeDescriptor() : ConnectionTypeDescriptor(ConnectionType.Azure);

@@ -13,5 +13,25 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ConnectionSubType { get; set; }
 
         public CredentialResolverConnectionType CredentialType { get; set; }
+
+        public DataConnectionString ConnectionString { get; set; }
+
+        public string OTPKey { get; set; }
+
+        public string OTPQRCodeAccountName { get; set; }
+
+        public string OTPQRCodeApplicationName { get; set; }
+
+        public int OTPTimeStep { get; set; } = 30;
+
+        public OTPCodeSize OTPCodeSize { get; set; }
+
+        public OTPHashAlgorithm OTPHashAlgorithm { get; set; }
+
+        public DataPrivateKey PrivateKey { get; set; }
+
+        public bool PromptForCredential { get; set; }
+
+        public bool PromptForPassword { get; set; }
     }
 }

@@ -20,5 +20,24 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string WebPassword { get; set; }
 
         public string WebUserName { get; set; }
+
+        public DataEntryConnectionTypeInfo[] ConnectionTypeInfos => ConnectionTypes.ToArray();
+
+        public string CredentialConnectionID { get; set; }
+
+        public DefaultEntryAction DefaultAction { get; set; } = DefaultEntryAction.None;
+
+        public string Host { get; set; }
+
+        public string UrlMain => Url;
+
+        public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
+
+        public bool WebEnableWebBrowserExtension { get; set; }
+
+        public bool HasType(DataEntryConnectionType connectionType)
+        {
+            return ConnectionTypes.Exists(info => info.DataEntryConnectionType == connectionType);
+        }
     }
 }

@@ -15,5 +15,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public int OfflineModeDocumentSyncMaximumFileSize { get; set; }
 
         public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
+
+        /// <summary>
+        /// The kinds of entry (their type IDs) that the data source leaves out of its vaults.
+        /// </summary>
+        public List<string> ExcludedTypeIDs { get; set; } = new List<string>();
+
+        public Hub.Clients.VaultContentType VaultContentType { get; set; }
+
+        public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
     }
 }

@@ -35,7 +35,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum ConnectionCategory
     {
-        Sessions
+        Sessions,
+        Undefined
     }
 
     public enum ConnectionDetailMode
@@ -48,7 +49,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         External,
         Internal,
         InformationIconAndTab,
-        InformationTabWithoutIcon
+        InformationTabWithoutIcon,
+        Embedded,
+        Popup
     }
 
     public enum ConnectionLogGridDateKind
@@ -106,7 +109,21 @@ namespace Daldevel.RemoteDesktopManager.Business
         ExternalTool,
         Properties,
         Credentials,
-        Launch
+        Launch,
+        Copy,
+        CopyAll,
+        CopyPassword,
+        CopyWebUrl,
+        Credential,
+        DoNothing,
+        HistoryDialog,
+        HostConsole,
+        LogChangedDate,
+        None,
+        ViewEmbedded,
+        ViewInPreview,
+        ViewWebBrowser,
+        ViewWebBrowserPopup
     }
 
     public enum DisconnectAction
@@ -221,7 +238,18 @@ namespace Daldevel.RemoteDesktopManager.Business
         EditProperties,
         EditConnection,
         Launch,
-        Reload
+        Reload,
+        ConnectEmbeddedWebBrowser,
+        ConnectToBootstrap,
+        ConnectToLogsHistory,
+        ConnectWebBrowser,
+        ConsoleAlt,
+        CopyPassword,
+        CopyUserName,
+        CopyWebUrl,
+        Credential,
+        HistoryDialog,
+        None
     }
 
     public enum PasswordManagerProFilterMode
@@ -399,7 +427,10 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum WebBrowserExtensionMode
     {
         None,
-        Webview2
+        Webview2,
+        Default,
+        FillCredential,
+        WebView
     }
 
     public enum ClipboardCopyMethod

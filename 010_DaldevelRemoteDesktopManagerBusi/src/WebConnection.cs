@@ -24,5 +24,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string Url { get; set; }
 
         public string UserName { get; set; }
+
+        public bool EnableWebBrowserExtension { get; set; }
+
+        public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
     }
 }

@@ -65,5 +65,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
+
+        public PamSubDataSource Pam { get; } = new PamSubDataSource();
+
+        public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
     }
 }

@@ -14,6 +14,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             get
             {
                 List<IConnectionTypeDescriptor> nls = new List<IConnectionTypeDescriptor>();
+                nls.AddRange(ConnectionTypeManager.Descriptors);
                 nls.AddRange(SessionToolTypeManager.Descriptors);
                 nls.AddRange(CredentialTypeManager.Descriptors);
                 return nls.ToArray();

@@ -13,6 +13,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
 
+        protected ConnectionEngine()
+        {
+            Descriptor = new ConnectionEngineDescriptor(this);
+        }
+
         public BaseConnectionDataSource DataSource { get; set; }
 
         public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
@@ -31,11 +36,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public ContextSubDataSource Context => DataSource?.Context ?? context;
 
-        public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+        public ConnectionEngineDescriptor Descriptor { get; }
 
         public bool AllowOffline(OfflineMode mode)
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
         }
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources, which holds no entries of its own.
+        /// </summary>
+        public bool IsGlobal { get; set; }
+
+        /// <summary>
+        /// An entry and the engine that holds it.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id) => (this, FindConnection(id));
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -7,9 +8,49 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// <summary>
     /// The descriptors that one engine has made of the catalogue's kinds, by kind and sub type (case ignored).
     /// </summary>
-    public class ConnectionEngineDescriptor
+    public class ConnectionEngineDescriptor(ConnectionEngine engine)
     {
         private readonly ConcurrentDictionary<(Type, Enum, string), object> descriptors = new ConcurrentDictionary<(Type, Enum, string), object>();
+
+        public void AddDataEntryConnectionType(DataEntryConnectionType type, string subType, DataEntryConnectionTypeDescriptor descriptor) => Add(type, subType, descriptor);
+
+        public void AddSyncConnectionType(SyncConnectionType type, string subType, SyncTypeDescriptor descriptor) => Add(type, subType, descriptor);
+
+        public DataEntryConnectionTypeDescriptor FindDataEntryConnectionType(DataEntryConnectionType type, string subType) => Find<DataEntryConnectionTypeDescriptor>(type, subType);
+
+        public SyncTypeDescriptor FindSyncConnectionType(SyncConnectionType type, string subType) => Find<SyncTypeDescriptor>(type, subType);
+
+        public ConnectionConnectorDescriptor FindConnectionConnector(ConnectionType type, string subType) => ConnectionTypeManager.GetConnectionConnectorDescriptorModel(type, subType);
+
+        public ConnectionTypeDescriptor FindConnectionTypeDescriptor(Connection connection) => FindConnectionTypeDescriptor(connection.ConnectionType, connection.ConnectionSubType);
+
+        /// <summary>
+        /// The engine's copy of a session kind, made from the catalogue's the first time it is asked for.
+        /// </summary>
+        public ConnectionTypeDescriptor FindConnectionTypeDescriptor(ConnectionType type, string subType = null)
+        {
+            var descriptor = Find<ConnectionTypeDescriptor>(type, subType);
+
+            if (descriptor == null)
+            {
+                var model = ConnectionTypeManager.GetConnectionTypeDescriptorModel(type, subType);
+
+                if (model == null)
+                {
+                    return null;
+                }
+
+                descriptor = ConnectionTypeManager.ApplyEngine(engine, model);
+                Add(type, subType, descriptor);
+            }
+
+            return descriptor;
+        }
+
+        public ConnectionTypeDescriptor[] GetConnectionDescriptors()
+        {
+            return ConnectionTypeManager.Descriptors.Select(d => FindConnectionTypeDescriptor(d.ConnectionType, d.SubType)).ToArray();
+        }
 
         public void AddSessionToolConnectionType(SessionToolConnectionType type, string subType, SessionToolConnectionTypeDescriptor descriptor) => Add(type, subType, descriptor);
 

@@ -39,5 +39,39 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return "Credential" + connectionType + connectionSubType;
         }
+
+        public static DataConnectionString GetConnectionString(Connection connection) => connection.Credentials.ConnectionString;
+
+        public static void SetConnectionString(Connection connection, DataConnectionString connectionString) => connection.Credentials.ConnectionString = connectionString;
+
+        public static DataPrivateKey GetPrivateKey(Connection connection) => connection.Credentials.PrivateKey;
+
+        public static void SetPrivateKey(Connection connection, DataPrivateKey privateKey) => connection.Credentials.PrivateKey = privateKey;
+
+        /// <summary>
+        /// The credentials kept in the entry; the fixed choices (personal, none, inherited...) are read by their own resolvers.
+        /// </summary>
+        public static CredentialResolver GetResolver(ConnectionEngine engine, CredentialsConnection credentials) => new CredentialResolver(engine, credentials);
+
+        public static bool IsResolving(CredentialResolveMode mode) => mode != CredentialResolveMode.Default && mode != CredentialResolveMode.NoInheritance;
+
+        public static bool IsSupported(ConnectionEngine engine, CredentialsConnection credentials)
+        {
+            var descriptor = Find(engine, credentials.CredentialType, credentials.ConnectionSubType);
+            return descriptor != null && SupportManager.IsSupported(descriptor);
+        }
+
+        public static CredentialResolver ResolveCredentials(ConnectionEngine engine, Connection connection, Connection owner, CredentialResolveParameters parameters, bool resolvePassword, OpenConnectionParameter openConnectionParameter = null)
+        {
+            return GetResolver(engine, connection.Credentials);
+        }
+
+        /// <summary>
+        /// The kinds that keep a password of their own keep its history.
+        /// </summary>
+        public static bool SupportPasswordHistory(CredentialResolverConnectionType connectionType)
+        {
+            return connectionType == CredentialResolverConnectionType.Default || connectionType == CredentialResolverConnectionType.Undefined;
+        }
     }
 }

@@ -51,5 +51,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             LegacyImage = true;
         }
+
+        public static bool IsSupported(GroupDetails groupDetails) => Find(groupDetails.GroupType, groupDetails.ConnectionSubType) != null;
+
+        public static DataConnectionString GetConnectionString(ConnectionEngine engine, Connection connection) => connection.Credentials.ConnectionString;
+
+        public static void SetConnectionString(Connection connection, DataConnectionString connectionString) => connection.Credentials.ConnectionString = connectionString;
+
+        public static void SetHost(Connection connection, string host) => connection.Host = host;
+
+        public static void SetHostWithPort(Connection connection, string host) => connection.Host = host;
+
+        public static void SetHostDomain(Connection connection, string domain) => connection.HostDomain = domain;
+
+        public static bool SetHostPassword(Connection connection, string password)
+        {
+            connection.HostPassword = password;
+            return true;
+        }
+
+        public static void SetHostUserName(Connection connection, string userName) => connection.HostUserName = userName;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -48,6 +49,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
             catch (UnauthorizedAccessException)
             {
             }
+        }
+
+        /// <summary>
+        /// A line of the activity log: the entry, what was done with it and by whom, with the comment given.
+        /// </summary>
+        public static void LogConnectionViewed(ConnectionEngine engine, Connection connection, string message, OpenSessionComment prompt, ConnectionLogMessage logMessage, string username = null)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", connection.ID, connection.Name, logMessage, message, prompt?.Comment, prompt?.TicketNumber, username ?? Environment.UserName));
+        }
+
+        public static void LogConnectionInformation(ConnectionEngine engine, LogConnectionInformationInfo info, bool silent = false)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Information", info.Message, info.DataSourceID, info.RepositoryID));
         }
     }
 }

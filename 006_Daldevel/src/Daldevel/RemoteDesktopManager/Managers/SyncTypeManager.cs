@@ -11,7 +11,7 @@ using Timer = System.Timers.Timer;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-	public static class SyncTypeManager
+	public static partial class SyncTypeManager
 	{
 		private static bool synched;
 		private static int tickCount;

@@ -23,7 +23,7 @@ using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-    public static class VPNManager
+    public static partial class VPNManager
     {
 
         private static readonly List<VPNTypeDescriptor> descriptors = new List<VPNTypeDescriptor>();

@@ -27,7 +27,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Writes the values of an entry in place of its variables. The text is XML (an entry's saved form), so the values
         /// are escaped; the password only goes in when the data source allows passwords to be sent.
         /// </summary>
-        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool allowSendKeyPassword)
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool allowSendKeyPassword = false)
         {
             if (string.IsNullOrEmpty(value) || connection == null)
                 return value;

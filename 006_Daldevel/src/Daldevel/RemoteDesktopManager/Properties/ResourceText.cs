@@ -49,6 +49,38 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(BusinessResources));
 
         public static string SkypeInstallationPathLabel => ResourceText.FromKey(nameof(SkypeInstallationPathLabel));
+
+        public static string ConnectionLogMessage_ConnectionStringViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_ConnectionStringViewed).Substring(nameof(ConnectionLogMessage_ConnectionStringViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_PasswordViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_PasswordViewed).Substring(nameof(ConnectionLogMessage_PasswordViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_SensitiveDataViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_SensitiveDataViewed).Substring(nameof(ConnectionLogMessage_SensitiveDataViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_TypingMacroExecuted => ResourceText.FromKey(nameof(ConnectionLogMessage_TypingMacroExecuted).Substring(nameof(ConnectionLogMessage_TypingMacroExecuted).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedDomainToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedDomainToClipboard).Substring(nameof(LogMessage_CopiedDomainToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedOneTimePasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedOneTimePasswordToClipboard).Substring(nameof(LogMessage_CopiedOneTimePasswordToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedPasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedPasswordToClipboard).Substring(nameof(LogMessage_CopiedPasswordToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedSerialToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedSerialToClipboard).Substring(nameof(LogMessage_CopiedSerialToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedUsernameToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedUsernameToClipboard).Substring(nameof(LogMessage_CopiedUsernameToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_DomainWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_DomainWasReadInPowerShell).Substring(nameof(LogMessage_DomainWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_PasswordWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_PasswordWasReadInPowerShell).Substring(nameof(LogMessage_PasswordWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_SuppliedUsernamePasswordToWebLogin => ResourceText.FromKey(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).Substring(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).IndexOf('_') + 1));
+
+        public static string LogMessage_UsedUsernamePasswordForLogin => ResourceText.FromKey(nameof(LogMessage_UsedUsernamePasswordForLogin).Substring(nameof(LogMessage_UsedUsernamePasswordForLogin).IndexOf('_') + 1));
+
+        public static string LogMessage_UsernameWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_UsernameWasReadInPowerShell).Substring(nameof(LogMessage_UsernameWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedXToClipboard => "Copied {0} to clipboard";
+
+        public static string LogMessage_UsedByConnectionXDestinationY => "Used by {0} ({1})";
     }
 
     public static class MsgResources
@@ -81,6 +113,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class UIResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
+
+        public static string lblAutoTyping => ResourceText.FromKey(nameof(lblAutoTyping));
 
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
 

@@ -1,0 +1,12 @@
+using Daldevel.RemoteDesktopManager.Business;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The kinds of privileged account.
+    /// </summary>
+    public static class PamTypeManager
+    {
+        public static PamTypeDescriptor Find(ConnectionEngine engine, Connection connection) => PamTypeDescriptor.Find("Pam", connection.PAM.PamType);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.Utils
+{
+    public static class GuidExtensions
+    {
+        public static readonly string EmptyGuidString = System.Guid.Empty.ToString();
+    }
+}

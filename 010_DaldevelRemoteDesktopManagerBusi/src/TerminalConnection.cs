@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The terminal settings of an entry: the ports it forwards.
+    /// </summary>
+    public class TerminalConnection
+    {
+        public TerminalPortForward[] PortForwards { get; set; } = new TerminalPortForward[0];
+    }
+}
