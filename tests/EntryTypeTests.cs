@@ -232,6 +232,8 @@ namespace Daldevel.Tests
             Assert.True(ConnectionTypeManager.IsSupported(engine, card));
             Assert.IsType<DataEntryCreditCardConnectionTypeDescriptor>(ConnectionTypeManager.GetDescriptor(engine, card));
             Assert.False(ConnectionTypeManager.IsSupported(engine, new Connection { ConnectionType = ConnectionType.Skype }));
+            Assert.IsType<ConnectionSyncTypeDescriptor>(ConnectionTypeManager.GetDescriptor(engine, new Connection { ConnectionType = ConnectionType.SyncProfile }));
+            Assert.Equal("SyncBitwarden", new SyncTypeService().GetTypeID(SyncConnectionType.Bitwarden, null));
             Assert.False(ConnectionTypeManager.IsSupported(engine, ConnectionType.RDP, "NoSuchAddOn"));
             Assert.Equal(string.Empty, ConnectionTypeManager.GetHost(engine, new Connection { ConnectionType = ConnectionType.Skype, Host = "h" }));
         }

@@ -6,12 +6,16 @@ using Daldevel.Utils;
 namespace Daldevel.RemoteDesktopManager.Managers
 {
 	/// <summary>
-	/// The members of SyncTypeManager.cs that the entry-type catalogue reads, before the whole file comes in; its Load
+	/// The members of SyncTypeManager.cs that the entry-type catalogue and SyncTypeService read, before the whole file comes in; its Load
 	/// registers the synchronizer kinds, so that until then none is registered. They give way to that file's.
 	/// </summary>
 	public static partial class SyncTypeManager
 	{
+		private static bool synched;
+		private static int tickCount;
 		private static readonly List<SyncTypeDescriptor> descriptors = new List<SyncTypeDescriptor>();
+
+		public static SyncTypeDescriptor[] Descriptors => descriptors.ToArray();
 
 		public static SyncTypeDescriptor Find(ConnectionEngine engine, SyncConnectionType connectionType, string connectionSubType)
 		{
@@ -34,6 +38,22 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			}
 
 			return null;
+		}
+
+		public static string GetTypeID(SyncConnectionType connectionType, string connectionSubType)
+		{
+			if (string.IsNullOrEmpty(connectionSubType))
+			{
+				return "Sync" + connectionType.ToString();
+			}
+
+			return "Sync" + connectionType.ToString() + connectionSubType;
+		}
+
+		public static void Reset()
+		{
+			synched = false;
+			tickCount = 0;
 		}
 	}
 }

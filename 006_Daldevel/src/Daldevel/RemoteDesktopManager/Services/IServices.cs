@@ -67,6 +67,11 @@ namespace Daldevel.RemoteDesktopManager.Services
         ContactTypeDescriptor[] Descriptors { get; }
     }
 
+    public interface ISyncTypeService
+    {
+        SyncTypeDescriptor[] Descriptors { get; }
+    }
+
     public interface IDataSourceTypeService
     {
     }
