@@ -31,7 +31,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public virtual bool SupportOpen => true;
 
-        public virtual bool SupportPing => DefaultPort > 0;
+        public virtual bool SupportPing => true;
 
         public virtual bool SupportAfterDisconnectEvent => false;
 
