@@ -32,5 +32,25 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The ID or the name of the secret that the entry reads.
         /// </summary>
         public string SearchString { get; set; }
+
+        public DataConnectionString ConnectionString { get; set; }
+
+        public string OTPKey { get; set; }
+
+        public string OTPQRCodeAccountName { get; set; }
+
+        public string OTPQRCodeApplicationName { get; set; }
+
+        public int OTPTimeStep { get; set; } = 30;
+
+        public OTPCodeSize OTPCodeSize { get; set; }
+
+        public OTPHashAlgorithm OTPHashAlgorithm { get; set; }
+
+        public DataPrivateKey PrivateKey { get; set; }
+
+        public bool PromptForCredential { get; set; }
+
+        public bool PromptForPassword { get; set; }
     }
 }

@@ -26,5 +26,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// Minutes of inactivity before the data source is disconnected.
         /// </summary>
         public int AutoLockTimeOut { get; set; }
+
+        /// <summary>
+        /// The kinds of entry (their type IDs) that the data source leaves out of its vaults.
+        /// </summary>
+        public List<string> ExcludedTypeIDs { get; set; } = new List<string>();
+
+        public Hub.Clients.VaultContentType VaultContentType { get; set; }
+
+        public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
     }
 }

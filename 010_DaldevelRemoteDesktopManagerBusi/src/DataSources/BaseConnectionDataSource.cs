@@ -115,5 +115,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
 
             return TwoFactorInfo ?? new TwoFactorInfo();
         }
+
+        public PamSubDataSource Pam { get; } = new PamSubDataSource();
+
+        public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
     }
 }

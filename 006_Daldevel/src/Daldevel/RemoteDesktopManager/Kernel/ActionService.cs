@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
 using System;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
@@ -10,6 +12,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowOptions(OptionPanel panel)
         {
             Console.Error.WriteLine("Options: " + panel);
+        }
+
+        /// <summary>
+        /// Makes the entry's passwords readable: the entries of the data sources here keep theirs as they were saved.
+        /// </summary>
+        public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameter = null)
+        {
         }
     }
 }

@@ -40,6 +40,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IConnectionTypeService
+    {
+    }
+
+    public interface IDataEntryConnectionTypeService
+    {
+    }
+
     public interface ITerminalScriptService
     {
     }
@@ -57,6 +65,11 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IContactTypeService
     {
         ContactTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface ISyncTypeService
+    {
+        SyncTypeDescriptor[] Descriptors { get; }
     }
 
     public interface IDataSourceTypeService
