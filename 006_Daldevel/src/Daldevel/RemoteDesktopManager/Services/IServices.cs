@@ -87,4 +87,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IConnectionOverrideService
     {
     }
+
+    public interface IRtfHelperService
+    {
+    }
 }
