@@ -9,7 +9,7 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class EntryTypeTests : DataFolderTests
     {
-        static ConnectionEngine Engine(params Connection[] connections)
+        internal static ConnectionEngine Engine(params Connection[] connections)
         {
             var engine = new RemoteDesktopManager.Engine.ConnectionEngine();
             engine.Connections.AddRange(connections);

@@ -1,6 +1,9 @@
 using System.Diagnostics;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
+using static Daldevel.Tests.EntryTypeTests;
 
 namespace Daldevel.Tests
 {
@@ -42,6 +45,78 @@ namespace Daldevel.Tests
             Directory.Delete(temp, true);
             Assert.Null(XarHelper.ExtractFileFromXarFile(Path.Combine(folder, "missing.pkg"), "Payload/app.txt", out temp));
             Assert.Null(temp);
+        }
+
+        [Fact]
+        public void AnEntryIsBuiltFromAnRdpFileAndWrittenBack()
+        {
+            var service = new ImportExportService();
+            var entry = service.BuildRDPConnection(Engine(), "screen mode id:i:2\r\nfull address:s:srv01:3390\r\nusername:s:alice\r\ndomain:s:CORP\r\n", true);
+            Assert.Equal((ConnectionType.RDPConfigured, "srv01:3390", "srv01:3390", "alice", "CORP"), (entry.ConnectionType, entry.Name, entry.Host, entry.HostUserName, entry.HostDomain));
+
+            string file = Path.Combine(folder, "srv01.rdp");
+            service.ExportToRDPFile(Engine(), entry, file, OpenConnectionMode.Default);
+            var copy = new Connection();
+            Assert.True(service.ImportFromRDPBytes(copy, File.ReadAllBytes(file)));
+            Assert.Equal(("srv01:3390", "alice", "CORP"), (copy.Host, copy.HostUserName, copy.HostDomain));
+            Assert.Null(service.BuildRDPConnection(Engine(), "screen mode id:i:2", false));
+        }
+
+        [Fact]
+        public void EntriesGoToAnRdmFileUnderAMasterKeyAndComeBack()
+        {
+            var service = new ImportExportService();
+            var credential = new Connection { ConnectionType = ConnectionType.Credential, Name = "Admin", HostUserName = "admin", HostPassword = "s3cret" };
+            var session = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "srv01", Host = "srv01", CredentialConnectionID = credential.ID.ToString() };
+            var engine = Engine(credential, session);
+            string file = Path.Combine(folder, "export.rdm");
+            service.ExportToRDMFile(engine, file, [session], new ConnectionExportSettings { IncludeRelated = true, MasterKey = new System.Net.NetworkCredential("", "key").SecurePassword });
+
+            Assert.DoesNotContain("srv01", File.ReadAllText(file));
+            var read = service.ReadConnectionsFromRDMFile(file, "key");
+            Assert.Equal(["srv01", "Admin"], read.Select(c => c.Name));
+            Assert.Equal(("admin", null), (read[1].HostUserName, read[1].HostPassword));
+            Assert.Empty(service.ReadConnectionsFromRDMFile(file, "other"));
+
+            var export = service.DeserializeRDMFile(file, "key");
+            var result = service.ImportFromRDMFile(engine, "Imported", export);
+            Assert.Equal(4, engine.Connections.Count);
+            Assert.Equal(["Imported", "Imported"], result.Connections.Select(c => c.Group));
+            Assert.NotEqual(session.ID, result.Connections[0].ID);
+        }
+
+        [Fact]
+        public void EntriesGoToCsvXmlAndZipFilesAndFilesAreImportedOrLinked()
+        {
+            var service = new ImportExportService();
+            var entry = new Connection { ConnectionType = ConnectionType.RDPConfigured, Name = "srv01", Host = "srv01", Group = "Servers", HostUserName = "alice", HostPassword = "p,w" };
+            string zip = Path.Combine(folder, "export.zip"), csv = Path.Combine(folder, "list.csv"), xml = Path.Combine(folder, "export.xml");
+            service.ExportConnectionToCsvFile(Engine(), [entry], zip, true, "zip-password");
+            using (var archive = Ionic.Zip.ZipFile.Read(zip))
+            {
+                using var content = new MemoryStream();
+                archive["export.csv"].ExtractWithPassword(content, "zip-password");
+                Assert.Equal("Name,Host,ConnectionType,Group,UserName,Domain,Password,Description\r\nsrv01,srv01,RDPConfigured,Servers,alice,,\"p,w\",\r\n", System.Text.Encoding.UTF8.GetString(content.ToArray()));
+            }
+            service.ExportToCsvFile(Engine(), csv, [entry], false);
+            Assert.Equal("Name,Host,ConnectionType,Group\r\nsrv01,srv01,RDPConfigured,Servers\r\n", File.ReadAllText(csv));
+            service.ExportConnectionToXmlFile(Engine(), [entry], xml, "xml-password");
+            Assert.Contains("<Name>srv01</Name>", service.Unprotect(File.ReadAllText(xml), "xml-password"));
+            Assert.Null(service.Unprotect(File.ReadAllText(xml), "wrong"));
+
+            string settings = Path.Combine(folder, "source.rdd");
+            Assert.True(service.ExportDataSource(settings, new XmlConnectionDataSource { Name = "Local", FileName = "Connections.xml" }));
+            var source = Assert.IsType<XmlConnectionDataSource>(Assert.Single(service.ImportDataSource(settings)));
+            Assert.Equal(("Local", "Connections.xml"), (source.Name, source.FileName));
+
+            var engine = Engine();
+            File.WriteAllText(Path.Combine(folder, "web01.rdp"), "full address:s:web01\r\n");
+            service.ImportOrLinkFiles(engine, [Path.Combine(folder, "web01.rdp"), Path.Combine(folder, "Manual.pdf")], false, "Docs");
+            Assert.Equal([("web01", ConnectionType.RDPConfigured, "Docs"), ("Manual", ConnectionType.Document, "Docs")], engine.Connections.Select(c => (c.Name, c.ConnectionType, c.Group)));
+            Assert.Equal(DocumentConnectionType.Pdf, engine.Connections[1].Document.DocumentType);
+            EngineCurrencyManager.CurrentEngine = engine;
+            Assert.Equal("web01", service.ExistList("WEB01", "10.0.0.9"));
+            EngineCurrencyManager.CurrentEngine = null;
         }
     }
 }

@@ -91,4 +91,13 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IRtfHelperService
     {
     }
+
+    public interface IImportExportService
+    {
+    }
+
+    public interface IHtmlExportService
+    {
+        string Export(Managers.ConnectionEngine engine, System.Collections.Generic.List<Connection> connections, string title, HtmlExportParameters parameters);
+    }
 }
