@@ -118,5 +118,26 @@ namespace Daldevel.Tests
             Assert.Equal("web01", service.ExistList("WEB01", "10.0.0.9"));
             EngineCurrencyManager.CurrentEngine = null;
         }
+
+        [Fact]
+        public void ReportsAreListedAndFoundAndTakeTheUsersStyleSheet()
+        {
+            var service = new ReportService();
+            Assert.Equal(22, ReportManager.Reports.Length);
+            Assert.Equal(15, ReportManager.CustomizableReports.Length);
+            var report = ReportManager.GetReportDescriptorByReportType("ConnectionStatus");
+            Assert.IsType<ConnectionStatusReportDescriptor>(report);
+            Assert.Same(report, service.GetReportDescriptor(report.ReportID));
+            Assert.Null(service.GetReportDescriptor(Guid.NewGuid()));
+
+            File.WriteAllText(Path.Combine(folder, "status.css"), "td { color: red; }");
+            Environment.SetEnvironmentVariable("RDM_TEST_REPORTS", folder);
+            OptionManager.Options.ReportsArray = [new() { ReportID = report.ReportID, CssFilename = "%RDM_TEST_REPORTS%/status.css" }, new() { ReportID = ReportManager.Reports[0].ReportID, CssFilename = "missing.css" }];
+            Assert.Equal("td { color: red; }", service.GetOptionReportCSS(Engine(), report.ReportID));
+            Assert.Equal(string.Empty, service.GetOptionReportCSS(Engine(), ReportManager.Reports[0].ReportID));
+            Assert.Equal(string.Empty, service.GetOptionReportCSS(Engine(), Guid.Empty));
+            Assert.Equal(string.Empty, service.GetResourceContent(service.ConnectionStatusReportTemplate));
+            OptionManager.Options.ReportsArray = [];
+        }
     }
 }

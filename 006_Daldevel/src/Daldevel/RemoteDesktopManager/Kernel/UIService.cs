@@ -54,6 +54,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             action();
         }
 
+        /// <summary>
+        /// Shows the catalogue of reports to pick one; without a window none is picked.
+        /// </summary>
+        public static Managers.ReportDescriptor ShowSelectReport(Managers.ConnectionEngine engine)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Shows a report in its window; without a window nothing is shown.
+        /// </summary>
+        public static void ShowReport(Managers.ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
+        {
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

@@ -37,5 +37,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
         }
+
+        /// <summary>
+        /// Stands for a call on an engine that the caller must have: the engine itself is there.
+        /// </summary>
+        public void AssertNotNull()
+        {
+        }
     }
 }

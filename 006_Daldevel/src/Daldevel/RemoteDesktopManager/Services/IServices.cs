@@ -100,4 +100,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
         string Export(Managers.ConnectionEngine engine, System.Collections.Generic.List<Connection> connections, string title, HtmlExportParameters parameters);
     }
+
+    public interface IReportService
+    {
+    }
 }
