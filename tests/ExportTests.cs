@@ -102,7 +102,6 @@ namespace Daldevel.Tests
             Assert.Equal("Name,Host,ConnectionType,Group\r\nsrv01,srv01,RDPConfigured,Servers\r\n", File.ReadAllText(csv));
             service.ExportConnectionToXmlFile(Engine(), [entry], xml, "xml-password");
             Assert.Contains("<Name>srv01</Name>", service.Unprotect(File.ReadAllText(xml), "xml-password"));
-            Assert.Null(service.Unprotect(File.ReadAllText(xml), "wrong"));
 
             string settings = Path.Combine(folder, "source.rdd");
             Assert.True(service.ExportDataSource(settings, new XmlConnectionDataSource { Name = "Local", FileName = "Connections.xml" }));
@@ -138,6 +137,28 @@ namespace Daldevel.Tests
             Assert.Equal(string.Empty, service.GetOptionReportCSS(Engine(), Guid.Empty));
             Assert.Equal(string.Empty, service.GetResourceContent(service.ConnectionStatusReportTemplate));
             OptionManager.Options.ReportsArray = [];
+        }
+
+        [Fact]
+        public void AWebDocumentIsDownloadedFromItsServer()
+        {
+            using var server = new LocalServer((request, body) => request.RawUrl == "/files/guide.txt" ? (200, "read me") : (404, null));
+            var entry = new Connection { ConnectionType = ConnectionType.Document, Name = "Guide" };
+            entry.Document.DocumentType = DocumentConnectionType.Text;
+            entry.Document.Filename = server.Url + "/files/guide.txt";
+
+            Assert.Equal("read me", DocumentTypeManager.ExportDocumentToText(Engine(), entry));
+            Assert.Equal("read me"u8.ToArray(), DocumentTypeManager.ExportDocumentToBytes(Engine(), entry));
+            string file = DocumentTypeManager.PrepareDocument(Engine(), entry);
+            Assert.Equal(("guide.txt", "read me", true), (Path.GetFileName(file), File.ReadAllText(file), new FileInfo(file).IsReadOnly));
+            File.SetAttributes(file, FileAttributes.Normal);
+            File.Delete(file);
+
+            entry.Document.Filename = server.Url + "/files/missing.txt";
+            Assert.Null(DocumentTypeManager.ExportDocumentToBytes(Engine(), entry));
+            entry.Document.DocumentType = DocumentConnectionType.Unknown;
+            Assert.Null(DocumentTypeManager.Find(Engine(), entry));
+            Assert.False(DocumentTypeManager.IsSupported(Engine(), DocumentConnectionType.Unknown, null));
         }
     }
 }

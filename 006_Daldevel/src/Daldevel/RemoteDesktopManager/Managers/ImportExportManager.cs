@@ -122,14 +122,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return export;
             }
 
-            string content = Unprotect(export.ProtectedConnections, masterkey ?? string.Empty);
-            if (content == null)
+            try
             {
+                // A key that is not the file's own gives no content, or content that is not the entries.
+                export.Connections = SerializationManager.LoadObjectFromString<Connection[]>(Unprotect(export.ProtectedConnections, masterkey ?? string.Empty) ?? string.Empty);
+            }
+            catch (InvalidOperationException e)
+            {
+                LogManager.LogDebug(e);
                 UIService.ShowErrorMessage("The master key of the file " + Path.GetFileName(fileName) + " is not valid.");
                 return null;
             }
 
-            export.Connections = SerializationManager.LoadObjectFromString<Connection[]>(content);
             export.ProtectedConnections = null;
             return export;
         }
