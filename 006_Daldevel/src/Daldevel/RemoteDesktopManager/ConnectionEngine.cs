@@ -58,5 +58,12 @@ namespace Daldevel.RemoteDesktopManager
         /// An entry and the engine that holds it.
         /// </summary>
         public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id) => (this, FindConnection(id));
+
+        /// <summary>
+        /// Stands for a call on an engine that the caller must have: the engine itself is there.
+        /// </summary>
+        public void AssertNotNull()
+        {
+        }
     }
 }

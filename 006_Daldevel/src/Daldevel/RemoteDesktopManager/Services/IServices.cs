@@ -144,4 +144,21 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ISecurityProviderService
     {
     }
+
+    public interface IRtfHelperService
+    {
+    }
+
+    public interface IImportExportService
+    {
+    }
+
+    public interface IHtmlExportService
+    {
+        string Export(ConnectionEngine engine, System.Collections.Generic.List<Connection> connections, string title, HtmlExportParameters parameters);
+    }
+
+    public interface IReportService
+    {
+    }
 }
