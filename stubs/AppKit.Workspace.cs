@@ -20,11 +20,14 @@ namespace AppKit
 
 		public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
 
-		NSWorkspace() => new Thread(Watch) { IsBackground = true }.Start();
-
-		void Watch()
+		NSWorkspace()
 		{
 			var running = Running();
+			new Thread(() => Watch(running)) { IsBackground = true }.Start();
+		}
+
+		void Watch(HashSet<int> running)
+		{
 			while (true) {
 				Thread.Sleep(200);
 				var now = Running();
