@@ -50,5 +50,17 @@ namespace Daldevel.Utils
             if (File.Exists(fileName))
                 new FileInfo(fileName).IsReadOnly = readOnly;
         }
+    
+        /// <summary>
+        /// Copies the files and folders of a folder into another, made when missing; an existing file is replaced only when asked.
+        /// </summary>
+        public static void CopyDirectoryContent(string sourceDirectory, string destinationDirectory, bool overwrite)
+        {
+            Directory.CreateDirectory(destinationDirectory);
+            foreach (var file in Directory.GetFiles(sourceDirectory))
+                File.Copy(file, Path.Combine(destinationDirectory, Path.GetFileName(file)), overwrite);
+            foreach (var directory in Directory.GetDirectories(sourceDirectory))
+                CopyDirectoryContent(directory, Path.Combine(destinationDirectory, Path.GetFileName(directory)), overwrite);
+        }
     }
 }

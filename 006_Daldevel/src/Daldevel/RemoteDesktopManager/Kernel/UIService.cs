@@ -54,6 +54,15 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             action();
         }
 
+        /// <summary>
+        /// Asks a question with a button per option; without a window the first (default) option answers.
+        /// </summary>
+        public static T ShowDynamicOptionsMessage<T>(string question, string details, (string header, T value)[] options)
+        {
+            ShowMessage("Question", question);
+            return options[0].value;
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

@@ -1,9 +1,7 @@
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     using AppKit;
-    using Daldevel.RemoteDesktopManager.Shared.Utils;
     using Foundation;
-    using MobileCoreServices;
 
     public static class InstanceManager
     {

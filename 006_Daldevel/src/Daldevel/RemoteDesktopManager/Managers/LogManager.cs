@@ -32,6 +32,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogFileName, message);
         }
 
+        public static void LogError(Exception ex)
+        {
+            Write(FileManager.LogFileName, ex.ToString());
+        }
+
         internal static void Write(string fileName, string message)
         {
             try

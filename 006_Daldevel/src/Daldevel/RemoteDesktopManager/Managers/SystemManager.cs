@@ -10,5 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// A developer's computer, as the user defaults declare it.
         /// </summary>
         public static bool IsDevelopmentComputer => OptionManager.IsDevelopmentComputerOverride == OptionManager.IsDevelopmentComputerOverrideValue.True;
+    
+        public static System.Diagnostics.Process Process => System.Diagnostics.Process.GetCurrentProcess();
     }
 }
