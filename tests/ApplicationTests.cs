@@ -1,5 +1,7 @@
 using System.Diagnostics;
+using System.Net;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Sparkle;
 using Foundation;
 
 namespace Daldevel.Tests
@@ -45,6 +47,48 @@ namespace Daldevel.Tests
             Assert.Equal("<Option />", File.ReadAllText(Path.Combine(options, "RemoteDesktopManager.cfg")));
             Assert.False(Directory.Exists(options + ".free"));
             Assert.True(File.Exists(Path.Combine(options + ".free.bak", "RemoteDesktopManagerFree.cfg")));
+        }
+    
+        [Theory]
+        [InlineData("1.0.5", "1.2.0", "1.2.0", 1)]     // the newest of the feed is found and the updater asked to check
+        [InlineData("1.0.5", "2.0.0", "2.0.0", 0)]     // a new major release is found but not offered
+        public void AnUpdateIsFoundOnTheFeed(string first, string last, string found, int checks)
+        {
+            using var feed = Serve("<rss xmlns:sparkle=\"http://www.andymatuschak.org/xml-namespaces/sparkle\" version=\"2.0\"><channel><title>RDM</title>" +
+                $"<item><title>old</title><enclosure url=\"http://127.0.0.1/a.zip\" sparkle:version=\"0.9\" /></item>" +
+                $"<item><title>a</title><enclosure url=\"http://127.0.0.1/b.zip\" sparkle:version=\"{first}\" /></item>" +
+                $"<item><title>b</title><enclosure url=\"http://127.0.0.1/c.zip\" sparkle:version=\"{last}\" /></item></channel></rss>");
+            var before = SUUpdater.SharedUpdater.UpdateChecks;
+
+            new Daldevel.RemoteDesktopManager.Services.UpdateService().CheckForUpdateAsync();
+
+            Assert.Equal(found, UpdateManager.NewVersion?.ToString(3));
+            Assert.Equal(checks, SUUpdater.SharedUpdater.UpdateChecks - before);
+            if (checks > 0)
+            {
+                Assert.Equal(feed.Prefixes.Single() + "RemoteDesktopManager.xml", SUUpdater.SharedUpdater.FeedURL.AbsoluteString);
+                Assert.Equal(ApplicationManager.Version, UpdateManager.GetUpdateHistory().Items[0].Version);
+            }
+        }
+
+        // A web server on this machine that answers every request with the text; RDM_UPDATE_FEED_URL points at it.
+        private static HttpListener Serve(string answer)
+        {
+            var listener = new HttpListener();
+            var port = 19000 + Environment.ProcessId % 1000;
+            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (listener.IsListening)
+                {
+                    var context = await listener.GetContextAsync();
+                    context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(answer));
+                    context.Response.Close();
+                }
+            });
+            Environment.SetEnvironmentVariable("RDM_UPDATE_FEED_URL", $"http://127.0.0.1:{port}/{{0}}.xml");
+            return listener;
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum AutoUpdateType
     {
-        Stable
+        Stable,
+        BetaChannel
     }
 
     public enum CertificateKeySize

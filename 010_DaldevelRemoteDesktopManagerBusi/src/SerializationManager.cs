@@ -60,7 +60,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The serializer of a type, made here once: the serializer assembly that the options name
         /// ([XmlSerializerAssembly]) is not part of the source, so it is not looked for.
         /// </summary>
-        internal static XmlSerializer GetSerializer(Type type)
+        public static XmlSerializer GetSerializer(Type type)
         {
             return serializers.GetOrAdd(type, t => new XmlSerializer(t, new XmlAttributeOverrides()));
         }
@@ -73,6 +73,21 @@ namespace Daldevel.RemoteDesktopManager.Business
             using (var reader = new StringReader(xml))
             {
                 return (T)(GetSerializer(typeof(T)).Deserialize(reader) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
+            }
+        }
+    
+        /// <summary>
+        /// Reads an object of type T from its XML file; a damaged file gives nothing unless asked to throw.
+        /// </summary>
+        public static T LoadObjectFromFile<T>(string fileName, bool throwOnError)
+        {
+            try
+            {
+                return (T)LoadObjectFromFile(fileName, typeof(T));
+            }
+            catch (InvalidOperationException) when (!throwOnError)
+            {
+                return default;
             }
         }
     }

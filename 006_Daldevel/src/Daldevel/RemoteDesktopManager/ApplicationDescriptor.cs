@@ -1,5 +1,6 @@
 using Daldevel.Drawing;
 using Daldevel.Licensing.Enums;
+using Daldevel.RemoteDesktopManager.Business;
 using System;
 
 namespace Daldevel.RemoteDesktopManager
@@ -272,12 +273,12 @@ namespace Daldevel.RemoteDesktopManager
 
         public string UpdateFeedBetaUrl
         {
-            get { return string.Format("https://cdn.vendor.example/download/Mac/{0}.xml", this.OptionBaseFileName + "Beta"); }
+            get { return string.Format(Environment.GetEnvironmentVariable("RDM_UPDATE_FEED_URL") ?? "https://cdn.vendor.example/download/Mac/{0}.xml", this.OptionBaseFileName + "Beta"); }
         }
 
         public string UpdateFeedUrl
         {
-            get { return string.Format("https://cdn.vendor.example/download/Mac/{0}.xml", this.OptionBaseFileName); }
+            get { return string.Format(Environment.GetEnvironmentVariable("RDM_UPDATE_FEED_URL") ?? "https://cdn.vendor.example/download/Mac/{0}.xml", this.OptionBaseFileName); }
         }
 
         public abstract string LocalApplicationSubDirectory { get; }

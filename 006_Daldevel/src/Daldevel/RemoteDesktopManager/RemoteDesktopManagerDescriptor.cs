@@ -1,5 +1,6 @@
 using Daldevel.Drawing;
 using Daldevel.Licensing.Enums;
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager

@@ -6,7 +6,7 @@ using SystemConfiguration;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
-    public static class NetworkHelper
+    public static partial class NetworkHelper
     {
         private static NetworkReachability globalNetworkReachability;
         private static bool goOfflineOnNetworkChange;

@@ -63,6 +63,15 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return options[0].value;
         }
 
+        /// <summary>
+        /// Asks to confirm; without a window the default button (OK) answers.
+        /// </summary>
+        public static bool ShowConfirmationMessage(string message, bool topMost = true)
+        {
+            ShowMessage("Confirmation", message);
+            return true;
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

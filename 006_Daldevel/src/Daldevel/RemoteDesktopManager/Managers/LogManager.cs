@@ -17,6 +17,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 Kernel.UIService.ShowErrorMessage(ex.Message);
         }
 
+        public static void LogDebug(string message)
+        {
+            Write(FileManager.LogDebugFileName, message);
+        }
+
         public static void LogDebugErrorWithoutErrorHandling(Exception ex)
         {
             Write(FileManager.LogDebugFileName, ex.ToString());
@@ -25,6 +30,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogSilentError(Exception ex)
         {
             LogSilentError(ex.ToString());
+        }
+
+        public static void LogSilentError(Exception ex, bool includeStackTrace)
+        {
+            LogSilentError(includeStackTrace ? ex.ToString() : ex.Message);
         }
 
         public static void LogSilentError(string message)

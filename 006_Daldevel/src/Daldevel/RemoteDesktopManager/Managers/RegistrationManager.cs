@@ -18,5 +18,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return null;
         }
+    
+        /// <summary>
+        /// This build is a release, not a beta.
+        /// </summary>
+        public static bool IsBeta => false;
+
+        /// <summary>
+        /// The licence's free upgrade period covers a new version; no licence server answers here, so no licence covers it.
+        /// </summary>
+        public static bool CanUpdateApplication()
+        {
+            return GetJwtForSerial(Serial) != null;
+        }
     }
 }

@@ -4,7 +4,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 {
     public static class SystemManager
     {
-        public static Version AssemblyVersion => typeof(SystemManager).Assembly.GetName().Version;
+        public static string AssemblyVersion => AssemblyVersionAsVersion.ToString();
+
+        public static Version AssemblyVersionAsVersion => typeof(SystemManager).Assembly.GetName().Version;
 
         /// <summary>
         /// A developer's computer, as the user defaults declare it.
@@ -12,5 +14,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool IsDevelopmentComputer => OptionManager.IsDevelopmentComputerOverride == OptionManager.IsDevelopmentComputerOverrideValue.True;
     
         public static System.Diagnostics.Process Process => System.Diagnostics.Process.GetCurrentProcess();
+    
+        /// <summary>
+        /// The application may reach the internet: no setting of this build turns it off.
+        /// </summary>
+        public static bool AllowInternetAccess => true;
     }
 }

@@ -1,0 +1,16 @@
+using AppKit;
+using CoreGraphics;
+using Daldevel.Drawing;
+
+namespace Daldevel.RemoteDesktopManager
+{
+    /// <summary>
+    /// The application's images as its own files name them; the art is missing, so each is a blank placeholder of its size.
+    /// </summary>
+    public static partial class ImageResources
+    {
+        public static Image ApplicationSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image ApplicationLarge => new NSImage(new CGSize(32, 32));
+    }
+}
