@@ -252,6 +252,8 @@ namespace AppKit
 	public enum NSEventModifierMask : ulong
 	{
 		AlphaShiftKeyMask = 1 << 16,
+		ShiftKeyMask = 1 << 17,
+		ControlKeyMask = 1 << 18,
 		AlternateKeyMask = 1 << 19,
 		CommandKeyMask = 1 << 20,
 	}
@@ -260,6 +262,17 @@ namespace AppKit
 	{
 		/// <summary>The modifier keys held down now: none unless set.</summary>
 		public static NSEventModifierMask CurrentModifierFlags { get; set; }
+
+		public ushort KeyCode { get; set; }
+
+		public NSEventModifierMask ModifierFlags { get; set; }
+
+		public string Characters { get; set; }
+
+		public string CharactersIgnoringModifiers { get; set; }
+
+		/// <summary>The characters with the modifiers given applied: the ones kept for the event.</summary>
+		public string GetCharacters(NSEventModifierMask modifiers) => Characters;
 	}
 
 	public class NSResponder : NSObject

@@ -229,5 +229,12 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         [System.Xml.Serialization.XmlIgnore]
         public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
+    
+        public ConnectionEvents Events { get; set; } = new ConnectionEvents();
+
+        /// <summary>
+        /// The entry whose credentials this one uses (an ID, or one of the fixed IDs of the credential modes).
+        /// </summary>
+        public string CredentialConnectionID { get; set; }
     }
 }

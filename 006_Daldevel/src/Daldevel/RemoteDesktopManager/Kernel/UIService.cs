@@ -72,6 +72,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             return true;
         }
 
+        /// <summary>
+        /// Redraws the main menu after its shortcuts changed; without a window there is none to redraw.
+        /// </summary>
+        public static void RefreshMainMenu()
+        {
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

@@ -37,5 +37,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
         }
+    
+        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity();
     }
 }

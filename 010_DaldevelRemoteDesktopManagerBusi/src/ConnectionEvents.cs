@@ -1,0 +1,13 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// What an entry does around its connection.
+    /// </summary>
+    public class ConnectionEvents
+    {
+        /// <summary>
+        /// The keystrokes typed into the session once it is connected ($USERNAME$ and $PASSWORD$ stand for the credentials).
+        /// </summary>
+        public string AfterConnectionTypingMacro { get; set; }
+    }
+}
