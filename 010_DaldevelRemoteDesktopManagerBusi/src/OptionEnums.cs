@@ -82,7 +82,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum DebugLevel
     {
-        None
+        None,
+        Basic,
+        Normal
     }
 
     public enum DefaultBoolean

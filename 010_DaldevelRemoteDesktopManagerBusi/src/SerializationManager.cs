@@ -30,6 +30,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public static T LoadObjectFromString<T>(string data)
         {
+            if (string.IsNullOrEmpty(data))
+                return default;
+
             using (var reader = new StringReader(data))
             {
                 return (T)GetSerializer(typeof(T)).Deserialize(reader);

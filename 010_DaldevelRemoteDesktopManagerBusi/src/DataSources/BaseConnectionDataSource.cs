@@ -65,5 +65,45 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
+    
+        [XmlIgnore]
+        public virtual DataSourceType DataSourceType => DataSourceType.Unknown;
+
+        /// <summary>
+        /// A data source of the server editions, which hold the licence of their users.
+        /// </summary>
+        [XmlIgnore]
+        public virtual bool IsEnterpriseDataSource => false;
+
+        /// <summary>
+        /// Where the data source is, for an error report; nothing by default.
+        /// </summary>
+        public virtual string GetErrorMessageInformation()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The engine working on this data source.
+        /// </summary>
+        [XmlIgnore]
+        public RemoteDesktopManager.Managers.ConnectionEngine Engine { get; set; }
+
+        [XmlIgnore]
+        public bool IsLogged { get; set; }
+
+        /// <summary>
+        /// The user cancelled the connection: no prompt until the flag is cleared.
+        /// </summary>
+        [XmlIgnore]
+        public bool UserCancelled { get; set; }
+
+        [XmlIgnore]
+        public bool IsGoingOnline { get; set; }
+
+        /// <summary>
+        /// Goes to the offline copy without asking when the data source cannot be reached.
+        /// </summary>
+        public bool AutoGoOffline { get; set; }
     }
 }

@@ -283,6 +283,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
             return LucidRefreshTokenArray ?? Enumerable.Empty<string>();
         }
 
+        public bool IsDebugLevel()
+        {
+            return IsDebugLevel(global::Daldevel.RemoteDesktopManager.Business.DebugLevel.Basic);
+        }
+
         public bool IsDebugLevel(DebugLevel level)
         {
             return DebugLevel >= (int)level;

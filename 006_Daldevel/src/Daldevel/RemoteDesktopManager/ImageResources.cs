@@ -12,5 +12,7 @@ namespace Daldevel.RemoteDesktopManager
         public static Image ApplicationSmall => new NSImage(new CGSize(16, 16));
 
         public static Image ApplicationLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image SessionPowerShellLarge => new NSImage(new CGSize(32, 32));
     }
 }

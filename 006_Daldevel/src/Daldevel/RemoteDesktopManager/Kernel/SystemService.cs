@@ -8,5 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     public static class SystemService
     {
         public static string AssemblyVersion => SystemManager.AssemblyVersion;
+
+        public static string OSInfo => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
     }
 }

@@ -79,6 +79,73 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
         }
 
+        public static bool WillPromptForCertificate { get; set; }
+
+        /// <summary>
+        /// The prompt to go offline is not shown (while the user works offline on purpose).
+        /// </summary>
+        public static bool DisablePromptGoOffline { get; set; }
+
+        /// <summary>
+        /// The main window; there is none without a window.
+        /// </summary>
+        public static object FrmMain => null;
+
+        public static void ShowErrorMessage(string message, bool topMost)
+        {
+            ShowErrorMessage(message);
+        }
+
+        /// <summary>
+        /// Says what to install and where to find it.
+        /// </summary>
+        public static void ShowRequiredInstall(string message, string url, Daldevel.Drawing.Image image)
+        {
+            ShowMessage("Required", message + " " + url);
+        }
+
+        /// <summary>
+        /// A message with a button that runs an action; without a window the button is not pressed.
+        /// </summary>
+        public static void ShowMessageWithAction(string message, string details, string actionText, EventHandler action)
+        {
+            ShowMessage("Message", message + (string.IsNullOrEmpty(details) ? string.Empty : " " + details));
+        }
+
+        /// <summary>
+        /// The data source's schema is damaged; without a window the default button (Cancel) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowSchemaError(Managers.ConnectionEngine engine, Exception exception)
+        {
+            ShowErrorMessage(exception.Message);
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// The data source cannot be reached: go offline? Without a window the default button answers: offline when offered.
+        /// </summary>
+        public static bool ShowGoOfflinePrompt(Business.DataSources.BaseConnectionDataSource dataSource, Exception exception, string message, bool allowOffline, bool largeMode)
+        {
+            ShowErrorMessage(message ?? exception.Message);
+            return allowOffline;
+        }
+
+        /// <summary>
+        /// The data source cannot be reached; without a window the default button (Cancel) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowUnableToConnectToDataSource(Business.DataSources.BaseConnectionDataSource dataSource, Exception exception, string message, bool allowOffline, bool largeMode)
+        {
+            ShowErrorMessage(message ?? exception.Message);
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Brings the window back from the dock; without a window there is none.
+        /// </summary>
+        public static void RestoreApplication(object form)
+        {
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

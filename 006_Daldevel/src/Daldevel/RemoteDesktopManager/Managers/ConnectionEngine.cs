@@ -13,7 +13,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
 
-        public BaseConnectionDataSource DataSource { get; set; }
+        private BaseConnectionDataSource dataSource;
+
+        public BaseConnectionDataSource DataSource
+        {
+            get => dataSource;
+            set
+            {
+                dataSource = value;
+                if (value != null)
+                    value.Engine = this;
+            }
+        }
 
         public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
 
@@ -39,5 +50,35 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
     
         public ConnectionEngineSecurity Security => new ConnectionEngineSecurity();
+    
+        public bool IsReady { get; set; }
+
+        /// <summary>
+        /// The engine works on the offline copy of its data source.
+        /// </summary>
+        public bool IsOffline { get; set; }
+
+        /// <summary>
+        /// The engine over the offline copy of the data source; none until a copy is made.
+        /// </summary>
+        public ConnectionEngine OfflineEngine { get; set; }
+
+        public Business.Entities.UserEntity User => Context.User;
+
+        /// <summary>
+        /// The data source's settings allow an offline copy.
+        /// </summary>
+        public bool AllowOffline()
+        {
+            return DataSourceSettings.OfflineMode != OfflineMode.Forbidden;
+        }
+
+        /// <summary>
+        /// An offline copy of the data source is there to go to.
+        /// </summary>
+        public bool OfflineModeAvailable()
+        {
+            return OfflineEngine != null;
+        }
     }
 }

@@ -23,5 +23,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
+    
+        /// <summary>
+        /// The current engine, under the name that some callers use.
+        /// </summary>
+        public static ConnectionEngine E17132 => CurrentEngine;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -45,6 +46,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogError(Exception ex)
         {
             Write(FileManager.LogFileName, ex.ToString());
+        }
+
+        public static void LogDebug(string message, DebugLevel level)
+        {
+            if (OptionManager.Options.IsDebugLevel(level))
+                LogDebug(message);
+        }
+
+        public static void LogSilentErrorWithoutErrorHandling(Exception ex)
+        {
+            Write(FileManager.LogFileName, ex.ToString());
+        }
+
+        /// <summary>
+        /// The exception's stack trace, and the place it was thrown from when it was not thrown.
+        /// </summary>
+        public static string ExtendedStackTrace(Exception ex)
+        {
+            return ex.StackTrace ?? Environment.StackTrace;
         }
 
         internal static void Write(string fileName, string message)

@@ -12,5 +12,22 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var mode = connection.Security.SynchronizeDocumentToOfflineMode;
             return mode != SynchronizeDocumentToOfflineMode.Default ? mode : engine.DataSourceSettings.SynchronizeDocumentToOfflineMode;
         }
+    
+        /// <summary>
+        /// Reads the user's security of the offline copy; the copy keeps it with its entries, so nothing more is read.
+        /// </summary>
+        public static void LoadSecurity(ConnectionEngine engine)
+        {
+        }
+
+        /// <summary>
+        /// The engine works on its offline copy from now on.
+        /// </summary>
+        public static void GoOffline(ConnectionEngine engine, bool showMessage)
+        {
+            engine.IsOffline = true;
+            if (showMessage)
+                Kernel.UIService.ShowWarningMessage("Offline mode: " + engine.DataSource?.Name);
+        }
     }
 }

@@ -31,5 +31,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return GetJwtForSerial(Serial) != null;
         }
+    
+        /// <summary>
+        /// When the licence ends; no licence is held here, so there is no date.
+        /// </summary>
+        public static DateTime? LicenseExpiration => null;
+
+        public static string GetExpirationLabel()
+        {
+            return LicenseExpiration is DateTime expiration ? "License expiration: " + expiration.ToShortDateString() : "No license";
+        }
     }
 }

@@ -19,5 +19,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The application may reach the internet: no setting of this build turns it off.
         /// </summary>
         public static bool AllowInternetAccess => true;
+    
+        /// <summary>
+        /// The memory that the process uses, in megabytes.
+        /// </summary>
+        public static int CurrentMemoryUsage => (int)(Process.WorkingSet64 / (1024 * 1024));
     }
 }

@@ -7,6 +7,48 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class ThreadManager
     {
+        private static IThreadTool tool;
+
+        public static void RegisterTool(IThreadTool threadTool)
+        {
+            tool = threadTool;
+        }
+
+        /// <summary>
+        /// Runs the action on the main thread: at once when already there (or no platform tool is registered), else through
+        /// the tool, waiting for it unless asked not to. Its error goes to the error handling, else to the log, as asked.
+        /// </summary>
+        public static void Invoke(Action action, bool wait = true, bool handleError = true, bool logError = true)
+        {
+            Action run = () =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e) when (handleError || logError)
+                {
+                    if (!(handleError && ErrorManager.HandleError(e)) && logError)
+                        LogManager.LogSilentErrorWithoutErrorHandling(e);
+                }
+            };
+
+            if (tool == null || tool.IsMain)
+                run();
+            else if (wait)
+                tool.DoInvokeOnMainThread(run);
+            else
+                tool.DoBeginInvokeOnMainThread(run);
+        }
+
+        /// <summary>
+        /// Runs the action on the main thread once the delay (in milliseconds) has passed.
+        /// </summary>
+        public static void Push(Action action, int delay)
+        {
+            System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ => Invoke(action, false));
+        }
+
         public interface IThreadTool
         {
             bool IsMain { get; }

@@ -77,6 +77,26 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
 
+        public static string ApplicationRequiredDotNetFrameworkX => "The application requires .NET Framework {0}.";
+
+        public static string CannotAuthenticateUsingKerberos => ResourceText.FromKey(nameof(CannotAuthenticateUsingKerberos));
+
+        public static string ConnectionFailedDueToMismatchOfUsersDuringTheAuthenticationProcess => "The connection failed: the authentication asked for {0} but returned {1}.";
+
+        public static string FIPSMustBeEnabled => ResourceText.FromKey(nameof(FIPSMustBeEnabled));
+
+        public static string IISMustBeInstalledToAccessThisFeature => ResourceText.FromKey(nameof(IISMustBeInstalledToAccessThisFeature));
+
+        public static string NoInternetDetected => ResourceText.FromKey(nameof(NoInternetDetected));
+
+        public static string PleaseInstallPowerShell => ResourceText.FromKey(nameof(PleaseInstallPowerShell));
+
+        public static string PleaseInstallVMwareVSpherePowerCLI => ResourceText.FromKey(nameof(PleaseInstallVMwareVSpherePowerCLI));
+
+        public static string UnableToAccessDatabaseCheckVPN => ResourceText.FromKey(nameof(UnableToAccessDatabaseCheckVPN));
+
+        public static string UnableToCompleteOperationPendingRestart => ResourceText.FromKey(nameof(UnableToCompleteOperationPendingRestart));
+
         public static string AnUpdateWasFoundBuYourFreeUpgradePeriodIsExpiredDo => "An update was found, but your free upgrade period is expired. Do you want to install it anyway?";
     }
 
@@ -91,5 +111,13 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));
 
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
+
+        public static string lblHelp => ResourceText.FromKey(nameof(lblHelp));
+
+        public static string lblMB => "MB";
+
+        public static string lblMemoryUsageValue => "Memory usage: {0} {1}";
+
+        public static string lblRunningSinceValue => "Running since: {0}";
     }
 }

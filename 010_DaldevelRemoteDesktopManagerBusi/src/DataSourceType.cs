@@ -1,0 +1,13 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kinds of data source.
+    /// </summary>
+    public enum DataSourceType
+    {
+        Unknown,
+        XML,
+        SQLite,
+        IVAULT,
+    }
+}
