@@ -69,6 +69,8 @@ namespace Foundation
 
 		public override string ToString() => value;
 
+		public override string Description => value;
+
 		public override bool Equals(object obj) => obj is NSString other && other.value == value;
 
 		public override int GetHashCode() => value?.GetHashCode() ?? 0;

@@ -48,7 +48,7 @@ namespace Daldevel.Tests
             Assert.False(Directory.Exists(options + ".free"));
             Assert.True(File.Exists(Path.Combine(options + ".free.bak", "RemoteDesktopManagerFree.cfg")));
         }
-    
+
         [Theory]
         [InlineData("1.0.5", "1.2.0", "1.2.0", 1)]     // the newest of the feed is found and the updater asked to check
         [InlineData("1.0.5", "2.0.0", "2.0.0", 0)]     // a new major release is found but not offered

@@ -26,7 +26,7 @@ namespace Daldevel.Utils
         {
             return values ?? Enumerable.Empty<T>();
         }
-    
+
         public static T[] ToSingleArray<T>(this T value)
         {
             return new[] { value };

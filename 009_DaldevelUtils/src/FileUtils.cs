@@ -50,7 +50,7 @@ namespace Daldevel.Utils
             if (File.Exists(fileName))
                 new FileInfo(fileName).IsReadOnly = readOnly;
         }
-    
+
         /// <summary>
         /// Copies the files and folders of a folder into another, made when missing; an existing file is replaced only when asked.
         /// </summary>

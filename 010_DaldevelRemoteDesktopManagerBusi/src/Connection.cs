@@ -229,7 +229,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         [System.Xml.Serialization.XmlIgnore]
         public OfflineEmbeddedDataInfo OfflineEmbeddedDataInfo { get; set; }
-    
+
         public ConnectionEvents Events { get; set; } = new ConnectionEvents();
 
         /// <summary>

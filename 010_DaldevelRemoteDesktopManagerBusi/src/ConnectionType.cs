@@ -16,6 +16,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         Contact,
         Skype,
         MacroTool,
-        Document
+        Document,
+        DynamicGroup,
+        Online,
+        Zoho,
+        SSHAgent,
+        PasswordList,
+        RemoteDesktopManager,
+        Unknown,
+        WebPage
     }
 }

@@ -25,7 +25,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string MenuItem { get; set; }
 
         public ulong Modifiers { get; set; }
-    
+
         /// <summary>
         /// Named by the application's menu item, else by its key code and modifiers.
         /// </summary>

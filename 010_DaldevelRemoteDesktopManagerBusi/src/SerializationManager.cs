@@ -78,7 +78,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 return (T)(GetSerializer(typeof(T)).Deserialize(reader) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
             }
         }
-    
+
         /// <summary>
         /// Reads an object of type T from its XML file; a damaged file gives nothing unless asked to throw.
         /// </summary>

@@ -65,7 +65,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
-    
+
         [XmlIgnore]
         public virtual DataSourceType DataSourceType => DataSourceType.Unknown;
 

@@ -34,7 +34,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             Name = "Local";
             FileName = Path.Combine(FileManager.DataSourceDefaultDirectory, DEFAULT_FILE_NAME);
         }
-    
+
         public override DataSourceType DataSourceType => DataSourceType.XML;
 
         public override string GetErrorMessageInformation()

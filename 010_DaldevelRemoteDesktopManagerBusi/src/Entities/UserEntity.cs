@@ -3,7 +3,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Entities
     public class UserEntity
     {
         public string UserID { get; set; }
-    
+
         public UserSecurityEntity UserSecurity { get; set; }
     }
 }

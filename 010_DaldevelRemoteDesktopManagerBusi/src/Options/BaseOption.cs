@@ -300,7 +300,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             return "{5A493E03-76C5-4959-909D-C4931BA8354D}";
         }
-    
+
         /// <summary>
         /// An update is to be installed at the next check, whatever the user's choice of channel.
         /// </summary>

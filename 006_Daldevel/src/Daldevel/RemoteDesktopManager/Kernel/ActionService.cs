@@ -1,3 +1,4 @@
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 
@@ -19,6 +20,26 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 engine.Connections.AddRange(xml.LoadConnections());
                 engine.DataSource.IsLogged = true;
             }
+        }
+
+        public static bool CanViewPassword(ConnectionEngine engine, Connection connection, bool showMessage)
+        {
+            return engine.Security.CanCopyPassword(connection);
+        }
+
+        /// <summary>
+        /// Shows the entry's password; without a window it is not shown.
+        /// </summary>
+        public static void ViewPassword(ConnectionEngine engine, Connection connection)
+        {
+        }
+
+        /// <summary>
+        /// Opens the entry's session. The session kinds (ConnectionTypeManager) are not in the build yet: the request is logged.
+        /// </summary>
+        public static void OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionParameter parameter)
+        {
+            LogManager.LogDebug($"Open {connection.Name} ({connection.ID}) {parameter.Mode}");
         }
     }
 }

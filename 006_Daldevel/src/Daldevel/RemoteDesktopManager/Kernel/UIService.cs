@@ -82,6 +82,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static bool WillPromptForCertificate { get; set; }
 
         /// <summary>
+        /// How the main window shows the entries.
+        /// </summary>
+        public static Business.ViewMode ViewMode { get; set; }
+
+        /// <summary>
         /// The prompt to go offline is not shown (while the user works offline on purpose).
         /// </summary>
         public static bool DisablePromptGoOffline { get; set; }

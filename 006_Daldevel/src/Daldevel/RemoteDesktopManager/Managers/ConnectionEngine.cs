@@ -48,9 +48,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
         }
-    
+
         public ConnectionEngineSecurity Security => new ConnectionEngineSecurity();
-    
+
         public bool IsReady { get; set; }
 
         /// <summary>
@@ -79,6 +79,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public bool OfflineModeAvailable()
         {
             return OfflineEngine != null;
+        }
+
+        private ConnectionEngine userEngine;
+
+        /// <summary>
+        /// The engine of the user's own vault in this data source.
+        /// </summary>
+        public ConnectionEngine UserEngine
+        {
+            get => userEngine ??= new Engine.ConnectionEngine();
+            set => userEngine = value;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
-    
+
         /// <summary>
         /// The current engine, under the name that some callers use.
         /// </summary>

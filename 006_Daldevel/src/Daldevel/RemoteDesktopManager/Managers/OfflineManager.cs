@@ -12,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var mode = connection.Security.SynchronizeDocumentToOfflineMode;
             return mode != SynchronizeDocumentToOfflineMode.Default ? mode : engine.DataSourceSettings.SynchronizeDocumentToOfflineMode;
         }
-    
+
         /// <summary>
         /// Reads the user's security of the offline copy; the copy keeps it with its entries, so nothing more is read.
         /// </summary>

@@ -18,7 +18,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return null;
         }
-    
+
         /// <summary>
         /// This build is a release, not a beta.
         /// </summary>
@@ -31,7 +31,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return GetJwtForSerial(Serial) != null;
         }
-    
+
         /// <summary>
         /// When the licence ends; no licence is held here, so there is no date.
         /// </summary>

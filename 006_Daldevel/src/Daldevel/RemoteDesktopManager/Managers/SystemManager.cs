@@ -12,14 +12,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// A developer's computer, as the user defaults declare it.
         /// </summary>
         public static bool IsDevelopmentComputer => OptionManager.IsDevelopmentComputerOverride == OptionManager.IsDevelopmentComputerOverrideValue.True;
-    
+
         public static System.Diagnostics.Process Process => System.Diagnostics.Process.GetCurrentProcess();
-    
+
         /// <summary>
         /// The application may reach the internet: no setting of this build turns it off.
         /// </summary>
         public static bool AllowInternetAccess => true;
-    
+
         /// <summary>
         /// The memory that the process uses, in megabytes.
         /// </summary>
