@@ -137,6 +137,28 @@ namespace Foundation
 
 		public bool ContainsKey(NSObject key) => values.ContainsKey(key);
 
+		public NSObject ValueForKey(NSString key) => ObjectForKey(key);
+
+		/// <summary>The string values of an XML property list's top dictionary; null when the file cannot be read.</summary>
+		public static NSDictionary FromFile(string path)
+		{
+			try
+			{
+				var dict = System.Xml.Linq.XDocument.Load(path).Root?.Element("dict");
+				if (dict == null)
+					return null;
+				var dictionary = new NSDictionary();
+				foreach (var key in dict.Elements("key"))
+					if (key.NextNode is System.Xml.Linq.XElement value && value.Name == "string")
+						dictionary.values[new NSString(key.Value)] = new NSString(value.Value);
+				return dictionary;
+			}
+			catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+			{
+				return null;
+			}
+		}
+
 		internal void SetObject(NSObject obj, NSObject key) => values[key] = obj;
 	}
 

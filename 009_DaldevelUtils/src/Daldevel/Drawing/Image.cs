@@ -18,5 +18,13 @@ namespace Daldevel.Drawing
         {
             return nativeImage == null ? null : new Image(nativeImage);
         }
+
+        /// <summary>
+        /// The application's image of that name; its art is missing, so a blank placeholder of the large icon size.
+        /// </summary>
+        public static Image GetImageNamed(string name)
+        {
+            return new NSImage(new CoreGraphics.CGSize(32, 32));
+        }
     }
 }

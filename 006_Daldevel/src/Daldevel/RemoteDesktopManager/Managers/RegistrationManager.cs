@@ -41,5 +41,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return LicenseExpiration is DateTime expiration ? "License expiration: " + expiration.ToShortDateString() : "No license";
         }
+
+        /// <summary>
+        /// The application runs on a trial licence; the licence server grants trials, and none answers here.
+        /// </summary>
+        public static bool IsTrial => false;
+
+        public static int TrialRemainingDays => 0;
     }
 }

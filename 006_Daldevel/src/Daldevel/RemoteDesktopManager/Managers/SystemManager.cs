@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -24,5 +26,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The memory that the process uses, in megabytes.
         /// </summary>
         public static int CurrentMemoryUsage => (int)(Process.WorkingSet64 / (1024 * 1024));
+
+        public static string AssemblyCompany => typeof(SystemManager).Assembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company;
+
+        public static string AssemblyCopyright => typeof(SystemManager).Assembly.GetCustomAttribute<AssemblyCopyrightAttribute>()?.Copyright;
+
+        public static string DotNetRunTime => RuntimeInformation.FrameworkDescription;
+
+        public static string RunningArchitectureBit => Environment.Is64BitProcess ? "64-bit" : "32-bit";
+
+        /// <summary>
+        /// A version that replaces the assembly's (set when testing another version's behaviour); none by default.
+        /// </summary>
+        public static Version VersionOverride { get; set; }
     }
 }

@@ -1,10 +1,6 @@
 using AppKit;
 using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.PasswordList;
-using Daldevel.RemoteDesktopManager.Data;
 using Daldevel.RemoteDesktopManager.Managers;
-using Daldevel.RemoteDesktopManager.Tools.MacOs;
-using Daldevel.Rdp.macOS;
 using Foundation;
 using Metal;
 using Newtonsoft.Json;

@@ -1,8 +1,5 @@
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
-using Daldevel.RemoteDesktopManager.Sessions;
-using Daldevel.RemoteDesktopManager.UI.Shared.Wrappers;
-using Security;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {
