@@ -14,6 +14,19 @@ namespace AppKit
 
 		public bool Terminated { get; private set; }
 
+		/// <summary>The application's windows are hidden (Hide), until it is activated again.</summary>
+		public bool Hidden { get; private set; }
+
+		public void Hide(Foundation.NSObject sender)
+		{
+			Hidden = true;
+		}
+
+		public void ActivateIgnoringOtherApps(bool flag)
+		{
+			Hidden = false;
+		}
+
 		public void Terminate(Foundation.NSObject sender)
 		{
 			Terminated = true;

@@ -1,5 +1,5 @@
-// Stand-in for macOS's Foundation framework (host): a user activity handed over by the system (its user info), errors and
-// dates. Only the members that the project's files call.
+// Stand-in for macOS's Foundation framework (host): a user activity handed over by the system (its user info), errors,
+// dates and the null object. Only the members that the project's files call.
 namespace Foundation
 {
 	public class NSUserActivity : NSObject
@@ -12,6 +12,11 @@ namespace Foundation
 		public string ActivityType { get; }
 
 		public NSDictionary UserInfo { get; set; }
+	}
+
+	public class NSNull : NSObject
+	{
+		public static NSNull Null { get; } = new NSNull();
 	}
 
 	public class NSError : NSObject

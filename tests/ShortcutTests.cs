@@ -56,5 +56,40 @@ namespace Daldevel.Tests
             Assert.False(ShortcutManager.IsFilteredEvent(new NSEvent { CharactersIgnoringModifiers = "f", ModifierFlags = NSEventModifierMask.ShiftKeyMask | NSEventModifierMask.CommandKeyMask }));
             Assert.False(ShortcutManager.AddShortcut("test.find", new NSMenuItem("Find again"), "", n => null));
         }
+
+        [Fact]
+        public void AGlobalHotkeyShowsAndHidesTheApplication()
+        {
+            const uint command = 256, shift = 512, option = 2048;     // Carbon's modifier values
+            OptionManager.Options.EnableShowAllWindowsHotkey = true;
+            OptionManager.Options.ShowAllWindowsHotkeyKeyCode = 2;
+            OptionManager.Options.ShowAllWindowsHotkeyModifiers = NSEventModifierMask.CommandKeyMask | NSEventModifierMask.ShiftKeyMask;
+            OptionManager.Options.EnableShowQuickFindWindowsHotkey = true;
+            OptionManager.Options.ShowQuickFindWindowHotkeyKeyCode = 3;
+            OptionManager.Options.ShowQuickFindWindowHotkeyModifiers = 0;       // no modifier: not registered
+            try
+            {
+                HotkeyManager.ReinitializeGlobalHotkeys();
+
+                Assert.Equal(0, Stubs.Carbon.PressHotKey(2, command | shift));
+                Assert.True(NSApplication.SharedApplication.Hidden);
+                Assert.Equal(0, Stubs.Carbon.PressHotKey(2, command | shift));
+                Assert.False(NSApplication.SharedApplication.Hidden);
+                Assert.Equal(-9874, Stubs.Carbon.PressHotKey(3, 0));
+
+                // Another combination replaces the first.
+                OptionManager.Options.ShowAllWindowsHotkeyModifiers = NSEventModifierMask.CommandKeyMask | NSEventModifierMask.AlternateKeyMask;
+                HotkeyManager.ReinitializeGlobalHotkeys();
+                Assert.Equal(-9874, Stubs.Carbon.PressHotKey(2, command | shift));
+                Assert.Equal(0, Stubs.Carbon.PressHotKey(2, command | option));
+            }
+            finally
+            {
+                OptionManager.Options.EnableShowAllWindowsHotkey = false;
+                OptionManager.Options.EnableShowQuickFindWindowsHotkey = false;
+                HotkeyManager.ReinitializeGlobalHotkeys();
+                NSApplication.SharedApplication.ActivateIgnoringOtherApps(true);
+            }
+        }
     }
 }

@@ -82,6 +82,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static bool WillPromptForCertificate { get; set; }
 
         /// <summary>
+        /// The quick-find window is shown.
+        /// </summary>
+        public static bool QuickFindWindowVisible { get; set; }
+
+        /// <summary>
         /// How the main window shows the entries.
         /// </summary>
         public static Business.ViewMode ViewMode { get; set; }
