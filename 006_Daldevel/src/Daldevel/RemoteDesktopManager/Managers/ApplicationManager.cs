@@ -442,7 +442,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             if (ConnectionManager.DataSourceSettings.AutoLockOnClose == DefaultBoolean.True)
             {
-                LockManager.DisconnectDataSource(engine);
+                LockManager.DisconnectDataSource(engine, AutoDisconnectState.None);
             }
 
             RemoteDesktopManager.Services.Application.Shutdown();
