@@ -28,7 +28,7 @@ namespace Daldevel.Tests
             var clicked = false;
 
             tray.ShowStatusToolTip("Remote Desktop Manager", "server01 is open", "SessionRDP");
-            tray.ExecuteNotificationAction(new NotificationAction("Show", () => clicked = true));
+            tray.ExecuteNotificationAction(new NotificationAction(() => clicked = true));
             tray.NotifyTrial();     // no trial licence: nothing more to say
 
             var shown = UNUserNotificationCenter.Current.DeliveredRequests.Last().Content;

@@ -3,17 +3,14 @@ using System;
 namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
-    /// A button of a notification: its title and what it does.
+    /// A button of a notification: what it does.
     /// </summary>
     public class NotificationAction
     {
-        public NotificationAction(string title, Action action)
+        public NotificationAction(Action action)
         {
-            Title = title;
             Action = action;
         }
-
-        public string Title { get; }
 
         public Action Action { get; }
     }

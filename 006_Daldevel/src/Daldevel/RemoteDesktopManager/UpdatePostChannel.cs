@@ -12,9 +12,6 @@ namespace Daldevel.RemoteDesktopManager
 
         public static XmlSerializerNamespaces XmlSerializerNamespaces { get; set; }
 
-        [XmlElement("title")]
-        public string Title { get; set; }
-
         [XmlElement("item")]
         public UpdatePost[] UpdatePosts { get; set; } = new UpdatePost[0];
     }

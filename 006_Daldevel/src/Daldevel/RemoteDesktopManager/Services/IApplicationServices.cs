@@ -8,10 +8,6 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
-    public interface IConsoleService
-    {
-    }
-
     public interface ITrackingService
     {
     }
@@ -25,14 +21,6 @@ namespace Daldevel.RemoteDesktopManager.Services
     }
 
     public interface IShortcutService
-    {
-    }
-
-    public interface IApplicationService
-    {
-    }
-
-    public interface IDataSourceService
     {
     }
 }
