@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Net;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.Sparkle;
 using Foundation;
@@ -68,6 +69,39 @@ namespace Daldevel.Tests
             {
                 Assert.Equal(feed.Prefixes.Single() + "RemoteDesktopManager.xml", SUUpdater.SharedUpdater.FeedURL.AbsoluteString);
                 Assert.Equal(ApplicationManager.Version, UpdateManager.GetUpdateHistory().Items[0].Version);
+            }
+        }
+
+        [Fact]
+        public void TheDefaultDataSourceIsSelectedUnlessAHandlerRefuses()
+        {
+            var service = new Daldevel.RemoteDesktopManager.Services.DataSourceService();
+            var local = new XmlConnectionDataSource { ID = Guid.NewGuid(), Name = "Local" };
+            var shared = new XmlConnectionDataSource { ID = Guid.NewGuid(), Name = "Shared", IsDefault = true, UserName = "alice" };
+            OptionManager.OptionSensitive.DataSources = new BaseConnectionDataSource[] { local, shared };
+            EngineCurrencyManager.CurrentEngine = new Daldevel.RemoteDesktopManager.Engine.ConnectionEngine { DataSource = local };
+            Func<BaseConnectionDataSource, BaseConnectionDataSource, bool> refuse = (current, next) => false;
+            BaseConnectionDataSource changed = null;
+            Action<BaseConnectionDataSource> onChanged = ds => changed = ds;
+            DataSourceManager.DataSourceChanged += onChanged;
+            try
+            {
+                Assert.Same(local, service.FindDataSource("local"));
+                Assert.Equal("alice", service.FindPowerShellCredentials(shared.ID.ToString()).UserName);
+
+                DataSourceManager.DataSourceChanging += refuse;
+                service.SelectDataSource();
+                Assert.True(service.IsCurrent(local));
+
+                DataSourceManager.DataSourceChanging -= refuse;
+                service.SelectDataSource();
+                Assert.True(service.IsCurrent(shared));
+                Assert.Same(shared, changed);
+            }
+            finally
+            {
+                DataSourceManager.DataSourceChanging -= refuse;
+                DataSourceManager.DataSourceChanged -= onChanged;
             }
         }
 

@@ -15,5 +15,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public int OfflineModeDocumentSyncMaximumFileSize { get; set; }
 
         public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
+
+        /// <summary>
+        /// The message that the administrator leaves for the users of the data source.
+        /// </summary>
+        public string SystemMessage { get; set; }
     }
 }

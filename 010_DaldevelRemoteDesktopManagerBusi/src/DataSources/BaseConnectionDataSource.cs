@@ -105,5 +105,11 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// Goes to the offline copy without asking when the data source cannot be reached.
         /// </summary>
         public bool AutoGoOffline { get; set; }
+
+        /// <summary>
+        /// The ID that the database behind the data source gives itself, read once connected; a file has none.
+        /// </summary>
+        [XmlIgnore]
+        public string DatabaseID { get; set; }
     }
 }

@@ -30,7 +30,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public List<Connection> Connections { get; } = new List<Connection>();
 
-        public DataSourceSettings DataSourceSettings { get; } = new DataSourceSettings();
+        public DataSourceSettings DataSourceSettings { get; set; } = new DataSourceSettings();
 
         public Connection FindConnection(string id)
         {

@@ -23,4 +23,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IShortcutService
     {
     }
+
+    public interface IDataSourceService
+    {
+    }
 }
