@@ -68,6 +68,13 @@ namespace Foundation
 		}
 	}
 
+	public struct NSOperatingSystemVersion
+	{
+		public nint Major;
+		public nint Minor;
+		public nint PatchVersion;
+	}
+
 	public class NSProcessInfo : NSObject
 	{
 		public static NSProcessInfo ProcessInfo { get; } = new NSProcessInfo();
@@ -76,6 +83,17 @@ namespace Foundation
 		public string[] Arguments => global::System.Environment.GetCommandLineArgs();
 
 		public int ProcessIdentifier => global::System.Environment.ProcessId;
+
+		public NSOperatingSystemVersion OperatingSystemVersion
+		{
+			get
+			{
+				var version = global::System.Environment.OSVersion.Version;
+				return new NSOperatingSystemVersion { Major = version.Major, Minor = version.Minor, PatchVersion = Math.Max(0, version.Build) };
+			}
+		}
+
+		public string OperatingSystemVersionString => RuntimeInformation.OSDescription;
 
 		public NSDictionary Environment
 		{
@@ -93,7 +111,10 @@ namespace Foundation
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle();
 
-		public string BundlePath => Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
+		public string BundlePath { get; set; } = Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
+
+		/// <summary>The program's name.</summary>
+		public string BundleIdentifier { get; set; } = Process.GetCurrentProcess().ProcessName;
 	}
 
 	public partial class NSMutableDictionary

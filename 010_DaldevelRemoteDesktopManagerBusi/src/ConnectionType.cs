@@ -117,6 +117,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         ScriptDashboard,
         PamProvider,
         AddOn,
-        PamScriptConfiguration
+        PamScriptConfiguration,
+        DynamicGroup,
+        Online,
+        Zoho,
+        SSHAgent,
+        PasswordList,
+        RemoteDesktopManager,
+        Unknown,
+        WebPage
     }
 }

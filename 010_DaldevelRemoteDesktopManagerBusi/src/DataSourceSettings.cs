@@ -35,5 +35,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public Hub.Clients.VaultContentType VaultContentType { get; set; }
 
         public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
+
+        /// <summary>
+        /// The message that the administrator leaves for the users of the data source.
+        /// </summary>
+        public string SystemMessage { get; set; }
     }
 }

@@ -119,5 +119,48 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public PamSubDataSource Pam { get; } = new PamSubDataSource();
 
         public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
+
+        [XmlIgnore]
+        public virtual DataSourceType DataSourceType => DataSourceType.Unknown;
+
+        /// <summary>
+        /// A data source of the server editions, which hold the licence of their users.
+        /// </summary>
+        [XmlIgnore]
+        public virtual bool IsEnterpriseDataSource => false;
+
+        /// <summary>
+        /// Where the data source is, for an error report; nothing by default.
+        /// </summary>
+        public virtual string GetErrorMessageInformation()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The engine working on this data source.
+        /// </summary>
+        [XmlIgnore]
+        public ConnectionEngine Engine { get; set; }
+
+        /// <summary>
+        /// The user cancelled the connection: no prompt until the flag is cleared.
+        /// </summary>
+        [XmlIgnore]
+        public bool UserCancelled { get; set; }
+
+        [XmlIgnore]
+        public bool IsGoingOnline { get; set; }
+
+        /// <summary>
+        /// Goes to the offline copy without asking when the data source cannot be reached.
+        /// </summary>
+        public bool AutoGoOffline { get; set; }
+
+        /// <summary>
+        /// The ID that the database behind the data source gives itself, read once connected; a file has none.
+        /// </summary>
+        [XmlIgnore]
+        public string DatabaseID { get; set; }
     }
 }

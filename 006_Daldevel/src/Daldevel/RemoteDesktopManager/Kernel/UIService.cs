@@ -87,5 +87,107 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
         {
         }
+
+        /// <summary>
+        /// Asks a question with a button per option; without a window the first (default) option answers.
+        /// </summary>
+        public static T ShowDynamicOptionsMessage<T>(string question, string details, (string header, T value)[] options)
+        {
+            ShowMessage("Question", question);
+            return options[0].value;
+        }
+
+        /// <summary>
+        /// Asks to confirm; without a window the default button (OK) answers.
+        /// </summary>
+        public static bool ShowConfirmationMessage(string message, bool topMost = true)
+        {
+            ShowMessage("Confirmation", message);
+            return true;
+        }
+
+        /// <summary>
+        /// Redraws the main menu after its shortcuts changed; without a window there is none to redraw.
+        /// </summary>
+        public static void RefreshMainMenu()
+        {
+        }
+
+        public static bool WillPromptForCertificate { get; set; }
+
+        /// <summary>
+        /// The quick-find window is shown.
+        /// </summary>
+        public static bool QuickFindWindowVisible { get; set; }
+
+        /// <summary>
+        /// How the main window shows the entries.
+        /// </summary>
+        public static Business.ViewMode ViewMode { get; set; }
+
+        /// <summary>
+        /// The prompt to go offline is not shown (while the user works offline on purpose).
+        /// </summary>
+        public static bool DisablePromptGoOffline { get; set; }
+
+        /// <summary>
+        /// The main window; there is none without a window.
+        /// </summary>
+        public static object FrmMain => null;
+
+        public static void ShowErrorMessage(string message, bool topMost)
+        {
+            ShowErrorMessage(message);
+        }
+
+        /// <summary>
+        /// Says what to install and where to find it.
+        /// </summary>
+        public static void ShowRequiredInstall(string message, string url, Daldevel.Drawing.Image image)
+        {
+            ShowMessage("Required", message + " " + url);
+        }
+
+        /// <summary>
+        /// A message with a button that runs an action; without a window the button is not pressed.
+        /// </summary>
+        public static void ShowMessageWithAction(string message, string details, string actionText, EventHandler action)
+        {
+            ShowMessage("Message", message + (string.IsNullOrEmpty(details) ? string.Empty : " " + details));
+        }
+
+        /// <summary>
+        /// The data source's schema is damaged; without a window the default button (Cancel) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowSchemaError(ConnectionEngine engine, Exception exception)
+        {
+            ShowErrorMessage(exception.Message);
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// The data source cannot be reached: go offline? Without a window the default button answers: offline when offered.
+        /// </summary>
+        public static bool ShowGoOfflinePrompt(Business.DataSources.BaseConnectionDataSource dataSource, Exception exception, string message, bool allowOffline, bool largeMode)
+        {
+            ShowErrorMessage(message ?? exception.Message);
+            return allowOffline;
+        }
+
+        /// <summary>
+        /// The data source cannot be reached; without a window the default button (Cancel) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowUnableToConnectToDataSource(Business.DataSources.BaseConnectionDataSource dataSource, Exception exception, string message, bool allowOffline, bool largeMode)
+        {
+            ShowErrorMessage(message ?? exception.Message);
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Brings the window back from the dock; without a window there is none.
+        /// </summary>
+        public static void RestoreApplication(object form)
+        {
+        }
     }
 }

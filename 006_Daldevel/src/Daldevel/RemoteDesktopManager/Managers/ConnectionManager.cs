@@ -57,5 +57,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        /// <summary>
+        /// Where the entry is: its folders and its name.
+        /// </summary>
+        public static string GetConnectionPath(ConnectionEngine engine, Business.Connection connection)
+        {
+            return string.IsNullOrEmpty(connection.Group) ? connection.Name : connection.Group + "\\" + connection.Name;
+        }
     }
 }

@@ -38,6 +38,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             LogSilentError(includeStackTrace ? ex.ToString() : ex.Message);
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogError(ex.ToString());
+        }
+
         public static void LogError(string message)
         {
             Write(FileManager.LogFileName, message);
@@ -81,6 +86,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogConnectionInformation(ConnectionEngine engine, LogConnectionInformationInfo info, bool silent = false)
         {
             Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Information", info.Message, info.DataSourceID, info.RepositoryID));
+        }
+
+        public static void LogDebug(string message)
+        {
+            Write(FileManager.LogDebugFileName, message);
+        }
+
+        public static void LogSilentErrorWithoutErrorHandling(Exception ex)
+        {
+            Write(FileManager.LogFileName, ex.ToString());
+        }
+
+        /// <summary>
+        /// The exception's stack trace, and the place it was thrown from when it was not thrown.
+        /// </summary>
+        public static string ExtendedStackTrace(Exception ex)
+        {
+            return ex.StackTrace ?? Environment.StackTrace;
         }
     }
 }

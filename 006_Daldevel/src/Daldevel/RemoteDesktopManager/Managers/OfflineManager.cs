@@ -21,5 +21,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 LogManager.LogDebug("OfflineManager.GoOffline: " + engine.DataSource.Name);
             }
         }
+
+        /// <summary>
+        /// Reads the user's security of the offline copy; the copy keeps it with its entries, so nothing more is read.
+        /// </summary>
+        public static void LoadSecurity(ConnectionEngine engine)
+        {
+        }
     }
 }

@@ -112,5 +112,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return IsRegistered;
         }
+
+        /// <summary>
+        /// The licence's free upgrade period covers a new version; no licence server answers here, so no licence covers it.
+        /// </summary>
+        public static bool CanUpdateApplication()
+        {
+            return GetJwtForSerial(Serial) != null;
+        }
     }
 }
