@@ -83,6 +83,8 @@ namespace Foundation
 
 		public double DoubleValue { get; }
 
+		public bool BoolValue => DoubleValue != 0;
+
 		public static implicit operator NSNumber(int value) => new NSNumber(value);
 
 		public static NSNumber FromInt32(int value) => new NSNumber(value);

@@ -89,7 +89,7 @@ namespace Foundation
 	}
 
 	/// <summary>The program's bundle: the folder that holds it.</summary>
-	public class NSBundle : NSObject
+	public partial class NSBundle : NSObject
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle();
 

@@ -1,5 +1,6 @@
 // Stand-in for macOS's WebKit framework(host, a renderer): a web view that loads and renders nothing and has no
-// script engine. The one script the project evaluates, `navigator.userAgent`, answers the view's user agent.
+// script engine. The one script the project evaluates, `navigator.userAgent`, answers the view's user agent. Each script
+// it is given is kept, in order, in EvaluatedScripts.
 using System.Runtime.InteropServices;
 using CoreGraphics;
 using Foundation;
@@ -26,9 +27,14 @@ namespace WebKit
 
 		public string CustomUserAgent { get; set; }
 
+		public List<string> EvaluatedScripts { get; } = new();
+
 		public Task<NSObject> EvaluateJavaScriptAsync(string javascript)
-			=> javascript == "navigator.userAgent"
+		{
+			EvaluatedScripts.Add(javascript);
+			return javascript == "navigator.userAgent"
 				? Task.FromResult<NSObject>(new NSString(string.IsNullOrEmpty(CustomUserAgent) ? defaultUserAgent : CustomUserAgent))
 				: Task.FromException<NSObject>(new NotSupportedException("The WebKit stand-in runs no scripts."));
+		}
 	}
 }

@@ -348,5 +348,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool IsPamType() => ConnectionType == ConnectionType.PamProfile;
 
         public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
+
+        public ProxyTunnelConnection ProxyTunnel { get; set; } = new ProxyTunnelConnection();
+
+        public ScriptConnection Script { get; set; } = new ScriptConnection();
+
+        public string GetConnectionID() => GetConnectionID(false, false, false);
     }
 }

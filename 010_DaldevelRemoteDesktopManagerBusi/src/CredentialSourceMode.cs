@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum CredentialSourceMode
     {
         Inherit,
-        Field
+        Field,
+        PropertyEntry
     }
 }

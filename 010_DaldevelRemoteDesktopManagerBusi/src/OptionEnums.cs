@@ -244,7 +244,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         CopyWebUrl,
         Credential,
         HistoryDialog,
-        None
+        None,
+        Normal
     }
 
     public enum PasswordManagerProFilterMode
@@ -419,7 +420,12 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum WebBrowserApplication
     {
-        Internal
+        Internal,
+        Default,
+        Safari,
+        Firefox,
+        Chrome,
+        Opera
     }
 
     public enum WebBrowserExtensionMode

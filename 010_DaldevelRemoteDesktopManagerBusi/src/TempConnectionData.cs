@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The entry that this one was made from, for a tool that an older entry held.
         /// </summary>
         public Connection ParentLegacy { get; set; }
+
+        /// <summary>
+        /// The Jetsocat tunnel (a SOCKS5 proxy at Web.ProxyUrl and Web.ProxyPort) that runs for the entry while it is open.
+        /// </summary>
+        public System.Diagnostics.Process Jetsocat { get; set; }
     }
 }

@@ -11,6 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         JumpHost,
         NativeSSH,
         VPNLink,
-        DaldevelGateway
+        DaldevelGateway,
+        Daldevel_VPN
     }
 }

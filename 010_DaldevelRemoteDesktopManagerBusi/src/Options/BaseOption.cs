@@ -313,5 +313,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             return "{5A493E03-76C5-4959-909D-C4931BA8354D}";
         }
+
+        public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
     }
 }

@@ -65,5 +65,11 @@ namespace Daldevel.RemoteDesktopManager
         public void AssertNotNull()
         {
         }
+
+        /// <summary>
+        /// An entry and the engine that holds it; the entries here are all in this engine, whether other engines are
+        /// searched or not.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
     }
 }

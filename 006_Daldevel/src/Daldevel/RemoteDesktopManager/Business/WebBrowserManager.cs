@@ -8,20 +8,14 @@ using System.Security;
 using System.Threading.Tasks;
 using Foundation;
 using WebKit;
-using RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
-using Daldevel.RemoteDesktopManager.View.UIException;
 using Daldevel.Utils;
 using RemoteDesktopManager;
-using RemoteDesktopManager.Extensions;
-using RemoteDesktopManager.Managers;
-using RemoteDesktopManager.View;
-using RemoteDesktopManager.View.UserControls.Forms;
 namespace Daldevel.RemoteDesktopManager.Business
 {
     public static partial class WebBrowserManager
@@ -83,13 +77,13 @@ namespace Daldevel.RemoteDesktopManager.Business
             var connectionID = Kernel.PrivateConnectionService.FindConnectionIDByName(engine!, new PrivateVaultSearchParameter()
             {
                 SearchString = searchString,
-                ConnectionTypes = new[] { ConnectionType.Daldevel_RDM_Credential },
+                ConnectionTypes = new[] { ConnectionType.Credential },
             })?.GetConnectionID();
             if (string.IsNullOrWhiteSpace(connectionID) || connectionID == Guid.Empty.ToString())
             {
                 if (Kernel.UIService.ShowYesNoQuestionMessage(string.Format(MsgResources.UnableToFindThePrivateVaultCredentialXDoYouWantToSelectAnotherCredential, searchString)) == DialogResult.Yes)
                 {
-                    var connections = engine!.Connections.Where(x => x.ConnectionType == ConnectionType.Daldevel_RDM_Credential && x.Credentials.CredentialType == CredentialResolverConnectionType.CurrentConnectionCredential).ToArray();
+                    var connections = engine!.Connections.Where(x => x.ConnectionType == ConnectionType.Credential && x.Credentials.CredentialType == CredentialResolverConnectionType.CurrentConnectionCredential).ToArray();
                     connection = Kernel.UIService.ShowSelectEntry<Connection>(engine, connections, false);
                 }
             }
@@ -140,7 +134,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         }
         public static void InjectProxy(ConnectionEngine? engine, Connection connection, string vpnExistingSessionID)
         {
-            if (string.IsNullOrEmpty(vpnExistingSessionID) || connection == null || connection.ConnectionType != ConnectionType.Device_WebURL)
+            if (string.IsNullOrEmpty(vpnExistingSessionID) || connection == null || connection.ConnectionType != ConnectionType.WebBrowser)
             {
                 return;
             }

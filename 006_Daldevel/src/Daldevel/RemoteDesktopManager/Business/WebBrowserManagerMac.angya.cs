@@ -6,10 +6,7 @@ using WebKit;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using RemoteDesktopManager;
-using RemoteDesktopManager.Extensions;
-using RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager;
-using Daldevel.RemoteDesktopManager.Mac.Native;
 namespace Daldevel.RemoteDesktopManager.Business
 {
     public static partial class WebBrowserManager

@@ -10,9 +10,6 @@ using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.Utils;
 using RemoteDesktopManager;
-using RemoteDesktopManager.Business;
-using RemoteDesktopManager.Extensions;
-using RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager;
 namespace Daldevel.RemoteDesktopManager.Business
 {

@@ -87,5 +87,38 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
         {
         }
+
+        /// <summary>
+        /// Asks a yes-or-no question; without a window the question is written out and answered no.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(string message)
+        {
+            ShowMessage("Question", message);
+            return System.Windows.Forms.DialogResult.No;
+        }
+
+        /// <summary>
+        /// Shows entries to pick one; without a window none is picked.
+        /// </summary>
+        public static T ShowSelectEntry<T>(ConnectionEngine engine, Business.Connection[] connections, bool allowMultiple) where T : class
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Asks for the values of the auto-fill fields marked to prompt; without a window the prompt is cancelled (null).
+        /// </summary>
+        public static Business.WebCustomAutoFillHtmlItem[] ShowWebCustomAutoFillPrompt(ConnectionEngine engine, Business.WebCustomAutoFillHtmlItem[] items)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Shows an error; without a window there is no fix to offer.
+        /// </summary>
+        public static void ShowErrorMessage(string message, bool showFix)
+        {
+            ShowErrorMessage(message);
+        }
     }
 }

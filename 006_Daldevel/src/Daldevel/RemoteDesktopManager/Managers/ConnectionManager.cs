@@ -57,5 +57,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        /// <summary>
+        /// Readies an entry to be opened: a copy of it when asked (the entry itself stays as saved), its passwords made
+        /// readable when asked.
+        /// </summary>
+        public static Connection Prepare(ConnectionEngine engine, Connection connection, bool clone, bool prompt, bool silent, bool resolveCredentials, bool resolvePasswords, bool isEdit, OpenConnectionParameter openConnectionParameter, Connection parentConnection)
+        {
+            Connection prepared = clone ? connection.Clone(false) : connection;
+            if (resolvePasswords)
+            {
+                Kernel.ActionService.ResolvePasswords(engine, prepared, openConnectionParameter);
+            }
+
+            return prepared;
+        }
     }
 }

@@ -23,5 +23,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
+
+        /// <summary>
+        /// The engine that the web browser's auto-fill expands its variables with: the current one.
+        /// </summary>
+        public static ConnectionEngine E17132 => CurrentEngine;
+
+        /// <summary>
+        /// The engine of the user's private vault.
+        /// </summary>
+        public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
     }
 }

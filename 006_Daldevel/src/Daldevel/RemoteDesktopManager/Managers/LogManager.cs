@@ -82,5 +82,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Information", info.Message, info.DataSourceID, info.RepositoryID));
         }
+
+        public static void LogInfo(string message)
+        {
+            Write(FileManager.LogFileName, message);
+        }
+
+        /// <summary>
+        /// Writes the trace to the debug log; the app keeps no history of traces besides it.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level, bool logInHistory)
+        {
+            LogDebug(message, level);
+        }
     }
 }

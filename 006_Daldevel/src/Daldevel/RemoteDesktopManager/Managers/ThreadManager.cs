@@ -33,5 +33,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             void DoInvokeOnMainThread(Action action);
         }
+
+        /// <summary>
+        /// Runs the function on the main thread, waits for it and returns its result.
+        /// </summary>
+        public static T InvokeAndReturn<T>(Func<T> function)
+        {
+            T result = default;
+            Invoke(() => result = function());
+            return result;
+        }
     }
 }

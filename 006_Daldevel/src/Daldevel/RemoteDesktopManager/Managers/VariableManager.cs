@@ -44,5 +44,23 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return value.Replace(variable, SecurityElement.Escape(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>
+        /// Writes the values of an entry in place of its variables in a script: as they are, or escaped for a JavaScript
+        /// string; a script may use the password.
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool useScriptVariable, bool escapeForJavaScript, bool useJavascriptListString)
+        {
+            if (string.IsNullOrEmpty(value) || connection == null)
+                return value;
+
+            foreach (var (variable, replacement) in new[] { ("$NAME$", connection.Name), ("$HOST$", connection.Host), ("$USERNAME$", connection.HostUserName), ("$DOMAIN$", connection.HostDomain), ("$PASSWORD$", useScriptVariable ? connection.HostPassword : null) })
+            {
+                string text = replacement ?? string.Empty;
+                value = value.Replace(variable, escapeForJavaScript ? System.Web.HttpUtility.JavaScriptStringEncode(text) : text, StringComparison.OrdinalIgnoreCase);
+            }
+
+            return value;
+        }
     }
 }

@@ -138,6 +138,22 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
+
+        public static string CouldNotFindTheControls => ResourceText.FromKey(nameof(CouldNotFindTheControls));
+
+        public static string CouldNotLoadTheHTMLDocument => ResourceText.FromKey(nameof(CouldNotLoadTheHTMLDocument));
+
+        public static string EmptyWebBrowserURL => ResourceText.FromKey(nameof(EmptyWebBrowserURL));
+
+        public static string UnableToAddBasicAuthenticationToUrlTheUrlIsInvalid => "Unable to add basic authentication to the URL: the URL is invalid.";
+
+        public static string UnableToExecuteTheWebBrowserX => "Unable to execute the web browser {0}";
+
+        public static string UnableToFindThePrivateVaultCredentialXDoYouWantToSelectAnotherCredential => "Unable to find the private vault credential {0}. Do you want to select another credential?";
+
+        public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it's installed.";
+
+        public static string UnableToOpenTheUrl => "Unable to open the URL ";
     }
 
     public static class UIResources

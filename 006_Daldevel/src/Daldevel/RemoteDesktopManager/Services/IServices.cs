@@ -161,4 +161,12 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IReportService
     {
     }
+
+    public interface IWebBrowserService
+    {
+    }
+
+    public interface ICookiesService
+    {
+    }
 }

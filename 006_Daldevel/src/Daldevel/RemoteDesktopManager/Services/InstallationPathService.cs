@@ -14,7 +14,7 @@ namespace Daldevel.RemoteDesktopManager.Services
             return InstallationPathManager.EnsureConfigured(engine, name, prompt);
         }
 
-        public string GetFullPathForApplication(string applicationName)
+        public static string GetFullPathForApplication(string applicationName)
         {
             return NSWorkspace.SharedWorkspace.FullPathForApplication(applicationName);
         }

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum BatchActionResultStatus
+    {
+        Success,
+        Failed,
+        OperationFailed,
+        Error
+    }
+}
