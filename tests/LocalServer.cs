@@ -3,13 +3,14 @@ using System.Net.Sockets;
 
 namespace Daldevel.Tests
 {
-    // A server on this machine that answers each request with what the test's handler gives (status, JSON body).
+    // A server on this machine that answers each request with what the test's handler gives (status, JSON body, and
+    // the headers that the test sets).
     sealed class LocalServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
         public readonly List<string> Requests = new List<string>();
 
-        public LocalServer(Func<HttpListenerRequest, string, (int, string)> handler)
+        public LocalServer(Func<HttpListenerRequest, string, (int, string)> handler, Action<HttpListenerRequest, HttpListenerResponse> headers = null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -28,6 +29,7 @@ namespace Daldevel.Tests
                     var (status, json) = handler(context.Request, body);
                     context.Response.StatusCode = status;
                     context.Response.ContentType = "application/json";
+                    headers?.Invoke(context.Request, context.Response);
                     context.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(json ?? ""));
                     context.Response.Close();
                 }
