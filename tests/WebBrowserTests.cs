@@ -1,6 +1,7 @@
 using System.Net;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Foundation;
@@ -193,6 +194,34 @@ namespace Daldevel.Tests
 
             var cookies = new CookiesService().GetCookieContainer(server.Url + "/api").GetCookies(new Uri(server.Url + "/api"));
             Assert.Equal("abc123", cookies["session"]?.Value);
+        }
+
+        [Fact]
+        public void AWebDataEntryIsConvertedToAWebBrowserEntryAndSaved()
+        {
+            var web = new Connection { ConnectionType = ConnectionType.Web, Name = "Mail" };
+            web.DataEntry.ConnectionTypes.Add(new DataEntryConnectionTypeInfo(DataEntryConnectionType.WebBrowser, null));
+            web.DataEntry.Url = "https://mail.test/";
+            web.DataEntry.EquivalentUrlItemsList.Add(new EquivalentUrlItem { Url = "https://webmail.test/" });
+            (web.DataEntry.WebUserName, web.DataEntry.WebPassword, web.DataEntry.WebUsernameHtmlElementName, web.DataEntry.WebOTPKey) = ("alice", "s3cret", "user", "JBSWY3DP");
+            var engine = EntryTypeTests.Engine(web);
+            engine.DataSource = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") };
+            var action = new BatchActionConvertWebToWebBrowser { Engine = engine };
+
+            Assert.True(action.CanExecute(web, new BatchActionParameter()));
+            var result = action.Execute(web, new BatchActionParameter());
+            Assert.Equal((web.ID, BatchActionResultStatus.Success), (result.ConnectionId, result.Status));
+            var saved = Assert.Single(((XmlConnectionDataSource)engine.DataSource).LoadConnections());
+            Assert.Equal((ConnectionType.WebBrowser, "https://mail.test/", "https://webmail.test/", "alice", "s3cret", "user", "JBSWY3DP", WebBrowserExtensionMode.DoNotUseExtension),
+                (saved.ConnectionType, saved.WebBrowserUrl, saved.Web.EquivalentUrlItemsList.Single().Url, saved.Web.UserName, saved.Web.Password, saved.Web.UserNameControlId, saved.Web.OTPKey, saved.Web.WebBrowserExtensionMode));
+            Assert.Empty(saved.DataEntry.ConnectionTypeInfos);
+
+            // a web-browser entry is not converted again, nor an entry of a data source whose rights are its own
+            Assert.False(action.CanExecute(web, new BatchActionParameter()));
+            var other = new Connection { ConnectionType = ConnectionType.Web };
+            other.DataEntry.ConnectionTypes.Add(new DataEntryConnectionTypeInfo(DataEntryConnectionType.WebBrowser, null));
+            engine.DataSource.Security.IsSupported = true;
+            Assert.False(action.CanExecute(other, new BatchActionParameter()));
         }
     }
 }

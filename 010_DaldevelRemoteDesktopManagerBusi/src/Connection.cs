@@ -354,5 +354,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public ScriptConnection Script { get; set; } = new ScriptConnection();
 
         public string GetConnectionID() => GetConnectionID(false, false, false);
+
+        public WebBrowserApplication WebBrowserApplication { get; set; }
     }
 }

@@ -21,7 +21,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public string WebUserName { get; set; }
 
-        public DataEntryConnectionTypeInfo[] ConnectionTypeInfos => ConnectionTypes.ToArray();
+        public DataEntryConnectionTypeInfo[] ConnectionTypeInfos
+        {
+            get => ConnectionTypes.ToArray();
+            set => ConnectionTypes = new List<DataEntryConnectionTypeInfo>(value);
+        }
 
         public string CredentialConnectionID { get; set; }
 
@@ -39,5 +43,31 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return ConnectionTypes.Exists(info => info.DataEntryConnectionType == connectionType);
         }
+
+        public BrowserExtensionLinkerCompareType BrowserExtensionLinkerCompareTypeWeb { get; set; }
+        public WebBrowserApplication BrowserApplication { get; set; }
+        public string CredentialConnectionGroup { get; set; }
+        public string CredentialDynamicDescription { get; set; }
+        public string CredentialDynamicValue { get; set; }
+        public List<EquivalentUrlItem> EquivalentUrlItemsList { get; set; } = new List<EquivalentUrlItem>();
+        public WebPrivateSessionMode PrivateSessionMode { get; set; }
+        public string PrivateVaultSearchString { get; set; }
+        public WebBrowserApplication WebBrowserApplication { get; set; }
+        public bool WebClearCache { get; set; }
+        public string WebDomainHtmlElementName { get; set; }
+        public string WebFormIdHtmlElementName { get; set; }
+        public string WebOTPAccount { get; set; }
+        public string WebOTPApplication { get; set; }
+        public OTPCodeSize WebOTPCodeSize { get; set; }
+        public string WebOTPCredentialId { get; set; }
+        public OTPHashAlgorithm WebOTPHashAlgorithm { get; set; }
+        public string WebOTPHtmlElementName { get; set; }
+        public string WebOTPKey { get; set; }
+        public string WebOTPPrivateVaultSearchString { get; set; }
+        public int WebOTPTimeStep { get; set; }
+        public string WebPasswordHtmlElementName { get; set; }
+        public string WebSubmitHtmlElementName { get; set; }
+        public bool WebUrlUseRegularExpression { get; set; }
+        public string WebUsernameHtmlElementName { get; set; }
     }
 }

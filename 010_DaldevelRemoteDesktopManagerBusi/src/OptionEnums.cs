@@ -434,7 +434,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Webview2,
         Default,
         FillCredential,
-        WebView
+        WebView,
+        DoNotUseExtension
     }
 
     public enum ClipboardCopyMethod

@@ -86,5 +86,16 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string UserDataPath { get; set; }
 
         public bool UseUserDataPath { get; set; }
+
+        public BrowserExtensionLinkerCompareType BrowserExtensionLinkerCompareType { get; set; }
+        public bool ClearCache { get; set; }
+        public string OTPAccount { get; set; }
+        public string OTPApplication { get; set; }
+        public OTPCodeSize OTPCodeSize { get; set; }
+        public string OTPCredentialId { get; set; }
+        public OTPHashAlgorithm OTPHashAlgorithm { get; set; }
+        public string OTPKey { get; set; }
+        public int OTPTimeStep { get; set; }
+        public bool UseRegularExpression { get; set; }
     }
 }

@@ -71,5 +71,7 @@ namespace Daldevel.RemoteDesktopManager
         /// searched or not.
         /// </summary>
         public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
+
+        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity(this);
     }
 }

@@ -184,6 +184,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
 
         public static string lblAutoTyping => ResourceText.FromKey(nameof(lblAutoTyping));
+
+        public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
     }
 
     public static class StaticResources

@@ -1,0 +1,27 @@
+using System.Threading.Tasks;
+using Daldevel.RemoteDesktopManager.Business;
+
+namespace Daldevel.RemoteDesktopManager
+{
+    /// <summary>
+    /// What the signed-in user may do with an engine's entries.
+    /// </summary>
+    public class ConnectionEngineSecurity
+    {
+        private readonly ConnectionEngine engine;
+
+        public ConnectionEngineSecurity(ConnectionEngine engine)
+        {
+            this.engine = engine;
+        }
+
+        /// <summary>
+        /// A data source without users and rights of its own lets anyone edit its entries; the rights of one that has
+        /// them are not known here, so none may be edited.
+        /// </summary>
+        public Task<bool> CanEdit(Connection connection)
+        {
+            return Task.FromResult(connection != null && engine.DataSource?.Security.IsSupported != true);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The group a batch action is listed in.
+    /// </summary>
+    public enum BatchActionCategory
+    {
+        General,
+        ConvertTypes
+    }
+}
