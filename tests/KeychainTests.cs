@@ -99,7 +99,9 @@ namespace Daldevel.Tests
             var secret = service.EncryptWithSalt("secret", "pass", "salt");
 
             Assert.Equal("secret", service.DecryptWithSalt(secret, "pass", "salt"));
-            Assert.ThrowsAny<CryptographicException>(() => service.DecryptWithSalt(secret, "pass", "pepper"));
+            string wrong = null;
+            try { wrong = service.DecryptWithSalt(secret, "pass", "pepper"); } catch (CryptographicException) { }   // padding rarely holds by chance
+            Assert.NotEqual("secret", wrong);
             Assert.Equal("5ebe2294ecd0e0f08eab7690d2a6ee69", service.CalculateMD5("secret"));
             var hidden = new MemoryStream();
             service.Obfuscate(new MemoryStream(new byte[] { 4, 5 }), "k").CopyTo(hidden);

@@ -350,5 +350,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
 
         public ConnectionEvents Events { get; set; } = new ConnectionEvents();
+
+        public ProxyTunnelConnection ProxyTunnel { get; set; } = new ProxyTunnelConnection();
+
+        public ScriptConnection Script { get; set; } = new ScriptConnection();
+
+        public string GetConnectionID() => GetConnectionID(false, false, false);
+
+        public WebBrowserApplication WebBrowserApplication { get; set; }
     }
 }

@@ -324,5 +324,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         /// </summary>
         [XmlIgnore]
         public bool ForceUpdate { get; set; }
+
+        public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
     }
 }

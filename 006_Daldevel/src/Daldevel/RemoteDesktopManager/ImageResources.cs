@@ -14,5 +14,9 @@ namespace Daldevel.RemoteDesktopManager
         public static Image ApplicationLarge => new NSImage(new CGSize(32, 32));
 
         public static Image SessionPowerShellLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image BatchActionConvertWebToWebBrowserLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image BatchActionConvertWebToWebBrowserSmall => new NSImage(new CGSize(16, 16));
     }
 }

@@ -8,20 +8,14 @@ using System.Security;
 using System.Threading.Tasks;
 using Foundation;
 using WebKit;
-using RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
-using Daldevel.RemoteDesktopManager.View.UIException;
 using Daldevel.Utils;
 using RemoteDesktopManager;
-using RemoteDesktopManager.Extensions;
-using RemoteDesktopManager.Managers;
-using RemoteDesktopManager.View;
-using RemoteDesktopManager.View.UserControls.Forms;
 namespace Daldevel.RemoteDesktopManager.Business
 {
     public static partial class WebBrowserManager

@@ -135,7 +135,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static object FrmMain => null;
 
-        public static void ShowErrorMessage(string message, bool topMost)
+        public static void ShowErrorMessage(string message, bool topMost = false, bool showFix = false)
         {
             ShowErrorMessage(message);
         }
@@ -188,6 +188,31 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static void RestoreApplication(object form)
         {
+        }
+
+        /// <summary>
+        /// Asks a yes-or-no question; without a window the question is written out and answered no.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(string message)
+        {
+            ShowMessage("Question", message);
+            return System.Windows.Forms.DialogResult.No;
+        }
+
+        /// <summary>
+        /// Shows entries to pick one; without a window none is picked.
+        /// </summary>
+        public static T ShowSelectEntry<T>(ConnectionEngine engine, Business.Connection[] connections, bool allowMultiple) where T : class
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Asks for the values of the auto-fill fields marked to prompt; without a window the prompt is cancelled (null).
+        /// </summary>
+        public static Business.WebCustomAutoFillHtmlItem[] ShowWebCustomAutoFillPrompt(ConnectionEngine engine, Business.WebCustomAutoFillHtmlItem[] items)
+        {
+            return null;
         }
     }
 }

@@ -28,5 +28,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The current engine, under the name that some callers use.
         /// </summary>
         public static ConnectionEngine E17132 => CurrentEngine;
+
+        /// <summary>
+        /// The engine of the user's private vault.
+        /// </summary>
+        public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
     }
 }

@@ -105,5 +105,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return ex.StackTrace ?? Environment.StackTrace;
         }
+
+        public static void LogInfo(string message)
+        {
+            Write(FileManager.LogFileName, message);
+        }
+
+        /// <summary>
+        /// Writes the trace to the debug log; the app keeps no history of traces besides it.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level, bool logInHistory)
+        {
+            LogDebug(message, level);
+        }
     }
 }

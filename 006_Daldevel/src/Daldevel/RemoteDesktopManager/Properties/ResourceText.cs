@@ -160,6 +160,22 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToCompleteOperationPendingRestart => ResourceText.FromKey(nameof(UnableToCompleteOperationPendingRestart));
 
         public static string AnUpdateWasFoundBuYourFreeUpgradePeriodIsExpiredDo => "An update was found, but your free upgrade period is expired. Do you want to install it anyway?";
+
+        public static string CouldNotFindTheControls => ResourceText.FromKey(nameof(CouldNotFindTheControls));
+
+        public static string CouldNotLoadTheHTMLDocument => ResourceText.FromKey(nameof(CouldNotLoadTheHTMLDocument));
+
+        public static string EmptyWebBrowserURL => ResourceText.FromKey(nameof(EmptyWebBrowserURL));
+
+        public static string UnableToAddBasicAuthenticationToUrlTheUrlIsInvalid => "Unable to add basic authentication to the URL: the URL is invalid.";
+
+        public static string UnableToExecuteTheWebBrowserX => "Unable to execute the web browser {0}";
+
+        public static string UnableToFindThePrivateVaultCredentialXDoYouWantToSelectAnotherCredential => "Unable to find the private vault credential {0}. Do you want to select another credential?";
+
+        public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it's installed.";
+
+        public static string UnableToOpenTheUrl => "Unable to open the URL ";
     }
 
     public static class UIResources
@@ -198,6 +214,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblMemoryUsageValue => "Memory usage: {0} {1}";
 
         public static string lblRunningSinceValue => "Running since: {0}";
+
+        public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
     }
 
     public static class StaticResources
