@@ -47,6 +47,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string CurrentOptionSensitiveFileName => Path.ChangeExtension(CurrentOptionFileName, ".sensitive");
 
+        public static string CurrentOptionLayoutFileName => Path.ChangeExtension(CurrentOptionFileName, ".layout");
+
         public static string DataSourceDefaultDirectory => Path.Combine(ApplicationSupportDirectory, "DataSources");
 
         public static string DbLogFileName => Path.Combine(LogDirectory, "Database.log");

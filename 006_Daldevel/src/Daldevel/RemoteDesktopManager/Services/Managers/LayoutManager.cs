@@ -12,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
             {
                 try
                 {
-                    return (T)SerializationManager.LoadObjectFromFile(FileManager.CurrentOptionLayoutFileName, typeof(T));
+                    return (T)Business.SerializationManager.LoadObjectFromFile(FileManager.CurrentOptionLayoutFileName, typeof(T));
                 }
                 catch(Exception ex)
 				{
@@ -27,7 +27,7 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
         {
 			try
 			{
-				SerializationManager.SaveObjectToFile(FileManager.CurrentOptionLayoutFileName, obj);
+				Business.SerializationManager.SaveObjectToFile(FileManager.CurrentOptionLayoutFileName, obj);
 			}
 			catch (Exception ex)
 			{

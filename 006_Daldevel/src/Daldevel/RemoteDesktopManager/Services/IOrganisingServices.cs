@@ -1,0 +1,22 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public interface IKeywordsService
+    {
+    }
+
+    public interface ICountryService
+    {
+    }
+
+    public interface IDomainService
+    {
+    }
+
+    public interface IConnectionEditorParameters
+    {
+    }
+
+    public interface IConnectionEditorResult
+    {
+    }
+}

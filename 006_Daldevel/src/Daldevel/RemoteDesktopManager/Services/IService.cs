@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    /// <summary>
+    /// A service of the app, known by its name.
+    /// </summary>
+    public interface IService
+    {
+        string ServiceName { get; }
+    }
+}
