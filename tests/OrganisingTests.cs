@@ -1,7 +1,12 @@
+using System.Windows.Forms;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Forms;
+using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.RemoteDesktopManager.Services.Managers;
+using Daldevel.RemoteDesktopManager.UI;
 
 namespace Daldevel.Tests
 {
@@ -52,6 +57,122 @@ namespace Daldevel.Tests
             Assert.Equal(new[] { "tree", "dashboard" }, LayoutManager.LoadLayout<string[]>());
             File.WriteAllText(FileManager.CurrentOptionLayoutFileName, "<ArrayOfString>");
             Assert.Null(LayoutManager.LoadLayout<string[]>());
+        }
+    
+        // A local data source with the folders A, A\B and C, and web01 in A\B.
+        private static RemoteDesktopManager.Engine.ConnectionEngine LocalEngine(string folder)
+        {
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") } };
+            engine.DataSource.Engine = engine;
+            EngineCurrencyManager.CurrentEngine = engine;
+            (UIService.PromptAnswer, UIService.FrmMain) = (null, null);
+            foreach (var group in new[] { "A", @"A\B", "C" })
+            {
+                engine.SaveConnection(ConnectionManager.CreateGroupConnection(engine, group), true);
+            }
+
+            engine.SaveConnection(new Connection { Name = "web01", Group = @"A\B", ConnectionType = ConnectionType.RDP }, true);
+            return engine;
+        }
+
+        // The window's entry tree with the entries selected in it, each under its folder's node.
+        private class Tree(params Connection[] selected) : IFrmMain, ITreeConnectionSource
+        {
+            public Connection[] CurrentConnections => selected;
+            public IEnumerable<ITreeListNode> CurrentSelectedNodes => selected.Select(c => new Node(c, new Node(c.Group, null)));
+            public ITreeConnectionSource CurrentAllConnectionTree => this;
+            public ITreeConnectionSource PersonalConnectionSource => this;
+            public ITreeConnectionSource GlobalConnectionSource => this;
+        }
+
+        private record Node(object Tag, ITreeListNode ParentNode) : ITreeListNode;
+
+        private static string[] Paths(ConnectionEngine engine) => engine.Connections.Select(c => c.ConnectionType == ConnectionType.Group ? c.Group : c.Group + ":" + c.Name).Order().ToArray();
+
+        [Fact]
+        public void AFolderIsMovedWithItsEntriesAndSaved()
+        {
+            var engine = LocalEngine(folder);
+            var web01 = engine.Connections.Last();
+
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, "C", [], [@"A\B"]);
+
+            Assert.Equal(new[] { "A", "C", @"C\B", @"C\B:web01" }, Paths(engine));
+            Assert.Equal(web01.ID, engine.Connections.Single(c => c.Name == "web01").ID);
+            Assert.Equal(new[] { @"C\B", "web01" }, new GroupConnectionService().GetConnectionsInGroup(engine, "C", true).Select(c => c.Name == "B" ? c.Group : c.Name).Order());
+            Assert.Equal(4, ((XmlConnectionDataSource)engine.DataSource).LoadConnections().Length);
+        }
+
+        [Fact]
+        public void CopiedEntriesAreNewOnesAndKeepANameOfTheirOwn()
+        {
+            var engine = LocalEngine(folder);
+            var web01 = engine.Connections.Last();
+            UIService.FrmMain = new Tree(web01);
+
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, "C", [web01], [], copy: true);
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, "C", [web01], [], copy: true);
+
+            Assert.Equal(new[] { "A", @"A\B", @"A\B:web01", "C", "C:web01", "C:web01 (Copy)" }, Paths(engine));
+            Assert.Equal(6, engine.Connections.Select(c => c.ID).Distinct().Count());
+        }
+
+        [Fact]
+        public void AParentFolderIsNotMovedIntoItsChild()
+        {
+            var engine = LocalEngine(folder);
+            var before = Paths(engine);
+
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, @"A\B", [], ["A"]);
+            Assert.Equal(before, Paths(engine));
+
+            UIService.PromptAnswer = DialogResult.Cancel;
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, @"A\B", [engine.Connections.Last()], ["A"]);
+            Assert.Equal(before, Paths(engine));
+        }
+
+        [Fact]
+        public void MergingIntoAFolderOfTheSameNameAsksFirst()
+        {
+            var engine = LocalEngine(folder);
+            engine.SaveConnection(ConnectionManager.CreateGroupConnection(engine, @"C\B"), true);
+            var before = Paths(engine);
+
+            UIService.PromptAnswer = DialogResult.No;
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, "C", [], [@"A\B"]);
+            Assert.Equal(before, Paths(engine));
+
+            UIService.PromptAnswer = DialogResult.Yes;
+            GroupConnectionManager.MoveConnections(engine.DataSource, null, "C", [], [@"A\B"]);
+            Assert.Equal(new[] { "A", "C", @"C\B", @"C\B:web01" }, Paths(engine));
+        }
+
+        [Fact]
+        public void FolderPathsAreSplitAndJoined()
+        {
+            var engine = LocalEngine(folder);
+            var service = new GroupConnectionService();
+
+            Assert.Equal(new[] { "A", "B", "C" }, service.SplitGroup(@"A\B\C\"));
+            Assert.Equal(new[] { "A", @"A\B", @"A\B\C" }, service.SplitInGroupConnections(engine, @"A\B\C", false).Select(c => c.Group));
+            Assert.Equal(ConnectionType.VirtualGroup, service.SplitInGroupConnections(engine, @"A\B\C", false)[2].ConnectionType);
+            Assert.Equal(2, service.SplitInGroupConnections(engine, @"A\B\C", true).Length);
+            Assert.Equal(@"A\B", GroupConnectionManager.ConcatGroups("A", "B"));
+            Assert.Equal("A", GroupConnectionManager.TrimLastGroup(@"A\B\"));
+            Assert.Equal(@"A\B", service.GetGroupName(engine, engine.Connections.Last()));
+            Assert.True(service.IsInGroup(engine, engine.Connections[0].ID, engine.Connections.Last()));
+            Assert.Equal(new[] { "A", "C", @"A\B" }, service.GetConnectionGroupList(engine, engine.Connections.ToArray()).Select(c => c.Group));
+        }
+
+        [Fact]
+        public void FoldersSortNumbersByValue()
+        {
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine();
+            engine.Connections.AddRange(new[] { "Site 10", "Site 9", "site 1", "Site 10b" }.Select(g => new Connection { Name = "x", Group = g, ConnectionType = ConnectionType.RDP }));
+
+            var groups = new GroupConnectionService().GetConnectionGroupList(engine, engine.Connections.ToArray()).Select(c => c.Group);
+
+            Assert.Equal(new[] { "site 1", "Site 9", "Site 10", "Site 10b" }, groups);
         }
     }
 }

@@ -52,5 +52,15 @@ namespace Daldevel.Utils
         {
             return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
         }
+    
+
+        /// <summary>
+        /// The path with one backslash at its end (folder paths are written with backslashes).
+        /// </summary>
+        public static string EnsureTraillingSlash(string path)
+        {
+            path = NullToEmpty(path);
+            return path.EndsWith('\\') ? path : path + "\\";
+        }
     }
 }

@@ -116,12 +116,12 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         /// <summary>
         /// A copy of the entry: a shallow one shares the sub-objects (credentials, web...), a deep one has its own;
-        /// a renewed one has a new ID.
+        /// a renewed deep copy has a new ID (a shallow copy shares the entry's parts, so it stays the same entry).
         /// </summary>
         public Connection Clone(bool shallow, bool renew = false)
         {
             var clone = shallow ? (Connection)this.MemberwiseClone() : (Connection)SerializationManager.LoadObjectFromBytes(SerializationManager.SaveObjectToBytes(this), typeof(Connection));
-            if (renew)
+            if (renew && !shallow)
             {
                 clone.ID = Guid.NewGuid();
             }
@@ -295,6 +295,47 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             this.Children.Remove(child);
             child.TempConnectionData.ParentLegacy = null;
+        }
+    
+
+        /// <summary>
+        /// The entry is in the global vault (shared by the data source's vaults).
+        /// </summary>
+        [XmlIgnore]
+        public bool IsGlobal { get; set; }
+
+        /// <summary>
+        /// The entry is in the user's private vault.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsPrivate { get; set; }
+
+        /// <summary>
+        /// A mark that the app puts on an entry while it works on it (not saved).
+        /// </summary>
+        [XmlIgnore]
+        public object Tag { get; set; }
+
+        /// <summary>
+        /// The order of a folder among its sibling folders: the higher first.
+        /// </summary>
+        public int SortPriority { get; set; }
+
+        /// <summary>
+        /// Makes a folder path the entry's main folder (the entries here have one folder, so it becomes its folder).
+        /// </summary>
+        public void ResetGroupMain(string group)
+        {
+            this.Group = group;
+        }
+
+        /// <summary>
+        /// The paths of a folder and of each folder above it, the top one first ("A", "A\B", "A\B\C").
+        /// </summary>
+        public static string[] SplitGroup(string group)
+        {
+            string[] folders = RemoteDesktopManager.Managers.GroupConnectionManager.SplitGroup(group, true);
+            return folders.Select((_, i) => string.Join("\\", folders.Take(i + 1))).ToArray();
         }
     }
 }

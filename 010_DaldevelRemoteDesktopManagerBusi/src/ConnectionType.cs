@@ -21,6 +21,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         SynchronizerGroup,
         Synchronizer,
         RDP,
-        VMRC
+        VMRC,
+        CredentialEntry,
+        DataEntry
     }
 }

@@ -8,5 +8,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ConnectionSubType { get; set; }
 
         public GroupConnectionType GroupType { get; set; }
+    
+
+        /// <summary>
+        /// The folder holds credential entries only.
+        /// </summary>
+        public bool IsCredendialOnly { get; set; }
     }
 }

@@ -65,5 +65,24 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
+    
+
+        /// <summary>
+        /// The engine that works on the data source's entries.
+        /// </summary>
+        [XmlIgnore]
+        public RemoteDesktopManager.Managers.ConnectionEngine Engine { get; set; }
+
+        /// <summary>
+        /// The data source is a Daldevel Server, which moves entries between folders itself.
+        /// </summary>
+        public bool IsDvls => this is RDMSConnectionDataSource;
+
+        /// <summary>
+        /// Reads the passwords of an entry that are kept apart from it; the kinds of data source in the build keep them in the entry.
+        /// </summary>
+        public virtual void ResolvePasswords(RemoteDesktopManager.Managers.ConnectionEngine engine, Connection connection)
+        {
+        }
     }
 }

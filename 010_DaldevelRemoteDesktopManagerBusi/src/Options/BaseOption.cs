@@ -295,5 +295,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             return "{5A493E03-76C5-4959-909D-C4931BA8354D}";
         }
+    
+
+        /// <summary>
+        /// Sorts folders as text of the tree's culture; otherwise numbers in names sort by their value.
+        /// </summary>
+        public bool UseDefaultSort { get; set; }
     }
 }

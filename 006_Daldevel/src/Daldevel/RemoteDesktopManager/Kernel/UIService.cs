@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
@@ -52,6 +53,32 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowWaitProgress(string message, Action action)
         {
             action();
+        }
+
+        /// <summary>
+        /// The main window; none in this build.
+        /// </summary>
+        public static Forms.IFrmMain FrmMain { get; set; }
+
+        /// <summary>
+        /// The answer that the prompts give: without a window, the dialog's default button (Yes, OK) unless one is set.
+        /// </summary>
+        public static DialogResult? PromptAnswer { get; set; }
+
+        public static DialogResult ShowYesNoWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.Yes);
+        }
+
+        public static DialogResult ShowOKCancelWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.OK);
+        }
+
+        private static DialogResult Prompt(string message, DialogResult defaultButton)
+        {
+            ShowMessage("Warning", message);
+            return PromptAnswer ?? defaultButton;
         }
 
         private static void ShowMessage(string kind, string message)

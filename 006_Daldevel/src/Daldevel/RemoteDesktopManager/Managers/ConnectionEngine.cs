@@ -9,7 +9,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
     /// Engine.ConnectionEngine.
     /// </summary>
-    public abstract class ConnectionEngine
+    public abstract partial class ConnectionEngine
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
 

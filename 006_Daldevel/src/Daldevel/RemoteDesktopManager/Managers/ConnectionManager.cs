@@ -6,5 +6,45 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The data source in use.
         /// </summary>
         public static Business.DataSources.BaseConnectionDataSource DataSource => EngineCurrencyManager.DataSourceEngine?.DataSource;
+
+        /// <summary>
+        /// A new folder entry for a folder path, named after its last folder.
+        /// </summary>
+        public static Business.Connection CreateGroupConnection(ConnectionEngine engine, string group)
+        {
+            return new Business.Connection { ConnectionType = Business.ConnectionType.Group, Group = group, Name = GroupConnectionManager.SplitGroup(group).Last() };
+        }
+
+        /// <summary>
+        /// A folder that no entry stands for (an entry's path names it): shown, never saved.
+        /// </summary>
+        public static Business.Connection CreateVirtualGroupConnection(ConnectionEngine engine, string group)
+        {
+            var connection = CreateGroupConnection(engine, group);
+            connection.ConnectionType = Business.ConnectionType.VirtualGroup;
+            return connection;
+        }
+
+        public static void DeleteConnection(ConnectionEngine engine, Business.Connection connection)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            engine.DeleteConnection(connection);
+        }
+
+        /// <summary>
+        /// The name of a copy in a folder: the entry's own where the folder has no entry of that name, else marked as a copy.
+        /// </summary>
+        public static string FormatCopyName(ConnectionEngine engine, Business.Connection connection, string group)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            var names = engine.Connections.Where(c => c.GroupMain == group).Select(c => c.Name).ToHashSet(StringComparer.CurrentCultureIgnoreCase);
+            string name = connection.Name;
+            for (int i = 1; names.Contains(name); i++)
+            {
+                name = i == 1 ? $"{connection.Name} (Copy)" : $"{connection.Name} (Copy {i})";
+            }
+
+            return name;
+        }
     }
 }

@@ -9,6 +9,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static ConnectionEngine DataSourceEngine => CurrentEngine;
 
+        private static ConnectionEngine currentUIEngine;
+
+        /// <summary>
+        /// The engine whose entries the window shows: the private or global vault's while one of them is shown, else the current one.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine
+        {
+            get => currentUIEngine ?? CurrentEngine;
+            set => currentUIEngine = value;
+        }
+
         public static void AssertNotNull(ref ConnectionEngine engine)
         {
             engine ??= CurrentEngine;

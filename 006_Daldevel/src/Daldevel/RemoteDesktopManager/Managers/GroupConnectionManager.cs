@@ -1,4 +1,3 @@
-using Client;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Forms;
@@ -327,13 +326,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     g.Tag = virtualFolderTag;
                 }
                 groupsToMove.Add(g);
-                groupsToMoveNames.Add(g.Group);
+                groupsToMoveNames.Add(g.Name);
             }
 
             // Check if 2 folders are merged together
             if (engine.FindConnectionsInGroup(newGroup)
-                    .Where(x => x.ConnectionType == ConnectionType.Group && x.GroupMain == newGroup)
-                    .Where(x => groupsToMoveNames.Contains(x.Group)).Any())
+                    .Where(x => x.ConnectionType == ConnectionType.Group && x.ParentGroupName == newGroup)
+                    .Where(x => groupsToMoveNames.Contains(x.Name)).Any())
             {
                 if (UIService.ShowYesNoWarningMessage(MsgResources.AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue) != DialogResult.Yes)
                 {
@@ -427,7 +426,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         destinationConnection.Group = path;
                         destinationConnection.ResetGroupMain(path);
                         MoveConnectionRecurse(destinationConnection.GroupMain, toMove.ToArray(), oldGoup);
-                        if (engine.FindConnectionsInGroup(group).Any(x => x.ConnectionType == ConnectionType.Group && x.Group == c.Group && x.ID != c.ID) && (c.Tag as string) != virtualFolderTag)
+                        if (engine.FindConnectionsInGroup(group).Any(x => x.ConnectionType == ConnectionType.Group && x.Group == path && x.ID != c.ID) && (c.Tag as string) != virtualFolderTag)
                         {
                             ConnectionManager.DeleteConnection(engine, destinationConnection);
                             destinationConnection.Tag = virtualFolderTag;
@@ -488,7 +487,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                             connectionsToSave.Add(destinationSubConnection);
                         }
                     }
-                    if ((c.Tag as string) != virtualFolderTag)
+                    if (((destinationConnection.Tag ?? c.Tag) as string) != virtualFolderTag)
                         connectionsToSave.Add(destinationConnection);
                 }
             }            // Save the connection with the new group in the destination engine.

@@ -22,6 +22,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogDebugFileName, ex.ToString());
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogSilentError(ex);
+        }
+
         public static void LogSilentError(Exception ex)
         {
             LogSilentError(ex.ToString());

@@ -40,6 +40,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return allowSendKeyPassword ? Replace(value, "$PASSWORD$", connection.HostPassword) : value;
         }
 
+        /// <summary>
+        /// Writes the values of an entry in place of its variables, the password left out (names and folder paths).
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection)
+        {
+            return ReplaceVariables(engine, value, connection, false);
+        }
+
         private static string Replace(string value, string variable, string replacement)
         {
             return value.Replace(variable, SecurityElement.Escape(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);

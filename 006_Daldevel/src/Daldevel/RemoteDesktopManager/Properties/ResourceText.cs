@@ -105,6 +105,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
+
+        public static string AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue => ResourceText.FromKey(nameof(AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue));
+
+        public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
     }
 
     public static class UIResources

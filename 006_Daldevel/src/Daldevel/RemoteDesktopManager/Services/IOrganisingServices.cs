@@ -19,4 +19,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IConnectionEditorResult
     {
     }
+
+    public interface IGroupConnectionService
+    {
+    }
 }
