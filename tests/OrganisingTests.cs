@@ -174,5 +174,47 @@ namespace Daldevel.Tests
 
             Assert.Equal(new[] { "site 1", "Site 9", "Site 10", "Site 10b" }, groups);
         }
+    
+        [Fact]
+        public void FavouriteFoldersHoldEntriesAndAreSaved()
+        {
+            var engine = LocalEngine(folder);
+            var web01 = engine.Connections.Last();
+            var favorites = new FavoriteCustomFolderManager();
+
+            favorites.AddFolder(engine, "A", "Daily");
+            favorites.AddFolder(engine, "A", "daily");
+            favorites.Folders.Single().IDs.Add(web01.IDString);
+            favorites.AddFolder(engine, "", "Weekly");
+
+            Assert.Equal("Daily", favorites.Find(web01).Name);
+            Assert.Null(favorites.Find(engine.Connections[0]));
+            Assert.Contains(web01.IDString, File.ReadAllText(FileManager.GetCurrentFavoriteFolderListFileName(engine.DataSource)));
+            Assert.True(favorites.DeleteFolder(engine, "DAILY"));
+            Assert.False(favorites.DeleteFolder(engine, "Daily"));
+            Assert.Equal(new[] { "Weekly" }, favorites.Folders.Select(f => f.Name));
+        }
+
+        [Fact]
+        public void PrivateEntriesAreFoundByName()
+        {
+            var engine = LocalEngine(folder);
+            var vault = LocalEngine(Directory.CreateDirectory(Path.Combine(folder, "private")).FullName);
+            EngineCurrencyManager.CurrentEngine = engine;
+            engine.UserEngine = vault;
+            var service = new PrivateConnectionService();
+
+            var found = service.FindConnectionIDByName(null, new PrivateVaultSearchParameter { SearchString = "WEB*" });
+            var none = service.FindConnectionIDByName(engine, new PrivateVaultSearchParameter { SearchString = "web?", ConnectionTypes = [ConnectionType.Group] });
+
+            Assert.Equal(new[] { vault.Connections.Last().IDString }, found.ConnectionIDs);
+            Assert.Empty(none.ConnectionIDs);
+            Assert.Same(vault, service.Engine);
+            Assert.False(service.IsCurrent);
+            vault.Connections.Clear();
+            service.Refresh(engine);
+            Assert.Equal(4, vault.Connections.Count);
+            Assert.Equal(found.ConnectionIDs[0], service.SelectConnectionFromList(engine, found.ConnectionIDs));
+        }
     }
 }

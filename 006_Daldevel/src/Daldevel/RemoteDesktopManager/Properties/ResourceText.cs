@@ -108,6 +108,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue => ResourceText.FromKey(nameof(AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue));
 
+        public static string AreYouSureYouWantToDeleteX => "Are you sure you want to delete {0}?";
+
         public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
     }
 

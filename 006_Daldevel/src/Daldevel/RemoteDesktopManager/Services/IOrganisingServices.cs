@@ -23,4 +23,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IGroupConnectionService
     {
     }
+
+    public interface IPrivateConnectionService
+    {
+    }
 }
