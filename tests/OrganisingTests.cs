@@ -216,5 +216,29 @@ namespace Daldevel.Tests
             Assert.Equal(4, vault.Connections.Count);
             Assert.Equal(found.ConnectionIDs[0], service.SelectConnectionFromList(engine, found.ConnectionIDs));
         }
+    
+        [Fact]
+        public void AdvancedSearchFindsEntriesAndImportsSavedSearches()
+        {
+            var engine = LocalEngine(folder);
+            engine.SaveConnection(new Connection { Name = "db01", Group = "C", ConnectionType = ConnectionType.RDP, Host = "db01.corp.test" }, false);
+            var service = new AdvancedSearchService();
+            var search = new SearchItemParameters { Name = "Servers", Items = [new SearchItem { Field = "ConnectionType", Operator = SearchItemOperator.Equals, Value = "rdp" }] };
+
+            Assert.Equal(new[] { "web01", "db01" }, service.Search(engine, search).Select(c => c.Name));
+            search.Items.Add(new SearchItem { Field = "Host", Value = "CORP" });
+            Assert.Equal(new[] { "db01" }, service.Search(engine, search).Select(c => c.Name));
+            search.MatchAny = true;
+            search.Items[1] = new SearchItem { Field = "GroupDetails.GroupType", Operator = SearchItemOperator.DoesNotContain, Value = "x" };
+            Assert.Equal(5, service.Search(engine, search).Length);
+
+            SerializationManager.SaveObjectToFile(Path.Combine(folder, "searches.xml"), new[] { search });
+            service.ImportSearchParameters(engine, Path.Combine(folder, "searches.xml"));
+            service.ImportSearchParameters(engine, Path.Combine(folder, "searches.xml"));
+            service.EditSavedSearch(OptionManager.Options.SavedSearchItemParameters[0], new SearchItemParameters(), "", "");
+            OptionManager.LoadOptions();
+            Assert.Equal("Servers", OptionManager.Options.SavedSearchItemParameters.Single().Name);
+            Assert.Empty(service.Search(engine, OptionManager.Options.SavedSearchItemParameters[0]));
+        }
     }
 }

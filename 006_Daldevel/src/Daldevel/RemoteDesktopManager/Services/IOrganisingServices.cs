@@ -27,4 +27,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IPrivateConnectionService
     {
     }
+
+    public interface IAdvancedSearchService
+    {
+    }
 }

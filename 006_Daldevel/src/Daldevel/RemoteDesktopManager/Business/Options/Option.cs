@@ -19,7 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
 {
     [Serializable]
     [XmlSerializerAssembly("Services.XmlSerializers")]
-    public class Option : BaseOption
+    public partial class Option : BaseOption
     {
         private int autoLockTimeOut;
         private readonly List<ApplicationShortcut> applicationShortcuts = new List<ApplicationShortcut>();

@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    public enum SearchItemOperator
+    {
+        Contains,
+        Equals,
+        StartsWith,
+        EndsWith,
+        DoesNotContain
+    }
+}
