@@ -240,5 +240,18 @@ namespace Daldevel.Tests
             Assert.Equal("Servers", OptionManager.Options.SavedSearchItemParameters.Single().Name);
             Assert.Empty(service.Search(engine, OptionManager.Options.SavedSearchItemParameters[0]));
         }
+    
+        [Fact]
+        public void TheRefactoringsAreListedForAnEngine()
+        {
+            var engine = LocalEngine(folder);
+
+            var actions = RefactoringManager.Actions(engine);
+
+            Assert.Equal(8, actions.Length);
+            Assert.IsType<ConvertWithTemplateRefactoring>(actions.Last());
+            Assert.All(actions, a => Assert.Same(engine, a.Engine));
+            Assert.Throws<ArgumentNullException>(() => RefactoringManager.Actions(null));
+        }
     }
 }

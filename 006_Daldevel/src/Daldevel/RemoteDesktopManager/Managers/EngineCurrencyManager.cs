@@ -25,6 +25,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
             engine ??= CurrentEngine;
         }
 
+        /// <summary>
+        /// Refuses a missing engine.
+        /// </summary>
+        public static void AssertNotNull(this ConnectionEngine engine)
+        {
+            ArgumentNullException.ThrowIfNull(engine);
+        }
+
         public static ConnectionEngine MainEngine => CurrentEngine;
 
         /// <summary>
