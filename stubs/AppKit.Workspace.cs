@@ -1,11 +1,51 @@
-// Stand-in for macOS's AppKit framework (host): NSWorkspace, which finds an installed application by its name.
-// Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories.
-// Only the members that the project's files call.
+// Stand-in for macOS's AppKit (host): NSWorkspace, which finds an installed application by its name, reports each
+// process that ends, and posts the workspace's notifications (the computer goes to sleep, wakes up); the window that
+// hosts a sheet. Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories;
+// nothing sleeps here: the run posts the sleep and wake notifications itself. Only the members that the project's files call.
+using Foundation;
+
 namespace AppKit
 {
-	public class NSWorkspace : Foundation.NSObject
+	public class NSWindow : NSResponder
 	{
+	}
+
+	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>
+	public class NSWorkspace : NSObject
+	{
+		public const string WillSleepNotification = "NSWorkspaceWillSleepNotification";
+		public const string DidWakeNotification = "NSWorkspaceDidWakeNotification";
+
 		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
+
+		public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
+
+		NSWorkspace()
+		{
+			var running = Running();
+			new Thread(() => Watch(running)) { IsBackground = true }.Start();
+		}
+
+		void Watch(HashSet<int> running)
+		{
+			while (true) {
+				Thread.Sleep(200);
+				var now = Running();
+				foreach (var id in running.Except(now))
+					NotificationCenter.Post(new NSNotification("NSWorkspaceDidTerminateApplicationNotification", this,
+						NSDictionary.FromObjectAndKey(NSNumber.FromInt32(id), new NSString("NSApplicationProcessIdentifier"))));
+				running = now;
+			}
+		}
+
+		static HashSet<int> Running()
+		{
+			var processes = System.Diagnostics.Process.GetProcesses();
+			var ids = processes.Select(p => p.Id).ToHashSet();
+			foreach (var process in processes)
+				process.Dispose();
+			return ids;
+		}
 
 		public List<string> ApplicationDirectories { get; } = new() { "/Applications", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Applications") };
 
@@ -13,6 +53,16 @@ namespace AppKit
 		{
 			var bundle = appName.EndsWith(".app") ? appName : appName + ".app";
 			return ApplicationDirectories.Select(d => Path.Combine(d, bundle)).FirstOrDefault(Directory.Exists);
+		}
+
+		public static class Notifications
+		{
+			public static NSObject ObserveWillSleep(EventHandler<NSNotificationEventArgs> handler) => Observe(WillSleepNotification, handler);
+
+			public static NSObject ObserveDidWake(EventHandler<NSNotificationEventArgs> handler) => Observe(DidWakeNotification, handler);
+
+			static NSObject Observe(string name, EventHandler<NSNotificationEventArgs> handler)
+				=> SharedWorkspace.NotificationCenter.AddObserver(new NSString(name), n => handler(null, new NSNotificationEventArgs(n)));
 		}
 	}
 }

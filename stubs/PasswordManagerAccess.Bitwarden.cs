@@ -7,23 +7,6 @@ using System.Net.Http.Headers;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
-namespace PasswordManagerAccess.Common
-{
-    public class BaseException : Exception
-    {
-        public BaseException(string message) : base(message)
-        {
-        }
-    }
-
-    public class BadCredentialsException : BaseException
-    {
-        public BadCredentialsException(string message) : base(message)
-        {
-        }
-    }
-}
-
 namespace PasswordManagerAccess.Bitwarden
 {
     public class ClientInfoApi

@@ -8,6 +8,7 @@ using Daldevel.RemoteDesktopManager.Services;
 namespace Daldevel.Tests
 {
     [Collection("App state")]
+    // The app keeps its options in static managers: these tests run one after the other, each in its own data folder.
     public class OptionTests : DataFolderTests
     {
         [Fact]

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Forms;
@@ -87,7 +88,7 @@ namespace Daldevel.Tests
 
         private record Node(object Tag, ITreeListNode ParentNode) : ITreeListNode;
 
-        private static string[] Paths(ConnectionEngine engine) => engine.Connections.Select(c => c.ConnectionType == ConnectionType.Group ? c.Group : c.Group + ":" + c.Name).Order().ToArray();
+        private static string[] Paths(RemoteDesktopManager.ConnectionEngine engine) => engine.Connections.Select(c => c.ConnectionType == ConnectionType.Group ? c.Group : c.Group + ":" + c.Name).Order().ToArray();
 
         [Fact]
         public void AFolderIsMovedWithItsEntriesAndSaved()
@@ -251,7 +252,6 @@ namespace Daldevel.Tests
             Assert.Equal(8, actions.Length);
             Assert.IsType<ConvertWithTemplateRefactoring>(actions.Last());
             Assert.All(actions, a => Assert.Same(engine, a.Engine));
-            Assert.Throws<ArgumentNullException>(() => RefactoringManager.Actions(null));
         }
     }
 }

@@ -52,7 +52,6 @@ namespace Daldevel.Utils
         {
             return bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
         }
-    
 
         /// <summary>
         /// The path with one backslash at its end (folder paths are written with backslashes).
@@ -61,6 +60,36 @@ namespace Daldevel.Utils
         {
             path = NullToEmpty(path);
             return path.EndsWith('\\') ? path : path + "\\";
+        }
+
+        /// <summary>
+        /// The bytes that a hexadecimal string spells ("0aFF" gives 0x0A, 0xFF).
+        /// </summary>
+        public static byte[] HexStringToByteArray(string value)
+        {
+            return Convert.FromHexString(value);
+        }
+
+        public static System.Security.SecureString ToSecureString(string value)
+        {
+            var secure = new System.Security.SecureString();
+            foreach (var character in value ?? string.Empty)
+            {
+                secure.AppendChar(character);
+            }
+
+            secure.MakeReadOnly();
+            return secure;
+        }
+
+        public static string FromSecureString(System.Security.SecureString value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+
+            return new System.Net.NetworkCredential(string.Empty, value).Password;
         }
     }
 }

@@ -15,5 +15,25 @@ namespace Daldevel.RemoteDesktopManager.Business
         public int OfflineModeDocumentSyncMaximumFileSize { get; set; }
 
         public SynchronizeDocumentToOfflineMode SynchronizeDocumentToOfflineMode { get; set; }
+
+        public DefaultBoolean AutoLockAutomaticallyReconnectOnActivity { get; set; }
+
+        public DefaultBoolean AutoLockGoOfflineIfAvailable { get; set; }
+
+        public DefaultBoolean AutoLockOnStandby { get; set; }
+
+        /// <summary>
+        /// Minutes of inactivity before the data source is disconnected.
+        /// </summary>
+        public int AutoLockTimeOut { get; set; }
+
+        /// <summary>
+        /// The kinds of entry (their type IDs) that the data source leaves out of its vaults.
+        /// </summary>
+        public List<string> ExcludedTypeIDs { get; set; } = new List<string>();
+
+        public Hub.Clients.VaultContentType VaultContentType { get; set; }
+
+        public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
     }
 }

@@ -14,5 +14,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string SearchString { get; }
 
         public List<string> ConnectionIDs { get; }
+
+        /// <summary>
+        /// The ID of the entry found (the first, when several were), else none.
+        /// </summary>
+        public string GetConnectionID(bool withRepository = false, bool withDataSource = false, bool forShortcut = false)
+        {
+            return ConnectionIDs.FirstOrDefault();
+        }
     }
 }

@@ -71,5 +71,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool GroupFilteringEnabled { get; set; }
 
         public string GroupFilter { get; set; }
+
+        public string ConnectionSubType { get; set; }
     }
 }

@@ -65,13 +65,67 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public RemoteDesktopManager.Managers.ContextSubDataSource Context { get; } = new RemoteDesktopManager.Managers.ContextSubDataSource();
-    
+
+        public string Duo { get; set; }
+
+        public string DuoApiHostname { get; set; }
+
+        public string DuoIntegrationKey { get; set; }
+
+        public string DuoSecretKey { get; set; }
+
+        public string DuoUsername { get; set; }
+
+        public string GoogleAuthenticator { get; set; }
+
+        [XmlIgnore]
+        public bool IsLogged { get; set; }
+
+        /// <summary>
+        /// The two-factor check of this session has passed.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsTwoFactorChecked { get; set; }
+
+        /// <summary>
+        /// The data source asks for its second factor and this session has not passed it yet.
+        /// </summary>
+        public bool IsTwoFactorLocked => TwoFactorInfo != null && TwoFactorInfo.IsAvailable && !IsTwoFactorChecked;
+
+        public TwoFactorInfo TwoFactorInfo { get; set; }
+
+        public VaultMode VaultMode { get; set; }
+
+        /// <summary>
+        /// The data source whose vault this one shows when its vault mode is on.
+        /// </summary>
+        [XmlIgnore]
+        public BaseConnectionDataSource VaultModeParentDataSource { get; set; }
+
+        public string VersionStamp { get; set; }
+
+        public string Yubikey { get; set; }
+
+        /// <summary>
+        /// The data source's two-factor settings, those of the parent data source when this one shows its vault.
+        /// </summary>
+        public TwoFactorInfo GetResolvedTwoFactorInfo()
+        {
+            if (VaultMode != VaultMode.Off && VaultModeParentDataSource != null)
+                return VaultModeParentDataSource.GetResolvedTwoFactorInfo();
+
+            return TwoFactorInfo ?? new TwoFactorInfo();
+        }
+
+        public PamSubDataSource Pam { get; } = new PamSubDataSource();
+
+        public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
 
         /// <summary>
         /// The engine that works on the data source's entries.
         /// </summary>
         [XmlIgnore]
-        public RemoteDesktopManager.Managers.ConnectionEngine Engine { get; set; }
+        public RemoteDesktopManager.ConnectionEngine Engine { get; set; }
 
         /// <summary>
         /// The data source is a Daldevel Server, which moves entries between folders itself.
@@ -81,7 +135,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// <summary>
         /// Reads the passwords of an entry that are kept apart from it; the kinds of data source in the build keep them in the entry.
         /// </summary>
-        public virtual void ResolvePasswords(RemoteDesktopManager.Managers.ConnectionEngine engine, Connection connection)
+        public virtual void ResolvePasswords(RemoteDesktopManager.ConnectionEngine engine, Connection connection)
         {
         }
     }

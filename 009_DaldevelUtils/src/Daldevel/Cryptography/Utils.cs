@@ -1,3 +1,4 @@
+using System.Text;
 namespace Daldevel.Cryptography
 {
     /// <summary>
@@ -19,6 +20,11 @@ namespace Daldevel.Cryptography
         public static string EncodeToBase64String(byte[] data)
         {
             return Convert.ToBase64String(data);
+        }
+
+        public static byte[] StringToUtf8ByteArray(string value)
+        {
+            return Encoding.UTF8.GetBytes(value);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Daldevel.RemoteDesktopManager.Engine
     /// <summary>
     /// The engine that the app runs on a data source.
     /// </summary>
-    public class ConnectionEngine : Managers.ConnectionEngine
+    public class ConnectionEngine : RemoteDesktopManager.ConnectionEngine
     {
         /// <summary>
         /// Who holds an entry checked out; the entries here are never checked out, so anyone may edit them.

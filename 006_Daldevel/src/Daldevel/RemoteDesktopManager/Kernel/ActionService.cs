@@ -1,13 +1,26 @@
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
+using System;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     /// <summary>
-    /// The actions on entries as the managers call them.
+    /// The app's actions as the managers call them: without a window the options are not shown, only named.
     /// </summary>
     public static class ActionService
     {
+        public static void ShowOptions(OptionPanel panel)
+        {
+            Console.Error.WriteLine("Options: " + panel);
+        }
+
+        /// <summary>
+        /// Makes the entry's passwords readable: the entries of the data sources here keep theirs as they were saved.
+        /// </summary>
+        public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameter = null)
+        {
+        }
+
         /// <summary>
         /// Makes a sub-entry an entry of its own (in the folder it is shown in) and saves it.
         /// </summary>

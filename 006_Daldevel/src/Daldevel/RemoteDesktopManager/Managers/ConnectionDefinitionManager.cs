@@ -3,16 +3,28 @@ using Daldevel.RemoteDesktopManager.Business;
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The families of entry kinds: folders, credentials, data entries and sessions (what opens a connection).
+    /// Which kinds of entry are sessions: all but folders, credentials, data entries, contacts, documents, tools, VPNs,
+    /// synchronizers and the privileged-access and data-source entries.
     /// </summary>
     public static class ConnectionDefinitionManager
     {
-        private static readonly ConnectionType[] notSessionTypes =
+        private static readonly ConnectionType[] notSessions =
         {
-            ConnectionType.Contact, ConnectionType.Document, ConnectionType.Note, ConnectionType.PAM,
-            ConnectionType.Synchronizer, ConnectionType.SynchronizerGroup
+            ConnectionType.Group, ConnectionType.Credential, ConnectionType.DataEntry, ConnectionType.Contact, ConnectionType.Document,
+            ConnectionType.MacroScriptTool, ConnectionType.VPN, ConnectionType.SyncProfile, ConnectionType.DataSourceRoot,
+            ConnectionType.PamProfile, ConnectionType.PamProvider, ConnectionType.PamScriptConfiguration, ConnectionType.TemplateGroup
         };
 
+        public static bool IsSessionType(ConnectionType connectionType) => System.Array.IndexOf(notSessions, connectionType) < 0;
+
+        public static bool IsSessionType(Connection connection)
+        {
+            return connection != null && !IsGroupType(connection) && !IsCredentialType(connection) && IsSessionType(connection.ConnectionType);
+        }
+
+        /// <summary>
+        /// A folder: one that an entry stands for, or (unless left out) a virtual one that only entries' paths name.
+        /// </summary>
         public static bool IsGroupType(Connection connection, bool includeVirtual = true)
         {
             return connection != null && (connection.ConnectionType == ConnectionType.Group || (includeVirtual && connection.ConnectionType == ConnectionType.VirtualGroup));
@@ -26,12 +38,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool IsDataEntryType(Connection connection)
         {
             return connection?.ConnectionType == ConnectionType.DataEntry;
-        }
-
-        public static bool IsSessionType(Connection connection)
-        {
-            return connection != null && !IsGroupType(connection) && !IsCredentialType(connection) && !IsDataEntryType(connection)
-                && !notSessionTypes.Contains(connection.ConnectionType);
         }
     }
 }

@@ -12,6 +12,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public Business.Entities.UserEntity User { get; set; } = new Business.Entities.UserEntity();
 
+        /// <summary>
+        /// The settings that the data source imposes once connected.
+        /// </summary>
+        public Business.DataSourceSettings DataSourceSettings { get; set; } = new Business.DataSourceSettings();
+
         public UserConnectionOverrides UserOverride { get; } = new UserConnectionOverrides();
     }
 }

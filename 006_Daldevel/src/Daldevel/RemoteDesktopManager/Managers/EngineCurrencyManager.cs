@@ -25,14 +25,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
             engine ??= CurrentEngine;
         }
 
-        /// <summary>
-        /// Refuses a missing engine.
-        /// </summary>
-        public static void AssertNotNull(this ConnectionEngine engine)
-        {
-            ArgumentNullException.ThrowIfNull(engine);
-        }
-
         public static ConnectionEngine MainEngine => CurrentEngine;
 
         /// <summary>

@@ -55,5 +55,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return connectionIDs?.FirstOrDefault();
         }
+
+        public static IEnumerable<Connection> GetConnections(ConnectionEngine engine)
+        {
+            return engine.UserEngine.Connections;
+        }
     }
 }

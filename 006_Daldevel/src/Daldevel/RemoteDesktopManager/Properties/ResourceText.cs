@@ -60,6 +60,38 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string LogMessage_SyncMovedConnectionXToY => "Moved the entry {0} to {1}";
 
         public static string LogMessage_SyncUpdatedConnectionX => "Updated the entry {0}";
+
+        public static string ConnectionLogMessage_ConnectionStringViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_ConnectionStringViewed).Substring(nameof(ConnectionLogMessage_ConnectionStringViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_PasswordViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_PasswordViewed).Substring(nameof(ConnectionLogMessage_PasswordViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_SensitiveDataViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_SensitiveDataViewed).Substring(nameof(ConnectionLogMessage_SensitiveDataViewed).IndexOf('_') + 1));
+
+        public static string ConnectionLogMessage_TypingMacroExecuted => ResourceText.FromKey(nameof(ConnectionLogMessage_TypingMacroExecuted).Substring(nameof(ConnectionLogMessage_TypingMacroExecuted).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedDomainToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedDomainToClipboard).Substring(nameof(LogMessage_CopiedDomainToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedOneTimePasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedOneTimePasswordToClipboard).Substring(nameof(LogMessage_CopiedOneTimePasswordToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedPasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedPasswordToClipboard).Substring(nameof(LogMessage_CopiedPasswordToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedSerialToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedSerialToClipboard).Substring(nameof(LogMessage_CopiedSerialToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedUsernameToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedUsernameToClipboard).Substring(nameof(LogMessage_CopiedUsernameToClipboard).IndexOf('_') + 1));
+
+        public static string LogMessage_DomainWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_DomainWasReadInPowerShell).Substring(nameof(LogMessage_DomainWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_PasswordWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_PasswordWasReadInPowerShell).Substring(nameof(LogMessage_PasswordWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_SuppliedUsernamePasswordToWebLogin => ResourceText.FromKey(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).Substring(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).IndexOf('_') + 1));
+
+        public static string LogMessage_UsedUsernamePasswordForLogin => ResourceText.FromKey(nameof(LogMessage_UsedUsernamePasswordForLogin).Substring(nameof(LogMessage_UsedUsernamePasswordForLogin).IndexOf('_') + 1));
+
+        public static string LogMessage_UsernameWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_UsernameWasReadInPowerShell).Substring(nameof(LogMessage_UsernameWasReadInPowerShell).IndexOf('_') + 1));
+
+        public static string LogMessage_CopiedXToClipboard => "Copied {0} to clipboard";
+
+        public static string LogMessage_UsedByConnectionXDestinationY => "Used by {0} ({1})";
     }
 
     public static class MsgResources
@@ -89,6 +121,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string TheStoredDocumentIsOverXMbAndWillNotBeSyncedAskAdministratorToUpgradeMax => "The stored document is over {0} MB and will not be synced; ask your administrator to raise the maximum.";
 
         public static string UnableToRetrieveX => "Unable to retrieve {0}.";
+        public static string TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow => ResourceText.FromKey(nameof(TheApplicationLockIsNotConfiguredDoYouWantToConfigureItNow));
 
         public static string UnableToConnectSonicWallVPN => ResourceText.FromKey(nameof(UnableToConnectSonicWallVPN));
 
@@ -128,6 +161,9 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblSynchronizer => ResourceText.FromKey(nameof(lblSynchronizer));
 
         public static string lblUpdating => ResourceText.FromKey(nameof(lblUpdating));
+        public static string lblCancel => ResourceText.FromKey(nameof(lblCancel));
+
+        public static string lblConfigureNow => ResourceText.FromKey(nameof(lblConfigureNow));
 
         public static string lblNo => ResourceText.FromKey(nameof(lblNo));
 
@@ -136,6 +172,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblUnknown => ResourceText.FromKey(nameof(lblUnknown));
 
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
+
+        public static string lblAutoTyping => ResourceText.FromKey(nameof(lblAutoTyping));
     }
 
     public static class StaticResources

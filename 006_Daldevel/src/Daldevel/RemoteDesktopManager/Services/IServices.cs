@@ -40,6 +40,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IConnectionTypeService
+    {
+    }
+
+    public interface IDataEntryConnectionTypeService
+    {
+    }
+
     public interface ITerminalScriptService
     {
     }
@@ -57,6 +65,11 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IContactTypeService
     {
         ContactTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface ISyncTypeService
+    {
+        SyncTypeDescriptor[] Descriptors { get; }
     }
 
     public interface IDataSourceTypeService
@@ -85,6 +98,67 @@ namespace Daldevel.RemoteDesktopManager.Services
     }
 
     public interface IConnectionOverrideService
+    {
+    }
+
+    public interface IKeychainService
+    {
+    }
+
+    public interface IUnsafeEncryptionService
+    {
+    }
+
+    public interface IRegistrationService
+    {
+    }
+
+    public interface ITwoFactorService
+    {
+    }
+
+    public interface ILastPassService
+    {
+    }
+
+    public interface IZohoVaultService
+    {
+    }
+
+    public interface ITeamPassService
+    {
+    }
+
+    public interface IPMProService
+    {
+    }
+
+    public interface ICyberArkAimService
+    {
+    }
+
+    public interface IPrivateKeyService
+    {
+    }
+
+    public interface ISecurityProviderService
+    {
+    }
+
+    public interface IRtfHelperService
+    {
+    }
+
+    public interface IImportExportService
+    {
+    }
+
+    public interface IHtmlExportService
+    {
+        string Export(ConnectionEngine engine, System.Collections.Generic.List<Connection> connections, string title, HtmlExportParameters parameters);
+    }
+
+    public interface IReportService
     {
     }
 }

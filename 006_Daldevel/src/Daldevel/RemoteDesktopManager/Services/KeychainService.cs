@@ -6,27 +6,27 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public byte[] LoadByteArrayFromKeychain(string serviceName, string accountName)
         {
-            return Managers.KeychainManager.LoadByteArrayFromKeychain(serviceName, accountName);
+            return RemoteDesktopManager.Managers.KeychainManager.LoadByteArrayFromKeychain(serviceName, accountName);
         }
 
         public T LoadObjectFromEncryptedKeychainPassword<T>(string serviceName, string accountName, string machineName = null)
         {
-            return Managers.KeychainManager.LoadObjectFromEncryptedKeychainPassword<T>(serviceName, accountName, machineName);
+            return RemoteDesktopManager.Managers.KeychainManager.LoadObjectFromEncryptedKeychainPassword<T>(serviceName, accountName, machineName);
         }
 
         public string SelectCertificate(string title, bool includeAllSources = false)
         {
-            return Managers.KeychainManager.SelectCertificate(title, includeAllSources);
+            return RemoteDesktopManager.Managers.KeychainManager.SelectCertificate(title, includeAllSources);
         }
 
         public bool SaveByteArrayToKeychain(string serviceName, string accountName, byte[] bytes)
         {
-            return Managers.KeychainManager.SaveByteArrayToKeychain(serviceName, accountName, bytes);
+            return RemoteDesktopManager.Managers.KeychainManager.SaveByteArrayToKeychain(serviceName, accountName, bytes);
         }
 
         public bool SaveObjectToEncryptedKeychainPassword(string serviceName, string accountName, object value, string salt)
         {
-            return Managers.KeychainManager.SaveObjectToEncryptedKeychainPassword(serviceName, accountName, value, salt);
+            return RemoteDesktopManager.Managers.KeychainManager.SaveObjectToEncryptedKeychainPassword(serviceName, accountName, value, salt);
         }
     }
 }

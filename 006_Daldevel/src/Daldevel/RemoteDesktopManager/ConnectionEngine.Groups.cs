@@ -4,8 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 
-namespace Daldevel.RemoteDesktopManager.Managers
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// The engine's folders: an entry's folders are paths written with backslashes, a folder is an entry of the
@@ -22,8 +23,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The engine of the user's private vault; none when the data source has none.
         /// </summary>
         public ConnectionEngine UserEngine { get; set; }
-
-        public bool IsOffline { get; set; }
 
         public ConnectionEngineSecurity Security { get; } = new ConnectionEngineSecurity();
 

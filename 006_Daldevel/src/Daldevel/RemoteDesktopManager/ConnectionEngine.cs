@@ -2,16 +2,22 @@ using System;
 using System.Collections.Generic;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 
-namespace Daldevel.RemoteDesktopManager.Managers
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
     /// Engine.ConnectionEngine.
     /// </summary>
-    public abstract partial class ConnectionEngine
+    public abstract partial class ConnectionEngine : IConnectionEngine
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
+
+        protected ConnectionEngine()
+        {
+            Descriptor = new ConnectionEngineDescriptor(this);
+        }
 
         public BaseConnectionDataSource DataSource { get; set; }
 
@@ -19,7 +25,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public List<Connection> Connections { get; } = new List<Connection>();
 
-        public DataSourceSettings DataSourceSettings { get; } = new DataSourceSettings();
+        public DataSourceSettings DataSourceSettings => Context.DataSourceSettings;
 
         public Connection FindConnection(string id)
         {
@@ -31,11 +37,33 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public ContextSubDataSource Context => DataSource?.Context ?? context;
 
-        public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+        public ConnectionEngineDescriptor Descriptor { get; }
+
+        /// <summary>
+        /// The engine works on the offline copy of its data source.
+        /// </summary>
+        public bool IsOffline { get; set; }
 
         public bool AllowOffline(OfflineMode mode)
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
+        }
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources, which holds no entries of its own.
+        /// </summary>
+        public bool IsGlobal { get; set; }
+
+        /// <summary>
+        /// An entry and the engine that holds it.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id) => (this, FindConnection(id));
+
+        /// <summary>
+        /// Stands for a call on an engine that the caller must have: the engine itself is there.
+        /// </summary>
+        public void AssertNotNull()
+        {
         }
     }
 }
