@@ -54,6 +54,15 @@ namespace Daldevel.Utils
         }
 
         /// <summary>
+        /// The path with one backslash at its end (folder paths are written with backslashes).
+        /// </summary>
+        public static string EnsureTraillingSlash(string path)
+        {
+            path = NullToEmpty(path);
+            return path.EndsWith('\\') ? path : path + "\\";
+        }
+
+        /// <summary>
         /// The bytes that a hexadecimal string spells ("0aFF" gives 0x0A, 0xFF).
         /// </summary>
         public static byte[] HexStringToByteArray(string value)

@@ -127,6 +127,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         PasswordList,
         RemoteDesktopManager,
         Unknown,
-        WebPage
+        WebPage,
+        CredentialEntry
     }
 }

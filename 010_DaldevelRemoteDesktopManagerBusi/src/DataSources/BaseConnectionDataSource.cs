@@ -162,5 +162,17 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public string DatabaseID { get; set; }
+
+        /// <summary>
+        /// The data source is a Daldevel Server, which moves entries between folders itself.
+        /// </summary>
+        public bool IsDvls => this is RDMSConnectionDataSource;
+
+        /// <summary>
+        /// Reads the passwords of an entry that are kept apart from it; the kinds of data source in the build keep them in the entry.
+        /// </summary>
+        public virtual void ResolvePasswords(RemoteDesktopManager.ConnectionEngine engine, Connection connection)
+        {
+        }
     }
 }

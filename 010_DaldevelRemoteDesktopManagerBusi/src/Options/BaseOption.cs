@@ -326,5 +326,12 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public bool ForceUpdate { get; set; }
 
         public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
+
+    
+
+        /// <summary>
+        /// Sorts folders as text of the tree's culture; otherwise numbers in names sort by their value.
+        /// </summary>
+        public bool UseDefaultSort { get; set; }
     }
 }

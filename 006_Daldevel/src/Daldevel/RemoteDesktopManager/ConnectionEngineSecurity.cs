@@ -24,6 +24,14 @@ namespace Daldevel.RemoteDesktopManager
             return Task.FromResult(connection != null && engine.DataSource?.Security.IsSupported != true);
         }
 
+        /// <summary>
+        /// An entry whose permissions are forced off may not be added.
+        /// </summary>
+        public Task<bool> CanAdd(Connection connection)
+        {
+            return Task.FromResult(connection.Security.RoleOverride != SecurityRoleOverride.ForceOff);
+        }
+
         // The data sources in the build have no user roles: their one user may copy an entry's credentials.
         public bool CanCopyUserName(Connection connection) => connection != null;
 

@@ -8,7 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// </summary>
     public static class PrivateConnectionService
     {
-        public static Connection FindConnectionIDByName(ConnectionEngine engine, PrivateVaultSearchParameter parameters)
+        public static PrivateSearchStringResult FindConnectionIDByName(ConnectionEngine engine, PrivateVaultSearchParameter parameters)
         {
             return PrivateConnectionManager.FindConnectionIDByName(engine, parameters);
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
@@ -54,6 +55,33 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             action();
         }
 
+        /// <summary>
+        /// The main window; none in this build.
+        /// </summary>
+        public static Forms.IFrmMain FrmMain { get; set; }
+
+        /// <summary>
+        /// The answer that the prompts give: without a window, the dialog's default button (Yes, OK) unless one is set.
+        /// </summary>
+        public static DialogResult? PromptAnswer { get; set; }
+
+        public static DialogResult ShowYesNoWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.Yes);
+        }
+
+        public static DialogResult ShowOKCancelWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.OK);
+        }
+
+        private static DialogResult Prompt(string message, DialogResult defaultButton)
+        {
+            ShowMessage("Warning", message);
+            return PromptAnswer ?? defaultButton;
+        }
+
+        /// <summary>
         /// Hides the app's windows behind the lock; without a window the lock is only reported.
         /// </summary>
         public static void LockUI()
@@ -129,11 +157,6 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// The prompt to go offline is not shown (while the user works offline on purpose).
         /// </summary>
         public static bool DisablePromptGoOffline { get; set; }
-
-        /// <summary>
-        /// The main window; there is none without a window.
-        /// </summary>
-        public static object FrmMain => null;
 
         public static void ShowErrorMessage(string message, bool topMost = false, bool showFix = false)
         {

@@ -23,6 +23,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogDebugFileName, ex.ToString());
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogSilentError(ex);
+        }
+
         public static void LogSilentError(Exception ex)
         {
             LogSilentError(ex.ToString());
@@ -36,11 +41,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogSilentError(Exception ex, bool includeStackTrace)
         {
             LogSilentError(includeStackTrace ? ex.ToString() : ex.Message);
-        }
-
-        public static void LogError(Exception ex)
-        {
-            LogError(ex.ToString());
         }
 
         public static void LogError(string message)

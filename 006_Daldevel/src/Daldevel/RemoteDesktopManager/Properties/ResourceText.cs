@@ -176,6 +176,12 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it's installed.";
 
         public static string UnableToOpenTheUrl => "Unable to open the URL ";
+
+        public static string AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue => ResourceText.FromKey(nameof(AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue));
+
+        public static string AreYouSureYouWantToDeleteX => "Are you sure you want to delete {0}?";
+
+        public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
     }
 
     public static class UIResources
