@@ -348,5 +348,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool IsPamType() => ConnectionType == ConnectionType.PamProfile;
 
         public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
+
+        public AddOnConnection AddOn { get; set; } = new AddOnConnection();
     }
 }

@@ -24,6 +24,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             ShowMessage("Warning", message);
         }
 
+        public static void ShowWarningMessage(string message, bool logException)
+        {
+            ShowWarningMessage(message);
+        }
+
         /// <summary>
         /// Shows the open panel; without a window nothing is chosen and the callback receives no file.
         /// </summary>

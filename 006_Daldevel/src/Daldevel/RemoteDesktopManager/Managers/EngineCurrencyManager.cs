@@ -23,5 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
+
+        public static ConnectionEngine E17132 => CurrentEngine;
     }
 }

@@ -138,6 +138,12 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
+
+        public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it is installed.";
+
+        public static string UnableToFindDBeaverExecutable => ResourceText.FromKey(nameof(UnableToFindDBeaverExecutable));
+
+        public static string UnableToFindTheExecutable => ResourceText.FromKey(nameof(UnableToFindTheExecutable));
     }
 
     public static class UIResources

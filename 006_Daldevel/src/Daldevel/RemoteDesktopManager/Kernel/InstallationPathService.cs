@@ -1,0 +1,15 @@
+namespace Daldevel.RemoteDesktopManager.Kernel
+{
+    /// <summary>
+    /// The installation-path service as the add-ons call it: where an outside application is installed.
+    /// </summary>
+    public static class InstallationPathService
+    {
+        private static readonly Services.InstallationPathService service = new Services.InstallationPathService();
+
+        public static string GetFullPathForApplication(string applicationName)
+        {
+            return service.GetFullPathForApplication(applicationName);
+        }
+    }
+}

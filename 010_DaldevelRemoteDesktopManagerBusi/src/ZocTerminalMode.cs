@@ -1,0 +1,14 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The kind of connection that ZOC opens.
+    /// </summary>
+    public enum ZocTerminalMode
+    {
+        SSH,
+
+        Telnet,
+
+        Serial
+    }
+}

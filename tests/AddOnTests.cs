@@ -1,0 +1,54 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Services.AddOn;
+
+namespace Daldevel.Tests
+{
+    // 006 add-ons: the connectors start an outside application (here a script that records its arguments) for an entry.
+    [Collection("App state")]
+    public class AddOnTests : DataFolderTests
+    {
+        // Installs "<name>.app" whose program writes the arguments it was started with to a file; returns that file.
+        protected string Install(string application, string executable)
+        {
+            var program = Path.Combine(folder, application + ".app", "Contents", "MacOS", executable);
+            var output = Path.Combine(folder, executable + ".args");
+            Directory.CreateDirectory(Path.GetDirectoryName(program));
+            File.WriteAllText(program, $"#!/bin/sh\necho \"$@\" > '{output}'\n");
+            File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            AppKit.NSWorkspace.SharedWorkspace.ApplicationDirectories.Add(folder);
+            return output;
+        }
+
+        protected static string Run(ExternalConnectionAddOnResult result, string output)
+        {
+            result.Process.WaitForExit();
+            return File.ReadAllText(output).Trim();
+        }
+
+        [Fact]
+        public void AConnectorStartsItsApplicationWithTheEntrysArguments()
+        {
+            var output = Install("x2goclient", "x2goclient");
+            var settings = new X2GoConfiguration { SessionID = "s1", UserName = "alice", CloseOnDisconnect = true }.ToXml();
+
+            Assert.Equal("--sessionid=s1 --user=alice --close-disconnect", Run(new X2GoAddOnConnector().ConnectExternal(settings, new Connection()), output));
+        }
+
+        [Fact]
+        public void ASwitchThatCarriesItsPrefixKeepsItAndTheConnectionIsOneValue()
+        {
+            var output = Install("DBeaver", "dbeaver");
+            var settings = new DBeaverConfiguration { ConnectToDatabase = true, Driver = "postgres", HostName = "127.0.0.1", Port = 5432, ShowSplashScreen = true }.ToXml();
+
+            Assert.Equal("-con driver=postgres|host=127.0.0.1|port=5432", Run(new DBeaverAddOnConnector().ConnectExternal(settings, new Connection()), output));
+        }
+
+        [Fact]
+        public void AnApplicationThatIsNotInstalledStartsNothing()
+        {
+            Assert.Null(new ZocTerminalAddOnConnector().ConnectExternal(null, new Connection()));
+            Install("zoc9", "other");
+            Assert.Null(new ZocTerminalAddOnConnector().ConnectExternal(null, new Connection()));
+        }
+    }
+}
