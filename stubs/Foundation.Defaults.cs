@@ -51,5 +51,26 @@ namespace Foundation
 	public class NSRunLoop : NSObject
 	{
 		public static NSRunLoop Current => new NSRunLoop();
+
+		/// <summary>Nothing is scheduled on the loop here: it waits until the date and reports that it ran.</summary>
+		public bool RunUntil(NSRunLoopMode mode, NSDate date)
+		{
+			var wait = date.Value - DateTime.UtcNow;
+			if (wait > TimeSpan.Zero)
+				Thread.Sleep(wait);
+			return true;
+		}
+	}
+
+	public enum NSRunLoopMode
+	{
+		Default
+	}
+
+	public class NSDate : NSObject
+	{
+		public DateTime Value { get; private init; }
+
+		public static NSDate FromTimeIntervalSinceNow(double seconds) => new NSDate { Value = DateTime.UtcNow.AddSeconds(seconds) };
 	}
 }

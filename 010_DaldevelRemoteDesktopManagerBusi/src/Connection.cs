@@ -350,5 +350,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
 
         public AddOnConnection AddOn { get; set; } = new AddOnConnection();
+
+        public ProxyTunnelConnection ProxyTunnel { get; set; } = new ProxyTunnelConnection();
     }
 }

@@ -117,6 +117,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         ScriptDashboard,
         PamProvider,
         AddOn,
-        PamScriptConfiguration
+        PamScriptConfiguration,
+        RegionalOptions
     }
 }

@@ -5,6 +5,10 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public class CredentialResolveParameters
     {
+        public CredentialResolveParameters()
+        {
+        }
+
         public CredentialResolveParameters(Connection connection)
         {
         }
@@ -18,5 +22,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public CredentialResolveMode CredentialResolveMode { get; set; }
 
         public CredentialRepositoryDestination Destination { get; set; }
+
+        public string CredentialConnectionID { get; set; }
+
+        public string CredentialRepositoryID { get; set; }
+
+        public string PrivateVaultSearchString { get; set; }
     }
 }

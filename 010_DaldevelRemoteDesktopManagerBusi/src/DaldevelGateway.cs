@@ -16,5 +16,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string CertificateThumbprint { get; set; }
 
         public string PublicKeyId { get; set; }
+
+        /// <summary>
+        /// The gateway that an entry naming the default gateway goes through.
+        /// </summary>
+        public bool IsDefault { get; set; }
     }
 }

@@ -32,6 +32,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// </summary>
         public List<string> ExcludedTypeIDs { get; set; } = new List<string>();
 
+        public bool IsExcludedType(string typeID) => ExcludedTypeIDs.Contains(typeID);
+
         public Hub.Clients.VaultContentType VaultContentType { get; set; }
 
         public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;

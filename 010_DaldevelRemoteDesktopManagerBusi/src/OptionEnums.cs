@@ -86,7 +86,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         Unset,
         True,
-        False
+        False,
+        Auto
     }
 
     public enum DefaultEntryAction
@@ -254,7 +255,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum PingConnectionMethod
     {
-        ICMP
+        ICMP,
+
+        CustomPort,
+
+        HTTPRequest
     }
 
     public enum PingConnectionMode

@@ -6,5 +6,10 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class TerminalConnection
     {
         public TerminalPortForward[] PortForwards { get; set; } = new TerminalPortForward[0];
+
+        public TerminalConnection Clone()
+        {
+            return (TerminalConnection)MemberwiseClone();
+        }
     }
 }

@@ -11,6 +11,44 @@ namespace Daldevel.RemoteDesktopManager.Business
         JumpHost,
         NativeSSH,
         VPNLink,
-        DaldevelGateway
+        DaldevelGateway,
+
+        ExistingSSH,
+
+        ExistingProxyTunnel,
+
+        ExistingAzureBastion,
+
+        Microsoft,
+
+        Custom,
+
+        CustomPowerShell,
+
+        Cisco,
+
+        SonicWall,
+
+        AzureBastion,
+
+        Apple,
+
+        ProxyTunnel,
+
+        Tunnelblick,
+
+        RDPGateway,
+
+        ExistingDaldevelGatewayTunnel,
+
+        ExistingCyberArkPSMProxy,
+
+        ExistingCyberArkSIA,
+
+        Tailscale,
+
+        SSHGateway,
+
+        AddOn
     }
 }

@@ -296,6 +296,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
             DataSourcesLegacy = null;
         }
 
+        /// <summary>
+        /// The user left this kind of entry out of the app.
+        /// </summary>
+        public bool IsExludedType(string typeID) => ExcludedTypes?.Contains(typeID) == true;
+
         public IEnumerable<string> GetAllLucidRefreshTokens()
         {
             return LucidRefreshTokenArray ?? Enumerable.Empty<string>();

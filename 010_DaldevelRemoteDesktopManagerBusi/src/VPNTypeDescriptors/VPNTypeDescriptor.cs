@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Business.VPNOpeners;
+
 namespace Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors
 {
     /// <summary>
@@ -12,5 +14,27 @@ namespace Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors
         public bool Existing => existing;
 
         public override string TypeID => "VPN" + Application + SubType;
+
+        public bool IsAddOn { get; set; }
+
+        public virtual bool SupportCredentials => false;
+
+        public virtual bool SupportDynamicPort => false;
+
+        /// <summary>
+        /// The kind opens its VPN itself (it has an opener).
+        /// </summary>
+        public bool SupportOpen => CreateOpener() != null;
+
+        /// <summary>
+        /// What opens and closes this kind of VPN; a kind that the app cannot open here has none.
+        /// </summary>
+        public virtual VPNOpener CreateOpener() => null;
+
+        public virtual bool IsOpened(Connection connection) => false;
+
+        public virtual void SetDynamicPort(Connection connection, int port)
+        {
+        }
     }
 }

@@ -65,5 +65,32 @@ namespace Daldevel.RemoteDesktopManager
         public void AssertNotNull()
         {
         }
+
+        /// <summary>
+        /// What the signed-in user may do with the entries.
+        /// </summary>
+        public ConnectionEngineRole Role { get; } = new ConnectionEngineRole();
+
+        /// <summary>
+        /// The engine of the user's own vault; the data sources here hold one vault, shared and personal alike.
+        /// </summary>
+        public ConnectionEngine UserEngine => this;
+
+        public ConnectionEngine SharedEngine => this;
+
+        public IEnumerable<Connection> ConnectionWithSubConnections => Connections;
+
+        /// <summary>
+        /// The entries in the folder (and its sub-folders).
+        /// </summary>
+        public IEnumerable<Connection> FindConnectionsInGroup(string groupName)
+        {
+            return Connections.FindAll(c => c.Group == groupName || c.Group?.StartsWith(groupName + "\\") == true);
+        }
+
+        public string ReplaceVariables(string value, Connection connection, int recursiveLevel, bool isEscapeVariableEnabled, bool resolveFullTree)
+        {
+            return VariableManager.ReplaceVariables(this, value, connection);
+        }
     }
 }

@@ -29,6 +29,46 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             ShowWarningMessage(message);
         }
 
+        public static void ShowErrorMessage(string message, string details)
+        {
+            ShowErrorMessage(message + " " + details);
+        }
+
+        public static void ShowErrorMessage(string message, bool logException, bool showDetails)
+        {
+            ShowErrorMessage(message);
+        }
+
+        /// <summary>
+        /// Asks whether the VPN that stayed open its time is closed; without a window nobody answers and it stays open.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowVPNAutocloseConfirmation(Business.Connection connection)
+        {
+            ShowMessage("VPN", "Close the VPN of " + connection.Name + "?");
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Shows the gateways to pick from; without a window none is picked.
+        /// </summary>
+        public static (System.Windows.Forms.DialogResult, string[]) ShowSelectDaldevelGatewayAlternates(ConnectionEngine engine, System.Collections.Generic.List<Business.DaldevelGateway> gateways, string[] selectedIDs, bool includeAdvancedColumns, bool highlightDefault)
+        {
+            return (System.Windows.Forms.DialogResult.Cancel, new string[0]);
+        }
+
+        /// <summary>
+        /// Waits while the VPN comes up, showing a countdown in a window; without one it only waits.
+        /// </summary>
+        public static void ShowWaitingForVPN(int seconds, string customMessage)
+        {
+            Sleep(seconds * 1000);
+        }
+
+        public static void Sleep(int milliseconds)
+        {
+            System.Threading.Thread.Sleep(milliseconds);
+        }
+
         /// <summary>
         /// Shows the open panel; without a window nothing is chosen and the callback receives no file.
         /// </summary>

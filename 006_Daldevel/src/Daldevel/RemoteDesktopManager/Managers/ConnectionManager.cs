@@ -57,5 +57,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        public static Business.DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSourceSettings;
+
+        /// <summary>
+        /// The entry of that ID (in the current engine) is a VPN entry.
+        /// </summary>
+        public static bool IsVPNType(string connectionID)
+        {
+            return EngineCurrencyManager.CurrentEngine?.FindConnection(connectionID)?.ConnectionType == Business.ConnectionType.VPN;
+        }
     }
 }

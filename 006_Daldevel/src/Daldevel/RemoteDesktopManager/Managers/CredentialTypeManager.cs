@@ -61,6 +61,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return descriptor != null && SupportManager.IsSupported(descriptor);
         }
 
+        /// <summary>
+        /// Before a VPN opens: the credential entry that it names gives the VPN its user name and password.
+        /// </summary>
+        public static void PrepareCredentials(ConnectionEngine engine, Connection connection, CredentialResolveParameters parameters, OpenConnectionParameter openConnectionParameter)
+        {
+            var credential = engine.FindConnection(parameters.CredentialConnectionID);
+
+            if (credential != null && parameters.Destination == CredentialRepositoryDestination.VPN)
+            {
+                connection.VPN.UserName = credential.Credentials.UserName;
+                connection.VPN.Password = credential.Credentials.Password;
+            }
+        }
+
         public static CredentialResolver ResolveCredentials(ConnectionEngine engine, Connection connection, Connection owner, CredentialResolveParameters parameters, bool resolvePassword, OpenConnectionParameter openConnectionParameter = null)
         {
             return GetResolver(engine, connection.Credentials);

@@ -25,5 +25,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static ConnectionEngine E17132 => CurrentEngine;
+
+        public static ConnectionEngine CurrentUIEngine => CurrentEngine;
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources: here the current one.
+        /// </summary>
+        public static ConnectionEngine GlobalEngine => CurrentEngine;
     }
 }

@@ -26,6 +26,29 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// A folder that stands for a machine (a server, a workstation...) has the host and the credentials of that machine.
         /// </summary>
+        /// <summary>
+        /// The folders that hold the entry, from the nearest (its own folder) to the root; a folder missing from the
+        /// engine is skipped.
+        /// </summary>
+        public static Connection[] GetInheritedGroups(ConnectionEngine engine, Connection connection)
+        {
+            var groups = new System.Collections.Generic.List<Connection>();
+            var path = connection.IsGroupType() ? connection.ParentGroupName : connection.Group;
+
+            while (!string.IsNullOrEmpty(path))
+            {
+                var group = engine.Connections.Find(c => c.IsGroupType() && c.Group == path);
+                if (group != null)
+                {
+                    groups.Add(group);
+                }
+
+                path = path.Contains('\\') ? path.Substring(0, path.LastIndexOf('\\')) : null;
+            }
+
+            return groups.ToArray();
+        }
+
         public static string GetHost(Connection connection) => connection.Host;
 
         public static string GetHostDomain(Connection connection) => connection.HostDomain;

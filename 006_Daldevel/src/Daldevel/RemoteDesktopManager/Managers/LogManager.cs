@@ -82,5 +82,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Information", info.Message, info.DataSourceID, info.RepositoryID));
         }
+
+        /// <summary>
+        /// A line of the activity log: the VPN of the entry opened.
+        /// </summary>
+        public static void LogVPNOpened(ConnectionEngine engine, Connection connection)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", connection.ID, connection.Name, "VPNOpened", connection.VPN.Name));
+        }
+
+        /// <summary>
+        /// A line of the activity log: the VPN (held by vpnConnection) that the entry opened was closed.
+        /// </summary>
+        public static void LogVPNClosed(ConnectionEngine engine, Connection connection, Connection vpnConnection)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", connection.ID, connection.Name, "VPNClosed", vpnConnection?.VPN.Name));
+        }
     }
 }

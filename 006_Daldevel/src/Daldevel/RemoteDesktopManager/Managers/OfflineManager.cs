@@ -21,5 +21,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 LogManager.LogDebug("OfflineManager.GoOffline: " + engine.DataSource.Name);
             }
         }
+
+        public static void GoOnline(ConnectionEngine engine)
+        {
+            engine.IsOffline = false;
+        }
     }
 }

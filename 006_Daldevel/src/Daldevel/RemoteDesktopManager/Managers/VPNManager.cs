@@ -5,19 +5,15 @@ using System.Threading.Tasks;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.VPNOpeners;
 using System.Text.RegularExpressions;
-using Daldevel.RemoteDesktopManager.Kernel.Context;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors;
 using System.Windows.Forms;
 using Daldevel.Utils;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
-using Daldevel.AvaloniaUI.Desktop.Forms;
-using Daldevel.AvaloniaUI.Desktop.Views;
 using Daldevel.RemoteDesktopManager.Desktop.ViewModels.VPN;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.AvaloniaUI.Desktop;
 using Daldevel.RemoteDesktopManager.AvaloniaUI;
-using Daldevel.RemoteDesktopManager.Desktop.AvaloniaUI.ManagerAvalonia.VPN;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 

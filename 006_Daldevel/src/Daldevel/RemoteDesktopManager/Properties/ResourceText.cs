@@ -144,6 +144,16 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToFindDBeaverExecutable => ResourceText.FromKey(nameof(UnableToFindDBeaverExecutable));
 
         public static string UnableToFindTheExecutable => ResourceText.FromKey(nameof(UnableToFindTheExecutable));
+
+        public static string NoGatewaysWereFound => ResourceText.FromKey(nameof(NoGatewaysWereFound));
+
+        public static string UnableToExecuteAction => ResourceText.FromKey(nameof(UnableToExecuteAction));
+
+        public static string CouldNotConnectToTunnelblickConfigurationX => "Could not connect to the Tunnelblick configuration {0}";
+
+        public static string CouldNotDisconnectTunnelblickConfigurationX => "Could not disconnect the Tunnelblick configuration {0}";
+
+        public static string FailedToAutofillTunnelblickSession => ResourceText.FromKey(nameof(FailedToAutofillTunnelblickSession));
     }
 
     public static class UIResources

@@ -80,6 +80,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IVPNService : IBaseConnectionTypeService
+    {
+    }
+
+    public interface IAddOnService
+    {
+    }
+
     public interface ISupportService
     {
         bool IsSupported(IConnectionTypeDescriptor descriptor);

@@ -1,0 +1,12 @@
+using Foundation;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The error that an AppleScript reported: its message.
+    /// </summary>
+    public class AppleScriptError(NSDictionary error)
+    {
+        public string Message => error[FoundationConstants.NSAppleScriptErrorMessage]?.ToString();
+    }
+}

@@ -1,0 +1,49 @@
+// Stand-in for macOS's AppleScript (host: NSAppleScript, osascript): nothing runs here. Each script that the app asks
+// to run is reported in Executed; its reply is the one the run gives for it (Reply), else the script fails with an
+// error saying that AppleScript does not run here. Only the members that the project's files call.
+namespace Foundation
+{
+	public class NSAppleScript : NSObject
+	{
+		readonly string source;
+
+		public NSAppleScript(string source) => this.source = source;
+
+		/// <summary>The scripts asked to run, in order.</summary>
+		public static List<string> Executed { get; } = new();
+
+		/// <summary>The reply that the run gives to a script (null: the script fails).</summary>
+		public static Func<string, NSAppleEventDescriptor> Reply { get; set; }
+
+		public NSAppleEventDescriptor ExecuteAndReturnError(out NSDictionary errorInfo)
+		{
+			lock (Executed)
+				Executed.Add(source);
+			var reply = Reply?.Invoke(source);
+			errorInfo = reply == null
+				? NSDictionary.FromObjectAndKey(new NSString("AppleScript does not run here."), new NSString(FoundationConstants.NSAppleScriptErrorMessage))
+				: null;
+			return reply;
+		}
+	}
+
+	public class NSAppleEventDescriptor : NSObject
+	{
+		public bool BooleanValue { get; private init; }
+
+		public int Int32Value { get; private init; }
+
+		public string StringValue { get; private init; }
+
+		public static NSAppleEventDescriptor FromBoolean(bool value) => new() { BooleanValue = value, Int32Value = value ? 1 : 0, StringValue = value ? "true" : "false" };
+
+		public static NSAppleEventDescriptor FromString(string value) => new() { StringValue = value };
+	}
+
+	public static class FoundationConstants
+	{
+		public const string NSAppleScriptErrorMessage = "NSAppleScriptErrorMessage";
+
+		public const string NSAppleScriptErrorBriefMessage = "NSAppleScriptErrorBriefMessage";
+	}
+}
