@@ -21,7 +21,8 @@ namespace Foundation
 				Executed.Add(source);
 			var reply = Reply?.Invoke(source);
 			errorInfo = reply == null
-				? NSDictionary.FromObjectAndKey(new NSString("AppleScript does not run here."), new NSString(FoundationConstants.NSAppleScriptErrorMessage))
+				? NSDictionary.FromObjectsAndKeys(new NSObject[] { new NSString("AppleScript does not run here."), new NSString("AppleScript does not run here.") },
+					new NSObject[] { FoundationConstants.NSAppleScriptErrorMessage, FoundationConstants.NSAppleScriptErrorBriefMessage })
 				: null;
 			return reply;
 		}
@@ -42,8 +43,8 @@ namespace Foundation
 
 	public static class FoundationConstants
 	{
-		public const string NSAppleScriptErrorMessage = "NSAppleScriptErrorMessage";
+		public static readonly NSString NSAppleScriptErrorMessage = new("NSAppleScriptErrorMessage");
 
-		public const string NSAppleScriptErrorBriefMessage = "NSAppleScriptErrorBriefMessage";
+		public static readonly NSString NSAppleScriptErrorBriefMessage = new("NSAppleScriptErrorBriefMessage");
 	}
 }

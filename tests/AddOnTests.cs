@@ -7,8 +7,8 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class AddOnTests : DataFolderTests
     {
-        // Installs "<name>.app" whose program writes the arguments it was started with to a file; returns that file.
-        protected string Install(string application, string executable)
+        // Installs "<name>.app" in the folder, whose program writes the arguments it was started with to a file; returns that file.
+        internal static string Install(string folder, string application, string executable)
         {
             var program = Path.Combine(folder, application + ".app", "Contents", "MacOS", executable);
             var output = Path.Combine(folder, executable + ".args");
@@ -19,7 +19,9 @@ namespace Daldevel.Tests
             return output;
         }
 
-        protected static string Run(ExternalConnectionAddOnResult result, string output)
+        private string Install(string application, string executable) => Install(folder, application, executable);
+
+        internal static string Run(ExternalConnectionAddOnResult result, string output)
         {
             result.Process.WaitForExit();
             return File.ReadAllText(output).Trim();

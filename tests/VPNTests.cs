@@ -2,6 +2,7 @@ using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.VPNUtil;
 using Foundation;
+using Newtonsoft.Json.Linq;
 
 namespace Daldevel.Tests
 {
@@ -83,6 +84,101 @@ namespace Daldevel.Tests
         public void AVPNPickedFromAListThatNobodyAnswersCancelsTheSession()
         {
             Assert.Throws<UserCancelConnectionException>(() => VPNManager.SelectVPNFromList(engine, "server", null, false, null));
+        }
+
+        // An add-on that reads $HOME when it is made, made with the test's folder as $HOME.
+        private T AtHome<T>(Func<T> create)
+        {
+            var home = Environment.GetEnvironmentVariable("HOME");
+            Environment.SetEnvironmentVariable("HOME", folder);
+            try
+            {
+                return create();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HOME", home);
+            }
+        }
+
+        private static Connection AddOnEntry(string addOnID, string settings)
+        {
+            var connection = Entry(VPNApplication.AddOn, null);
+            connection.VPN.ApplicationSubType = new Guid(addOnID).ToString();
+            connection.VPN.AddOn.Properties = settings;
+            return connection;
+        }
+
+        [Fact]
+        public void AnOpenVPNEntryIsWrittenAsATunnelblickConfigurationAndConnected()
+        {
+            AddOnTests.Install(folder, "Tunnelblick", "Tunnelblick");
+            ApplicationServices.Accessibility.ProcessTrusted = true;
+            var addOn = AtHome(() => new OpenVPNAddOn());
+            var configuration = new OpenVPNConfiguration { Name = "Office", Protocol = "udp", PersistKey = true, AuthUserName = "alice", CAFileName = "ca.crt", CAFileData = [1, 2] };
+            configuration.HostConfigurations.Add(new OpenVPNConnection("127.0.0.1", 1194));
+            var settings = addOn.SetPassword(configuration.ToXml(), "s3cret", null);
+
+            Assert.Null(addOn.Open(engine, settings, null, null));
+
+            var resources = Path.Combine(folder, "Library/Application Support/Tunnelblick/Configurations/Remote Desktop Manager - Office Test.tblk/Contents/Resources");
+            Assert.Equal(["client", "remote 127.0.0.1 1194", "proto udp", "persist-key", "ca \"ca.crt\""], File.ReadAllLines(Path.Combine(resources, "config.ovpn")));
+            Assert.Equal([1, 2], File.ReadAllBytes(Path.Combine(resources, "ca.crt")));
+            Assert.Contains("Remote Desktop Manager - Office Test-skipWarningAboutDownroot", File.ReadAllText(Path.Combine(folder, "Library/Preferences/net.tunnelblick.tunnelblick.plist")));
+            Assert.Contains(NSAppleScript.Executed, s => s == "tell application \"Tunnelblick\" to connect \"Remote Desktop Manager - Office Test\"");
+            Assert.Contains(NSAppleScript.Executed, s => s.Contains("to \"alice\"") && s.Contains("to \"s3cret\""));
+            Assert.Equal("127.0.0.1", OpenVPNHelper.Import(Path.Combine(resources, "config.ovpn")).HostConfigurations[0].Host);
+        }
+
+        [Fact]
+        public void AnAddOnKeepsItsPasswordEncryptedInItsSettings()
+        {
+            var addOn = new OpenVPNAddOn();
+            var settings = addOn.SetPassword(new OpenVPNConfiguration { AuthStoreCredentials = true }.ToXml(), "s3cret", null);
+
+            Assert.DoesNotContain("s3cret", settings);
+            Assert.Equal("s3cret", addOn.GetPassword(settings, null));
+        }
+
+        [Fact]
+        public void AnEntryOfAnAddOnThatTheAppLacksIsMissingItsAddOn()
+        {
+            var service = new RemoteDesktopManager.Services.AddOnService();
+            Assert.NotEmpty(ConnectionTypeManager.Descriptors);
+
+            Assert.False(service.IsMissingAddOn(engine, AddOnEntry(ViscosityAddOn.ADDON_ID, null)));
+            Assert.True(service.IsMissingAddOn(engine, AddOnEntry(Guid.NewGuid().ToString(), null)));
+            Assert.Equal("OpenVPN", service.AddOnName(OpenVPNAddOn.ADDON_ID));
+        }
+
+        [Fact]
+        public void AViscosityVPNOpensAndClosesItsConnection()
+        {
+            Assert.NotEmpty(ConnectionTypeManager.Descriptors);
+            NSAppleScript.Reply = script => NSAppleEventDescriptor.FromBoolean(true);
+            var connection = AddOnEntry(ViscosityAddOn.ADDON_ID, new ViscosityConfiguration { ConnectionName = "Office" }.ToXml());
+
+            Assert.True(VPNManager.OpenVPN(engine, connection).Opened);
+            Assert.Contains("tell application \"Viscosity\" to connect \"Office\"", NSAppleScript.Executed[0]);
+            Assert.True(VPNManager.CloseVPN(engine, connection));
+            Assert.Contains("tell application \"Viscosity\" to disconnect \"Office\"", NSAppleScript.Executed[1]);
+        }
+
+        [Fact]
+        public void OpenVPNConnectConnectsTheProfileItsSettingsFindAndFailsWithoutIt()
+        {
+            var output = AddOnTests.Install(folder, "OpenVPN Connect", "OpenVPN Connect");
+            var status = new JObject { ["profiles"] = new JObject { ["p1"] = new JObject { ["id"] = "p1", ["profileDisplayName"] = "Office", ["filePath"] = "/office.ovpn" } } };
+            var root = new JObject { ["status"] = status.ToString() };
+            Directory.CreateDirectory(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data"));
+            File.WriteAllText(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data/conf.json"), new JObject { ["persist:root"] = root.ToString() }.ToString());
+            var opener = AtHome(() => new OpenVPNConnectAddOnOpener());
+
+            var result = opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Office", Minimized = true }.ToXml(), null, new Connection());
+
+            result.Process.WaitForExit();
+            Assert.Equal("--minimize --connect-shortcut=p1", File.ReadAllText(output).Trim());
+            Assert.Null(opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Home", ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = "/none.ovpn" }.ToXml(), null, new Connection()));
         }
     }
 }

@@ -352,5 +352,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public AddOnConnection AddOn { get; set; } = new AddOnConnection();
 
         public ProxyTunnelConnection ProxyTunnel { get; set; } = new ProxyTunnelConnection();
+
+        /// <summary>
+        /// The entry's name with the path of its folder.
+        /// </summary>
+        public string GetNameFull(ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
     }
 }

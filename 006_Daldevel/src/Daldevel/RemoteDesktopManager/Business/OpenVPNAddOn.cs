@@ -1,12 +1,10 @@
 using System.Text;
-using Client;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Managers.AddOn;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.Resources;
 using Daldevel.Utils;
-using Daldevel.Utils.Mac;
 using Foundation;
 using RemoteDesktopManager.AddOn;
 

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.Text;
-using Client;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
@@ -156,7 +155,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             try
             {
-                configFile = FileUtils.ReadAllText(Path.GetFullPath(configurationPath));
+                configFile = Daldevel.Utils.FileUtils.ReadAllText(Path.GetFullPath(configurationPath));
             }
             catch (Exception e)
             {

@@ -249,7 +249,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 {
                     Kernel.UIService.ShowErrorMessage(global::RemoteDesktopManager.AddOn.Properties.OpenVPNResources.CouldNotCreateTempFilesForConnection, false, false);
                 }
-                Managers.LogManager.LogError(e);
+                RemoteDesktopManager.Managers.LogManager.LogError(e);
 
                 return null;
             }

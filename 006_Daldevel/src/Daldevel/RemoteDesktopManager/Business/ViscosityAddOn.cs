@@ -1,5 +1,4 @@
 using System.Text;
-using Client;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Managers.AddOn;

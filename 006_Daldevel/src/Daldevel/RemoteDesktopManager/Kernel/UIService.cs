@@ -29,6 +29,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             ShowWarningMessage(message);
         }
 
+        public static void ShowMessage(string message)
+        {
+            ShowMessage("Information", message);
+        }
+
         public static void ShowErrorMessage(string message, string details)
         {
             ShowErrorMessage(message + " " + details);

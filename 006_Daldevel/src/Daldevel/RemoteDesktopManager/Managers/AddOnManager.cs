@@ -1,20 +1,67 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers.AddOn;
+using RemoteDesktopManager.AddOn;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The session add-ons: each kind of session that an add-on class of the app brings joins the catalogue.
+    /// The add-ons: each kind of session that an add-on class of the app brings joins the catalogue, and the app creates
+    /// its VPN add-ons, whose kinds of VPN join VPNManager's. The add-ons keep the secrets of their settings encrypted.
     /// </summary>
     public static class AddOnManager
     {
+        private static readonly List<AddOnInfo> addOns = new List<AddOnInfo>();
+
         public static void Load()
         {
             foreach (var type in typeof(AddOnManager).Assembly.GetTypes().Where(t => typeof(ISessionAddOn).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
             {
                 ConnectionTypeManager.RegisterAddOn((ISessionAddOn)Activator.CreateInstance(type), true);
             }
+
+            foreach (var vpnAddOn in new IVPNAddOn[] { new OpenVPNAddOn(), new ViscosityAddOn(), new TheGreenBowVPNAddOn() })
+            {
+                VPNManager.RegisterAddOn(vpnAddOn, true);
+                addOns.Add(new AddOnInfo(vpnAddOn.AddOnID, vpnAddOn.Name));
+            }
+        }
+
+        public static string AddOnName(string addOnID)
+        {
+            return addOns.Find(a => Guid.TryParse(addOnID, out var id) && a.ID == id)?.Name ?? string.Empty;
+        }
+
+        /// <summary>
+        /// A secret of an add-on's settings, encrypted under the app's key with the add-on's ID as salt.
+        /// </summary>
+        public static string Encrypt(string value, string addOnID)
+        {
+            return string.IsNullOrEmpty(value) ? value : UnsafeEncryptionManager.EncryptWithSalt(value, UnsafeEncryptionManager.GetKey(), addOnID);
+        }
+
+        public static string Decrypt(string encryptedValue, string addOnID)
+        {
+            return string.IsNullOrEmpty(encryptedValue) ? encryptedValue : UnsafeEncryptionManager.DecryptWithSalt(encryptedValue, UnsafeEncryptionManager.GetKey(), addOnID);
+        }
+
+        /// <summary>
+        /// The entry's session or VPN is of an add-on that the app does not have.
+        /// </summary>
+        public static bool IsMissingAddOn(ConnectionEngine engine, Connection connection)
+        {
+            return (connection.ConnectionType == ConnectionType.AddOn && ConnectionTypeManager.Find(engine, ConnectionType.AddOn, connection.ConnectionSubType) == null)
+                || (connection.VPN.Application == VPNApplication.AddOn && VPNManager.Find(engine, VPNApplication.AddOn, connection.VPN.ApplicationSubType) == null);
+        }
+
+        /// <summary>
+        /// Every edition here runs add-ons.
+        /// </summary>
+        public static bool IsSupported(ConnectionEngine engine)
+        {
+            return true;
         }
     }
 }

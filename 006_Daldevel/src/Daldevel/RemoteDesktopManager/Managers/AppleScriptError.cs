@@ -7,6 +7,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public class AppleScriptError(NSDictionary error)
     {
-        public string Message => error[FoundationConstants.NSAppleScriptErrorMessage]?.ToString();
+        public string Message => error.ObjectForKey(FoundationConstants.NSAppleScriptErrorMessage)?.ToString();
     }
 }

@@ -43,6 +43,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogFileName, message);
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogError(ex.ToString());
+        }
+
+        public static void LogSilentErrorWithoutErrorHandling(Exception ex)
+        {
+            LogError(ex);
+        }
+
         /// <summary>
         /// Writes the trace to the debug log when the options' debug level reaches the trace's level.
         /// </summary>

@@ -1,4 +1,4 @@
-namespace Daldevel.RemoteDesktopManager.Business
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
 {
     /// <summary>
     /// The engine that works on a data source's entries, as the business library sees it.
