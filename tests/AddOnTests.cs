@@ -1,4 +1,6 @@
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
+using RemoteDesktopManager.AddOn;
 using Services.AddOn;
 
 namespace Daldevel.Tests
@@ -51,6 +53,22 @@ namespace Daldevel.Tests
             Assert.Null(new ZocTerminalAddOnConnector().ConnectExternal(null, new Connection()));
             Install("zoc9", "other");
             Assert.Null(new ZocTerminalAddOnConnector().ConnectExternal(null, new Connection()));
+        }
+
+        [Fact]
+        public void TheNoMachineAddOnThatTheAppCreatedOpensTheProfileOfItsSettings()
+        {
+            var output = Install("NoMachine", "nxplayer");
+            var profile = Path.Combine(folder, "office.nxs");
+            File.WriteAllText(profile, "<NXClientSettings/>");
+            var descriptor = (AddOnConnectionTypeDescriptor)ConnectionTypeManager.Find(EntryTypeTests.Engine(), ConnectionType.AddOn, new Guid(NoMachineAddOn.ADDON_ID).ToString());
+            var addOn = (NoMachineAddOn)descriptor.SessionAddOn;
+
+            var process = addOn.ConnectExternal(new NoMachineConfiguration { Profile = profile }.ToXml());
+
+            process.WaitForExit();
+            Assert.Equal(profile, File.ReadAllText(output).Trim());
+            Assert.Null(addOn.ConnectExternal(new NoMachineConfiguration { Profile = profile + ".old" }.ToXml()));
         }
     }
 }

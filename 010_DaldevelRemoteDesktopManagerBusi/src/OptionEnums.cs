@@ -36,7 +36,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionCategory
     {
         Sessions,
-        Undefined
+        Undefined,
+        RemoteAccess
     }
 
     public enum ConnectionDetailMode

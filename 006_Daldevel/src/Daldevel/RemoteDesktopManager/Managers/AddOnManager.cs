@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers.AddOn;
 using RemoteDesktopManager.AddOn;
@@ -8,8 +7,8 @@ using RemoteDesktopManager.AddOn;
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The add-ons: each kind of session that an add-on class of the app brings joins the catalogue, and the app creates
-    /// its VPN add-ons, whose kinds of VPN join VPNManager's. The add-ons keep the secrets of their settings encrypted.
+    /// The add-ons that the app creates: the kinds of session they bring join the catalogue, their kinds of VPN join
+    /// VPNManager's. The add-ons keep the secrets of their settings encrypted.
     /// </summary>
     public static class AddOnManager
     {
@@ -17,9 +16,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static void Load()
         {
-            foreach (var type in typeof(AddOnManager).Assembly.GetTypes().Where(t => typeof(ISessionAddOn).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+            foreach (var sessionAddOn in new BaseSessionAddOnOptional[] { new NoMachineAddOn() })
             {
-                ConnectionTypeManager.RegisterAddOn((ISessionAddOn)Activator.CreateInstance(type), true);
+                ConnectionTypeManager.RegisterAddOn(sessionAddOn, true);
+                addOns.Add(new AddOnInfo(sessionAddOn.AddOnID, sessionAddOn.Name));
             }
 
             foreach (var vpnAddOn in new IVPNAddOn[] { new OpenVPNAddOn(), new ViscosityAddOn(), new TheGreenBowVPNAddOn() })

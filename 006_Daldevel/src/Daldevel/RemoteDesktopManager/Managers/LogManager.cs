@@ -23,7 +23,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogDebugFileName, ex.ToString());
         }
 
-        public static void LogSilentError(Exception ex)
+        public static void LogSilentError(this Exception ex)
         {
             LogSilentError(ex.ToString());
         }

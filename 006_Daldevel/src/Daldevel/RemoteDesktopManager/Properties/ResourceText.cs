@@ -154,6 +154,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string CouldNotDisconnectTunnelblickConfigurationX => "Could not disconnect the Tunnelblick configuration {0}";
 
         public static string FailedToAutofillTunnelblickSession => ResourceText.FromKey(nameof(FailedToAutofillTunnelblickSession));
+
+        public static string ExternalProfileFileXNoLongerExists => "The external profile file {0} no longer exists.";
+
+        public static string UnableToFindNoMachineExecutable => ResourceText.FromKey(nameof(UnableToFindNoMachineExecutable));
     }
 
     public static class UIResources
