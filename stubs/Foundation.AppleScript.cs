@@ -36,6 +36,16 @@ namespace Foundation
 
 		public string StringValue { get; private init; }
 
+		NSAppleEventDescriptor[] items = [];
+
+		/// <summary>The items of a list (none for a single value).</summary>
+		public int NumberOfItems => items.Length;
+
+		/// <summary>The item at a 1-based index.</summary>
+		public NSAppleEventDescriptor DescriptorAtIndex(int index) => items[index - 1];
+
+		public static NSAppleEventDescriptor FromList(params NSAppleEventDescriptor[] items) => new() { items = items };
+
 		public static NSAppleEventDescriptor FromBoolean(bool value) => new() { BooleanValue = value, Int32Value = value ? 1 : 0, StringValue = value ? "true" : "false" };
 
 		public static NSAppleEventDescriptor FromString(string value) => new() { StringValue = value };
@@ -46,5 +56,9 @@ namespace Foundation
 		public static readonly NSString NSAppleScriptErrorMessage = new("NSAppleScriptErrorMessage");
 
 		public static readonly NSString NSAppleScriptErrorBriefMessage = new("NSAppleScriptErrorBriefMessage");
+
+		public static readonly NSString NSAppleScriptErrorNumber = new("NSAppleScriptErrorNumber");
+
+		public static readonly NSString NSAppleScriptErrorRange = new("NSAppleScriptErrorRange");
 	}
 }

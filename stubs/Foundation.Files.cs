@@ -32,6 +32,11 @@ namespace Foundation
 		}
 	}
 
+	public partial class NSDictionary
+	{
+		public int Count => Pairs.Count();
+	}
+
 	public partial class NSMutableDictionary
 	{
 		public NSMutableDictionary()

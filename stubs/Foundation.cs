@@ -68,6 +68,8 @@ namespace Foundation
 
 		public NSString(string value) => this.value = value;
 
+		public NSString(NSString value) => this.value = value?.value;
+
 		public override string ToString() => value;
 
 		public override bool Equals(object obj) => obj is NSString other && other.value == value;

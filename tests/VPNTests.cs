@@ -6,8 +6,8 @@ using Newtonsoft.Json.Linq;
 
 namespace Daldevel.Tests
 {
-    // 006 VPNs: an entry's VPN opened before its session and closed after, through Tunnelblick (driven by AppleScript,
-    // which the test answers) and the Mac's VPN services.
+    // 006 VPNs: an entry's VPN opened before its session and closed after, through Tunnelblick and the VPN add-ons
+    // (driven by AppleScript, which the test answers) and the Mac's VPN services; a custom AppleScript batch action.
     [Collection("App state")]
     public class VPNTests : DataFolderTests
     {
@@ -179,6 +179,25 @@ namespace Daldevel.Tests
             result.Process.WaitForExit();
             Assert.Equal("--minimize --connect-shortcut=p1", File.ReadAllText(output).Trim());
             Assert.Null(opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Home", ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = "/none.ovpn" }.ToXml(), null, new Connection()));
+        }
+
+        [Fact]
+        public void ACustomAppleScriptRunsOnAnEntryAndReportsItsOutputOrItsError()
+        {
+            var action = new BatchActionCustomAppleScript { Engine = engine };
+            var entry = new Connection();
+            var parameter = new BatchActionCustomAppleScript.BatchActionCustomAppleScriptParameter { Script = "return name of _connection" };
+            NSAppleScript.Reply = script => NSAppleEventDescriptor.FromList(NSAppleEventDescriptor.FromString("a"), NSAppleEventDescriptor.FromString("b"));
+
+            var result = action.Execute(entry, parameter);
+
+            Assert.Equal((BatchActionResultStatus.Success, " { \"a\", \"b\" } "), (result.Status, result.Message.TrimEnd('\r', '\n')));
+            Assert.StartsWith($"set _connection to entry id \"{entry.ID}\"", NSAppleScript.Executed[0]);
+            NSAppleScript.Reply = null;
+            Assert.StartsWith("error AppleScript does not run here.", action.Execute(entry, parameter).Message);
+            Assert.Equal(BatchActionResultStatus.OperationFailed, action.Execute(entry, new BatchActionParameter()).Status);
+            entry.Security.RoleOverride = SecurityRoleOverride.ForceOff;
+            Assert.False(action.CanExecute(entry, parameter));
         }
     }
 }

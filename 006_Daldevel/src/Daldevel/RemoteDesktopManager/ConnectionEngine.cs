@@ -69,7 +69,9 @@ namespace Daldevel.RemoteDesktopManager
         /// <summary>
         /// What the signed-in user may do with the entries.
         /// </summary>
-        public ConnectionEngineRole Role { get; } = new ConnectionEngineRole();
+        public ConnectionEngineSecurity Security { get; } = new ConnectionEngineSecurity();
+
+        public ConnectionEngineSecurity Role => Security;
 
         /// <summary>
         /// The engine of the user's own vault; the data sources here hold one vault, shared and personal alike.

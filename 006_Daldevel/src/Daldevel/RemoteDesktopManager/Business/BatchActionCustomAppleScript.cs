@@ -141,15 +141,15 @@ public class BatchActionCustomAppleScript : BaseBatchAction
         if (errorInfo is not null && errorInfo.Count > 0)
         {
             batchActionResult.Status = BatchActionResultStatus.OperationFailed;
-            resultMessage.AppendLine("error " + (errorInfo.ContainsKey(Client.FoundationConstants.NSAppleScriptErrorMessage) ? errorInfo.ValueForKey(new Foundation.NSString(Client.FoundationConstants.NSAppleScriptErrorMessage)).ToString() : "unknown"));
+            resultMessage.AppendLine("error " + (errorInfo.ContainsKey(Foundation.FoundationConstants.NSAppleScriptErrorMessage) ? errorInfo.ValueForKey(new Foundation.NSString(Foundation.FoundationConstants.NSAppleScriptErrorMessage)).ToString() : "unknown"));
 
-            if (errorInfo.ContainsKey(Client.FoundationConstants.NSAppleScriptErrorNumber))
+            if (errorInfo.ContainsKey(Foundation.FoundationConstants.NSAppleScriptErrorNumber))
             {
-                resultMessage.AppendLine("number " + errorInfo.ValueForKey(new Foundation.NSString(Client.FoundationConstants.NSAppleScriptErrorNumber)));
+                resultMessage.AppendLine("number " + errorInfo.ValueForKey(new Foundation.NSString(Foundation.FoundationConstants.NSAppleScriptErrorNumber)));
             }
-            if (errorInfo.ContainsKey(Client.FoundationConstants.NSAppleScriptErrorRange))
+            if (errorInfo.ContainsKey(Foundation.FoundationConstants.NSAppleScriptErrorRange))
             {
-                resultMessage.AppendLine("range " + errorInfo.ValueForKey(new Foundation.NSString(Client.FoundationConstants.NSAppleScriptErrorRange)).ToString().Replace("NSRange: ", string.Empty));
+                resultMessage.AppendLine("range " + errorInfo.ValueForKey(new Foundation.NSString(Foundation.FoundationConstants.NSAppleScriptErrorRange)).ToString().Replace("NSRange: ", string.Empty));
             }
 
             batchActionResult.Message = resultMessage.ToString();

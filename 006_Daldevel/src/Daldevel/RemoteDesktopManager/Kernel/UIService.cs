@@ -69,6 +69,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             Sleep(seconds * 1000);
         }
 
+        /// <summary>
+        /// Asks for the AppleScript that a batch action runs on each entry; without a window none is given.
+        /// </summary>
+        public static string GetBatchActionCustomAppleScript(ConnectionEngine engine)
+        {
+            return null;
+        }
+
         public static void Sleep(int milliseconds)
         {
             System.Threading.Thread.Sleep(milliseconds);

@@ -13,6 +13,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public Business.Entities.UserEntity User { get; set; } = new Business.Entities.UserEntity();
 
         /// <summary>
+        /// The signed-in user administers the data source.
+        /// </summary>
+        public bool IsAdministrator { get; set; }
+
+        /// <summary>
         /// The settings that the data source imposes once connected.
         /// </summary>
         public Business.DataSourceSettings DataSourceSettings { get; set; } = new Business.DataSourceSettings();

@@ -158,6 +158,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string ExternalProfileFileXNoLongerExists => "The external profile file {0} no longer exists.";
 
         public static string UnableToFindNoMachineExecutable => ResourceText.FromKey(nameof(UnableToFindNoMachineExecutable));
+
+        public static string NullParameter => ResourceText.FromKey(nameof(NullParameter));
+
+        public static string ScriptContainsUnsafeCode => ResourceText.FromKey(nameof(ScriptContainsUnsafeCode));
     }
 
     public static class UIResources
@@ -165,6 +169,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
         public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
+
+        public static string lblCustomAppleScript => ResourceText.FromKey(nameof(lblCustomAppleScript));
 
         public static string lblAdding => ResourceText.FromKey(nameof(lblAdding));
 
