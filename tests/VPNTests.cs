@@ -147,6 +147,8 @@ namespace Daldevel.Tests
             Assert.NotEmpty(ConnectionTypeManager.Descriptors);
 
             Assert.False(service.IsMissingAddOn(engine, AddOnEntry(ViscosityAddOn.ADDON_ID, null)));
+            Assert.False(service.IsMissingAddOn(engine, new Connection { ConnectionType = ConnectionType.AddOn, ConnectionSubType = new Guid(VMwareVmrcAddOn.ADDON_ID).ToString() }));
+            Assert.True(service.IsMissingAddOn(engine, new Connection { ConnectionType = ConnectionType.AddOn, ConnectionSubType = Guid.NewGuid().ToString() }));
             Assert.True(service.IsMissingAddOn(engine, AddOnEntry(Guid.NewGuid().ToString(), null)));
             Assert.Equal("OpenVPN", service.AddOnName(OpenVPNAddOn.ADDON_ID));
         }

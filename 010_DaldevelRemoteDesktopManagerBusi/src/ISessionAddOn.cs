@@ -8,5 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public interface ISessionAddOn
     {
         Guid AddOnID { get; }
+
+        string Name { get; }
     }
 }

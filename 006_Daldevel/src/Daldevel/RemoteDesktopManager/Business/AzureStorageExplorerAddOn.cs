@@ -1,12 +1,9 @@
 using Daldevel.Drawing;
 using Daldevel.Protocols.Mac;
 using Daldevel.RemoteDesktopManager.Managers;
-using Daldevel.RemoteDesktopManager.Managers.ActionsManager.ActionsAndSupportData;
 using Daldevel.RemoteDesktopManager.Business.Legacy;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.Utils;
-using Daldevel.RemoteDesktopManager.Forms;
-using Daldevel.RemoteDesktopManager.Forms.Drawing;
 using System;
 using Daldevel.RemoteDesktopManager.Kernel;
 

@@ -16,7 +16,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static void Load()
         {
-            foreach (var sessionAddOn in new BaseSessionAddOnOptional[] { new NoMachineAddOn() })
+            foreach (var sessionAddOn in new ISessionAddOn[] { new NoMachineAddOn(), new AzureStorageExplorerAddOn(), new VMwareVmrcAddOn() })
             {
                 ConnectionTypeManager.RegisterAddOn(sessionAddOn, true);
                 addOns.Add(new AddOnInfo(sessionAddOn.AddOnID, sessionAddOn.Name));

@@ -13,6 +13,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static Image MacroScriptAppleScriptLarge => Blank(32);
 
+        public static Image SessionAzureStorageSmall => Blank(16);
+
+        public static Image SessionAzureStorageLarge => Blank(32);
+
+        public static Image SessionVMwareVmrcConsoleSmall => Blank(16);
+
+        public static Image SessionVMwareVmrcConsoleLarge => Blank(32);
+
         private static Image Blank(int size)
         {
             return new Image(new NSImage(new CGSize(size, size)));
