@@ -1,3 +1,8 @@
+using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Interactivity;
+using Avalonia.LogicalTree;
+using Avalonia.Threading;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.VPNUtil;
@@ -80,9 +85,35 @@ namespace Daldevel.Tests
             Assert.Null(VPNManager.OpenVPN(engine, Entry(VPNApplication.Apple, "Home")));
         }
 
-        [Fact]
-        public void AVPNPickedFromAListThatNobodyAnswersCancelsTheSession()
+        private sealed class DialogApp : Avalonia.Application
         {
+            public override void Initialize() => Styles.Add(new Avalonia.Themes.Fluent.FluentTheme());
+        }
+
+        // Runs the call with the app's windows shown (headless); when a dialog opens, the user picks its second item
+        // and presses the button.
+        private static T WithDialogAnswered<T>(string button, Func<T> call)
+        {
+            using var session = HeadlessUnitTestSession.StartNew(typeof(DialogApp));
+            return session.Dispatch(() =>
+            {
+                using var opened = Window.WindowOpenedEvent.AddClassHandler<Window>((window, args) => Dispatcher.UIThread.Post(() =>
+                {
+                    window.GetLogicalDescendants().OfType<ListBox>().Single().SelectedIndex = 1;
+                    window.GetLogicalDescendants().OfType<Button>().Single(b => (string)b.Content == button).RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+                }));
+                return call();
+            }, CancellationToken.None).GetAwaiter().GetResult();
+        }
+
+        [Fact]
+        public void AVPNIsPickedFromTheListInItsDialog()
+        {
+            var (office, home) = (new Connection { Name = "Office", ConnectionType = ConnectionType.VPN }, new Connection { Name = "Home", ConnectionType = ConnectionType.VPN });
+            engine.Connections.AddRange([office, home]);
+
+            Assert.Same(home, WithDialogAnswered("OK", () => VPNManager.SelectVPNFromList(engine, "server", null, false, null)));
+            Assert.Throws<UserCancelConnectionException>(() => WithDialogAnswered("Cancel", () => VPNManager.SelectVPNFromList(engine, "server", null, false, null)));
             Assert.Throws<UserCancelConnectionException>(() => VPNManager.SelectVPNFromList(engine, "server", null, false, null));
         }
 

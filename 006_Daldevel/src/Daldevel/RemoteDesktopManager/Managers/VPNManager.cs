@@ -10,10 +10,12 @@ using Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors;
 using System.Windows.Forms;
 using Daldevel.Utils;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.AvaloniaUI.Desktop.Views;
 using Daldevel.RemoteDesktopManager.Desktop.ViewModels.VPN;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.AvaloniaUI.Desktop;
 using Daldevel.RemoteDesktopManager.AvaloniaUI;
+using Daldevel.RemoteDesktopManager.Desktop.AvaloniaUI.ManagerAvalonia.VPN;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
 
