@@ -28,6 +28,8 @@ namespace Foundation
 
 		public DateTime Value { get; }
 
+		public static NSDate FromTimeIntervalSinceNow(double seconds) => new NSDate(DateTime.UtcNow.AddSeconds(seconds));
+
 		public static NSDate DistantFuture { get; } = new NSDate(new DateTime(4001, 1, 1, 0, 0, 0, DateTimeKind.Utc));
 	}
 }

@@ -36,5 +36,13 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             (this.Engine.DataSource as XmlConnectionDataSource)?.SaveConnections(this.Engine, this.Engine.Connections.ToArray());
         }
+
+        /// <summary>
+        /// What the action needs before it runs (null: it does not run).
+        /// </summary>
+        public virtual BatchActionParameter Setup(Connection[] connections)
+        {
+            return new BatchActionParameter();
+        }
     }
 }

@@ -398,5 +398,12 @@ namespace Daldevel.RemoteDesktopManager.Business
             string[] folders = RemoteDesktopManager.Managers.GroupConnectionManager.SplitGroup(group, true);
             return folders.Select((_, i) => string.Join("\\", folders.Take(i + 1))).ToArray();
         }
+
+        public AddOnConnection AddOn { get; set; } = new AddOnConnection();
+
+        /// <summary>
+        /// The entry's name with the path of its folder.
+        /// </summary>
+        public string GetNameFull(ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
     }
 }

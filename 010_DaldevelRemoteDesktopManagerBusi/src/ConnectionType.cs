@@ -128,6 +128,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         RemoteDesktopManager,
         Unknown,
         WebPage,
-        CredentialEntry
+        CredentialEntry,
+        RegionalOptions
     }
 }

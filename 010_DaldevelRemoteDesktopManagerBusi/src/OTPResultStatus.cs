@@ -3,6 +3,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum OTPResultStatus
     {
         Success,
-        InvalidKey
+        InvalidKey,
+        NoKey
     }
 }

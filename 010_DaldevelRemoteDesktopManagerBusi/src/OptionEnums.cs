@@ -37,7 +37,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionCategory
     {
         Sessions,
-        Undefined
+        Undefined,
+        RemoteAccess
     }
 
     public enum ConnectionDetailMode
@@ -87,7 +88,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         Unset,
         True,
-        False
+        False,
+        Auto
     }
 
     public enum DefaultEntryAction
@@ -256,7 +258,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum PingConnectionMethod
     {
-        ICMP
+        ICMP,
+
+        CustomPort,
+
+        HTTPRequest
     }
 
     public enum PingConnectionMode

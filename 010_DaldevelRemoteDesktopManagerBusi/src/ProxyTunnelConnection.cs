@@ -14,5 +14,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public ProxyTunnelType ProxyType { get; set; }
 
         public string Username { get; set; }
+
+        public ProxyTunnelConnection Clone()
+        {
+            return (ProxyTunnelConnection)MemberwiseClone();
+        }
     }
 }

@@ -12,6 +12,25 @@ namespace Daldevel.RemoteDesktopManager.Business
         NativeSSH,
         VPNLink,
         DaldevelGateway,
-        Daldevel_VPN
+        Daldevel_VPN,
+        ExistingSSH,
+        ExistingProxyTunnel,
+        ExistingAzureBastion,
+        Microsoft,
+        Custom,
+        CustomPowerShell,
+        Cisco,
+        SonicWall,
+        AzureBastion,
+        Apple,
+        ProxyTunnel,
+        Tunnelblick,
+        RDPGateway,
+        ExistingDaldevelGatewayTunnel,
+        ExistingCyberArkPSMProxy,
+        ExistingCyberArkSIA,
+        Tailscale,
+        SSHGateway,
+        AddOn
     }
 }

@@ -124,5 +124,24 @@ namespace Daldevel.RemoteDesktopManager
         /// searched or not.
         /// </summary>
         public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
+
+        public ConnectionEngineSecurity Role => Security;
+
+        public ConnectionEngine SharedEngine => this;
+
+        public IEnumerable<Connection> ConnectionWithSubConnections => Connections;
+
+        /// <summary>
+        /// The entries in the folder (and its sub-folders).
+        /// </summary>
+        public IEnumerable<Connection> FindConnectionsInGroup(string groupName)
+        {
+            return Connections.FindAll(c => c.Group == groupName || c.Group?.StartsWith(groupName + "\\") == true);
+        }
+
+        public string ReplaceVariables(string value, Connection connection, int recursiveLevel, bool isEscapeVariableEnabled, bool resolveFullTree)
+        {
+            return VariableManager.ReplaceVariables(this, value, connection);
+        }
     }
 }

@@ -16,12 +16,12 @@ namespace Daldevel.RemoteDesktopManager
         }
 
         /// <summary>
-        /// A data source without users and rights of its own lets anyone edit its entries; the rights of one that has
-        /// them are not known here, so none may be edited.
+        /// A data source without users and rights of its own lets anyone edit its entries but those whose permissions
+        /// are forced off; the rights of one that has them are not known here, so none may be edited.
         /// </summary>
         public Task<bool> CanEdit(Connection connection)
         {
-            return Task.FromResult(connection != null && engine.DataSource?.Security.IsSupported != true);
+            return Task.FromResult(connection != null && CanExecute(connection) && engine.DataSource?.Security.IsSupported != true);
         }
 
         /// <summary>
@@ -36,5 +36,10 @@ namespace Daldevel.RemoteDesktopManager
         public bool CanCopyUserName(Connection connection) => connection != null;
 
         public bool CanCopyPassword(Connection connection) => connection != null;
+
+        public bool CanExecute(Connection connection)
+        {
+            return connection == null || connection.Security.RoleOverride != SecurityRoleOverride.ForceOff;
+        }
     }
 }

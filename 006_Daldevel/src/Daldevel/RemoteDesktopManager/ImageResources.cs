@@ -18,5 +18,18 @@ namespace Daldevel.RemoteDesktopManager
         public static Image BatchActionConvertWebToWebBrowserLarge => new NSImage(new CGSize(32, 32));
 
         public static Image BatchActionConvertWebToWebBrowserSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image MacroScriptAppleScriptSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image MacroScriptAppleScriptLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image SessionAzureStorageSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image SessionAzureStorageLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image SessionVMwareVmrcConsoleSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image SessionVMwareVmrcConsoleLarge => new NSImage(new CGSize(32, 32));
+
     }
 }

@@ -11,6 +11,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public static string FromOTPHashAlgorithm(OTPHashAlgorithm hashAlgorithm) => hashAlgorithm.ToString();
 
+        public static bool UsesOTP(ConnectionEngine engine, Connection connection) => !string.IsNullOrEmpty(connection.OTP.Key);
+
         /// <summary>
         /// The entry's own key, when it has one; nothing is asked of the user here.
         /// </summary>

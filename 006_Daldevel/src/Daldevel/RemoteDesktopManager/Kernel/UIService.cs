@@ -25,6 +25,59 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             ShowMessage("Warning", message);
         }
 
+        public static void ShowWarningMessage(string message, bool logException)
+        {
+            ShowWarningMessage(message);
+        }
+
+        public static void ShowMessage(string message)
+        {
+            ShowMessage("Information", message);
+        }
+
+        public static void ShowErrorMessage(string message, string details)
+        {
+            ShowErrorMessage(message + " " + details);
+        }
+
+        /// <summary>
+        /// Asks whether the VPN that stayed open its time is closed; without a window nobody answers and it stays open.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowVPNAutocloseConfirmation(Business.Connection connection)
+        {
+            ShowMessage("VPN", "Close the VPN of " + connection.Name + "?");
+            return System.Windows.Forms.DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Shows the gateways to pick from; without a window none is picked.
+        /// </summary>
+        public static (System.Windows.Forms.DialogResult, string[]) ShowSelectDaldevelGatewayAlternates(ConnectionEngine engine, System.Collections.Generic.List<Business.DaldevelGateway> gateways, string[] selectedIDs, bool includeAdvancedColumns, bool highlightDefault)
+        {
+            return (System.Windows.Forms.DialogResult.Cancel, new string[0]);
+        }
+
+        /// <summary>
+        /// Waits while the VPN comes up, showing a countdown in a window; without one it only waits.
+        /// </summary>
+        public static void ShowWaitingForVPN(int seconds, string customMessage)
+        {
+            Sleep(seconds * 1000);
+        }
+
+        /// <summary>
+        /// Asks for the AppleScript that a batch action runs on each entry; without a window none is given.
+        /// </summary>
+        public static string GetBatchActionCustomAppleScript(ConnectionEngine engine)
+        {
+            return null;
+        }
+
+        public static void Sleep(int milliseconds)
+        {
+            System.Threading.Thread.Sleep(milliseconds);
+        }
+
         /// <summary>
         /// Shows the open panel; without a window nothing is chosen and the callback receives no file.
         /// </summary>
@@ -158,7 +211,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static bool DisablePromptGoOffline { get; set; }
 
-        public static void ShowErrorMessage(string message, bool topMost = false, bool showFix = false)
+        public static void ShowErrorMessage(string message, bool topMost = false, bool showFix = false, bool logException = false, bool showDetails = false)
         {
             ShowErrorMessage(message);
         }

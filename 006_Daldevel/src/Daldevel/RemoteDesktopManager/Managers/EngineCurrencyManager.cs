@@ -44,5 +44,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The engine of the user's private vault.
         /// </summary>
         public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources: here the current one.
+        /// </summary>
+        public static ConnectionEngine GlobalEngine => CurrentEngine;
     }
 }

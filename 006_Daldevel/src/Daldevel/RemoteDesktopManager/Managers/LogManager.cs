@@ -28,11 +28,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
             LogSilentError(ex);
         }
 
-        public static void LogSilentError(Exception ex)
-        {
-            LogSilentError(ex.ToString());
-        }
-
         public static void LogSilentError(string message)
         {
             Write(FileManager.LogFileName, message);
@@ -117,6 +112,27 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogDebug(string message, DebugLevel level, bool logInHistory)
         {
             LogDebug(message, level);
+        }
+
+        public static void LogSilentError(this Exception ex)
+        {
+            LogSilentError(ex.ToString());
+        }
+
+        /// <summary>
+        /// A line of the activity log: the VPN of the entry opened.
+        /// </summary>
+        public static void LogVPNOpened(ConnectionEngine engine, Connection connection)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", connection.ID, connection.Name, "VPNOpened", connection.VPN.Name));
+        }
+
+        /// <summary>
+        /// A line of the activity log: the VPN (held by vpnConnection) that the entry opened was closed.
+        /// </summary>
+        public static void LogVPNClosed(ConnectionEngine engine, Connection connection, Connection vpnConnection)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", connection.ID, connection.Name, "VPNClosed", vpnConnection?.VPN.Name));
         }
     }
 }

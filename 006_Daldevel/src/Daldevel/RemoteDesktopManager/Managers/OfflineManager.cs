@@ -28,5 +28,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LoadSecurity(ConnectionEngine engine)
         {
         }
+
+        public static void GoOnline(ConnectionEngine engine)
+        {
+            engine.IsOffline = false;
+        }
     }
 }

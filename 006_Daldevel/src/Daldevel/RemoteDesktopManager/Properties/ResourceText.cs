@@ -182,6 +182,28 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string AreYouSureYouWantToDeleteX => "Are you sure you want to delete {0}?";
 
         public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
+
+        public static string UnableToFindDBeaverExecutable => ResourceText.FromKey(nameof(UnableToFindDBeaverExecutable));
+
+        public static string UnableToFindTheExecutable => ResourceText.FromKey(nameof(UnableToFindTheExecutable));
+
+        public static string NoGatewaysWereFound => ResourceText.FromKey(nameof(NoGatewaysWereFound));
+
+        public static string UnableToExecuteAction => ResourceText.FromKey(nameof(UnableToExecuteAction));
+
+        public static string CouldNotConnectToTunnelblickConfigurationX => "Could not connect to the Tunnelblick configuration {0}";
+
+        public static string CouldNotDisconnectTunnelblickConfigurationX => "Could not disconnect the Tunnelblick configuration {0}";
+
+        public static string FailedToAutofillTunnelblickSession => ResourceText.FromKey(nameof(FailedToAutofillTunnelblickSession));
+
+        public static string ExternalProfileFileXNoLongerExists => "The external profile file {0} no longer exists.";
+
+        public static string UnableToFindNoMachineExecutable => ResourceText.FromKey(nameof(UnableToFindNoMachineExecutable));
+
+        public static string NullParameter => ResourceText.FromKey(nameof(NullParameter));
+
+        public static string ScriptContainsUnsafeCode => ResourceText.FromKey(nameof(ScriptContainsUnsafeCode));
     }
 
     public static class UIResources
@@ -222,6 +244,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblRunningSinceValue => "Running since: {0}";
 
         public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
+
+        public static string lblCustomAppleScript => ResourceText.FromKey(nameof(lblCustomAppleScript));
     }
 
     public static class StaticResources
