@@ -43,5 +43,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ContactPassword { get; set; }
 
         public ContactConnectionType ContactType { get; set; }
+
+        /// <summary>
+        /// The entry's tags, separated by spaces.
+        /// </summary>
+        public string Keywords { get; set; }
     }
 }

@@ -35,5 +35,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public Hub.Clients.VaultContentType VaultContentType { get; set; }
 
         public WebBrowserExtensionMode WebBrowserExtensionMode { get; set; } = WebBrowserExtensionMode.Default;
+
+        /// <summary>
+        /// Users who do not administer the data source may run its synchronizers.
+        /// </summary>
+        public bool EnableSynchronizationByNonAdministrators { get; set; }
     }
 }

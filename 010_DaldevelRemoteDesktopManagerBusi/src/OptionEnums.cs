@@ -118,7 +118,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         ViewEmbedded,
         ViewInPreview,
         ViewWebBrowser,
-        ViewWebBrowserPopup
+        ViewWebBrowserPopup,
+        Edit,
+        Connect,
+        RunSynchronizer,
+        CreateEntry
     }
 
     public enum DisconnectAction
@@ -244,7 +248,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         CopyWebUrl,
         Credential,
         HistoryDialog,
-        None
+        None,
+        Edit,
+        StartSynchronizer,
+        CreateEntry
     }
 
     public enum PasswordManagerProFilterMode

@@ -73,5 +73,29 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string GroupFilter { get; set; }
 
         public string ConnectionSubType { get; set; }
+
+        /// <summary>
+        /// The synchronizer runs by itself in the background (when the app starts and on the refresh timer).
+        /// </summary>
+        public bool AutomaticSync { get; set; }
+
+        /// <summary>
+        /// The Active Directory domain (DOMAIN or DOMAIN\...), for the sign-in of its account names.
+        /// </summary>
+        public string Domain { get; set; }
+
+        public ActiveDirectoryDomainType DomainControllerSelection { get; set; }
+
+        public bool ActiveDirectoryIsLDAPS { get; set; }
+
+        /// <summary>
+        /// The port of the domain controller: 389 for LDAP, 636 for LDAPS, unless another is set.
+        /// </summary>
+        public int ActiveDirectoryLDAPSCustomPort { get; set; } = 389;
+
+        /// <summary>
+        /// The AWS region of an EC2 synchronizer (us-east-1...).
+        /// </summary>
+        public string AmazonRegion { get; set; }
     }
 }

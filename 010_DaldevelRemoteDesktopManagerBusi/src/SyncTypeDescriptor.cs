@@ -19,5 +19,15 @@ namespace Daldevel.RemoteDesktopManager.Business
             descriptor.Engine = engine;
             return descriptor;
         }
+
+        /// <summary>
+        /// The synchronizer may make its entries from a template group.
+        /// </summary>
+        public virtual bool SupportTemplateGroup => false;
+
+        /// <summary>
+        /// Runs the synchronizer of the entry: the actions on the data source go into the result.
+        /// </summary>
+        public abstract void Sync(SyncConnectionResult result, Connection connection);
     }
 }

@@ -119,5 +119,67 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public PamSubDataSource Pam { get; } = new PamSubDataSource();
 
         public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
+
+        public string IDString => ID.ToString();
+
+        /// <summary>
+        /// The vault (repository) of the data source that is open; the data sources here have only their default one.
+        /// </summary>
+        [XmlIgnore]
+        public string RepositoryID { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The engine that works on the data source's entries.
+        /// </summary>
+        [XmlIgnore]
+        public ConnectionEngine Engine { get; set; }
+
+        /// <summary>
+        /// The data source is a Hub (business or personal); the kinds in the build are not.
+        /// </summary>
+        public virtual bool IsHub => false;
+
+        public virtual bool IsHubPersonal => false;
+
+        /// <summary>
+        /// The data source works on its offline copy.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsOffline { get; set; }
+
+        /// <summary>
+        /// The data source has users and permissions of its own; the local kinds have none.
+        /// </summary>
+        public virtual bool IsSecuritySupported => false;
+
+        /// <summary>
+        /// The sessions that the data source's users have open.
+        /// </summary>
+        [XmlIgnore]
+        public ConnectionStateSubDataSource State { get; } = new ConnectionStateSubDataSource();
+
+        /// <summary>
+        /// While a batch runs, the saved entries are written once, when it ends.
+        /// </summary>
+        [XmlIgnore]
+        public bool IsInBatch { get; private set; }
+
+        public void BeginBatch(ConnectionEngine engine)
+        {
+            IsInBatch = true;
+        }
+
+        public void EndBatch(ConnectionEngine engine)
+        {
+            IsInBatch = false;
+            SaveConnections(engine, engine.Connections.ToArray());
+        }
+
+        /// <summary>
+        /// Writes the entries where the data source keeps them; the base kind keeps them in its engine only.
+        /// </summary>
+        public virtual void SaveConnections(ConnectionEngine engine, Connection[] connections)
+        {
+        }
     }
 }

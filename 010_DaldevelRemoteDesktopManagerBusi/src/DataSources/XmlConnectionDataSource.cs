@@ -21,7 +21,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return (Connection[])SerializationManager.LoadObjectFromFile(FileName, typeof(Connection[]));
         }
 
-        public void SaveConnections(ConnectionEngine engine, Connection[] connections)
+        public override void SaveConnections(ConnectionEngine engine, Connection[] connections)
         {
             SerializationManager.SaveObjectToFile(FileName, connections);
         }

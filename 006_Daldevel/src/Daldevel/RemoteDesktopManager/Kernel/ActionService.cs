@@ -20,5 +20,17 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameter = null)
         {
         }
+
+        /// <summary>
+        /// Makes the sub-entries entries of their own: they lose their parent and are saved.
+        /// </summary>
+        public static void UnParentSubConnections(ConnectionEngine engine, Connection[] connections)
+        {
+            foreach (var connection in connections)
+            {
+                connection.ParentID = null;
+                engine.SaveConnection(connection, null, true, true, false);
+            }
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     public static class EmbeddedViewService
     {
         public static IEmbeddedView GetEmbeddedView(Connection connection) => null;
+
+        /// <summary>
+        /// The sessions open in the app's window: with no window, none.
+        /// </summary>
+        public static int ConnectionCount => 0;
     }
 }

@@ -87,5 +87,58 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
         {
         }
+
+        public static void ShowErrorMessage(string message, bool showDetails, bool isModal)
+        {
+            ShowErrorMessage(message);
+        }
+
+        public static void ShowMessage(string message)
+        {
+            ShowMessage("Information", message);
+        }
+
+        /// <summary>
+        /// Asks the user to confirm; without a window the default button (yes) answers.
+        /// </summary>
+        public static bool ShowConfirmationMessage(string message)
+        {
+            ShowMessage("Confirmation", message);
+            return true;
+        }
+
+        /// <summary>
+        /// Shows what a synchronizer did; without a window it goes to the error output.
+        /// </summary>
+        public static void ShowSyncResult(string message)
+        {
+            ShowMessage("Synchronizer", message);
+        }
+
+        /// <summary>
+        /// Shows the progress of a background task in the status bar; without a window there is none.
+        /// </summary>
+        public static void ShowBackgroundWaitProgress(int current, int total, string message)
+        {
+        }
+
+        /// <summary>
+        /// Shows a progress message while the app works; without a window there is none.
+        /// </summary>
+        public static void ShowWaitProgress(string message, Business.WaitProgressMode mode = Business.WaitProgressMode.MarqueeProgressBar)
+        {
+        }
+
+        public static void HideWaitProgress()
+        {
+        }
+
+        /// <summary>
+        /// Quits the app, as its menu does.
+        /// </summary>
+        public static void ExitApplication()
+        {
+            AppKit.NSApplication.SharedApplication.Terminate(null);
+        }
     }
 }

@@ -13,6 +13,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 LogManager.LogDebug(ex);
             }
+
+            public static void LogDebug(string message, DebugLevel level)
+            {
+                LogManager.LogDebug(message, level);
+            }
+
+            public static void LogSilentError(Exception ex)
+            {
+                LogManager.LogSilentError(ex);
+            }
+        }
+
+        public static class OptionService
+        {
+            public static bool IsDebugLevel(DebugLevel level)
+            {
+                return OptionManager.Options.IsDebugLevel(level);
+            }
         }
     }
 }

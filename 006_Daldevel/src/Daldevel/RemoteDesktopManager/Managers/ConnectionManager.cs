@@ -57,5 +57,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        public static Business.DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSourceSettings ?? new Business.DataSourceSettings();
+
+        /// <summary>
+        /// Deletes the entry from its engine's data source.
+        /// </summary>
+        public static void DeleteConnection(ConnectionEngine engine, Connection connection)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine, true);
+            engine.DeleteConnection(connection);
+        }
     }
 }

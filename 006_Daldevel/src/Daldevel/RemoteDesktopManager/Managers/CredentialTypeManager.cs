@@ -73,5 +73,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return connectionType == CredentialResolverConnectionType.Default || connectionType == CredentialResolverConnectionType.Undefined;
         }
+
+        /// <summary>
+        /// Readies the credentials that the entry will use; the entries here keep them in the entry itself.
+        /// </summary>
+        public static CredentialResolver PrepareCredentials(ConnectionEngine engine, Connection connection, CredentialResolveParameters parameters, OpenConnectionParameter openConnectionParameter = null)
+        {
+            return ResolveCredentials(engine, connection, connection, parameters, true, openConnectionParameter);
+        }
     }
 }

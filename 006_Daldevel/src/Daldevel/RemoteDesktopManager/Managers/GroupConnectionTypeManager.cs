@@ -71,5 +71,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static void SetHostUserName(Connection connection, string userName) => connection.HostUserName = userName;
+
+        /// <summary>
+        /// Another folder entry with the same path is already in the engine (also a new one not saved yet, when asked).
+        /// </summary>
+        public static bool IsDuplicate(ConnectionEngine engine, Connection connection, bool validateTemp = false)
+        {
+            return engine.Connections.Exists(c => c.ID != connection.ID && c.ConnectionType == connection.ConnectionType && string.Equals(c.Group, connection.Group, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

@@ -82,5 +82,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Information", info.Message, info.DataSourceID, info.RepositoryID));
         }
+
+        /// <summary>
+        /// A line of the activity log: the entry was opened (a synchronizer was run).
+        /// </summary>
+        public static void LogConnectionOpened(ConnectionEngine engine, LogConnectionOpenedInfo info)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Opened", info.Message, info.DataSourceID, info.RepositoryID, info.UserName, info.SessionID));
+        }
+
+        /// <summary>
+        /// A line of the activity log: the entry was closed.
+        /// </summary>
+        public static void LogConnectionClosed(ConnectionEngine engine, LogConnectionClosedInfo info)
+        {
+            Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Closed", info.Message, info.SessionID));
+        }
     }
 }

@@ -205,7 +205,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 							//give our main destination group to the connection in case of a item id matching
 							var groupText = string.Empty;
 
-							if (con.ConnectionType == ConnectionType.ItemIdConnection)
+							if (con.ConnectionType == ConnectionType.VirtualGroup)
 							{
 								groupText = action.Source.Sync.EntryMismatchDestinationGroup + "\\" + con.Group;
 							}
@@ -272,7 +272,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 						}
 
 						//add the new items
-						var addedConnections = action.NewConnections.OrderByDescending(c => c.ConnectionType == ConnectionType.ItemIdConnection).ThenBy(c => c.ConnectionType).ToArray();
+						var addedConnections = action.NewConnections.OrderByDescending(c => c.ConnectionType == ConnectionType.VirtualGroup).ThenBy(c => c.ConnectionType).ToArray();
 
 						if (engine.DataSource.IsHub || engine.DataSource.IsHubPersonal)
 						{
@@ -296,7 +296,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 								UIService.ShowBackgroundWaitProgress(nbAddedNotIdMatchingConnections2, nbAddedNotIdMatchingConnections, UIResources.lblSynchronizer + " - " + MsgResources.Saving + percent);
 
 								//in batch mode, we tend to fail with duplicate, however we need to do a double save for the ItemId
-								if (!(con.ConnectionType == ConnectionType.ItemIdConnection && GroupConnectionTypeManager.IsDuplicate(engine, con, validateTemp: true)))
+								if (!(con.ConnectionType == ConnectionType.VirtualGroup && GroupConnectionTypeManager.IsDuplicate(engine, con, validateTemp: true)))
 								{
 									con.OfflineAction = OfflineAction.Update;
 									engine.SaveConnection(con, null, true, true, false);
@@ -427,7 +427,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 						}
 
 						DoSynchronize(currentEngine, result, connection, false);
-						ProcessResult(currentEngine, result);
+						Business.Synchronizers.SynchronizerResultsProcessor.ProcessResult(new SynchronizerExecutionContext(currentEngine), result);
 					}
 					finally
 					{
@@ -681,7 +681,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			task.ContinueWith(_ =>
 			{
-				var log = ProcessResult(engine, result2);
+				var log = Business.Synchronizers.SynchronizerResultsProcessor.ProcessResult(new SynchronizerExecutionContext(engine), result2);
 
 				if (AutoOpenManager.CloseOnDisconnnect && EmbeddedViewService.ConnectionCount == 0)
 				{

@@ -20,6 +20,25 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 tool.DoInvokeOnMainThread(action);
         }
 
+        /// <summary>
+        /// Runs the action on the main thread, without waiting for it when asked; an error of the action is logged
+        /// instead of thrown when asked.
+        /// </summary>
+        public static void Invoke(Action action, bool async, bool handleError, bool showError)
+        {
+            try
+            {
+                if (async && tool != null && !tool.IsMain)
+                    tool.DoBeginInvokeOnMainThread(action);
+                else
+                    Invoke(action);
+            }
+            catch (Exception ex) when (handleError)
+            {
+                LogManager.LogDebug(ex, showError);
+            }
+        }
+
         public static void RegisterTool(IThreadTool threadTool)
         {
             tool = threadTool;

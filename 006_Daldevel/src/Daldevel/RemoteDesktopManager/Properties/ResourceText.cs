@@ -138,6 +138,20 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
+        public static string NoNewComputerFound => ResourceText.FromKey(nameof(NoNewComputerFound));
+
+        public static string NoNewCredentialsFound => ResourceText.FromKey(nameof(NoNewCredentialsFound));
+
+        public static string Synchronizing => ResourceText.FromKey(nameof(Synchronizing));
+
+        public static string SynchronizerExecutionIsDisabledYouCanEnableItInTheBackgroundServicesSettings => ResourceText.FromKey(nameof(SynchronizerExecutionIsDisabledYouCanEnableItInTheBackgroundServicesSettings));
+
+        public static string SynchronizationCanOnlyBeStartedByAnAdministrator => ResourceText.FromKey(nameof(SynchronizationCanOnlyBeStartedByAnAdministrator));
+
+        public static string UnableToExecuteAction => ResourceText.FromKey(nameof(UnableToExecuteAction));
+
+        public static string ConfirmCloseVPN => ResourceText.FromKey(nameof(ConfirmCloseVPN));
+
     }
 
     public static class UIResources
@@ -168,6 +182,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
 
         public static string lblAutoTyping => ResourceText.FromKey(nameof(lblAutoTyping));
+        public static string lblSynchronizerExecuted => ResourceText.FromKey(nameof(lblSynchronizerExecuted));
+
+        public static string lblAutomatic => ResourceText.FromKey(nameof(lblAutomatic));
+
     }
 
     public static class StaticResources

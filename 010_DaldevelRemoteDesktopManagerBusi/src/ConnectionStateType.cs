@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The state of an entry that a user has open.
+    /// </summary>
+    public enum ConnectionStateType
+    {
+        Closed,
+        Running
+    }
+}
