@@ -442,7 +442,7 @@ public static class ActiveDirectoryManager
 			case LDAPFilterType.Or:
 			case LDAPFilterType.Not:
 				LDAPFilter composite = new LDAPFilter() { FilterType = filterType };
-				int compositeStart = startPos + 1;
+				int compositeStart = startPos + (filterString[startPos] == '(' ? 2 : 1);
 				List<LDAPFilter> components = new List<LDAPFilter>();
 				
 				while (compositeStart < endPos)
@@ -456,7 +456,7 @@ public static class ActiveDirectoryManager
 						};
 					}
 	
-					LDAPFilter subFilter = Parse(filterString, compositeStart, matchingParenthesis + 1, depth + 1);
+					LDAPFilter subFilter = Parse(filterString, compositeStart, matchingParenthesis, depth + 1);
 					components.Add(subFilter);
 					compositeStart = matchingParenthesis + 1;
 				}
