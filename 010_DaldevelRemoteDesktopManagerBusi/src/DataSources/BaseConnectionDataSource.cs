@@ -129,7 +129,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public string RepositoryID { get; set; } = string.Empty;
 
         /// <summary>
-        /// The engine that works on the data source's entries.
+        /// The engine that works on the data source's entries (those it writes).
         /// </summary>
         [XmlIgnore]
         public ConnectionEngine Engine { get; set; }
@@ -172,7 +172,8 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public void EndBatch(ConnectionEngine engine)
         {
             IsInBatch = false;
-            SaveConnections(engine, engine.Connections.ToArray());
+            if (Engine != null)
+                SaveConnections(Engine, Engine.Connections.ToArray());
         }
 
         /// <summary>

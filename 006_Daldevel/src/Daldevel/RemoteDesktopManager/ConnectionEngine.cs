@@ -156,7 +156,7 @@ namespace Daldevel.RemoteDesktopManager
 
         /// <summary>
         /// Adds the entry to the engine, or puts it in place of the entry with its ID, and writes the entries where the
-        /// data source keeps them (at the end of a batch while one runs).
+        /// data source keeps them (at the end of a batch while one runs) when this engine works on the data source.
         /// </summary>
         public bool SaveConnection(Connection connection, Connection original, bool silent, bool skipValidation, bool refresh)
         {
@@ -166,7 +166,7 @@ namespace Daldevel.RemoteDesktopManager
             else
                 Connections[index] = connection;
 
-            if (DataSource != null && !DataSource.IsInBatch)
+            if (DataSource?.Engine == this && !DataSource.IsInBatch)
                 DataSource.SaveConnections(this, Connections.ToArray());
 
             return true;
@@ -179,7 +179,7 @@ namespace Daldevel.RemoteDesktopManager
         {
             Connections.RemoveAll(c => c.ID == connection.ID);
 
-            if (DataSource != null && !DataSource.IsInBatch)
+            if (DataSource?.Engine == this && !DataSource.IsInBatch)
                 DataSource.SaveConnections(this, Connections.ToArray());
         }
 
