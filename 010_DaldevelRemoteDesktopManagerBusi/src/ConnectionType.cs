@@ -19,6 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         MacroTool,
         Document,
         VirtualGroup,
+        ItemIdConnection = VirtualGroup,
         SynchronizerGroup,
         Synchronizer,
         RDP,

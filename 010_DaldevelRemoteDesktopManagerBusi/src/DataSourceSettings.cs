@@ -42,5 +42,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The message that the administrator leaves for the users of the data source.
         /// </summary>
         public string SystemMessage { get; set; }
+
+        /// <summary>
+        /// Users who do not administer the data source may run its synchronizers.
+        /// </summary>
+        public bool EnableSynchronizationByNonAdministrators { get; set; }
     }
 }

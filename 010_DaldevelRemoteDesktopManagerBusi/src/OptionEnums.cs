@@ -121,7 +121,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         ViewEmbedded,
         ViewInPreview,
         ViewWebBrowser,
-        ViewWebBrowserPopup
+        ViewWebBrowserPopup,
+        Edit,
+        Connect,
+        RunSynchronizer,
+        CreateEntry
     }
 
     public enum DisconnectAction
@@ -248,7 +252,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         Credential,
         HistoryDialog,
         None,
-        Normal
+        Normal,
+        Edit,
+        StartSynchronizer,
+        CreateEntry
     }
 
     public enum PasswordManagerProFilterMode

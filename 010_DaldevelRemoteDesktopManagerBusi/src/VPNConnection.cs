@@ -88,5 +88,9 @@ namespace Daldevel.RemoteDesktopManager.Business
             clone.AddOn = new AddOnConnection { Host = AddOn.Host, Password = AddOn.Password, Properties = AddOn.Properties };
             return clone;
         }
+
+        public VPNCloseMode CloseMode { get; set; }
+
+        public string VPNName { get; set; }
     }
 }

@@ -11,6 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         CheckIfURLcodeIsValid,
 
-        DaldevelGatewayOnly
+        DaldevelGatewayOnly,
+        Auto
     }
 }

@@ -14,11 +14,6 @@ namespace Daldevel.RemoteDesktopManager
     /// </summary>
     public abstract partial class ConnectionEngine
     {
-        /// <summary>
-        /// The engine of the global vault, shared by the data source's vaults; none when the data source has none.
-        /// </summary>
-        public ConnectionEngine GlobalEngine { get; set; }
-
         public Connection FindConnectionGroup(string group)
         {
             group = GroupConnectionManager.TrimSlash(group);
@@ -81,12 +76,6 @@ namespace Daldevel.RemoteDesktopManager
             }
         }
 
-        public void DeleteConnection(Connection connection)
-        {
-            Connections.RemoveAll(c => c.ID == connection.ID);
-            SaveDataSource();
-        }
-
         /// <summary>
         /// Adds a folder path and each folder above it to the list of folders once: the folder's entry, or a virtual
         /// folder where it has none. groupNames holds the paths done, groupShortName the folders listed.
@@ -110,9 +99,9 @@ namespace Daldevel.RemoteDesktopManager
 
         private void SaveDataSource()
         {
-            if (DataSource is XmlConnectionDataSource xml)
+            if (DataSource?.Engine == this && !DataSource.IsInBatch)
             {
-                xml.SaveConnections(this, Connections.ToArray());
+                DataSource.SaveConnections(this, Connections.ToArray());
             }
         }
     }

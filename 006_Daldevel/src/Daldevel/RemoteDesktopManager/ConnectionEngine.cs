@@ -115,7 +115,11 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public ConnectionEngine UserEngine
         {
-            get => userEngine ??= new Engine.ConnectionEngine();
+            get
+            {
+                EnsureRelatedEngines();
+                return userEngine;
+            }
             set => userEngine = value;
         }
 
@@ -127,7 +131,7 @@ namespace Daldevel.RemoteDesktopManager
 
         public ConnectionEngineSecurity Role => Security;
 
-        public ConnectionEngine SharedEngine => this;
+        public ConnectionEngine SharedEngine => sharedEngine ?? this;
 
         public IEnumerable<Connection> ConnectionWithSubConnections => Connections;
 
@@ -142,6 +146,88 @@ namespace Daldevel.RemoteDesktopManager
         public string ReplaceVariables(string value, Connection connection, int recursiveLevel, bool isEscapeVariableEnabled, bool resolveFullTree)
         {
             return VariableManager.ReplaceVariables(this, value, connection);
+        }
+
+        private ConnectionEngine sharedEngine;
+
+        private ConnectionEngine globalEngine;
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources.
+        /// </summary>
+        public ConnectionEngine GlobalEngine
+        {
+            get
+            {
+                EnsureRelatedEngines();
+                return globalEngine;
+            }
+            set => globalEngine = value;
+        }
+
+        private void EnsureRelatedEngines()
+        {
+            if (userEngine != null)
+                return;
+
+            var shared = SharedEngine;
+            var user = new RelatedEngine { dataSource = dataSource };   // the data source stays its own engine's
+            var global = new RelatedEngine { IsGlobal = true };
+
+            foreach (var engine in new[] { shared, user, global })
+            {
+                engine.sharedEngine = shared;
+                engine.userEngine = user;
+                engine.globalEngine = global;
+            }
+        }
+
+        private sealed class RelatedEngine : ConnectionEngine
+        {
+        }
+
+        /// <summary>
+        /// The synchronizer entries of the engine.
+        /// </summary>
+        public Connection[] Sync => Connections.FindAll(c => c.ConnectionType == ConnectionType.Synchronizer).ToArray();
+
+        /// <summary>
+        /// The user administers the data source or owns the vault: so on a data source without users of its own.
+        /// </summary>
+        public bool IsAdminOrVaultOwner => DataSource == null || !DataSource.IsSecuritySupported;
+
+        /// <summary>
+        /// The data source shares which entries its users have open; the kinds in the build do not.
+        /// </summary>
+        public bool IsConnectionStateManagerSupported => false;
+
+        /// <summary>
+        /// Adds the entry to the engine, or puts it in place of the entry with its ID, and writes the entries where the
+        /// data source keeps them (at the end of a batch while one runs) when this engine works on the data source.
+        /// </summary>
+        public bool SaveConnection(Connection connection, Connection original, bool silent, bool skipValidation, bool refresh)
+        {
+            var index = Connections.FindIndex(c => c.ID == connection.ID);
+            if (index < 0)
+                Connections.Add(connection);
+            else
+                Connections[index] = connection;
+
+            if (DataSource?.Engine == this && !DataSource.IsInBatch)
+                DataSource.SaveConnections(this, Connections.ToArray());
+
+            return true;
+        }
+
+        /// <summary>
+        /// Removes the entry from the engine and writes the entries where the data source keeps them.
+        /// </summary>
+        public void DeleteConnection(Connection connection)
+        {
+            Connections.RemoveAll(c => c.ID == connection.ID);
+
+            if (DataSource?.Engine == this && !DataSource.IsInBatch)
+                DataSource.SaveConnections(this, Connections.ToArray());
         }
     }
 }

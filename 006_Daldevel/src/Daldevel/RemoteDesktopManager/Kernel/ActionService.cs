@@ -65,5 +65,17 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             engine.SaveConnection(connection, true);
             return new[] { connection };
         }
+
+        /// <summary>
+        /// Makes the sub-entries entries of their own: they lose their parent and are saved.
+        /// </summary>
+        public static void UnParentSubConnections(ConnectionEngine engine, Connection[] connections)
+        {
+            foreach (var connection in connections)
+            {
+                connection.ParentID = null;
+                engine.SaveConnection(connection, null, true, true, false);
+            }
+        }
     }
 }

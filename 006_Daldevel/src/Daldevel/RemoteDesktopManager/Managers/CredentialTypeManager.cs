@@ -61,20 +61,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return descriptor != null && SupportManager.IsSupported(descriptor);
         }
 
-        /// <summary>
-        /// Before a VPN opens: the credential entry that it names gives the VPN its user name and password.
-        /// </summary>
-        public static void PrepareCredentials(ConnectionEngine engine, Connection connection, CredentialResolveParameters parameters, OpenConnectionParameter openConnectionParameter)
-        {
-            var credential = engine.FindConnection(parameters.CredentialConnectionID);
-
-            if (credential != null && parameters.Destination == CredentialRepositoryDestination.VPN)
-            {
-                connection.VPN.UserName = credential.Credentials.UserName;
-                connection.VPN.Password = credential.Credentials.Password;
-            }
-        }
-
         public static CredentialResolver ResolveCredentials(ConnectionEngine engine, Connection connection, Connection owner, CredentialResolveParameters parameters, bool resolvePassword, OpenConnectionParameter openConnectionParameter = null)
         {
             return GetResolver(engine, connection.Credentials);
@@ -86,6 +72,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static bool SupportPasswordHistory(CredentialResolverConnectionType connectionType)
         {
             return connectionType == CredentialResolverConnectionType.Default || connectionType == CredentialResolverConnectionType.Undefined;
+        }
+
+        /// <summary>
+        /// Readies the credentials that the entry will use; the entries here keep them in the entry itself.
+        /// </summary>
+        public static CredentialResolver PrepareCredentials(ConnectionEngine engine, Connection connection, CredentialResolveParameters parameters, OpenConnectionParameter openConnectionParameter = null)
+        {
+            return ResolveCredentials(engine, connection, connection, parameters, true, openConnectionParameter);
         }
     }
 }

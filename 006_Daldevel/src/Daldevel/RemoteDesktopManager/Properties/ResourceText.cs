@@ -204,6 +204,18 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string NullParameter => ResourceText.FromKey(nameof(NullParameter));
 
         public static string ScriptContainsUnsafeCode => ResourceText.FromKey(nameof(ScriptContainsUnsafeCode));
+
+        public static string NoNewComputerFound => ResourceText.FromKey(nameof(NoNewComputerFound));
+
+        public static string NoNewCredentialsFound => ResourceText.FromKey(nameof(NoNewCredentialsFound));
+
+        public static string Synchronizing => ResourceText.FromKey(nameof(Synchronizing));
+
+        public static string SynchronizerExecutionIsDisabledYouCanEnableItInTheBackgroundServicesSettings => ResourceText.FromKey(nameof(SynchronizerExecutionIsDisabledYouCanEnableItInTheBackgroundServicesSettings));
+
+        public static string SynchronizationCanOnlyBeStartedByAnAdministrator => ResourceText.FromKey(nameof(SynchronizationCanOnlyBeStartedByAnAdministrator));
+
+        public static string ConfirmCloseVPN => ResourceText.FromKey(nameof(ConfirmCloseVPN));
     }
 
     public static class UIResources
@@ -246,6 +258,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
 
         public static string lblCustomAppleScript => ResourceText.FromKey(nameof(lblCustomAppleScript));
+
+        public static string lblSynchronizerExecuted => ResourceText.FromKey(nameof(lblSynchronizerExecuted));
+
+        public static string lblAutomatic => ResourceText.FromKey(nameof(lblAutomatic));
     }
 
     public static class StaticResources
