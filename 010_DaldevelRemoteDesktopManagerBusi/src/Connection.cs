@@ -296,5 +296,15 @@ namespace Daldevel.RemoteDesktopManager.Business
             this.Children.Remove(child);
             child.TempConnectionData.ParentLegacy = null;
         }
+
+        public int HostPort { get; set; }
+
+        /// <summary>
+        /// How to check that the entry's host is online: its host and port, by the options' method, one packet.
+        /// </summary>
+        public IsOnlineParameter ToIsOnlineParameter(RemoteDesktopManager.Managers.ConnectionEngine engine)
+        {
+            return new IsOnlineParameter { Host = this.Host, Port = this.HostPort, Method = RemoteDesktopManager.Managers.OptionManager.Options.PingConnectionMethod, PacketCount = 1 };
+        }
     }
 }

@@ -43,5 +43,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string ContactPassword { get; set; }
 
         public ContactConnectionType ContactType { get; set; }
+    
+
+        /// <summary>
+        /// The host's network card address, the one Wake-on-LAN wakes.
+        /// </summary>
+        public string MAC { get; set; }
     }
 }

@@ -232,7 +232,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum PingConnectionMethod
     {
-        ICMP
+        ICMP,
+        CustomPort,
+        HTTPRequest
     }
 
     public enum PingConnectionMode

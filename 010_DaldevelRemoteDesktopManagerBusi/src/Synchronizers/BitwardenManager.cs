@@ -10,6 +10,8 @@ using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Business.Synchronizers
 {
+    using Client = PasswordManagerAccess.Bitwarden.Client;
+
     public class BitwardenManager
     {
         public BitwardenManager(IBitwardenManagerExecutionContext context)

@@ -1,0 +1,10 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public interface IPingService
+    {
+    }
+
+    public interface IPortService
+    {
+    }
+}

@@ -1,0 +1,99 @@
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
+
+namespace Daldevel.Tests
+{
+    // [J] opening a session: reachability, Wake-on-LAN, ports.
+    [Collection("App state")]
+    public class SessionTests : DataFolderTests
+    {
+        public SessionTests() => OptionManager.Options.PingTimeout = 2000;
+
+        static TcpListener Listen()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            return listener;
+        }
+
+        static int PortOf(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+        [Fact]
+        public void AHostIsOnlineWhenItsPortAnswers()
+        {
+            var listener = Listen();
+            var port = PortOf(listener);
+            var service = new PingService();
+            var parameter = new IsOnlineParameter { Host = "127.0.0.1", Port = port, Method = PingConnectionMethod.CustomPort };
+
+            Assert.True(service.IsOnline(parameter));
+            Assert.Equal("localhost", service.IsOnlineAlternateHostList(null, new Connection { HostPort = port }, ["no-such-host.invalid", "localhost"], PingConnectionMethod.CustomPort));
+
+            listener.Stop();
+            Assert.False(service.IsOnline(parameter));
+            Assert.Equal(ConnectionIsAvailable.Unknown, service.GetIsOnlineResult(null, new Connection()));
+            Assert.Equal(ConnectionIsAvailable.Online, service.GetIsOnlineResult(null, new Connection { Host = Dns.GetHostName() }));
+        }
+
+        [Fact]
+        public void AWebPageIsOnlineByItsStatus()
+        {
+            using var server = new LocalServer((request, body) => (503, ""));
+            var host = new Uri(server.Url);
+            var parameter = new IsOnlineParameter { Host = server.Url, Method = PingConnectionMethod.HTTPRequest, CheckHTTPCodeTimeout = 5 };
+
+            Assert.False(new PingService().IsUrlOnline(server.Url));
+            Assert.False(PingManager.IsOnline(parameter));
+            parameter.CheckHTTPCodeCustomStatus = "200, 503";
+            Assert.True(PingManager.IsOnline(parameter));
+        }
+
+        [Fact]
+        public void WakeOnLanSendsTheMagicPacketForTheEntrysMac()
+        {
+            using var receiver = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            Environment.SetEnvironmentVariable("RDM_WAKE_ON_LAN_ADDRESS", receiver.Client.LocalEndPoint.ToString());
+            var connection = new Connection { MetaInformation = { MAC = "00-11-22-aa-bb-cc" } };
+
+            Assert.True(new PingService().WakeUp(connection));
+
+            IPEndPoint from = null;
+            var packet = receiver.Receive(ref from);
+            Assert.Equal(102, packet.Length);
+            Assert.All(packet.Take(6), b => Assert.Equal(0xFF, b));
+            Assert.Equal(new byte[] { 0x00, 0x11, 0x22, 0xAA, 0xBB, 0xCC }, packet.Skip(96));
+
+            connection.MetaInformation.MAC = "00-11-22";
+            Assert.False(PingManager.WakeUp(connection));
+        }
+
+        [Fact]
+        public void APortInUseIsNotPickedAtRandom()
+        {
+            var listener = Listen();
+            var port = PortOf(listener);
+            var service = new PortService();
+
+            Assert.True(service.IsPortInUse(port));
+            Assert.Equal(0, service.RandomPort(null, port, port, false, false, checkPortInUse: true));
+            Assert.Equal(port, service.RandomPort(null, port, port, false, false));
+            Assert.Equal(50002, service.RandomPort(null, 50000, 50002, excludedCustomPorts: [50000, 50001]));
+            Assert.Equal(0, service.RandomPort(null, 1000, 1023, excludeWellKnownPorts: true, excludeRegisteredPorts: false));
+            listener.Stop();
+            Assert.False(service.IsPortInUse(port));
+        }
+
+        [Fact]
+        public void TheMacAddressOfThisMachineIsDetected()
+        {
+            var card = NetworkInterface.GetAllNetworkInterfaces().First(n => n.GetIPProperties().UnicastAddresses.Any(a => a.Address.ToString() == PingManager.LocalIP));
+
+            Assert.Equal(card.GetPhysicalAddress().ToString(), PingManager.GetMACAddress(PingManager.LocalIP)?.Replace(":", ""));
+            Assert.Null(PingManager.GetMACAddress("no-such-host.invalid"));
+        }
+    }
+}
