@@ -4,7 +4,7 @@ using System.Net;
 
 namespace Foundation
 {
-	public class NSObject : IDisposable
+	public partial class NSObject : IDisposable
 	{
 		public void InvokeOnMainThread(Action action) => action();
 
@@ -13,6 +13,7 @@ namespace Foundation
 		readonly Dictionary<string, (NSObject Observable, string KeyPath)> bindings = new();
 
 		public virtual string Description => $"<{GetType().Name}>";
+
 
 		/// <summary>Binds a property of this object to a key path of another: reads and writes of the binding go there.</summary>
 		public void Bind(NSString binding, NSObject observable, string keyPath, NSDictionary options) => bindings[binding.ToString()] = (observable, keyPath);
@@ -91,7 +92,7 @@ namespace Foundation
 		public override string ToString() => DoubleValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public class NSData : NSObject
+	public partial class NSData : NSObject
 	{
 		readonly byte[] bytes;
 
@@ -101,12 +102,14 @@ namespace Foundation
 
 		public static NSData FromArray(byte[] bytes) => new NSData((byte[])bytes.Clone());
 
+		public static NSData FromString(string value) => new NSData(System.Text.Encoding.UTF8.GetBytes(value));
+
 		public Stream AsStream() => new MemoryStream(bytes, false);
 
 		public byte[] ToArray() =>(byte[])bytes.Clone();
 	}
 
-	public class NSDictionary : NSObject
+	public partial class NSDictionary : NSObject
 	{
 		readonly Dictionary<NSObject, NSObject> values = new();
 
@@ -161,7 +164,7 @@ namespace Foundation
 		public string LocalizedName => Environment.MachineName;
 	}
 
-	public class NSMutableDictionary : NSDictionary
+	public partial class NSMutableDictionary : NSDictionary
 	{
 		public void Add(NSObject key, NSObject value) => SetObject(value, key);
 	}

@@ -207,7 +207,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// <summary>
         /// The name with its variables expanded.
         /// </summary>
-        public string GetNameExpanded(RemoteDesktopManager.Managers.ConnectionEngine engine)
+        public string GetNameExpanded(ConnectionEngine engine)
         {
             return RemoteDesktopManager.Managers.VariableManager.ExpandVariables(engine, Name);
         }
@@ -296,13 +296,16 @@ namespace Daldevel.RemoteDesktopManager.Business
             this.Children.Remove(child);
             child.TempConnectionData.ParentLegacy = null;
         }
+        /// The private key that the entry signs in with, if it has its own.
+        /// </summary>
+        public DataPrivateKey PrivateKey { get; set; }
 
         public int HostPort { get; set; }
 
         /// <summary>
         /// How to check that the entry's host is online: its host and port, by the options' method, one packet.
         /// </summary>
-        public IsOnlineParameter ToIsOnlineParameter(RemoteDesktopManager.Managers.ConnectionEngine engine)
+        public IsOnlineParameter ToIsOnlineParameter(RemoteDesktopManager.ConnectionEngine engine)
         {
             return new IsOnlineParameter { Host = this.Host, Port = this.HostPort, Method = RemoteDesktopManager.Managers.OptionManager.Options.PingConnectionMethod, PacketCount = 1 };
         }

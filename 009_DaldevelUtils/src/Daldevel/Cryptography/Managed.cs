@@ -144,5 +144,30 @@ namespace Daldevel.Cryptography
                 throw new DaldevelCryptoException("Unable to decrypt the data.", ex);
             }
         }
+
+        private const int HASH_SIZE = 32;
+
+        /// <summary>
+        /// A PBKDF2-SHA256 hash of the password: the iteration count (4 bytes), the salt and the hash.
+        /// </summary>
+        public static byte[] HashPassword(byte[] password, int iterations)
+        {
+            var salt = GenerateKey(SALT_SIZE);
+            var hash = Rfc2898DeriveBytes.Pbkdf2(password, salt, iterations, HashAlgorithmName.SHA256, HASH_SIZE);
+            return BitConverter.GetBytes(iterations).Concat(salt).Concat(hash).ToArray();
+        }
+
+        /// <summary>
+        /// The password is the one that HashPassword hashed; no hash verifies nothing.
+        /// </summary>
+        public static bool VerifyPassword(byte[] password, byte[] hashedPassword)
+        {
+            if (hashedPassword == null || hashedPassword.Length != 4 + SALT_SIZE + HASH_SIZE)
+                return false;
+
+            var iterations = BitConverter.ToInt32(hashedPassword, 0);
+            var hash = Rfc2898DeriveBytes.Pbkdf2(password, hashedPassword.AsSpan(4, SALT_SIZE).ToArray(), iterations, HashAlgorithmName.SHA256, HASH_SIZE);
+            return CryptographicOperations.FixedTimeEquals(hash, hashedPassword.AsSpan(4 + SALT_SIZE));
+        }
     }
 }

@@ -35,14 +35,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// <summary>
         /// Shows the credentials of a contact for editing; without a window they stay as they are.
         /// </summary>
-        public static void EditContactCredentials(Managers.ConnectionEngine engine, Business.Connection connection, Business.CredentialInfo credentialInfo, bool isViewMode)
+        public static void EditContactCredentials(ConnectionEngine engine, Business.Connection connection, Business.CredentialInfo credentialInfo, bool isViewMode)
         {
         }
 
         /// <summary>
         /// Shows the overrides of an entry for editing; without a window they stay as they are.
         /// </summary>
-        public static void EditConnectionOverride(Managers.ConnectionEngine engine, Business.Connection connection, Business.OverrideMode mode)
+        public static void EditConnectionOverride(ConnectionEngine engine, Business.Connection connection, Business.OverrideMode mode)
         {
         }
 
@@ -52,6 +52,20 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void ShowWaitProgress(string message, Action action)
         {
             action();
+        }
+
+        /// Hides the app's windows behind the lock; without a window the lock is only reported.
+        /// </summary>
+        public static void LockUI()
+        {
+            ShowMessage("Lock", "The application is locked.");
+        }
+
+        /// <summary>
+        /// Redraws the entries' views; without a window there is none.
+        /// </summary>
+        public static void RefreshView()
+        {
         }
 
         private static void ShowMessage(string kind, string message)

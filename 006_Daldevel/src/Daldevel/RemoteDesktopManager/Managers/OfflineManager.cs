@@ -12,5 +12,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var mode = connection.Security.SynchronizeDocumentToOfflineMode;
             return mode != SynchronizeDocumentToOfflineMode.Default ? mode : engine.DataSourceSettings.SynchronizeDocumentToOfflineMode;
         }
+
+        public static void GoOffline(ConnectionEngine engine, bool silent)
+        {
+            engine.IsOffline = true;
+            if (!silent)
+            {
+                LogManager.LogDebug("OfflineManager.GoOffline: " + engine.DataSource.Name);
+            }
+        }
     }
 }

@@ -87,4 +87,48 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IConnectionOverrideService
     {
     }
+
+    public interface IKeychainService
+    {
+    }
+
+    public interface IUnsafeEncryptionService
+    {
+    }
+
+    public interface IRegistrationService
+    {
+    }
+
+    public interface ITwoFactorService
+    {
+    }
+
+    public interface ILastPassService
+    {
+    }
+
+    public interface IZohoVaultService
+    {
+    }
+
+    public interface ITeamPassService
+    {
+    }
+
+    public interface IPMProService
+    {
+    }
+
+    public interface ICyberArkAimService
+    {
+    }
+
+    public interface IPrivateKeyService
+    {
+    }
+
+    public interface ISecurityProviderService
+    {
+    }
 }

@@ -2,8 +2,9 @@ using System;
 using System.Collections.Generic;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
 
-namespace Daldevel.RemoteDesktopManager.Managers
+namespace Daldevel.RemoteDesktopManager
 {
     /// <summary>
     /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
@@ -19,7 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public List<Connection> Connections { get; } = new List<Connection>();
 
-        public DataSourceSettings DataSourceSettings { get; } = new DataSourceSettings();
+        public DataSourceSettings DataSourceSettings => Context.DataSourceSettings;
 
         public Connection FindConnection(string id)
         {
@@ -32,6 +33,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public ContextSubDataSource Context => DataSource?.Context ?? context;
 
         public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+
+        /// <summary>
+        /// The engine works on the offline copy of its data source.
+        /// </summary>
+        public bool IsOffline { get; set; }
 
         public bool AllowOffline(OfflineMode mode)
         {
