@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Daldevel.Rdp.Native;
 using Daldevel.RemoteConnections;
+using Daldevel.RemoteDesktopManager;
 using Foundation;
 using RemoteConnections;
 

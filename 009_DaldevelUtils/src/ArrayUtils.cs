@@ -44,5 +44,7 @@ namespace Daldevel.Utils
         {
             return new[] { value };
         }
+
+        public static readonly string[] Empty = new string[0];
     }
 }

@@ -309,5 +309,16 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return new IsOnlineParameter { Host = this.Host, Port = this.HostPort, Method = RemoteDesktopManager.Managers.OptionManager.Options.PingConnectionMethod, PacketCount = 1 };
         }
+
+        /// <summary>
+        /// The way a PuTTY entry connects: 1 SSH, 2 Telnet, 3 serial.
+        /// </summary>
+        public int SubMode { get; set; }
+
+        public TerminalConnection Terminal { get; set; } = new TerminalConnection();
+
+        public PuttyConnection Putty { get; set; } = new PuttyConnection();
+
+        public ConnectionEvents Events { get; set; } = new ConnectionEvents();
     }
 }

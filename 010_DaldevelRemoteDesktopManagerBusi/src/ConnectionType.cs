@@ -21,6 +21,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         SynchronizerGroup,
         Synchronizer,
         RDP,
-        VMRC
+        VMRC,
+        Putty,
+        DaldevelSshTerminal,
+        DaldevelTelnetTerminal,
+        DaldevelSerialTerminal
     }
 }

@@ -4,6 +4,7 @@ namespace Daldevel.RemoteDesktopManager
     {
         None,
         Basic,
-        Low
+        Low,
+        Normal
     }
 }

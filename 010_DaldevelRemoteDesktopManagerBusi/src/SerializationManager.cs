@@ -75,5 +75,24 @@ namespace Daldevel.RemoteDesktopManager
                 return (T)(GetSerializer(typeof(T)).Deserialize(reader) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
             }
         }
+
+        /// <summary>
+        /// Whether a text is an XML document (an object saved as XML).
+        /// </summary>
+        public static bool IsXml(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text) || !text.TrimStart().StartsWith("<"))
+                return false;
+
+            try
+            {
+                System.Xml.Linq.XDocument.Parse(text);
+                return true;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+        }
     }
 }

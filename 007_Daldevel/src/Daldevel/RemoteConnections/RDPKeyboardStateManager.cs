@@ -1,4 +1,5 @@
 using AppKit;
+using Daldevel.RemoteDesktopManager;
 
 namespace Daldevel.RemoteConnections
 {

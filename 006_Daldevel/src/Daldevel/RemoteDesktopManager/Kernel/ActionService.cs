@@ -11,5 +11,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             Console.Error.WriteLine("Options: " + panel);
         }
+
+        /// <summary>
+        /// The password to type: the entries' passwords are decrypted when the data source loads them, so the value is
+        /// the password itself.
+        /// </summary>
+        public static string ResolveSensitiveOrPassword(ConnectionEngine engine, string password)
+        {
+            return password;
+        }
     }
 }

@@ -72,5 +72,36 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             Console.Error.WriteLine(kind + ": " + message);
         }
+
+        public static void ShowErrorMessage(string message, bool showDetails, bool topMost)
+        {
+            ShowMessage("Error", message);
+        }
+
+        /// <summary>
+        /// Shows a message with a button that runs an action; without a window nobody presses it.
+        /// </summary>
+        public static void ShowMessageWithAction(string message, string details, string buttonText, EventHandler action)
+        {
+            ShowMessage("Message", message + " " + details);
+        }
+
+        /// <summary>
+        /// Asks a yes/no question with a warning; without a window the default button (Yes) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowYesNoWarningMessage(string message)
+        {
+            ShowMessage("Warning", message);
+            return System.Windows.Forms.DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// Offers to retry; without a window nobody can set things right, so it does not retry.
+        /// </summary>
+        public static bool ShowRetryMessage(string message)
+        {
+            ShowMessage("Retry", message);
+            return false;
+        }
     }
 }

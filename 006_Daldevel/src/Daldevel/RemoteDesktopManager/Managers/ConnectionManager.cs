@@ -33,5 +33,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
             engine.IsOffline = false;
             return true;
         }
+
+        public static string ExtractUserName(ConnectionEngine engine, Business.Connection connection, bool resolveCredentials)
+        {
+            return CredentialTypeManager.GetCredentialResolved(engine, connection, new Business.CredentialResolveParameters(connection), null, null)?.UserName;
+        }
+
+        public static string ExtractDomain(ConnectionEngine engine, Business.Connection connection, bool resolveCredentials)
+        {
+            return CredentialTypeManager.GetCredentialResolved(engine, connection, new Business.CredentialResolveParameters(connection), null, null)?.Domain;
+        }
+
+        public static string ExtractPassword(ConnectionEngine engine, Business.Connection connection, Business.CredentialResolveMode mode, bool resolveCredentials)
+        {
+            return CredentialTypeManager.GetCredentialResolved(engine, connection, new Business.CredentialResolveParameters(connection), null, null)?.Password;
+        }
     }
 }

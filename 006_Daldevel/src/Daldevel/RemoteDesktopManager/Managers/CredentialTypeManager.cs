@@ -39,5 +39,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return "Credential" + connectionType + connectionSubType;
         }
+
+        /// <summary>
+        /// The credentials an entry signs in with: those of the credential entry it links to (CredentialConnectionID) when
+        /// the engine holds it, else its own; none without an entry.
+        /// </summary>
+        public static CredentialInfo GetCredentialResolved(ConnectionEngine engine, Connection connection, CredentialResolveParameters parameters, Connection credentialConnection, ConnectionEngine credentialEngine)
+        {
+            if (connection == null)
+                return null;
+
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            var source = credentialConnection ?? (string.IsNullOrEmpty(connection.CredentialConnectionID) ? null : engine?.FindConnection(connection.CredentialConnectionID)) ?? connection;
+
+            return new CredentialInfo { UserName = source.HostUserName, Domain = source.HostDomain, Password = source.HostPassword };
+        }
     }
 }

@@ -23,5 +23,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
+
+        /// <summary>
+        /// The engine of the view in use (the current one).
+        /// </summary>
+        public static ConnectionEngine E17132 => CurrentEngine;
     }
 }

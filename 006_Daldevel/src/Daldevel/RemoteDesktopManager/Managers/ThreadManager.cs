@@ -33,5 +33,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             void DoInvokeOnMainThread(Action action);
         }
+
+        /// <summary>
+        /// Runs the work on a thread of the pool, without waiting for it.
+        /// </summary>
+        public static void ExecuteInBackground(WaitCallback work)
+        {
+            ThreadPool.QueueUserWorkItem(work);
+        }
     }
 }

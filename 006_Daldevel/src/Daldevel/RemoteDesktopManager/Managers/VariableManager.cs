@@ -44,5 +44,30 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return value.Replace(variable, SecurityElement.Escape(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
         }
+
+        public enum VariableContext
+        {
+            Macro
+        }
+
+        /// <summary>
+        /// Writes the values of an entry in place of its variables in a macro; the values go in as they are in plain text
+        /// (escaped for an XML text otherwise), the password only when asked.
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, VariableContext context, bool includePassword, bool plainText)
+        {
+            if (!plainText)
+                return ReplaceVariables(engine, value, connection, includePassword);
+
+            if (string.IsNullOrEmpty(value) || connection == null)
+                return value;
+
+            value = value.Replace("$NAME$", connection.Name, StringComparison.OrdinalIgnoreCase)
+                         .Replace("$HOST$", connection.Host, StringComparison.OrdinalIgnoreCase)
+                         .Replace("$USERNAME$", connection.HostUserName, StringComparison.OrdinalIgnoreCase)
+                         .Replace("$DOMAIN$", connection.HostDomain, StringComparison.OrdinalIgnoreCase);
+
+            return includePassword ? value.Replace("$PASSWORD$", connection.HostPassword, StringComparison.OrdinalIgnoreCase) : value;
+        }
     }
 }

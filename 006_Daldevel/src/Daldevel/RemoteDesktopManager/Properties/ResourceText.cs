@@ -106,6 +106,16 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenVPNContinue => ResourceText.FromKey(nameof(UnableToOpenVPNContinue));
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
+
+        public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
+
+        public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences > Security & Privacy > Privacy > Accessibility.";
+
+        public static string UnableToExecuteTheMacroCrLfCrLf => "Unable to execute the macro.\r\n\r\n";
+
+        public static string TheLengthOfTheTextYoureAboutToTypeMightCausePerformanceIssuesDoYouWantToContinue => "The length of the text you're about to type might cause performance issues. Do you want to continue?";
+
+        public static string UnableToFindAWindowContainingTheTitleX => "Unable to find a window containing the title {0}.";
     }
 
     public static class UIResources
@@ -113,6 +123,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
         public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
+
+        public static string lblOpenSystemPreferences => ResourceText.FromKey(nameof(lblOpenSystemPreferences));
 
         public static string lblAdding => ResourceText.FromKey(nameof(lblAdding));
 
@@ -139,5 +151,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class StaticResources
     {
         public static string Bitwarden => "Bitwarden";
+
+        public static string RDM => "Remote Desktop Manager";
     }
 }

@@ -7,4 +7,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IPortService
     {
     }
+
+    public interface ISendKeyService
+    {
+    }
 }

@@ -1,0 +1,8 @@
+namespace Daldevel.RemoteDesktopManager;
+
+/// <summary>
+/// A session shown inside the app's window.
+/// </summary>
+public interface IBaseEmbeddedView
+{
+}

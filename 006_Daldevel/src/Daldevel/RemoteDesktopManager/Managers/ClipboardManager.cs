@@ -1,0 +1,15 @@
+using AppKit;
+
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    /// <summary>
+    /// The system's clipboard.
+    /// </summary>
+    public static class ClipboardManager
+    {
+        public static string GetText()
+        {
+            return NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
+        }
+    }
+}
