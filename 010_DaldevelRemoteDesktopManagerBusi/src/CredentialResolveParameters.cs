@@ -1,16 +1,21 @@
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
-    /// What the credentials of an entry are resolved for.
+    /// How the credentials of an entry are looked up: resolved or as stored, and for what they are used.
     /// </summary>
     public class CredentialResolveParameters
     {
         public CredentialResolveParameters(Connection connection)
         {
-            this.Connection = connection;
         }
 
-        public Connection Connection { get; }
+        public CredentialResolveParameters(CredentialResolveParameters parameters, Connection connection)
+        {
+            CredentialResolveMode = parameters.CredentialResolveMode;
+            Destination = parameters.Destination;
+        }
+
+        public CredentialResolveMode CredentialResolveMode { get; set; }
 
         public CredentialRepositoryDestination Destination { get; set; }
     }

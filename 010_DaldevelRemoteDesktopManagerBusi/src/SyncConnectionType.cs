@@ -8,6 +8,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         CSV,
         Bitwarden,
         VMware,
-        OKTA
+        OKTA,
+        ActiveDirectory,
+        EC2
     }
 }

@@ -1,10 +1,12 @@
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
-    /// The settings of a terminal entry (SSH, Telnet or serial).
+    /// The terminal settings of an entry: the ports it forwards.
     /// </summary>
     public class TerminalConnection
     {
+        public TerminalPortForward[] PortForwards { get; set; } = new TerminalPortForward[0];
+
         public string Host { get; set; }
 
         public int HostPort { get; set; }

@@ -10,9 +10,14 @@ namespace Daldevel.RemoteDesktopManager
     /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
     /// Engine.ConnectionEngine.
     /// </summary>
-    public abstract class ConnectionEngine
+    public abstract class ConnectionEngine : IConnectionEngine
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
+
+        protected ConnectionEngine()
+        {
+            Descriptor = new ConnectionEngineDescriptor(this);
+        }
 
         public BaseConnectionDataSource DataSource { get; set; }
 
@@ -32,7 +37,7 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public ContextSubDataSource Context => DataSource?.Context ?? context;
 
-        public ConnectionEngineDescriptor Descriptor { get; } = new ConnectionEngineDescriptor();
+        public ConnectionEngineDescriptor Descriptor { get; }
 
         /// <summary>
         /// The engine works on the offline copy of its data source.
@@ -42,6 +47,23 @@ namespace Daldevel.RemoteDesktopManager
         public bool AllowOffline(OfflineMode mode)
         {
             return mode != OfflineMode.Forbidden && DataSourceSettings.OfflineMode >= mode;
+        }
+
+        /// <summary>
+        /// The engine of the settings shared by all data sources, which holds no entries of its own.
+        /// </summary>
+        public bool IsGlobal { get; set; }
+
+        /// <summary>
+        /// An entry and the engine that holds it.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id) => (this, FindConnection(id));
+
+        /// <summary>
+        /// Stands for a call on an engine that the caller must have: the engine itself is there.
+        /// </summary>
+        public void AssertNotNull()
+        {
         }
     }
 }

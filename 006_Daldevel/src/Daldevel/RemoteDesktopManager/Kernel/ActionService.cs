@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Managers;
 using System;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
@@ -19,6 +21,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static string ResolveSensitiveOrPassword(ConnectionEngine engine, string password)
         {
             return password;
+        }
+
+        /// <summary>
+        /// Makes the entry's passwords readable: the entries of the data sources here keep theirs as they were saved.
+        /// </summary>
+        public static void ResolvePasswords(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameter = null)
+        {
         }
     }
 }

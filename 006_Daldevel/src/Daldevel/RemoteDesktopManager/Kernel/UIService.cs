@@ -103,5 +103,20 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             ShowMessage("Retry", message);
             return false;
         }
+
+        /// <summary>
+        /// Shows the catalogue of reports to pick one; without a window none is picked.
+        /// </summary>
+        public static Managers.ReportDescriptor ShowSelectReport(ConnectionEngine engine)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Shows a report in its window; without a window nothing is shown.
+        /// </summary>
+        public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
+        {
+        }
     }
 }

@@ -40,6 +40,14 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IConnectionTypeService
+    {
+    }
+
+    public interface IDataEntryConnectionTypeService
+    {
+    }
+
     public interface ITerminalScriptService
     {
     }
@@ -57,6 +65,11 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IContactTypeService
     {
         ContactTypeDescriptor[] Descriptors { get; }
+    }
+
+    public interface ISyncTypeService
+    {
+        SyncTypeDescriptor[] Descriptors { get; }
     }
 
     public interface IDataSourceTypeService
@@ -129,6 +142,23 @@ namespace Daldevel.RemoteDesktopManager.Services
     }
 
     public interface ISecurityProviderService
+    {
+    }
+
+    public interface IRtfHelperService
+    {
+    }
+
+    public interface IImportExportService
+    {
+    }
+
+    public interface IHtmlExportService
+    {
+        string Export(ConnectionEngine engine, System.Collections.Generic.List<Connection> connections, string title, HtmlExportParameters parameters);
+    }
+
+    public interface IReportService
     {
     }
 }
