@@ -1,4 +1,7 @@
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using Daldevel.RemoteDesktopManager.Business;
@@ -94,6 +97,77 @@ namespace Daldevel.Tests
 
             Assert.Equal(card.GetPhysicalAddress().ToString(), PingManager.GetMACAddress(PingManager.LocalIP)?.Replace(":", ""));
             Assert.Null(PingManager.GetMACAddress("no-such-host.invalid"));
+        }
+
+        // An Intel AMT machine's web service on 127.0.0.1:16992: Digest sign-in (admin / P@ss), then it keeps the SOAP
+        // requests it was sent.
+        sealed class AmtDevice : IDisposable
+        {
+            readonly HttpListener listener = new HttpListener();
+            public readonly List<string> Requests = new List<string>();
+
+            public AmtDevice()
+            {
+                listener.Prefixes.Add("http://127.0.0.1:16992/");
+                listener.Start();
+                _ = Task.Run(async () =>
+                {
+                    while (listener.IsListening)
+                    {
+                        var context = await listener.GetContextAsync();
+                        var body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                        var authorization = context.Request.Headers["Authorization"] ?? "";
+                        if (!IsSignedIn(authorization, context.Request.HttpMethod))
+                        {
+                            context.Response.StatusCode = 401;
+                            context.Response.AddHeader("WWW-Authenticate", "Digest realm=\"Digest:AMT\", nonce=\"n1\", qop=\"auth\"");
+                        }
+                        else
+                        {
+                            lock (Requests)
+                                Requests.Add(body);
+                        }
+                        context.Response.Close();
+                    }
+                });
+            }
+
+            static bool IsSignedIn(string authorization, string method)
+            {
+                string Field(string name) => Regex.Match(authorization, name + "=\"?([^\",]*)").Groups[1].Value;
+                string Md5(string text) => Convert.ToHexStringLower(MD5.HashData(Encoding.ASCII.GetBytes(text)));
+                var expected = Md5($"{Md5("admin:Digest:AMT:P@ss")}:n1:{Field("nc")}:{Field("cnonce")}:auth:{Md5(method + ":" + Field("uri"))}");
+                return authorization.StartsWith("Digest") && Field("username") == "admin" && Field("response") == expected;
+            }
+
+            public void Dispose() => listener.Close();
+        }
+
+        static string Action(string request) => Regex.Match(request, "<a:Action>[^<]*/([^<]*)</a:Action>").Groups[1].Value;
+
+        [Fact]
+        public void IntelAmtResetsTheMachineToTheNetworkBoot()
+        {
+            using var device = new AmtDevice();
+            var engine = EntryTypeTests.Engine();
+            var connection = new Connection { ConnectionType = ConnectionType.IntelAMT, Host = "127.0.0.1", Intel = { Username = "admin", Password = "P@ss" } };
+
+            IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.ResetToPxe, "Reset to PXE");
+
+            Assert.Equal(["Put", "SetBootConfigRole", "ChangeBootOrder", "RequestPowerStateChange"], device.Requests.Select(Action));
+            Assert.Contains("<r:BIOSSetup>false</r:BIOSSetup>", device.Requests[0]);
+            Assert.Contains("Intel(r) AMT: Force PXE Boot", device.Requests[2]);
+            Assert.Contains("<r:PowerState>10</r:PowerState>", device.Requests[3]);
+
+            device.Requests.Clear();
+            IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOff, "Power off");
+            Assert.Contains("<r:PowerState>8</r:PowerState>", device.Requests.Last());
+            Assert.DoesNotContain("Force PXE Boot", device.Requests[2]);
+
+            device.Requests.Clear();
+            connection.Intel.Password = "wrong";
+            IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOn, "Power on");
+            Assert.Empty(device.Requests);
         }
     }
 }

@@ -360,5 +360,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public PuttyConnection Putty { get; set; } = new PuttyConnection();
 
         public ConnectionEvents Events { get; set; } = new ConnectionEvents();
+
+        public IntelAMTConnection Intel { get; set; } = new IntelAMTConnection();
     }
 }

@@ -184,7 +184,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum IntelAMTWebSecurityType
     {
-        Web
+        Web,
+        Tls
     }
 
     public enum JumpDisplayClue

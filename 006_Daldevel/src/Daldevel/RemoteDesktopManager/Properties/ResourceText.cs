@@ -148,6 +148,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string TheLengthOfTheTextYoureAboutToTypeMightCausePerformanceIssuesDoYouWantToContinue => "The length of the text you're about to type might cause performance issues. Do you want to continue?";
 
         public static string UnableToFindAWindowContainingTheTitleX => "Unable to find a window containing the title {0}.";
+
+        public static string IntelAMTSendingCommand => "Sending the command {0}...";
     }
 
     public static class UIResources
