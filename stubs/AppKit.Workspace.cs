@@ -1,6 +1,6 @@
 // Stand-in for macOS's AppKit (host): NSWorkspace, which finds an installed application by its name, reports each
 // process that ends, and posts the workspace's notifications (the computer goes to sleep, wakes up); the window that
-// hosts a sheet. Plain: the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories;
+// hosts a sheet. Plain: an address to open is only kept; the application bundles ("<name>.app") are looked for in the folders of ApplicationDirectories;
 // nothing sleeps here: the run posts the sleep and wake notifications itself. Only the members that the project's files call.
 using Foundation;
 
@@ -11,7 +11,7 @@ namespace AppKit
 	}
 
 	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>
-	public class NSWorkspace : NSObject
+	public partial class NSWorkspace : NSObject
 	{
 		public const string WillSleepNotification = "NSWorkspaceWillSleepNotification";
 		public const string DidWakeNotification = "NSWorkspaceDidWakeNotification";
@@ -48,6 +48,15 @@ namespace AppKit
 		}
 
 		public List<string> ApplicationDirectories { get; } = new() { "/Applications", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Applications") };
+
+		/// <summary>The addresses that the workspace was asked to open (in the user's browser); nothing is opened.</summary>
+		public List<NSUrl> OpenedUrls { get; } = new();
+
+		public bool OpenUrl(NSUrl url)
+		{
+			OpenedUrls.Add(url);
+			return true;
+		}
 
 		public string FullPathForApplication(string appName)
 		{

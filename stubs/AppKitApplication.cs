@@ -1,4 +1,6 @@
-// Stand-in for macOS's AppKit (host): the application, its delegate, view controllers and the workspace.
+// Stand-in for macOS's AppKit (host): the application, its delegate and appearance, view controllers, the running
+// applications (Linux has no application bundles: every process of this machine counts as a running application whose
+// bundle identifier is its program name).
 // NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and
 // returns once Terminate is called. The workspace reports each process of this machine that ends.
 // Only the members that the project's files call.
@@ -24,6 +26,23 @@ namespace AppKit
 
 		public NSApplicationDelegate Delegate { get; set; }
 
+		public NSAppearance Appearance { get; set; }
+
+		public bool Terminated { get; private set; }
+
+		/// <summary>The application's windows are hidden (Hide), until it is activated again.</summary>
+		public bool Hidden { get; private set; }
+
+		public void Hide(NSObject sender)
+		{
+			Hidden = true;
+		}
+
+		public void ActivateIgnoringOtherApps(bool flag)
+		{
+			Hidden = false;
+		}
+
 		public static void Init()
 		{
 		}
@@ -36,13 +55,52 @@ namespace AppKit
 			SharedApplication.terminated.Wait();
 		}
 
-		public void Terminate(NSObject sender) => terminated.Set();
+		public void Terminate(NSObject sender)
+		{
+			Terminated = true;
+			terminated.Set();
+		}
 	}
 
 	public class NSViewController : NSObject
 	{
 		protected NSViewController(NativeHandle handle) : base(handle)
 		{
+		}
+	}
+
+	public class NSAppearance : NSObject
+	{
+		public const string NameAqua = "NSAppearanceNameAqua";
+		public const string NameDarkAqua = "NSAppearanceNameDarkAqua";
+
+		public string Name { get; private set; }
+
+		public static NSAppearance GetAppearance(string name) => new NSAppearance { Name = name };
+	}
+
+	[Flags]
+	public enum NSApplicationActivationOptions : ulong
+	{
+		ActivateAllWindows = 1,
+		ActivateIgnoringOtherWindows = 2,
+	}
+
+	public class NSRunningApplication : NSObject
+	{
+		public int ProcessIdentifier { get; private set; }
+
+		public bool Active { get; private set; }
+
+		public static NSRunningApplication[] GetRunningApplications(string bundleIdentifier)
+		{
+			return Process.GetProcessesByName(bundleIdentifier).Select(p => new NSRunningApplication { ProcessIdentifier = p.Id }).ToArray();
+		}
+
+		public bool Activate(NSApplicationActivationOptions options)
+		{
+			Active = true;
+			return true;
 		}
 	}
 }

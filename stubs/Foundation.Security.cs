@@ -27,11 +27,15 @@ namespace Foundation
 			LocalizedFailureReason = localizedFailureReason;
 		}
 
+		public NSError()
+		{
+		}
+
 		public nint Code { get; }
 
-		public string LocalizedDescription { get; }
+		public string LocalizedDescription { get; set; }
 
-		public string LocalizedFailureReason { get; }
+		public string LocalizedFailureReason { get; set; }
 	}
 
 	/// <summary>The server that asks for a client certificate, and the issuers' names (DER) that it accepts.</summary>

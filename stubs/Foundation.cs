@@ -70,6 +70,8 @@ namespace Foundation
 
 		public override string ToString() => value;
 
+		public override string Description => value;
+
 		public override bool Equals(object obj) => obj is NSString other && other.value == value;
 
 		public override int GetHashCode() => value?.GetHashCode() ?? 0;
@@ -82,6 +84,8 @@ namespace Foundation
 		public NSNumber(double value) => DoubleValue = value;
 
 		public double DoubleValue { get; }
+
+		public bool BoolValue => DoubleValue != 0;
 
 		public static implicit operator NSNumber(int value) => new NSNumber(value);
 
@@ -137,6 +141,27 @@ namespace Foundation
 		public NSObject this[string key] => ObjectForKey(new NSString(key));
 
 		public bool ContainsKey(NSObject key) => values.ContainsKey(key);
+
+
+		/// <summary>The string values of an XML property list's top dictionary; null when the file cannot be read.</summary>
+		public static NSDictionary FromFile(string path)
+		{
+			try
+			{
+				var dict = System.Xml.Linq.XDocument.Load(path).Root?.Element("dict");
+				if (dict == null)
+					return null;
+				var dictionary = new NSDictionary();
+				foreach (var key in dict.Elements("key"))
+					if (key.NextNode is System.Xml.Linq.XElement value && value.Name == "string")
+						dictionary.values[new NSString(key.Value)] = new NSString(value.Value);
+				return dictionary;
+			}
+			catch (Exception e) when (e is IOException || e is System.Xml.XmlException)
+			{
+				return null;
+			}
+		}
 
 		internal void SetObject(NSObject obj, NSObject key) => values[key] = obj;
 	}

@@ -68,6 +68,13 @@ namespace Foundation
 		}
 	}
 
+	public struct NSOperatingSystemVersion
+	{
+		public nint Major;
+		public nint Minor;
+		public nint PatchVersion;
+	}
+
 	public class NSProcessInfo : NSObject
 	{
 		public static NSProcessInfo ProcessInfo { get; } = new NSProcessInfo();
@@ -76,6 +83,17 @@ namespace Foundation
 		public string[] Arguments => global::System.Environment.GetCommandLineArgs();
 
 		public int ProcessIdentifier => global::System.Environment.ProcessId;
+
+		public NSOperatingSystemVersion OperatingSystemVersion
+		{
+			get
+			{
+				var version = global::System.Environment.OSVersion.Version;
+				return new NSOperatingSystemVersion { Major = version.Major, Minor = version.Minor, PatchVersion = Math.Max(0, version.Build) };
+			}
+		}
+
+		public string OperatingSystemVersionString => RuntimeInformation.OSDescription;
 
 		public NSDictionary Environment
 		{
@@ -89,11 +107,11 @@ namespace Foundation
 	}
 
 	/// <summary>The program's bundle: the folder that holds it.</summary>
-	public class NSBundle : NSObject
+	public partial class NSBundle : NSObject
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle();
 
-		public string BundlePath => Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
+		public string BundlePath { get; set; } = Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
 	}
 
 	public partial class NSMutableDictionary

@@ -362,5 +362,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         public ConnectionEvents Events { get; set; } = new ConnectionEvents();
 
         public IntelAMTConnection Intel { get; set; } = new IntelAMTConnection();
+
+        public ProxyTunnelConnection ProxyTunnel { get; set; } = new ProxyTunnelConnection();
+
+        public ScriptConnection Script { get; set; } = new ScriptConnection();
+
+        public string GetConnectionID() => GetConnectionID(false, false, false);
+
+        public WebBrowserApplication WebBrowserApplication { get; set; }
     }
 }

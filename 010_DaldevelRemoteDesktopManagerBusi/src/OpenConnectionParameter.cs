@@ -8,5 +8,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string Comment { get; set; }
 
         public string TicketNumber { get; set; }
+
+        public OpenConnectionParameter(OpenConnectionMode mode)
+        {
+            Mode = mode;
+        }
+
+        public OpenConnectionMode Mode { get; }
     }
 }

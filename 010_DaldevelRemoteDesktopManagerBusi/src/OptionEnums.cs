@@ -13,7 +13,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum AutoUpdateType
     {
-        Stable
+        Stable,
+        BetaChannel
     }
 
     public enum CertificateKeySize
@@ -245,7 +246,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         CopyWebUrl,
         Credential,
         HistoryDialog,
-        None
+        None,
+        Normal
     }
 
     public enum PasswordManagerProFilterMode
@@ -422,7 +424,12 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum WebBrowserApplication
     {
-        Internal
+        Internal,
+        Default,
+        Safari,
+        Firefox,
+        Chrome,
+        Opera
     }
 
     public enum WebBrowserExtensionMode
@@ -431,7 +438,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Webview2,
         Default,
         FillCredential,
-        WebView
+        WebView,
+        DoNotUseExtension
     }
 
     public enum ClipboardCopyMethod

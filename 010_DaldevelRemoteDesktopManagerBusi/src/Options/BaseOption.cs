@@ -301,6 +301,11 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
             return LucidRefreshTokenArray ?? Enumerable.Empty<string>();
         }
 
+        public bool IsDebugLevel()
+        {
+            return IsDebugLevel(RemoteDesktopManager.DebugLevel.Basic);
+        }
+
         public bool IsDebugLevel(DebugLevel level)
         {
             return DebugLevel >= (int)level;
@@ -313,5 +318,13 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             return "{5A493E03-76C5-4959-909D-C4931BA8354D}";
         }
+
+        /// <summary>
+        /// An update is to be installed at the next check, whatever the user's choice of channel.
+        /// </summary>
+        [XmlIgnore]
+        public bool ForceUpdate { get; set; }
+
+        public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
     }
 }

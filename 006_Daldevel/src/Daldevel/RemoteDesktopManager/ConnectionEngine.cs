@@ -19,13 +19,28 @@ namespace Daldevel.RemoteDesktopManager
             Descriptor = new ConnectionEngineDescriptor(this);
         }
 
-        public BaseConnectionDataSource DataSource { get; set; }
+        private BaseConnectionDataSource dataSource;
+
+        public BaseConnectionDataSource DataSource
+        {
+            get => dataSource;
+            set
+            {
+                dataSource = value;
+                if (value != null)
+                    value.Engine = this;
+            }
+        }
 
         public Dictionary<string, string> SharedSettings { get; } = new Dictionary<string, string>();
 
         public List<Connection> Connections { get; } = new List<Connection>();
 
-        public DataSourceSettings DataSourceSettings => Context.DataSourceSettings;
+        public DataSourceSettings DataSourceSettings
+        {
+            get => Context.DataSourceSettings;
+            set => Context.DataSourceSettings = value;
+        }
 
         public Connection FindConnection(string id)
         {
@@ -65,5 +80,49 @@ namespace Daldevel.RemoteDesktopManager
         public void AssertNotNull()
         {
         }
+
+        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity(this);
+
+        public bool IsReady { get; set; }
+
+        /// <summary>
+        /// The engine over the offline copy of the data source; none until a copy is made.
+        /// </summary>
+        public ConnectionEngine OfflineEngine { get; set; }
+
+        public Business.Entities.UserEntity User => Context.User;
+
+        /// <summary>
+        /// The data source's settings allow an offline copy.
+        /// </summary>
+        public bool AllowOffline()
+        {
+            return DataSourceSettings.OfflineMode != OfflineMode.Forbidden;
+        }
+
+        /// <summary>
+        /// An offline copy of the data source is there to go to.
+        /// </summary>
+        public bool OfflineModeAvailable()
+        {
+            return OfflineEngine != null;
+        }
+
+        private ConnectionEngine userEngine;
+
+        /// <summary>
+        /// The engine of the user's own vault in this data source.
+        /// </summary>
+        public ConnectionEngine UserEngine
+        {
+            get => userEngine ??= new Engine.ConnectionEngine();
+            set => userEngine = value;
+        }
+
+        /// <summary>
+        /// An entry and the engine that holds it; the entries here are all in this engine, whether other engines are
+        /// searched or not.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
     }
 }

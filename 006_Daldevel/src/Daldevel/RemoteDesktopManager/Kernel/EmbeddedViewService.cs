@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     public static class EmbeddedViewService
     {
         public static IEmbeddedView GetEmbeddedView(Connection connection) => null;
+
+        /// <summary>
+        /// How many sessions are open in tabs; without a window none is.
+        /// </summary>
+        public static int ConnectionCount => 0;
     }
 }

@@ -72,5 +72,28 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        /// <summary>
+        /// Where the entry is: its folders and its name.
+        /// </summary>
+        public static string GetConnectionPath(ConnectionEngine engine, Business.Connection connection)
+        {
+            return string.IsNullOrEmpty(connection.Group) ? connection.Name : connection.Group + "\\" + connection.Name;
+        }
+
+        /// <summary>
+        /// Readies an entry to be opened: a copy of it when asked (the entry itself stays as saved), its passwords made
+        /// readable when asked.
+        /// </summary>
+        public static Connection Prepare(ConnectionEngine engine, Connection connection, bool clone, bool prompt, bool silent, bool resolveCredentials, bool resolvePasswords, bool isEdit, OpenConnectionParameter openConnectionParameter, Connection parentConnection)
+        {
+            Connection prepared = clone ? connection.Clone(false) : connection;
+            if (resolvePasswords)
+            {
+                Kernel.ActionService.ResolvePasswords(engine, prepared, openConnectionParameter);
+            }
+
+            return prepared;
+        }
     }
 }

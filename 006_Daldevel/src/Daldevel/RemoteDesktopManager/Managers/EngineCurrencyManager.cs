@@ -25,8 +25,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// The engine of the view in use (the current one).
+        /// The current engine, under the name that some callers use.
         /// </summary>
         public static ConnectionEngine E17132 => CurrentEngine;
+
+        /// <summary>
+        /// The engine of the user's private vault.
+        /// </summary>
+        public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 
@@ -14,6 +15,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return Engine?.Connections.FirstOrDefault(c => string.Equals(c.Name, parameter.SearchString, System.StringComparison.OrdinalIgnoreCase)
                 && (parameter.ConnectionTypes == null || parameter.ConnectionTypes.Contains(c.ConnectionType)));
+        }
+
+        public static IEnumerable<Connection> GetConnections(ConnectionEngine engine)
+        {
+            return engine.UserEngine.Connections;
         }
     }
 }

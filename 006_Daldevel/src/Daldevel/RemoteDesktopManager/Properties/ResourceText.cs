@@ -150,6 +150,44 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToFindAWindowContainingTheTitleX => "Unable to find a window containing the title {0}.";
 
         public static string IntelAMTSendingCommand => "Sending the command {0}...";
+
+        public static string ApplicationRequiredDotNetFrameworkX => "The application requires .NET Framework {0}.";
+
+        public static string CannotAuthenticateUsingKerberos => ResourceText.FromKey(nameof(CannotAuthenticateUsingKerberos));
+
+        public static string ConnectionFailedDueToMismatchOfUsersDuringTheAuthenticationProcess => "The connection failed: the authentication asked for {0} but returned {1}.";
+
+        public static string FIPSMustBeEnabled => ResourceText.FromKey(nameof(FIPSMustBeEnabled));
+
+        public static string IISMustBeInstalledToAccessThisFeature => ResourceText.FromKey(nameof(IISMustBeInstalledToAccessThisFeature));
+
+        public static string NoInternetDetected => ResourceText.FromKey(nameof(NoInternetDetected));
+
+        public static string PleaseInstallPowerShell => ResourceText.FromKey(nameof(PleaseInstallPowerShell));
+
+        public static string PleaseInstallVMwareVSpherePowerCLI => ResourceText.FromKey(nameof(PleaseInstallVMwareVSpherePowerCLI));
+
+        public static string UnableToAccessDatabaseCheckVPN => ResourceText.FromKey(nameof(UnableToAccessDatabaseCheckVPN));
+
+        public static string UnableToCompleteOperationPendingRestart => ResourceText.FromKey(nameof(UnableToCompleteOperationPendingRestart));
+
+        public static string AnUpdateWasFoundBuYourFreeUpgradePeriodIsExpiredDo => "An update was found, but your free upgrade period is expired. Do you want to install it anyway?";
+
+        public static string CouldNotFindTheControls => ResourceText.FromKey(nameof(CouldNotFindTheControls));
+
+        public static string CouldNotLoadTheHTMLDocument => ResourceText.FromKey(nameof(CouldNotLoadTheHTMLDocument));
+
+        public static string EmptyWebBrowserURL => ResourceText.FromKey(nameof(EmptyWebBrowserURL));
+
+        public static string UnableToAddBasicAuthenticationToUrlTheUrlIsInvalid => "Unable to add basic authentication to the URL: the URL is invalid.";
+
+        public static string UnableToExecuteTheWebBrowserX => "Unable to execute the web browser {0}";
+
+        public static string UnableToFindThePrivateVaultCredentialXDoYouWantToSelectAnotherCredential => "Unable to find the private vault credential {0}. Do you want to select another credential?";
+
+        public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it's installed.";
+
+        public static string UnableToOpenTheUrl => "Unable to open the URL ";
     }
 
     public static class UIResources
@@ -182,6 +220,16 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblYes => ResourceText.FromKey(nameof(lblYes));
 
         public static string lblAutoTyping => ResourceText.FromKey(nameof(lblAutoTyping));
+
+        public static string lblHelp => ResourceText.FromKey(nameof(lblHelp));
+
+        public static string lblMB => "MB";
+
+        public static string lblMemoryUsageValue => "Memory usage: {0} {1}";
+
+        public static string lblRunningSinceValue => "Running since: {0}";
+
+        public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
     }
 
     public static class StaticResources

@@ -1,0 +1,30 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public interface IUpdateService
+    {
+    }
+
+    public interface IErrorService
+    {
+    }
+
+    public interface ITrackingService
+    {
+    }
+
+    public interface ITrayNotifierService
+    {
+    }
+
+    public interface ISystemService
+    {
+    }
+
+    public interface IShortcutService
+    {
+    }
+
+    public interface IDataSourceService
+    {
+    }
+}
