@@ -82,5 +82,10 @@ namespace Daldevel.Utils
 
             return new System.Net.NetworkCredential(string.Empty, value).Password;
         }
+
+        public static string Format(this string format, params object[] args)
+        {
+            return string.Format(format, args);
+        }
     }
 }

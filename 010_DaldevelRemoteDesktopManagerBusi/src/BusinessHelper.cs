@@ -20,5 +20,32 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return defaultPath;
         }
+
+        /// <summary>
+        /// Runs a command line (its variables expanded) through the shell, after waiting the given seconds, in the home folder
+        /// when asked; it waits for the end when asked (timeout in seconds, 0 for none) and shows an error when it fails and
+        /// the result is checked. Running as administrator and pausing at the end are Windows' ways, not taken here.
+        /// </summary>
+        public static void RunCommandLine(RemoteDesktopManager.ConnectionEngine engine, string commandLine, bool useDefaultWorkingDirectory, bool waitForExit = false, int timeout = 0, bool runAsAdmin = false, bool validateResult = false, bool pause = false, int waitBeforeStart = 0)
+        {
+            if (waitBeforeStart > 0)
+                System.Threading.Thread.Sleep(waitBeforeStart * 1000);
+
+            var startInfo = new System.Diagnostics.ProcessStartInfo("/bin/sh") { UseShellExecute = false };
+            startInfo.ArgumentList.Add("-c");
+            startInfo.ArgumentList.Add(RemoteDesktopManager.Managers.VariableManager.ExpandVariables(engine, commandLine));
+            if (useDefaultWorkingDirectory)
+                startInfo.WorkingDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
+
+            using var process = System.Diagnostics.Process.Start(startInfo);
+
+            if (!waitForExit)
+                return;
+
+            if (!process.WaitForExit(timeout > 0 ? timeout * 1000 : -1))
+                process.Kill(true);
+            else if (validateResult && process.ExitCode != 0)
+                RemoteDesktopManager.Kernel.UIService.ShowErrorMessage($"{commandLine}: exit code {process.ExitCode}");
+        }
     }
 }

@@ -370,5 +370,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string GetConnectionID() => GetConnectionID(false, false, false);
 
         public WebBrowserApplication WebBrowserApplication { get; set; }
+
+        public RiskyEvents RiskyEvents { get; set; }
+
+        /// <summary>
+        /// Whether $PASSWORD$ may be typed into this entry's session.
+        /// </summary>
+        public bool AllowPasswordVariable { get; set; }
+
+        public string GetNameFormatted(RemoteDesktopManager.ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
     }
 }

@@ -130,6 +130,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         WebPage,
         DaldevelSshTerminal,
         DaldevelTelnetTerminal,
-        DaldevelSerialTerminal
+        DaldevelSerialTerminal,
+        ChromeEmbedded
     }
 }

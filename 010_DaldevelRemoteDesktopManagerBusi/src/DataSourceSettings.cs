@@ -40,5 +40,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The message that the administrator leaves for the users of the data source.
         /// </summary>
         public string SystemMessage { get; set; }
+
+        public RiskyEvents RiskyEvents { get; set; }
     }
 }

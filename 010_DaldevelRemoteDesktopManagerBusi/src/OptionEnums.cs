@@ -145,7 +145,10 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum EventMessagePromptMode
     {
-        Table
+        Table,
+        UsingOptionSetting,
+        Popup,
+        Input
     }
 
     public enum FreeRDPCodecLevel

@@ -162,5 +162,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public string DatabaseID { get; set; }
+
+        /// <summary>
+        /// Whether an entry's sensitive values must be fetched before it is used; the data sources here load them with it.
+        /// </summary>
+        public bool MustResolveSensitiveProperties => false;
     }
 }

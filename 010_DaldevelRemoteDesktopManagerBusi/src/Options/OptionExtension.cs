@@ -25,5 +25,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public List<string> OpenedPrivateVaultNodeListByDataSource { get; set; } = new List<string>();
 
         public HostValue SelectHostByOptionMac { get; set; }
+
+        public EventHash[] EventHash { get; set; } = new EventHash[0];
     }
 }

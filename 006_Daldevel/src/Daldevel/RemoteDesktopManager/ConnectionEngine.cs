@@ -124,5 +124,16 @@ namespace Daldevel.RemoteDesktopManager
         /// searched or not.
         /// </summary>
         public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
+
+        public Connection FindConnection(Guid id) => FindConnection(id.ToString());
+
+        /// <summary>
+        /// The entry at the root of the data source, whose settings its entries may inherit; the data sources here have none.
+        /// </summary>
+        public Connection RootConnection => null;
+
+        public bool HasRootConnection => RootConnection != null;
+
+        public ConnectionEngineRole Role { get; } = new ConnectionEngineRole();
     }
 }

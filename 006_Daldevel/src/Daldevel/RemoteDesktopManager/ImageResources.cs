@@ -18,5 +18,9 @@ namespace Daldevel.RemoteDesktopManager
         public static Image BatchActionConvertWebToWebBrowserLarge => new NSImage(new CGSize(32, 32));
 
         public static Image BatchActionConvertWebToWebBrowserSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image RibbonExecuteMacroLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image GetSectionImage(string name) => new NSImage(new CGSize(32, 32));
     }
 }

@@ -10,3 +10,15 @@ namespace Daldevel.RemoteDesktopManager.DataSources
 namespace Daldevel.RemoteDesktopManager.Entries
 {
 }
+
+namespace Core
+{
+}
+
+namespace Daldevel.Images
+{
+}
+
+namespace Daldevel.RemoteDesktopManager.Data.Database
+{
+}

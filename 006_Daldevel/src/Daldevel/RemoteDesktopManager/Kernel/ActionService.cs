@@ -63,5 +63,36 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             LogManager.LogDebug($"Open {connection.Name} ({connection.ID}) {parameter.Mode}");
         }
+
+        /// <summary>
+        /// Checks in what the entry checked out once its session closes; the entries of the data sources here are not
+        /// checked out, so there is nothing to give back.
+        /// </summary>
+        public static void CheckInAutomatically(ConnectionEngine engine, Connection connection, ConnectionWatcher connectionWatcher)
+        {
+        }
+
+        /// <summary>
+        /// Runs a macro entry against an entry: its keystrokes are typed into the entry's session.
+        /// </summary>
+        public static void ExecuteMacroScriptTool(ConnectionEngine engine, Connection connection, Connection macroScriptConnection)
+        {
+            SendKeyManager.Send(engine, macroScriptConnection.Events.AfterConnectionTypingMacro, macroScriptConnection.Events.AfterConnectionTypingMacroDelayValue,
+                macroScriptConnection.Events.AfterConnectionTypingMacroCommandDelayValue, connection, connection.AllowPasswordVariable);
+        }
+
+        /// <summary>
+        /// Types the keystrokes of a macro entry.
+        /// </summary>
+        public static void ExecuteTypingMacro(ConnectionEngine engine, Connection macro)
+        {
+            if (macro != null)
+                SendKeyManager.Send(engine, macro.Events.AfterConnectionTypingMacro, macro.Events.AfterConnectionTypingMacroDelayValue, macro.Events.AfterConnectionTypingMacroCommandDelayValue, macro);
+        }
+
+        public static void ResolveSensitivesAndPasswords(ConnectionEngine engine, Connection connection)
+        {
+            ResolvePasswords(engine, connection);
+        }
     }
 }

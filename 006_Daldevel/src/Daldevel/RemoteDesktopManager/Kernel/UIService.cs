@@ -232,5 +232,38 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             return null;
         }
+
+        public static void ShowMessage(string message)
+        {
+            ShowMessage("Message", message);
+        }
+
+        /// <summary>
+        /// Asks yes, no or cancel; without a window the default button (the first, yes) answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowYesNoCancelMessage(Daldevel.Drawing.Image image, string message, string yesText, string noText, string cancelText)
+        {
+            ShowMessage("Question", message);
+            return System.Windows.Forms.DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// Shows the message before the session opens and asks its pass code; without a window nobody types it, so the
+        /// session opens only when no pass code is asked.
+        /// </summary>
+        public static bool PromptBeforeConnectionMessage(ConnectionEngine engine, Business.ConnectionEvents events)
+        {
+            ShowMessage("Message", events.BeforeConnectionPromptMessage);
+            return string.IsNullOrEmpty(events.BeforeConnectionPassCode);
+        }
+
+        /// <summary>
+        /// Shows the message before the session opens with a field for an answer; without a window nobody answers.
+        /// </summary>
+        public static (bool Canceled, string Variable) PromptBeforeConnectionMessageWithVariable(ConnectionEngine engine, Business.ConnectionEvents events, Business.EventMessagePromptMode mode)
+        {
+            ShowMessage("Message", events.BeforeConnectionPromptMessage);
+            return (true, null);
+        }
     }
 }

@@ -9,5 +9,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Every update, betas included, is offered.
         /// </summary>
         public bool ForceUpdatingAllUpdateAndBeta { get; set; }
+
+        public bool ForceDisableAllSessionEvents { get; set; }
+
+        /// <summary>
+        /// How the sessions' events run whatever the options say: 0 as set, 2 prompt, 3 by risk level, 4 never, 5 as the root entry says.
+        /// </summary>
+        public int SessionEventsExecution { get; set; }
+
+        public int AllowSyncAllVaultsBackground { get; set; }
     }
 }

@@ -11,5 +11,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
         }
+
+        public static void Copy(ConnectionEngine engine, string text)
+        {
+            NSPasteboard.GeneralPasteboard.SetStringForType(text, NSPasteboard.NSPasteboardTypeString);
+        }
     }
 }

@@ -151,6 +151,18 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string IntelAMTSendingCommand => "Sending the command {0}...";
 
+        public static string EntryContainsCommandLineScriptEventDoYouWantToContinue => "This entry runs a command line or a script event. Do you want to continue?";
+
+        public static string UnableToExecuteMacroXYouDoNotHaveTheRequiredRights => "Unable to execute the macro {0}: you do not have the required rights.";
+
+        public static string WakeOnLANFailedPleaseVerifyYourSettings => "Wake-on-LAN failed, please verify your settings.";
+
+        public static string TryingToReachHostOnPortX => "Trying to reach the host on port {0}...";
+
+        public static string TheHostIsUnreachableOnPortX => "The host is unreachable on port {0}.";
+
+        public static string ExecutingMacroForX => "Executing the macro for {0}";
+
         public static string ApplicationRequiredDotNetFrameworkX => "The application requires .NET Framework {0}.";
 
         public static string CannotAuthenticateUsingKerberos => ResourceText.FromKey(nameof(CannotAuthenticateUsingKerberos));
@@ -197,6 +209,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
 
         public static string lblOpenSystemPreferences => ResourceText.FromKey(nameof(lblOpenSystemPreferences));
+
+        public static string lblContinueAndRemember => ResourceText.FromKey(nameof(lblContinueAndRemember));
+
+        public static string lblContinue => ResourceText.FromKey(nameof(lblContinue));
 
         public static string lblAdding => ResourceText.FromKey(nameof(lblAdding));
 

@@ -11,4 +11,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ISendKeyService
     {
     }
+
+    public interface IEventService
+    {
+    }
 }

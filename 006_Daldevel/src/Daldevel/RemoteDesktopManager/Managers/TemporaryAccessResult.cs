@@ -1,0 +1,8 @@
+namespace Daldevel.RemoteDesktopManager.Managers
+{
+    public enum TemporaryAccessResult
+    {
+        Success,
+        Denied
+    }
+}
