@@ -326,5 +326,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public bool ForceUpdate { get; set; }
 
         public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
+
+        public RiskyEvents SessionRiskyEvents { get; set; }
     }
 }

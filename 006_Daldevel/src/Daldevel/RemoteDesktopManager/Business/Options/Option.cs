@@ -3525,6 +3525,5 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [XmlIgnore]
         public string EncryptedTwoFactorYubiKeyPlain { get; set; }
 
-        public RiskyEvents SessionRiskyEvents { get; set; }
     }
 }
