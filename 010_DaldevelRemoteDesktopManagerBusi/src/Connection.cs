@@ -405,5 +405,26 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The entry's name with the path of its folder.
         /// </summary>
         public string GetNameFull(ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
+
+        /// <summary>
+        /// How to check that the entry's host is online: its host and port, by the options' method, one packet.
+        /// </summary>
+        public IsOnlineParameter ToIsOnlineParameter(RemoteDesktopManager.ConnectionEngine engine)
+        {
+            return new IsOnlineParameter { Host = this.Host, Port = this.HostPort, Method = RemoteDesktopManager.Managers.OptionManager.Options.PingConnectionMethod, PacketCount = 1 };
+        }
+
+        public PuttyConnection Putty { get; set; } = new PuttyConnection();
+
+        public IntelAMTConnection Intel { get; set; } = new IntelAMTConnection();
+
+        public RiskyEvents RiskyEvents { get; set; }
+
+        /// <summary>
+        /// Whether $PASSWORD$ may be typed into this entry's session.
+        /// </summary>
+        public bool AllowPasswordVariable { get; set; }
+
+        public string GetNameFormatted(RemoteDesktopManager.ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
     }
 }

@@ -48,5 +48,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The entry's keywords, separated by spaces (a keyword with spaces between double quotes).
         /// </summary>
         public string Keywords { get; set; }
+
+    
+
+        /// <summary>
+        /// The host's network card address, the one Wake-on-LAN wakes.
+        /// </summary>
+        public string MAC { get; set; }
     }
 }

@@ -130,6 +130,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         Unknown,
         WebPage,
         CredentialEntry,
-        RegionalOptions
+        RegionalOptions,
+        DaldevelSshTerminal,
+        DaldevelTelnetTerminal,
+        DaldevelSerialTerminal,
+        ChromeEmbedded
     }
 }

@@ -47,5 +47,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// Users who do not administer the data source may run its synchronizers.
         /// </summary>
         public bool EnableSynchronizationByNonAdministrators { get; set; }
+
+        public RiskyEvents RiskyEvents { get; set; }
     }
 }

@@ -151,7 +151,10 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum EventMessagePromptMode
     {
-        Table
+        Table,
+        UsingOptionSetting,
+        Popup,
+        Input
     }
 
     public enum FreeRDPCodecLevel
@@ -191,7 +194,8 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum IntelAMTWebSecurityType
     {
-        Web
+        Web,
+        Tls
     }
 
     public enum JumpDisplayClue

@@ -80,6 +80,25 @@ namespace Daldevel.RemoteDesktopManager
         }
 
         /// <summary>
+        /// Whether a text is an XML document (an object saved as XML).
+        /// </summary>
+        public static bool IsXml(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text) || !text.TrimStart().StartsWith("<"))
+                return false;
+
+            try
+            {
+                System.Xml.Linq.XDocument.Parse(text);
+                return true;
+            }
+            catch (System.Xml.XmlException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Reads an object of type T from its XML file; a damaged file gives nothing unless asked to throw.
         /// </summary>
         public static T LoadObjectFromFile<T>(string fileName, bool throwOnError)

@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum TemporaryAccessResult
     {
         SUCCESS,
+        Success = SUCCESS,
         NO_MATCH,
         CANCEL
     }

@@ -11,5 +11,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return (TerminalConnection)MemberwiseClone();
         }
+
+        public string Host { get; set; }
+
+        public int HostPort { get; set; }
     }
 }

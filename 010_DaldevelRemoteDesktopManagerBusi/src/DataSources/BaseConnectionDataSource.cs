@@ -231,5 +231,10 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public virtual void SaveConnections(ConnectionEngine engine, Connection[] connections)
         {
         }
+
+        /// <summary>
+        /// Whether an entry's sensitive values must be fetched before it is used; the data sources here load them with it.
+        /// </summary>
+        public bool MustResolveSensitiveProperties => false;
     }
 }

@@ -338,5 +338,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         /// Sorts folders as text of the tree's culture; otherwise numbers in names sort by their value.
         /// </summary>
         public bool UseDefaultSort { get; set; }
+
+        public RiskyEvents SessionRiskyEvents { get; set; }
     }
 }

@@ -229,5 +229,14 @@ namespace Daldevel.RemoteDesktopManager
             if (DataSource?.Engine == this && !DataSource.IsInBatch)
                 DataSource.SaveConnections(this, Connections.ToArray());
         }
+
+        public Connection FindConnection(Guid id) => FindConnection(id.ToString());
+
+        /// <summary>
+        /// The entry at the root of the data source, whose settings its entries may inherit; the data sources here have none.
+        /// </summary>
+        public Connection RootConnection => null;
+
+        public bool HasRootConnection => RootConnection != null;
     }
 }

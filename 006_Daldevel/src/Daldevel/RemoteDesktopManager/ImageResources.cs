@@ -31,5 +31,8 @@ namespace Daldevel.RemoteDesktopManager
 
         public static Image SessionVMwareVmrcConsoleLarge => new NSImage(new CGSize(32, 32));
 
+        public static Image RibbonExecuteMacroLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image GetSectionImage(string name) => new NSImage(new CGSize(32, 32));
     }
 }

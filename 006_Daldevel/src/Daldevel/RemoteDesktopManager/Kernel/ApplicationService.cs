@@ -10,5 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// app here starts as Remote Desktop Manager (its descriptor is RemoteDesktopManagerDescriptor).
         /// </summary>
         public static bool IsRemoteDesktopManager => true;
+
+        public static string ApplicationName => new RemoteDesktopManagerDescriptor().ApplicationName;
     }
 }

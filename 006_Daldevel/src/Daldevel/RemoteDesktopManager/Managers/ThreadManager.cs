@@ -35,6 +35,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
+        /// Runs the work on a thread of the pool, without waiting for it.
+        /// </summary>
+        public static void ExecuteInBackground(WaitCallback work)
+        {
+            ThreadPool.QueueUserWorkItem(work);
+        }
+
+        /// <summary>
         /// Runs the action on the main thread: at once when already there (or no platform tool is registered), else through
         /// the tool, waiting for it unless asked not to. Its error goes to the error handling, else to the log, as asked.
         /// </summary>

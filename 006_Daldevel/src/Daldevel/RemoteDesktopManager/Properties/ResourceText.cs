@@ -139,6 +139,30 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade => ResourceText.FromKey(nameof(YourDaldevelPasswordHubVersionIsOutdatedPleaseUseMigratorToUpgrade));
 
+        public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
+
+        public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences > Security & Privacy > Privacy > Accessibility.";
+
+        public static string UnableToExecuteTheMacroCrLfCrLf => "Unable to execute the macro.\r\n\r\n";
+
+        public static string TheLengthOfTheTextYoureAboutToTypeMightCausePerformanceIssuesDoYouWantToContinue => "The length of the text you're about to type might cause performance issues. Do you want to continue?";
+
+        public static string UnableToFindAWindowContainingTheTitleX => "Unable to find a window containing the title {0}.";
+
+        public static string IntelAMTSendingCommand => "Sending the command {0}...";
+
+        public static string EntryContainsCommandLineScriptEventDoYouWantToContinue => "This entry runs a command line or a script event. Do you want to continue?";
+
+        public static string UnableToExecuteMacroXYouDoNotHaveTheRequiredRights => "Unable to execute the macro {0}: you do not have the required rights.";
+
+        public static string WakeOnLANFailedPleaseVerifyYourSettings => "Wake-on-LAN failed, please verify your settings.";
+
+        public static string TryingToReachHostOnPortX => "Trying to reach the host on port {0}...";
+
+        public static string TheHostIsUnreachableOnPortX => "The host is unreachable on port {0}.";
+
+        public static string ExecutingMacroForX => "Executing the macro for {0}";
+
         public static string ApplicationRequiredDotNetFrameworkX => "The application requires .NET Framework {0}.";
 
         public static string CannotAuthenticateUsingKerberos => ResourceText.FromKey(nameof(CannotAuthenticateUsingKerberos));
@@ -224,6 +248,12 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
 
+        public static string lblOpenSystemPreferences => ResourceText.FromKey(nameof(lblOpenSystemPreferences));
+
+        public static string lblContinueAndRemember => ResourceText.FromKey(nameof(lblContinueAndRemember));
+
+        public static string lblContinue => ResourceText.FromKey(nameof(lblContinue));
+
         public static string lblAdding => ResourceText.FromKey(nameof(lblAdding));
 
         public static string lblExpiring => ResourceText.FromKey(nameof(lblExpiring));
@@ -267,5 +297,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class StaticResources
     {
         public static string Bitwarden => "Bitwarden";
+
+        public static string RDM => "Remote Desktop Manager";
     }
 }
