@@ -8,6 +8,8 @@ namespace AppKit
 {
 	public class NSWindow : NSResponder
 	{
+		/// <summary>Windows that are closed are released as AppKit tracks them (kept as set).</summary>
+		public static bool TrackReleasedWhenClosed { get; set; }
 	}
 
 	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>

@@ -7,3 +7,15 @@ namespace CoreFoundation
 	{
 	}
 }
+
+namespace CoreFoundation
+{
+	/// <summary>A dispatch queue; the main queue runs what it is given off the caller's thread, as the main thread would
+	/// later.</summary>
+	public class DispatchQueue
+	{
+		public static DispatchQueue MainQueue { get; } = new DispatchQueue();
+
+		public void DispatchAsync(Action action) => Task.Run(action);
+	}
+}

@@ -62,5 +62,36 @@ namespace Daldevel.Utils
             foreach (var directory in Directory.GetDirectories(sourceDirectory))
                 CopyDirectoryContent(directory, Path.Combine(destinationDirectory, Path.GetFileName(directory)), overwrite);
         }
+
+        /// <summary>
+        /// Deletes a folder's files and, when recursive, its sub-folders, leaving out the extensions, files and sub-folders
+        /// named; the folder itself stays when asked to or when something in it stays.
+        /// </summary>
+        public static void DeleteDirectory(string directory, bool recursive, bool ignoreErrors, bool keepDirectory, bool deleteReadOnly, string[] excludedExtensions, string[] excludedFiles, string[] excludedDirectories)
+        {
+            if (!Directory.Exists(directory))
+                return;
+            try
+            {
+                foreach (var file in Directory.GetFiles(directory))
+                {
+                    if (excludedFiles.Contains(file) || excludedExtensions.Contains(Path.GetExtension(file)))
+                        continue;
+                    if (deleteReadOnly)
+                        File.SetAttributes(file, FileAttributes.Normal);
+                    File.Delete(file);
+                }
+                if (recursive)
+                {
+                    foreach (var subDirectory in Directory.GetDirectories(directory).Where(d => !excludedDirectories.Contains(d)))
+                        DeleteDirectory(subDirectory, true, ignoreErrors, false, deleteReadOnly, excludedExtensions, excludedFiles, excludedDirectories);
+                }
+                if (!keepDirectory && !Directory.EnumerateFileSystemEntries(directory).Any())
+                    Directory.Delete(directory);
+            }
+            catch (Exception e) when (ignoreErrors && (e is IOException || e is UnauthorizedAccessException))
+            {
+            }
+        }
     }
 }

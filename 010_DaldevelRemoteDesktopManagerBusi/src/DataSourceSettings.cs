@@ -40,5 +40,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The message that the administrator leaves for the users of the data source.
         /// </summary>
         public string SystemMessage { get; set; }
+
+        /// <summary>
+        /// The data source is disconnected (or goes offline) when the application closes.
+        /// </summary>
+        public DefaultBoolean AutoLockOnClose { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace Daldevel.RemoteDesktopManager
         None,
         Basic,
         Low,
-        Normal
+        Normal,
+        Debug
     }
 }

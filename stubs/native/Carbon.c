@@ -87,3 +87,17 @@ int32_t StubPressHotKey(uint32_t keyCode, uint32_t modifiers)
 			return installedHandler((intptr_t)&installedHandler, (intptr_t)&hotKeys[i], installedUserData);
 	return EventNotHandledErr;
 }
+
+/* Stand-in for macOS's ApplicationServices accessibility check (host), in the same library: the process is trusted to
+ * control the computer once the user grants it (StubSetProcessTrusted plays the grant); not until then. */
+static int processTrusted;
+
+int AXIsProcessTrusted(void)
+{
+	return processTrusted;
+}
+
+void StubSetProcessTrusted(int trusted)
+{
+	processTrusted = trusted;
+}

@@ -162,5 +162,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// </summary>
         [XmlIgnore]
         public string DatabaseID { get; set; }
+
+        /// <summary>
+        /// Logs the user off the data source (when the application ends); its entries stay away until it is logged on again.
+        /// </summary>
+        public void Logoff(bool silent)
+        {
+            IsLogged = false;
+        }
     }
 }

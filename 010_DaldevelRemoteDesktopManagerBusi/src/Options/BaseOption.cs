@@ -324,5 +324,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         /// </summary>
         [XmlIgnore]
         public bool ForceUpdate { get; set; }
+
+        /// <summary>
+        /// The first-start guide is shown at each start (while the application is not locked).
+        /// </summary>
+        public bool PromptOnboardingOnStartUp { get; set; }
     }
 }

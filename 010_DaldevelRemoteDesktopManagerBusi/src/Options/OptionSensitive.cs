@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 
@@ -51,6 +53,32 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         {
             if (reset || DataSources == null)
                 DataSources = Array.Empty<BaseConnectionDataSource>();
+        }
+
+        /// <summary>
+        /// The servers' certificates that the user always trusts, by thumbprint.
+        /// </summary>
+        public List<string> ApplicationKnownCertificates { get; set; } = new List<string>();
+
+        /// <summary>
+        /// The servers' certificates that the user always trusts, by host (in lower case): the thumbprint trusted for it.
+        /// </summary>
+        [XmlIgnore]
+        public Dictionary<string, string> ApplicationKnownCertificatesWithHostname { get; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The trusted certificates by host as the file holds them, "host thumbprint".
+        /// </summary>
+        [XmlArray("ApplicationKnownCertificatesWithHostname")]
+        public string[] ApplicationKnownCertificatesWithHostnameArray
+        {
+            get => ApplicationKnownCertificatesWithHostname.Select(p => p.Key + " " + p.Value).ToArray();
+            set
+            {
+                ApplicationKnownCertificatesWithHostname.Clear();
+                foreach (string[] pair in value.Select(v => v.Split(' ')))
+                    ApplicationKnownCertificatesWithHostname[pair[0]] = pair[1];
+            }
         }
     }
 }

@@ -14,5 +14,10 @@ namespace Daldevel.RemoteDesktopManager
         public static Image ApplicationLarge => new NSImage(new CGSize(32, 32));
 
         public static Image SessionPowerShellLarge => new NSImage(new CGSize(32, 32));
+
+        /// <summary>
+        /// The large image of the given name.
+        /// </summary>
+        public static Image GetLargeImage(string name, string variant) => ApplicationLarge;
     }
 }

@@ -189,5 +189,46 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void RestoreApplication(object form)
         {
         }
+
+        /// <summary>
+        /// Makes the main window; without a window the application is ready at once.
+        /// </summary>
+        public static void Initialize()
+        {
+            MainFormReady = true;
+        }
+
+        /// <summary>
+        /// Shows the first-start guide; without a window there is none to show.
+        /// </summary>
+        public static void StartOnBoarding()
+        {
+        }
+
+        /// <summary>
+        /// Asks for a password; without a window none is given.
+        /// </summary>
+        public static string ShowLoginPassword(string title, Daldevel.Drawing.Image image, string userName, string message, bool topMost)
+        {
+            ShowMessage("Password", title);
+            return null;
+        }
+
+        /// <summary>
+        /// Offers to refresh the vaults of the data source; without a window the offer is not taken.
+        /// </summary>
+        public static void DoPromptRefreshAllVaults(ConnectionEngine engine)
+        {
+        }
+
+        /// <summary>
+        /// Asks whether to trust a server's certificate (OK: this time, Yes: always, No: refuse, Abort: refuse and close the
+        /// application); without a window the default button, No, answers.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowCertificatePrompt(ConnectionEngine engine, System.Security.Cryptography.X509Certificates.X509Certificate2 certificate, System.Net.Security.SslPolicyErrors? errors)
+        {
+            ShowMessage("Certificate", certificate.Subject + " (" + certificate.Thumbprint + "): " + errors);
+            return System.Windows.Forms.DialogResult.No;
+        }
     }
 }

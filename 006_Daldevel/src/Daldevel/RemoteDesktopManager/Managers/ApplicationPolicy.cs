@@ -9,5 +9,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Every update, betas included, is offered.
         /// </summary>
         public bool ForceUpdatingAllUpdateAndBeta { get; set; }
+
+        /// <summary>
+        /// Whether the servers' certificates are checked for revocation: forced, denied, or left to the user's option.
+        /// </summary>
+        public PolicyValue CheckForServerCertificateRevocation { get; set; }
     }
 }

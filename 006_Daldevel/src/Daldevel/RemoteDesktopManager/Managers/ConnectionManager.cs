@@ -65,5 +65,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return string.IsNullOrEmpty(connection.Group) ? connection.Name : connection.Group + "\\" + connection.Name;
         }
+
+        /// <summary>
+        /// The settings of the data source in use.
+        /// </summary>
+        public static DataSourceSettings DataSourceSettings => EngineCurrencyManager.DataSourceEngine?.DataSourceSettings;
     }
 }

@@ -28,5 +28,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The current engine, under the name that some callers use.
         /// </summary>
         public static ConnectionEngine E17132 => CurrentEngine;
+
+        /// <summary>
+        /// The engine of the window in front; the app has one window, so it is the current engine.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine => CurrentEngine;
     }
 }

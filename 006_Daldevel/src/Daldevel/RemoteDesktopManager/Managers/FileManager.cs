@@ -47,6 +47,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string CurrentOptionSensitiveFileName => Path.ChangeExtension(CurrentOptionFileName, ".sensitive");
 
+        /// <summary>
+        /// The servers' certificates that the user trusted, by host, beside the options.
+        /// </summary>
+        public static string CurrentSSLCertificateKnownHostFileName => Path.Combine(CurrentOptionDirectory, "SSLCertificateKnownHosts.txt");
+
         public static string DataSourceDefaultDirectory => Path.Combine(ApplicationSupportDirectory, "DataSources");
 
         public static string DbLogFileName => Path.Combine(LogDirectory, "Database.log");

@@ -122,5 +122,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return GetEnumText(enumValue);
         }
+
+        /// <summary>
+        /// Takes the language of the options.
+        /// </summary>
+        public static void Initialize()
+        {
+            CurrentLanguage = OptionManager.Options.CurrentLanguage;
+        }
     }
 }

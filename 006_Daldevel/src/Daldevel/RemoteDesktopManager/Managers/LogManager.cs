@@ -105,5 +105,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return ex.StackTrace ?? Environment.StackTrace;
         }
+
+        /// <summary>
+        /// Starts the logs of a run: the debug log names the application and its version.
+        /// </summary>
+        public static void Initialize()
+        {
+            LogDebug($"{ApplicationManager.ApplicationName} {ApplicationManager.Version} starting");
+        }
     }
 }

@@ -160,6 +160,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToCompleteOperationPendingRestart => ResourceText.FromKey(nameof(UnableToCompleteOperationPendingRestart));
 
         public static string AnUpdateWasFoundBuYourFreeUpgradePeriodIsExpiredDo => "An update was found, but your free upgrade period is expired. Do you want to install it anyway?";
+
+        public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
+
+        public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences > Security & Privacy > Privacy > Accessibility.";
     }
 
     public static class UIResources
@@ -196,6 +200,10 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblMB => "MB";
 
         public static string lblMemoryUsageValue => "Memory usage: {0} {1}";
+
+        public static string lblOpenSystemPreferences => ResourceText.FromKey(nameof(lblOpenSystemPreferences));
+
+        public static string lblZipPassword => ResourceText.FromKey(nameof(lblZipPassword));
 
         public static string lblRunningSinceValue => "Running since: {0}";
     }

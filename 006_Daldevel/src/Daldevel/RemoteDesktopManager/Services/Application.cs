@@ -1,6 +1,5 @@
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Utils;
-using Daldevel.RemoteDesktopManager.Forms;
 using Daldevel.RemoteDesktopManager.Kernel;
 using AppKit;
 using System;
@@ -13,7 +12,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Windows.Forms;
 using Daldevel.Utils;
-using Daldevel.Command.Mac.Utils;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {

@@ -63,7 +63,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public long? StartupElapsedMilliseconds => ApplicationManager.StartupElapsedMilliseconds;
 
-        public bool SupportAppleScript => !LockService.IsLocked && !OptionService.DisableAppleScript;
+        public bool SupportAppleScript => !LockService.IsLocked && !Kernel.OptionService.DisableAppleScript;
 
         public string Version => ApplicationManager.Version;
 

@@ -27,4 +27,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IDataSourceService
     {
     }
+
+    public interface IApplicationService
+    {
+    }
 }

@@ -1,0 +1,31 @@
+// Stand-in for macOS's ApplicationServices framework (host): the accessibility check that the app calls by P/Invoke at
+// its macOS path. The function is in the stand-in's small C library (native/Carbon.c, libCarbon.so); this module points
+// the macOS path at it when no other resolver takes it. Plain: a process is not trusted until the user grants it
+// (ProcessTrusted plays the grant).
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
+
+namespace Stubs
+{
+	public static class ApplicationServices
+	{
+		public const string FrameworkPath = "/System/Library/Frameworks/ApplicationServices.framework/ApplicationServices";
+
+		/// <summary>The user grants (or takes back) the process's access to the accessibility features.</summary>
+		public static bool ProcessTrusted
+		{
+			set => StubSetProcessTrusted(value ? 1 : 0);
+		}
+
+		[DllImport(Carbon.FrameworkPath)]
+		static extern void StubSetProcessTrusted(int trusted);
+
+		[ModuleInitializer]
+		internal static void RedirectFramework()
+		{
+			AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
+				name == FrameworkPath ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libCarbon.so")) : IntPtr.Zero;
+		}
+	}
+}
