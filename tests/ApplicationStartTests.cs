@@ -1,0 +1,100 @@
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using AppKit;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Kernel;
+using Daldevel.RemoteDesktopManager.Managers;
+using Application = Daldevel.RemoteDesktopManager.Services.Application;
+
+namespace Daldevel.Tests
+{
+    [Collection("App state")]
+    public class ApplicationStartTests : DataFolderTests
+    {
+        [Theory]
+        [InlineData("Dark", NSAppearance.NameDarkAqua)]
+        [InlineData("Light", NSAppearance.NameAqua)]
+        [InlineData("System", null)]
+        public void TheStartPhasesTakeTheAppearanceOfTheOptions(string theme, string appearance)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(FileManager.CurrentOptionFileName));
+            File.WriteAllText(FileManager.CurrentOptionFileName, $"<Option AllowMultiInstance=\"true\"><CommonUITheme>{theme}</CommonUITheme></Option>");
+
+            Assert.Null(ApplicationManager.InitializePhaseOne(Array.Empty<string>()));
+            ApplicationManager.InitializePhaseTwo(Array.Empty<string>());
+
+            Assert.Equal(appearance, NSApplication.SharedApplication.Appearance?.Name);
+            Assert.True(UIService.MainFormReady);
+            Assert.Contains("starting", File.ReadAllText(FileManager.LogDebugFileName));
+        }
+
+        [Fact]
+        public void AnUntrustedCertificateIsAskedAboutOnceAndATrustedOneIsKeptForItsHost()
+        {
+            using var key = RSA.Create(2048);
+            var request = new CertificateRequest("CN=server.test", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            using var certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+            using var chain = new X509Chain();
+            object Sender(string host) => new HttpRequestMessage(HttpMethod.Get, $"https://{host}/");
+            const SslPolicyErrors untrusted = SslPolicyErrors.RemoteCertificateChainErrors;
+
+            Assert.True(ApplicationManager.ValidateCertificate(Sender("127.0.0.1"), certificate, chain, SslPolicyErrors.None));
+            Assert.False(ApplicationManager.ValidateCertificate(Sender("127.0.0.1"), certificate, chain, untrusted));
+            Assert.True(UIService.WillPromptForCertificate);
+
+            ApplicationManager.OnApplicationHeartbeat(null, EventArgs.Empty);     // the prompt's default button refuses it
+            Assert.False(UIService.WillPromptForCertificate);
+            Assert.False(ApplicationManager.ValidateCertificate(Sender("127.0.0.1"), certificate, chain, untrusted));
+            Assert.False(UIService.WillPromptForCertificate);                   // refused again without asking
+
+            OptionManager.OptionSensitive.ApplicationKnownCertificatesWithHostname["localhost"] = certificate.Thumbprint;
+            Assert.True(ApplicationManager.ValidateCertificate(Sender("LOCALHOST"), certificate, chain, untrusted));
+            Assert.False(ApplicationManager.ValidateCertificate(Sender("127.0.0.2"), certificate, chain, untrusted, prompt: false));
+            Assert.Contains("CERTIFICATE  DIAGNOSTIC FOR server.test", File.ReadAllText(FileManager.LogDebugFileName));
+        }
+
+        [Fact]
+        public void TheAccessibilityCheckAsksForAccessUntilItIsGranted()
+        {
+            Assert.False(ApplicationManager.CheckAssistiveAccessEnabled());
+            Stubs.ApplicationServices.ProcessTrusted = true;
+            try
+            {
+                Assert.True(ApplicationManager.CheckAssistiveAccessEnabled());
+            }
+            finally
+            {
+                Stubs.ApplicationServices.ProcessTrusted = false;
+            }
+        }
+
+        [Fact]
+        public void ExitingLogsTheDataSourceOffAndShutsTheApplicationDown()
+        {
+            var dataSource = new XmlConnectionDataSource { Name = "Local", IsLogged = true };
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = dataSource };
+            engine.DataSourceSettings.AutoLockOnClose = DefaultBoolean.True;
+            EngineCurrencyManager.CurrentEngine = engine;
+            var requests = 0;
+            Application.ShutdownRequestHandler handler = () => ++requests > 0;
+            Application.ShutdownRequested += handler;
+            try
+            {
+                Application.Initialise();
+                Application.Run();
+
+                Assert.True(ApplicationManager.ForceExit(engine));
+
+                Assert.False(dataSource.IsLogged);
+                Assert.Equal(1, requests);
+            }
+            finally
+            {
+                Application.ShutdownRequested -= handler;
+                EngineCurrencyManager.CurrentEngine = null;
+            }
+        }
+    }
+}
