@@ -16,6 +16,11 @@ namespace Foundation
 		public static NSArray FromIntPtrs(NativeHandle[] handles) => new NSArray(handles.Select(handle => Runtime.GetNSObject(handle.Handle)).ToArray());
 
 		public T[] ToManagedArray<T>() where T : NSObject => items.Cast<T>().ToArray();
+
+		public nuint Count => (nuint)items.Length;
+
+		/// <summary>The handle of the object at the index.</summary>
+		public IntPtr ValueAt(nuint index) => items[index].Handle.Handle;
 	}
 
 	public class NSError : NSObject

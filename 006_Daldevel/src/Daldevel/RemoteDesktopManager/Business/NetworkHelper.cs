@@ -103,9 +103,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         private static void GoOffline(NetworkReachabilityFlags flags)
         {
-            if (Managers.OfflineManager.IsSupported(Managers.ConnectionManager.DataSource.Engine) && !Managers.ConnectionManager.DataSource.Engine.IsOffline)
+            if (RemoteDesktopManager.Managers.OfflineManager.IsSupported(RemoteDesktopManager.Managers.ConnectionManager.DataSource.Engine) && !RemoteDesktopManager.Managers.ConnectionManager.DataSource.Engine.IsOffline)
             {
-                Managers.OfflineManager.GoOffline(Managers.ConnectionManager.DataSource.Engine, true);
+                RemoteDesktopManager.Managers.OfflineManager.GoOffline(RemoteDesktopManager.Managers.ConnectionManager.DataSource.Engine, true);
             }
         }
 

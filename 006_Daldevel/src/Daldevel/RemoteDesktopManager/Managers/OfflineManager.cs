@@ -28,5 +28,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LoadSecurity(ConnectionEngine engine)
         {
         }
+
+        /// <summary>
+        /// The engine's data source may go offline: its settings allow an offline copy.
+        /// </summary>
+        public static bool IsSupported(ConnectionEngine engine)
+        {
+            return engine.AllowOffline();
+        }
     }
 }
