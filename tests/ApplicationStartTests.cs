@@ -1,4 +1,6 @@
+using System.Net;
 using System.Net.Security;
+using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using AppKit;
@@ -6,6 +8,7 @@ using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.Utils;
 using Application = Daldevel.RemoteDesktopManager.Services.Application;
 
 namespace Daldevel.Tests
@@ -28,6 +31,49 @@ namespace Daldevel.Tests
             Assert.Equal(appearance, NSApplication.SharedApplication.Appearance?.Name);
             Assert.True(UIService.MainFormReady);
             Assert.Contains("starting", File.ReadAllText(FileManager.LogDebugFileName));
+        }
+
+        [Fact]
+        public async Task TheApplicationsConnectionsReachAServerOnceItsCertificateIsTrusted()
+        {
+            using var key = RSA.Create(2048);
+            using var created = new CertificateRequest("CN=127.0.0.1", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+            using var certificate = X509CertificateLoader.LoadPkcs12(created.Export(X509ContentType.Pfx), null);
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var server = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    using var client = await listener.AcceptTcpClientAsync();
+                    using var tls = new SslStream(client.GetStream());
+                    try
+                    {
+                        await tls.AuthenticateAsServerAsync(certificate);
+                        await tls.ReadAsync(new byte[4096]);
+                        await tls.WriteAsync("HTTP/1.1 200 OK\r\nContent-Length: 5\r\nConnection: close\r\n\r\nhello"u8.ToArray());
+                    }
+                    catch (Exception e) when (e is IOException || e is System.Security.Authentication.AuthenticationException)
+                    {
+                    }
+                }
+            });
+            var url = $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            Application.Run();
+            try
+            {
+                await Assert.ThrowsAsync<HttpRequestException>(() => HttpUtils.CreateHttpClient().GetStringAsync(url));
+                Assert.True(UIService.WillPromptForCertificate);                // the user is asked at the next heartbeat
+
+                OptionManager.OptionSensitive.ApplicationKnownCertificatesWithHostname["127.0.0.1"] = certificate.Thumbprint;
+                Assert.Equal("hello", await HttpUtils.CreateHttpClient().GetStringAsync(url));
+            }
+            finally
+            {
+                ApplicationManager.OnApplicationHeartbeat(null, EventArgs.Empty);  // trusted by now: no longer asked
+                Application.Shutdown();
+                listener.Stop();
+            }
         }
 
         [Fact]

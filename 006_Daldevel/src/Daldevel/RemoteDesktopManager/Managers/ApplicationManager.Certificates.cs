@@ -97,7 +97,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 if (prompt)
                 {
-                    pendingCertificatePrompts[certificate2.Thumbprint] = Tuple.Create(certificate2, chain, hostname);
+                    // The connection disposes of its certificate and chain once checked: the prompt keeps a copy, and a new
+                    // chain for the diagnosis.
+                    pendingCertificatePrompts[certificate2.Thumbprint] = Tuple.Create(new X509Certificate2(certificate2), new X509Chain(), hostname);
                     UIService.WillPromptForCertificate = true;
                 }
             }
