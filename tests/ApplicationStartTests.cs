@@ -17,20 +17,32 @@ namespace Daldevel.Tests
     public class ApplicationStartTests : DataFolderTests
     {
         [Theory]
-        [InlineData("Dark", NSAppearance.NameDarkAqua)]
-        [InlineData("Light", NSAppearance.NameAqua)]
-        [InlineData("System", null)]
-        public void TheStartPhasesTakeTheAppearanceOfTheOptions(string theme, string appearance)
+        [InlineData("Dark", NSAppearance.NameDarkAqua, true)]
+        [InlineData("Light", NSAppearance.NameAqua, false)]
+        [InlineData("System", null, false)]
+        public void TheStartPhasesTakeTheAppearanceOfTheOptionsAndLockAnApplicationWithAPassword(string theme, string appearance, bool password)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(FileManager.CurrentOptionFileName));
             File.WriteAllText(FileManager.CurrentOptionFileName, $"<Option AllowMultiInstance=\"true\"><CommonUITheme>{theme}</CommonUITheme></Option>");
 
             Assert.Null(ApplicationManager.InitializePhaseOne(Array.Empty<string>()));
-            ApplicationManager.InitializePhaseTwo(Array.Empty<string>());
+            LockManager.ClearApplicationLogon();
+            if (password)
+                LockManager.SaveApplicationLogon("s3cret");
+            try
+            {
+                ApplicationManager.InitializePhaseTwo(Array.Empty<string>());
 
-            Assert.Equal(appearance, NSApplication.SharedApplication.Appearance?.Name);
-            Assert.True(UIService.MainFormReady);
-            Assert.Contains("starting", File.ReadAllText(FileManager.LogDebugFileName));
+                Assert.Equal(appearance, NSApplication.SharedApplication.Appearance?.Name);
+                Assert.Equal(password, LockManager.IsLocked);
+                Assert.True(UIService.MainFormReady);
+                Assert.Contains("starting", File.ReadAllText(FileManager.LogDebugFileName));
+            }
+            finally
+            {
+                LockManager.ClearApplicationLogon();
+                LockManager.IsLocked = false;
+            }
         }
 
         [Fact]
