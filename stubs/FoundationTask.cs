@@ -107,14 +107,11 @@ namespace Foundation
 	}
 
 	/// <summary>The program's bundle: the folder that holds it.</summary>
-	public class NSBundle : NSObject
+	public partial class NSBundle : NSObject
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle();
 
 		public string BundlePath { get; set; } = Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
-
-		/// <summary>The program's name.</summary>
-		public string BundleIdentifier { get; set; } = Process.GetCurrentProcess().ProcessName;
 	}
 
 	public partial class NSMutableDictionary

@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionType
     {
         Credential,
+        Daldevel_RDM_Credential = Credential,
         Note,
         PasswordEchoNet,
         Web,
@@ -76,6 +77,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         ProxmoxConsole,
         VirtualBox,
         WebBrowser,
+        Device_WebURL = WebBrowser,
         Azure,
         AWSConsole,
         EntraIDConsole,
@@ -125,6 +127,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         PasswordList,
         RemoteDesktopManager,
         Unknown,
-        WebPage
+        WebPage,
+        CredentialEntry
     }
 }

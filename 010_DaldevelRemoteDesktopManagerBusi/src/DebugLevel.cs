@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager
         Basic,
         Low,
         Normal,
+        Verbosed,
         Debug
     }
 }

@@ -245,7 +245,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         CopyWebUrl,
         Credential,
         HistoryDialog,
-        None
+        None,
+        Normal
     }
 
     public enum PasswordManagerProFilterMode
@@ -420,7 +421,12 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum WebBrowserApplication
     {
-        Internal
+        Internal,
+        Default,
+        Safari,
+        Firefox,
+        Chrome,
+        Opera
     }
 
     public enum WebBrowserExtensionMode
@@ -429,7 +435,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Webview2,
         Default,
         FillCredential,
-        WebView
+        WebView,
+        DoNotUseExtension
     }
 
     public enum ClipboardCopyMethod

@@ -164,6 +164,18 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public string DatabaseID { get; set; }
 
         /// <summary>
+        /// The data source is a Daldevel Server, which moves entries between folders itself.
+        /// </summary>
+        public bool IsDvls => this is RDMSConnectionDataSource;
+
+        /// <summary>
+        /// Reads the passwords of an entry that are kept apart from it; the kinds of data source in the build keep them in the entry.
+        /// </summary>
+        public virtual void ResolvePasswords(RemoteDesktopManager.ConnectionEngine engine, Connection connection)
+        {
+        }
+
+        /// <summary>
         /// Logs the user off the data source (when the application ends); its entries stay away until it is logged on again.
         /// </summary>
         public void Logoff(bool silent)

@@ -325,6 +325,15 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [XmlIgnore]
         public bool ForceUpdate { get; set; }
 
+        public WebPrivateSessionMode WebPrivateSessionMode { get; set; }
+
+    
+
+        /// <summary>
+        /// Sorts folders as text of the tree's culture; otherwise numbers in names sort by their value.
+        /// </summary>
+        public bool UseDefaultSort { get; set; }
+
         /// <summary>
         /// The first-start guide is shown at each start (while the application is not locked).
         /// </summary>

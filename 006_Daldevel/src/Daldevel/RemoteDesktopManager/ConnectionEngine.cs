@@ -10,7 +10,7 @@ namespace Daldevel.RemoteDesktopManager
     /// Works on the entries of one data source, with the settings that the data source shares. The app's engine is
     /// Engine.ConnectionEngine.
     /// </summary>
-    public abstract class ConnectionEngine : IConnectionEngine
+    public abstract partial class ConnectionEngine : IConnectionEngine
     {
         private readonly ContextSubDataSource context = new ContextSubDataSource();
 
@@ -81,7 +81,7 @@ namespace Daldevel.RemoteDesktopManager
         {
         }
 
-        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity();
+        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity(this);
 
         public bool IsReady { get; set; }
 
@@ -118,5 +118,11 @@ namespace Daldevel.RemoteDesktopManager
             get => userEngine ??= new Engine.ConnectionEngine();
             set => userEngine = value;
         }
+
+        /// <summary>
+        /// An entry and the engine that holds it; the entries here are all in this engine, whether other engines are
+        /// searched or not.
+        /// </summary>
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool searchOtherEngines) => FindConnectionEx(id);
     }
 }

@@ -15,6 +15,10 @@ namespace Daldevel.RemoteDesktopManager
 
         public static Image SessionPowerShellLarge => new NSImage(new CGSize(32, 32));
 
+        public static Image BatchActionConvertWebToWebBrowserLarge => new NSImage(new CGSize(32, 32));
+
+        public static Image BatchActionConvertWebToWebBrowserSmall => new NSImage(new CGSize(16, 16));
+
         /// <summary>
         /// The large image of the given name.
         /// </summary>

@@ -54,5 +54,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             LogManager.LogDebug($"Open {connection.Name} ({connection.ID}) {parameter.Mode}");
         }
+
+        /// <summary>
+        /// Makes a sub-entry an entry of its own (in the folder it is shown in) and saves it.
+        /// </summary>
+        public static Connection[] UnParentConnection(ConnectionEngine engine, Connection connection)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            connection.ParentID = null;
+            engine.SaveConnection(connection, true);
+            return new[] { connection };
+        }
     }
 }

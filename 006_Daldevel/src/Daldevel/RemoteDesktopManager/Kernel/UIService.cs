@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
@@ -54,6 +55,33 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             action();
         }
 
+        /// <summary>
+        /// The main window; none in this build.
+        /// </summary>
+        public static Forms.IFrmMain FrmMain { get; set; }
+
+        /// <summary>
+        /// The answer that the prompts give: without a window, the dialog's default button (Yes, OK) unless one is set.
+        /// </summary>
+        public static DialogResult? PromptAnswer { get; set; }
+
+        public static DialogResult ShowYesNoWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.Yes);
+        }
+
+        public static DialogResult ShowOKCancelWarningMessage(string message)
+        {
+            return Prompt(message, DialogResult.OK);
+        }
+
+        private static DialogResult Prompt(string message, DialogResult defaultButton)
+        {
+            ShowMessage("Warning", message);
+            return PromptAnswer ?? defaultButton;
+        }
+
+        /// <summary>
         /// Hides the app's windows behind the lock; without a window the lock is only reported.
         /// </summary>
         public static void LockUI()
@@ -130,12 +158,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static bool DisablePromptGoOffline { get; set; }
 
-        /// <summary>
-        /// The main window; there is none without a window.
-        /// </summary>
-        public static object FrmMain => null;
-
-        public static void ShowErrorMessage(string message, bool topMost)
+        public static void ShowErrorMessage(string message, bool topMost = false, bool showFix = false)
         {
             ShowErrorMessage(message);
         }
@@ -188,6 +211,31 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static void RestoreApplication(object form)
         {
+        }
+
+        /// <summary>
+        /// Asks a yes-or-no question; without a window the question is written out and answered no.
+        /// </summary>
+        public static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(string message)
+        {
+            ShowMessage("Question", message);
+            return System.Windows.Forms.DialogResult.No;
+        }
+
+        /// <summary>
+        /// Shows entries to pick one; without a window none is picked.
+        /// </summary>
+        public static T ShowSelectEntry<T>(ConnectionEngine engine, Business.Connection[] connections, bool allowMultiple) where T : class
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Asks for the values of the auto-fill fields marked to prompt; without a window the prompt is cancelled (null).
+        /// </summary>
+        public static Business.WebCustomAutoFillHtmlItem[] ShowWebCustomAutoFillPrompt(ConnectionEngine engine, Business.WebCustomAutoFillHtmlItem[] items)
+        {
+            return null;
         }
 
         /// <summary>

@@ -16,5 +16,28 @@ namespace Daldevel.RemoteDesktopManager.Managers
         };
 
         public static bool IsSessionType(ConnectionType connectionType) => System.Array.IndexOf(notSessions, connectionType) < 0;
+
+        public static bool IsSessionType(Connection connection)
+        {
+            return connection != null && !IsGroupType(connection) && !IsCredentialType(connection) && IsSessionType(connection.ConnectionType);
+        }
+
+        /// <summary>
+        /// A folder: one that an entry stands for, or (unless left out) a virtual one that only entries' paths name.
+        /// </summary>
+        public static bool IsGroupType(Connection connection, bool includeVirtual = true)
+        {
+            return connection != null && (connection.ConnectionType == ConnectionType.Group || (includeVirtual && connection.ConnectionType == ConnectionType.VirtualGroup));
+        }
+
+        public static bool IsCredentialType(Connection connection)
+        {
+            return connection != null && (connection.ConnectionType == ConnectionType.Credential || connection.ConnectionType == ConnectionType.CredentialEntry);
+        }
+
+        public static bool IsDataEntryType(Connection connection)
+        {
+            return connection?.ConnectionType == ConnectionType.DataEntry;
+        }
     }
 }

@@ -9,6 +9,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static ConnectionEngine DataSourceEngine => CurrentEngine;
 
+        private static ConnectionEngine currentUIEngine;
+
+        /// <summary>
+        /// The engine whose entries the window shows: the private or global vault's while one of them is shown, else the current one.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine
+        {
+            get => currentUIEngine ?? CurrentEngine;
+            set => currentUIEngine = value;
+        }
+
         public static void AssertNotNull(ref ConnectionEngine engine)
         {
             engine ??= CurrentEngine;
@@ -30,8 +41,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static ConnectionEngine E17132 => CurrentEngine;
 
         /// <summary>
-        /// The engine of the window in front; the app has one window, so it is the current engine.
+        /// The engine of the user's private vault.
         /// </summary>
-        public static ConnectionEngine CurrentUIEngine => CurrentEngine;
+        public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
     }
 }

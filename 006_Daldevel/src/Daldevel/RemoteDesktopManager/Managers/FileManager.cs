@@ -47,6 +47,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string CurrentOptionSensitiveFileName => Path.ChangeExtension(CurrentOptionFileName, ".sensitive");
 
+        public static string CurrentOptionLayoutFileName => Path.ChangeExtension(CurrentOptionFileName, ".layout");
+
         /// <summary>
         /// The servers' certificates that the user trusted, by host, beside the options.
         /// </summary>

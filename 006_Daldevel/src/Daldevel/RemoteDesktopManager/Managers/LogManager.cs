@@ -23,6 +23,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             Write(FileManager.LogDebugFileName, ex.ToString());
         }
 
+        public static void LogError(Exception ex)
+        {
+            LogSilentError(ex);
+        }
+
         public static void LogSilentError(Exception ex)
         {
             LogSilentError(ex.ToString());
@@ -36,11 +41,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void LogSilentError(Exception ex, bool includeStackTrace)
         {
             LogSilentError(includeStackTrace ? ex.ToString() : ex.Message);
-        }
-
-        public static void LogError(Exception ex)
-        {
-            LogError(ex.ToString());
         }
 
         public static void LogError(string message)
@@ -104,6 +104,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static string ExtendedStackTrace(Exception ex)
         {
             return ex.StackTrace ?? Environment.StackTrace;
+        }
+
+        public static void LogInfo(string message)
+        {
+            Write(FileManager.LogFileName, message);
+        }
+
+        /// <summary>
+        /// Writes the trace to the debug log; the app keeps no history of traces besides it.
+        /// </summary>
+        public static void LogDebug(string message, DebugLevel level, bool logInHistory)
+        {
+            LogDebug(message, level);
         }
 
         /// <summary>

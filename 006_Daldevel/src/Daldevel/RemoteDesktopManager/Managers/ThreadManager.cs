@@ -68,5 +68,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             System.Threading.Tasks.Task.Delay(delay).ContinueWith(_ => Invoke(action, false));
         }
+
+        /// <summary>
+        /// Runs the function on the main thread, waits for it and returns its result.
+        /// </summary>
+        public static T InvokeAndReturn<T>(Func<T> function)
+        {
+            T result = default;
+            Invoke(() => result = function());
+            return result;
+        }
     }
 }

@@ -161,6 +161,28 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string AnUpdateWasFoundBuYourFreeUpgradePeriodIsExpiredDo => "An update was found, but your free upgrade period is expired. Do you want to install it anyway?";
 
+        public static string CouldNotFindTheControls => ResourceText.FromKey(nameof(CouldNotFindTheControls));
+
+        public static string CouldNotLoadTheHTMLDocument => ResourceText.FromKey(nameof(CouldNotLoadTheHTMLDocument));
+
+        public static string EmptyWebBrowserURL => ResourceText.FromKey(nameof(EmptyWebBrowserURL));
+
+        public static string UnableToAddBasicAuthenticationToUrlTheUrlIsInvalid => "Unable to add basic authentication to the URL: the URL is invalid.";
+
+        public static string UnableToExecuteTheWebBrowserX => "Unable to execute the web browser {0}";
+
+        public static string UnableToFindThePrivateVaultCredentialXDoYouWantToSelectAnotherCredential => "Unable to find the private vault credential {0}. Do you want to select another credential?";
+
+        public static string UnableToFindTheXApplicationMakeSureItSInstalled => "Unable to find the {0} application, make sure it's installed.";
+
+        public static string UnableToOpenTheUrl => "Unable to open the URL ";
+
+        public static string AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue => ResourceText.FromKey(nameof(AFolderOfTheSameNameAlreadyExistsAreYouSureYouWantToContinue));
+
+        public static string AreYouSureYouWantToDeleteX => "Are you sure you want to delete {0}?";
+
+        public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
+
         public static string XWouldLikeToControlThisComputerUsingAccessibilityFeatures => "{0} would like to control this computer using accessibility features.";
 
         public static string GrantAccessToXInSystemPreferencesSecurityAndPrivacyPrivacyAccessibility => "Grant access to {0} in System Preferences > Security & Privacy > Privacy > Accessibility.";
@@ -201,11 +223,13 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string lblMemoryUsageValue => "Memory usage: {0} {1}";
 
+        public static string lblRunningSinceValue => "Running since: {0}";
+
+        public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
+
         public static string lblOpenSystemPreferences => ResourceText.FromKey(nameof(lblOpenSystemPreferences));
 
         public static string lblZipPassword => ResourceText.FromKey(nameof(lblZipPassword));
-
-        public static string lblRunningSinceValue => "Running since: {0}";
     }
 
     public static class StaticResources
