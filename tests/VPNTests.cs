@@ -144,7 +144,7 @@ namespace Daldevel.Tests
         public void AnOpenVPNEntryIsWrittenAsATunnelblickConfigurationAndConnected()
         {
             AddOnTests.Install(folder, "Tunnelblick", "Tunnelblick");
-            ApplicationServices.Accessibility.ProcessTrusted = true;
+            Stubs.ApplicationServices.ProcessTrusted = true;
             var addOn = AtHome(() => new OpenVPNAddOn());
             var configuration = new OpenVPNConfiguration { Name = "Office", Protocol = "udp", PersistKey = true, AuthUserName = "alice", CAFileName = "ca.crt", CAFileData = [1, 2] };
             configuration.HostConfigurations.Add(new OpenVPNConnection("127.0.0.1", 1194));

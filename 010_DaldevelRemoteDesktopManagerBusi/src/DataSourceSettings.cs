@@ -49,5 +49,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool EnableSynchronizationByNonAdministrators { get; set; }
 
         public RiskyEvents RiskyEvents { get; set; }
+
+        /// <summary>
+        /// The data source is disconnected (or goes offline) when the application closes.
+        /// </summary>
+        public DefaultBoolean AutoLockOnClose { get; set; }
     }
 }

@@ -7,6 +7,7 @@ namespace Daldevel.RemoteDesktopManager
         Low,
         Normal,
         Verbosed,
-        Verbose
+        Verbose,
+        Debug
     }
 }

@@ -236,5 +236,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// Whether an entry's sensitive values must be fetched before it is used; the data sources here load them with it.
         /// </summary>
         public bool MustResolveSensitiveProperties => false;
+
+        /// <summary>
+        /// Logs the user off the data source (when the application ends); its entries stay away until it is logged on again.
+        /// </summary>
+        public void Logoff(bool silent)
+        {
+            IsLogged = false;
+        }
     }
 }

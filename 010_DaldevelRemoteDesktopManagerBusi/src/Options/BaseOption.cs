@@ -340,5 +340,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public bool UseDefaultSort { get; set; }
 
         public RiskyEvents SessionRiskyEvents { get; set; }
+
+        /// <summary>
+        /// The first-start guide is shown at each start (while the application is not locked).
+        /// </summary>
+        public bool PromptOnboardingOnStartUp { get; set; }
     }
 }

@@ -34,5 +34,10 @@ namespace Daldevel.RemoteDesktopManager
         public static Image RibbonExecuteMacroLarge => new NSImage(new CGSize(32, 32));
 
         public static Image GetSectionImage(string name) => new NSImage(new CGSize(32, 32));
+
+        /// <summary>
+        /// The large image of the given name.
+        /// </summary>
+        public static Image GetLargeImage(string name, string variant) => ApplicationLarge;
     }
 }

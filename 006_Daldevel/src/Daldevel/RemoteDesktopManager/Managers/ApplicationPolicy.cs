@@ -18,5 +18,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public int SessionEventsExecution { get; set; }
 
         public int AllowSyncAllVaultsBackground { get; set; }
+
+        /// <summary>
+        /// Whether the servers' certificates are checked for revocation: forced, denied, or left to the user's option.
+        /// </summary>
+        public PolicyValue CheckForServerCertificateRevocation { get; set; }
     }
 }

@@ -49,6 +49,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string CurrentOptionLayoutFileName => Path.ChangeExtension(CurrentOptionFileName, ".layout");
 
+        /// <summary>
+        /// The servers' certificates that the user trusted, by host, beside the options.
+        /// </summary>
+        public static string CurrentSSLCertificateKnownHostFileName => Path.Combine(CurrentOptionDirectory, "SSLCertificateKnownHosts.txt");
+
         public static string DataSourceDefaultDirectory => Path.Combine(ApplicationSupportDirectory, "DataSources");
 
         public static string DbLogFileName => Path.Combine(LogDirectory, "Database.log");

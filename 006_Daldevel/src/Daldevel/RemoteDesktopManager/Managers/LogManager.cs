@@ -150,5 +150,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Write(FileManager.ConnectionLogFileName, string.Join("\t", info.Connection.ID, info.Connection.Name, "Closed", info.Message, info.SessionID));
         }
+        /// <summary>
+        /// Starts the logs of a run: the debug log names the application and its version.
+        /// </summary>
+        public static void Initialize()
+        {
+            LogDebug($"{ApplicationManager.ApplicationName} {ApplicationManager.Version} starting");
+        }
     }
 }

@@ -33,5 +33,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine.IsOffline = false;
         }
+
+        /// <summary>
+        /// The engine's data source may go offline: its settings allow an offline copy.
+        /// </summary>
+        public static bool IsSupported(ConnectionEngine engine)
+        {
+            return engine.AllowOffline();
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using Daldevel.RemoteDesktopManager.Business;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -17,5 +18,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var variables = $"$RDMName={Quote(connection.Name)};$RDMHost={Quote(connection.Host)};$RDMUserName={Quote(connection.HostUserName)};$connection=$RDMName;";
             BusinessHelper.RunCommandLine(engine, "pwsh -c \"" + variables.Replace("$", "\\$") + script + "\"", true, waitForExit: true, validateResult: true);
         }
+
+        /// <summary>
+        /// The process is PowerShell: the module runs beside the application, so the single-instance rule does not apply.
+        /// </summary>
+        public static bool IsPowerShell => Process.GetCurrentProcess().ProcessName == "pwsh";
     }
 }

@@ -292,6 +292,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblSynchronizerExecuted => ResourceText.FromKey(nameof(lblSynchronizerExecuted));
 
         public static string lblAutomatic => ResourceText.FromKey(nameof(lblAutomatic));
+
+        public static string lblZipPassword => ResourceText.FromKey(nameof(lblZipPassword));
     }
 
     public static class StaticResources
