@@ -11,7 +11,7 @@ namespace AppKit
 	}
 
 	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>
-	public class NSWorkspace : NSObject
+	public partial class NSWorkspace : NSObject
 	{
 		public const string WillSleepNotification = "NSWorkspaceWillSleepNotification";
 		public const string DidWakeNotification = "NSWorkspaceDidWakeNotification";

@@ -40,7 +40,7 @@ namespace AppKit
 		SourceOver = 2,
 	}
 
-	public class NSImage : NSObject
+	public partial class NSImage : NSObject
 	{
 		internal Image<Rgba32> Pixels;
 
@@ -113,11 +113,11 @@ namespace AppKit
 		};
 	}
 
-	public class NSImageRep : NSObject
+	public partial class NSImageRep : NSObject
 	{
 	}
 
-	public class NSBitmapImageRep : NSImageRep
+	public partial class NSBitmapImageRep : NSImageRep
 	{
 		readonly Image<Rgba32> pixels;
 

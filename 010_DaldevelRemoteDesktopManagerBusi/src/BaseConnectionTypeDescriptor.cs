@@ -1,4 +1,7 @@
 using System;
+using Daldevel.Drawing;
+using Daldevel.Images;
+using Daldevel.Resources;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -18,5 +21,22 @@ namespace Daldevel.RemoteDesktopManager.Business
         public abstract string TypeID { get; }
 
         public virtual string TypeName(Connection connection) => TypeID;
+
+        /// <summary>
+        /// The name of the kind's icon (the icons are named after the kinds).
+        /// </summary>
+        public virtual string SvgName => TypeID;
+
+        public virtual ImagePaletteType ImagePaletteType => ImagePaletteType.Default;
+
+        public Image DefaultLargeImage => GetLargeImage(SubType);
+
+        public Image DefaultSmallImage => GetSmallImage(SubType);
+
+        public virtual string GetSvgName(string connectionSubType) => SvgName;
+
+        public Image GetLargeImage(string connectionSubType) => ImageResources.GetSvgLargeImage(GetSvgName(connectionSubType), ImagePaletteType);
+
+        public Image GetSmallImage(string connectionSubType) => ImageResources.GetSvgSmallImage(GetSvgName(connectionSubType), ImagePaletteType);
     }
 }

@@ -348,5 +348,30 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool IsPamType() => ConnectionType == ConnectionType.PamProfile;
 
         public bool IsRootType() => ConnectionType == ConnectionType.DataSourceRoot;
+
+        /// <summary>
+        /// The entry's own image (PNG, JPEG... or SVG bytes), with its MD5; an entry of the system vault's images keeps
+        /// its image in CustomImage.
+        /// </summary>
+        public byte[] Image { get; set; }
+
+        public string ImageMD5 { get; set; }
+
+        /// <summary>
+        /// The name of an icon of the app (a color name in brackets for the kind's own icon in that color) or of a
+        /// custom image.
+        /// </summary>
+        public string ImageName { get; set; }
+
+        /// <summary>
+        /// The ID of the system vault's image that the entry shows.
+        /// </summary>
+        public string CustomImageID { get; set; }
+
+        public ConnectionCustomImage CustomImage { get; set; } = new ConnectionCustomImage();
+
+        public bool HasImage => Image != null && Image.Length > 0;
+
+        public bool HasLinkedImage => !string.IsNullOrEmpty(CustomImageID);
     }
 }

@@ -10,5 +10,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public PamConnectionType PamType { get; set; }
 
         public string PolicyID { get; set; }
+
+        public string ConnectionSubType { get; set; }
+
+        /// <summary>
+        /// The template of the "any identity" kind (empty for any, null for none).
+        /// </summary>
+        public string AnyIdentityTemplateID { get; set; }
     }
 }

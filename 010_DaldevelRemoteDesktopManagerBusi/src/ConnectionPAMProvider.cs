@@ -8,5 +8,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string AnyIdentityTemplateID { get; set; }
 
         public PamConnectionType PamType { get; set; }
+
+        public string ConnectionSubType { get; set; }
     }
 }

@@ -117,6 +117,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         ScriptDashboard,
         PamProvider,
         AddOn,
-        PamScriptConfiguration
+        PamScriptConfiguration,
+        Sync,
+        SessionTool,
+        Dashboard,
+        Template,
+        PAMProvider,
+        System_CustomImage
     }
 }

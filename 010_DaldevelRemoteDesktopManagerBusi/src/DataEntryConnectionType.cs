@@ -29,6 +29,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         FireArm,
         InsuranceNumber,
         Vehicle,
-        OTP
+        OTP,
+        General
     }
 }

@@ -1,3 +1,6 @@
+using Daldevel.Drawing;
+using Daldevel.Images;
+
 namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
@@ -14,5 +17,19 @@ namespace Daldevel.RemoteDesktopManager.Business
         string SubType { get; }
 
         string TypeID { get; }
+
+        string SvgName { get; }
+
+        ImagePaletteType ImagePaletteType { get; }
+
+        Image DefaultLargeImage { get; }
+
+        Image DefaultSmallImage { get; }
+
+        string GetSvgName(string connectionSubType);
+
+        Image GetLargeImage(string connectionSubType);
+
+        Image GetSmallImage(string connectionSubType);
     }
 }

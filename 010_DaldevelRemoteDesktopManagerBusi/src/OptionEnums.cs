@@ -86,7 +86,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         Unset,
         True,
-        False
+        False,
+        Default = Unset
     }
 
     public enum DefaultEntryAction

@@ -19,5 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return Enum.IsDefined(pamType) ? catalogue.GetOrAdd(typePrefix + pamType, _ => new PamTypeDescriptor(typePrefix, pamType)) : null;
         }
+
+        public PamConnectionType ConnectionType => PamType;
     }
 }

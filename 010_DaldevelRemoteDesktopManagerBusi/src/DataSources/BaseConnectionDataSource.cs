@@ -119,5 +119,33 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public PamSubDataSource Pam { get; } = new PamSubDataSource();
 
         public SecuritySubDataSource Security { get; } = new SecuritySubDataSource();
+
+        /// <summary>
+        /// The data source has a system vault (shared by all vaults) and may keep custom images there.
+        /// </summary>
+        public bool IsGlobalVaultSupported { get; set; }
+
+        public bool IsCustomImageSupported { get; set; }
+
+        /// <summary>
+        /// Entries may show custom images: set by the data source's settings, else AllowCustomImageDefaultValue.
+        /// </summary>
+        public DefaultBoolean AllowCustomImage { get; set; }
+
+        public bool AllowCustomImageDefaultValue => true;
+
+        public bool IsOffline { get; set; }
+
+        /// <summary>
+        /// Saves entries that changed; a data source of this base kind keeps none of its own.
+        /// </summary>
+        public virtual void SaveConnections(RemoteDesktopManager.ConnectionEngine engine, Connection[] connections)
+        {
+        }
+
+        /// <summary>
+        /// The data source holds a vault of privileged accounts.
+        /// </summary>
+        public bool IsPamVaultSupported { get; set; }
     }
 }

@@ -65,5 +65,59 @@ namespace Daldevel.RemoteDesktopManager
         public void AssertNotNull()
         {
         }
+
+        /// <summary>
+        /// The engine of the system vault.
+        /// </summary>
+        public ConnectionEngine GlobalEngine => EngineCurrencyManager.GlobalEngine;
+
+        /// <summary>
+        /// The engine of the user's own vault, where the data source has one.
+        /// </summary>
+        public ConnectionEngine UserEngine { get; set; }
+
+        /// <summary>
+        /// The rights of the signed-in user on the data source.
+        /// </summary>
+        public SecurityRole Role { get; } = new SecurityRole();
+
+        public (ConnectionEngine Engine, Connection Connection) FindConnectionEx(string id, bool includeSubConnections) => FindConnectionEx(id);
+
+        /// <summary>
+        /// The images of the system vault: its entries of the custom image kind.
+        /// </summary>
+        public Connection[] GlobalCustomImages => Connections.FindAll(c => c.ConnectionType == ConnectionType.System_CustomImage).ToArray();
+
+        /// <summary>
+        /// Adds an image to the vault or replaces the one of the same ID; the data source saves it unless it goes to
+        /// the cache only.
+        /// </summary>
+        public void SaveImage(Connection image, bool cacheOnly)
+        {
+            int index = Connections.FindIndex(c => c.ID == image.ID);
+            if (index >= 0)
+                Connections[index] = image;
+            else
+                Connections.Add(image);
+
+            if (!cacheOnly)
+                DataSource?.SaveConnections(this, new[] { image });
+        }
+
+        public void SaveImages(Connection[] images)
+        {
+            foreach (Connection image in images)
+                SaveImage(image, false);
+        }
+
+        public void DeleteImage(Connection image)
+        {
+            Connections.RemoveAll(c => c.ID == image.ID);
+        }
+
+        /// <summary>
+        /// The engine of the data source's vault of privileged accounts, where it has one.
+        /// </summary>
+        public ConnectionEngine PamEngine { get; set; }
     }
 }

@@ -1,4 +1,6 @@
+using System.Drawing.Imaging;
 using AppKit;
+using Daldevel.Utils;
 
 namespace Daldevel.Drawing
 {
@@ -17,6 +19,42 @@ namespace Daldevel.Drawing
         public static implicit operator Image(NSImage nativeImage)
         {
             return nativeImage == null ? null : new Image(nativeImage);
+        }
+
+        public static implicit operator NSImage(Image image)
+        {
+            return image?.NativeImage;
+        }
+
+        public int Width => (int)this.NativeImage.Size.Width;
+
+        public int Height => (int)this.NativeImage.Size.Height;
+
+        public string ImageName
+        {
+            get => this.NativeImage.Name;
+            set => this.NativeImage.Name = value;
+        }
+
+        /// <summary>
+        /// Reads an image; bytes that are no image throw.
+        /// </summary>
+        public static Image FromStream(Stream stream)
+        {
+            return NSImage.FromStream(stream);
+        }
+
+        public Image Copy()
+        {
+            return (NSImage)this.NativeImage.Copy();
+        }
+
+        /// <summary>
+        /// The image as PNG bytes.
+        /// </summary>
+        public byte[] ToByteArray()
+        {
+            return ImageUtils.ToBytes(this, ImageFormat.Png);
         }
     }
 }

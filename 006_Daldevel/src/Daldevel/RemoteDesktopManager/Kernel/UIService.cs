@@ -68,7 +68,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
         }
 
-        private static void ShowMessage(string kind, string message)
+        public static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);
         }
@@ -86,6 +86,77 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         /// </summary>
         public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
         {
+        }
+
+        /// <summary>
+        /// The app's windows are made: without a window they never are.
+        /// </summary>
+        public static bool Initialized { get; set; }
+
+        public static Theme Theme { get; set; } = Theme.Light;
+
+        public static void ShowMessage(string message)
+        {
+            ShowMessage("Message", message);
+        }
+
+        /// <summary>
+        /// Shows a progress message until HideWaitProgress; without a window the message is written out.
+        /// </summary>
+        public static void ShowWaitProgress(string message)
+        {
+            ShowMessage("Progress", message);
+        }
+
+        public static void HideWaitProgress()
+        {
+        }
+
+        /// <summary>
+        /// Asks the user to pick one of the choices; without a window the prompt answers its default button (OK) and
+        /// its first choice.
+        /// </summary>
+        public static (System.Windows.Forms.DialogResult, int) ShowGenericCommandLinkPrompt(Drawing.Image image, string message, string[] choices)
+        {
+            ShowMessage("Prompt", message);
+            return (System.Windows.Forms.DialogResult.OK, 0);
+        }
+
+        /// <summary>
+        /// Asks for the system vault's folder that the images go to; without a window they go to its root.
+        /// </summary>
+        public static Core.ISelectedImagesToMigrateResult ShowMigrateVaultCustomImages()
+        {
+            return new MigrateImagesAnswer(string.Empty, null);
+        }
+
+        /// <summary>
+        /// Shows the images to pick those to migrate; without a window every image is picked, to the vault's root.
+        /// </summary>
+        public static Core.ISelectedImagesToMigrateResult ShowMigrateCertainCustomImages(ConnectionEngine engine, IEnumerable<byte[]> images)
+        {
+            return new MigrateImagesAnswer(string.Empty, images.Select(bytes => new Business.CustomImageInfo { OriginalByteArray = bytes }).ToList());
+        }
+
+        /// <summary>
+        /// Asks what to do with an image the vault holds already; without a window the vault's image is used, for
+        /// every duplicate.
+        /// </summary>
+        public static Core.ISelectedDuplicateImageResult ShowMigrateDuplicateCustomImages(Drawing.Image image, string folder)
+        {
+            return new DuplicateImageAnswer();
+        }
+
+        private sealed record MigrateImagesAnswer(string Folder, List<Business.CustomImageInfo> Images) : Core.ISelectedImagesToMigrateResult
+        {
+            public bool Canceled => false;
+        }
+
+        private sealed class DuplicateImageAnswer : Core.ISelectedDuplicateImageResult
+        {
+            public bool ApplyToAllDuplicates => true;
+
+            public int Result => 0;
         }
     }
 }

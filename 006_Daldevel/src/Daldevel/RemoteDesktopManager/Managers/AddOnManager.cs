@@ -16,5 +16,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 ConnectionTypeManager.RegisterAddOn((ISessionAddOn)Activator.CreateInstance(type), true);
             }
         }
+
+        /// <summary>
+        /// The kind of session that the add-on of this ID brings, null if none does.
+        /// </summary>
+        public static AddOnConnectionTypeDescriptor GetAddOnInfo(Guid addOnID)
+        {
+            return ConnectionTypeManager.Descriptors.OfType<AddOnConnectionTypeDescriptor>().FirstOrDefault(d => d.SessionAddOn.AddOnID == addOnID);
+        }
     }
 }

@@ -57,5 +57,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return engine.DataSourceSettings.ExcludedTypeIDs.Contains(descriptor.TypeID);
         }
+
+        /// <summary>
+        /// The entries of the current data source.
+        /// </summary>
+        public static Connection[] Connections => EngineCurrencyManager.CurrentEngine?.Connections.ToArray() ?? Array.Empty<Connection>();
     }
 }

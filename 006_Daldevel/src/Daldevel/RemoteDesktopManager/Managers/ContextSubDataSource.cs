@@ -18,5 +18,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public Business.DataSourceSettings DataSourceSettings { get; set; } = new Business.DataSourceSettings();
 
         public UserConnectionOverrides UserOverride { get; } = new UserConnectionOverrides();
+
+        /// <summary>
+        /// The data source gives each user a vault of their own.
+        /// </summary>
+        public bool IsUserVaultSupported { get; set; }
     }
 }

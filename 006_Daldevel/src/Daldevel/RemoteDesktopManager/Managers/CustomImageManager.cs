@@ -11,6 +11,7 @@ using Daldevel.Images;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Properties;
+using Daldevel.Resources;
 using Daldevel.Utils;
 
 namespace Daldevel.RemoteDesktopManager.Managers;

@@ -23,5 +23,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
+
+        /// <summary>
+        /// The engine shown in the app's window.
+        /// </summary>
+        public static ConnectionEngine CurrentUIEngine => CurrentEngine;
+
+        private static ConnectionEngine globalEngine;
+
+        /// <summary>
+        /// The engine of the system vault, which holds what all vaults share (the custom images).
+        /// </summary>
+        public static ConnectionEngine GlobalEngine
+        {
+            get => globalEngine ??= new Engine.ConnectionEngine { IsGlobal = true, DataSource = CurrentEngine?.DataSource };
+            set => globalEngine = value;
+        }
     }
 }

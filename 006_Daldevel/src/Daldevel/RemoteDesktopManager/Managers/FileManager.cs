@@ -276,5 +276,20 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return new string(name.Select(c => invalidChars.Contains(c) ? '_' : c).ToArray());
         }
+
+        /// <summary>
+        /// The custom images of the app (PNG files named after the image, "Large" or "Small").
+        /// </summary>
+        public static string CustomImagePath => Path.Combine(ApplicationSupportDirectory, "CustomImages");
+
+        /// <summary>
+        /// The user's own SVG icons.
+        /// </summary>
+        public static string CustomSvgImagePath => Path.Combine(ApplicationSupportDirectory, "CustomSvgImages");
+
+        /// <summary>
+        /// Where an empty file of each extension is made, to ask the system for the extension's icon.
+        /// </summary>
+        public static string ExtensionsDirectory => CreateDirectory(Path.Combine(ApplicationSupportDirectory, "Extensions"));
     }
 }

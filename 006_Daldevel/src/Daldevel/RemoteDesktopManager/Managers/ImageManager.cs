@@ -11,7 +11,6 @@ using Daldevel.Images;
 using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Shared.Dashboard;
-using Daldevel.RemoteDesktopManager.Business.Shared.Entities.Auditing;
 using Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.Resources;
@@ -1705,12 +1704,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         LoadConnectionImages(engine, ConnectionManager.Connections);
                         if (engine.Context.IsUserVaultSupported)
                         {
-                            LoadConnectionImages(engine, engine.UserEngine.Connections);
+                            LoadConnectionImages(engine, engine.UserEngine.Connections.ToArray());
                         }
 
                         if (engine.DataSource.IsGlobalVaultSupported)
                         {
-                            LoadConnectionImages(engine, engine.GlobalEngine.Connections);
+                            LoadConnectionImages(engine, engine.GlobalEngine.Connections.ToArray());
                         }
 
                         if (PamVaultManager.IsSupported(engine))

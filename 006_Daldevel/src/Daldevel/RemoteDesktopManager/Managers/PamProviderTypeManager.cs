@@ -20,5 +20,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static void SetHostUserName(ConnectionEngine engine, Connection connection, string userName) => connection.HostUserName = userName;
+
+        public static PamTypeDescriptor Find(ConnectionEngine engine, PamConnectionType connectionType, string connectionSubType, string anyIdentityTemplateId) => PamTypeDescriptor.Find("PamProvider", connectionType);
     }
 }

@@ -98,6 +98,20 @@ namespace Daldevel.RemoteDesktopManager.Properties
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(MsgResources));
 
+        public static string FetchingCustomImages => ResourceText.FromKey(nameof(FetchingCustomImages));
+
+        public static string MigrateAllImagesFromCurrentVault => ResourceText.FromKey(nameof(MigrateAllImagesFromCurrentVault));
+
+        public static string MigratingCustomImagesToSystemVaultImages => ResourceText.FromKey(nameof(MigratingCustomImagesToSystemVaultImages));
+
+        public static string MigrationCompleted => ResourceText.FromKey(nameof(MigrationCompleted));
+
+        public static string NoCustomImagesFound => ResourceText.FromKey(nameof(NoCustomImagesFound));
+
+        public static string SelectImagesToMigrate => ResourceText.FromKey(nameof(SelectImagesToMigrate));
+
+        public static string YouAreAboutToMigrateYourCustomImagesToSystemVaultImages => ResourceText.FromKey(nameof(YouAreAboutToMigrateYourCustomImagesToSystemVaultImages));
+
         public static string AnUnexpectedErrorHasOccuredPleaseCheckTheExecutionLog => ResourceText.FromKey(nameof(AnUnexpectedErrorHasOccuredPleaseCheckTheExecutionLog));
 
         public static string Deleting => ResourceText.FromKey(nameof(Deleting));
@@ -143,6 +157,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
     public static class UIResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
+
+        public static string lblSystemVault => ResourceText.FromKey(nameof(lblSystemVault));
 
         public static string lblAccount => ResourceText.FromKey(nameof(lblAccount));
 

@@ -161,4 +161,17 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IReportService
     {
     }
+
+    public interface IService
+    {
+        string ServiceName { get; }
+    }
+
+    public interface IImageService
+    {
+    }
+
+    public interface ICustomImageService
+    {
+    }
 }

@@ -3,21 +3,19 @@ using AppKit;
 using CoreGraphics;
 using Daldevel.Drawing;
 using Daldevel.Images;
-using Daldevel.Mac.App.UI.Native;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Shared.Dashboard;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
-using Daldevel.Svg;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {
     public class ImageService : IImageService
     {
-        public Core.Graphics.ImageList LargeImageList => ImageManager.LargeImageList;
+        public Daldevel.Core.Graphics.ImageList LargeImageList => ImageManager.LargeImageList;
         public int RunningImageIndex => 2;
         public string ServiceName => "ImageService";
-        public Core.Graphics.ImageList SmallImageList => ImageManager.SmallImageList;
+        public Daldevel.Core.Graphics.ImageList SmallImageList => ImageManager.SmallImageList;
 
         public Image ConvertSvgToImage(byte[] svgImageRaw, int scaleSize)
         {

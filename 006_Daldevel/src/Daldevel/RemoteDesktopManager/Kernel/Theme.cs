@@ -1,0 +1,11 @@
+namespace Daldevel.RemoteDesktopManager.Kernel
+{
+    /// <summary>
+    /// The appearance of the app's window.
+    /// </summary>
+    public enum Theme
+    {
+        Light,
+        Dark,
+    }
+}
