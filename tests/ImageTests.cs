@@ -118,7 +118,8 @@ namespace Daldevel.Tests
             var png = Png(10, 10);
             var entry = new Connection { Name = "a", Image = png, ImageMD5 = "md5" };
             var engine = EntryTypeTests.Engine(entry, new Connection { Name = "no image" });
-            engine.DataSource = new BaseConnectionDataSource();
+            var local = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") };
+            engine.DataSource = local;
             EngineCurrencyManager.CurrentEngine = engine;
             EngineCurrencyManager.GlobalEngine = null;
 
@@ -127,6 +128,8 @@ namespace Daldevel.Tests
             var image = Assert.Single(CustomImageManager.Images);
             Assert.Equal(png, image.CustomImage.Image);
             Assert.Equal((image.ID.ToString(), false), (entry.CustomImageID, entry.HasImage));
+            Assert.Equal(new[] { (image.ID, (string)null), (entry.ID, image.ID.ToString()) }, local.LoadConnections().Select(c => (c.ID, c.CustomImageID)));
+            Assert.Equal(png, local.LoadConnections()[0].CustomImage.Image);
 
             var again = new Connection { Name = "c", Image = png, ImageMD5 = "md5" };
             EngineCurrencyManager.CurrentEngine = EntryTypeTests.Engine(again);

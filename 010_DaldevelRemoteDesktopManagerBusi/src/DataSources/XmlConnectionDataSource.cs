@@ -21,9 +21,19 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return (Connection[])SerializationManager.LoadObjectFromFile(FileName, typeof(Connection[]));
         }
 
-        public void SaveConnections(ConnectionEngine engine, Connection[] connections)
+        /// <summary>
+        /// Writes the entries into the file: each one replaces the entry of its ID there, or is added.
+        /// </summary>
+        public override void SaveConnections(ConnectionEngine engine, Connection[] connections)
         {
-            SerializationManager.SaveObjectToFile(FileName, connections);
+            var saved = new System.Collections.Generic.List<Connection>(LoadConnections());
+            foreach (var connection in connections)
+            {
+                saved.RemoveAll(c => c.ID == connection.ID);
+                saved.Add(connection);
+            }
+
+            SerializationManager.SaveObjectToFile(FileName, saved.ToArray());
         }
 
         /// <summary>
