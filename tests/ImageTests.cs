@@ -35,6 +35,14 @@ namespace Daldevel.Tests
             var contact = new Connection { ConnectionType = ConnectionType.Contact };
             contact.MetaInformation.ContactType = ContactConnectionType.Employee;
             Assert.Equal("Employee", service.GetDefaultSvgName(engine, contact));
+
+            engine.DataSource = new BaseConnectionDataSource();
+            service.LoadConnectionImages(engine);
+            int index = service.GetImageIndex(new Connection { ConnectionType = ConnectionType.RDP });
+            Assert.True(index > ImageManager.SelectedGroupRootImageIndex);
+            Assert.Equal(16, service.GetSmallImage(index).Width);
+            Assert.Equal(service.SmallImageList.Images.Count, service.LargeImageList.Images.Count);
+            Assert.Equal(ImageManager.NotFoundImageIndex, service.GetImageIndex(new Connection { ConnectionType = ConnectionType.RDPConfigured }));
         }
 
         [Fact]
