@@ -134,6 +134,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         DaldevelSshTerminal,
         DaldevelTelnetTerminal,
         DaldevelSerialTerminal,
-        ChromeEmbedded
+        ChromeEmbedded,
+        Sync,
+        SessionTool,
+        Dashboard,
+        Template,
+        PAMProvider,
+        System_CustomImage
     }
 }

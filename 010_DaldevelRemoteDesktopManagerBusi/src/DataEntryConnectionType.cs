@@ -30,6 +30,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         InsuranceNumber,
         Vehicle,
         OTP,
-        WebBrowser
+        WebBrowser,
+        General
     }
 }

@@ -89,7 +89,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Unset,
         True,
         False,
-        Auto
+        Auto,
+        Default = Unset
     }
 
     public enum DefaultEntryAction

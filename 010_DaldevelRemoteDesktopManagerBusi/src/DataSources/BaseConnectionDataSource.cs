@@ -233,6 +233,13 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         }
 
         /// <summary>
+        /// Takes the entries out of where the data source keeps them; the base kind keeps them in its engine only.
+        /// </summary>
+        public virtual void DeleteConnections(ConnectionEngine engine, Connection[] connections)
+        {
+        }
+
+        /// <summary>
         /// Whether an entry's sensitive values must be fetched before it is used; the data sources here load them with it.
         /// </summary>
         public bool MustResolveSensitiveProperties => false;
@@ -244,5 +251,24 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         {
             IsLogged = false;
         }
+
+        /// <summary>
+        /// The data source has a system vault (shared by all vaults) and may keep custom images there.
+        /// </summary>
+        public bool IsGlobalVaultSupported { get; set; }
+
+        public bool IsCustomImageSupported { get; set; }
+
+        /// <summary>
+        /// Entries may show custom images: set by the data source's settings, else AllowCustomImageDefaultValue.
+        /// </summary>
+        public DefaultBoolean AllowCustomImage { get; set; }
+
+        public bool AllowCustomImageDefaultValue => true;
+
+        /// <summary>
+        /// The data source holds a vault of privileged accounts.
+        /// </summary>
+        public bool IsPamVaultSupported { get; set; }
     }
 }

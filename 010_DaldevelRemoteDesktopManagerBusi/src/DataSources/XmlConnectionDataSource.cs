@@ -21,9 +21,29 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
             return (Connection[])SerializationManager.LoadObjectFromFile(FileName, typeof(Connection[]));
         }
 
+        /// <summary>
+        /// Writes the entries into the file: each one replaces the entry of its ID there, or is added.
+        /// </summary>
         public override void SaveConnections(ConnectionEngine engine, Connection[] connections)
         {
-            SerializationManager.SaveObjectToFile(FileName, connections);
+            var saved = new System.Collections.Generic.List<Connection>(LoadConnections());
+            foreach (var connection in connections)
+            {
+                saved.RemoveAll(c => c.ID == connection.ID);
+                saved.Add(connection);
+            }
+
+            SerializationManager.SaveObjectToFile(FileName, saved.ToArray());
+        }
+
+        /// <summary>
+        /// Takes the entries out of the file.
+        /// </summary>
+        public override void DeleteConnections(ConnectionEngine engine, Connection[] connections)
+        {
+            var saved = new System.Collections.Generic.List<Connection>(LoadConnections());
+            saved.RemoveAll(c => connections.Any(d => d.ID == c.ID));
+            SerializationManager.SaveObjectToFile(FileName, saved.ToArray());
         }
 
         /// <summary>

@@ -27,8 +27,8 @@ namespace Daldevel.RemoteDesktopManager
             set
             {
                 dataSource = value;
-                if (value != null)
-                    value.Engine = this;
+                if (value != null && value.Engine == null)
+                    value.Engine = this;   // the first engine given the data source works on it
             }
         }
 
@@ -81,7 +81,9 @@ namespace Daldevel.RemoteDesktopManager
         {
         }
 
-        public ConnectionEngineSecurity Security => new ConnectionEngineSecurity(this);
+        private ConnectionEngineSecurity security;
+
+        public ConnectionEngineSecurity Security => security ??= new ConnectionEngineSecurity(this);
 
         public bool IsReady { get; set; }
 
@@ -226,8 +228,8 @@ namespace Daldevel.RemoteDesktopManager
         {
             Connections.RemoveAll(c => c.ID == connection.ID);
 
-            if (DataSource?.Engine == this && !DataSource.IsInBatch)
-                DataSource.SaveConnections(this, Connections.ToArray());
+            if (DataSource?.Engine == this)
+                DataSource.DeleteConnections(this, new[] { connection });
         }
 
         public Connection FindConnection(Guid id) => FindConnection(id.ToString());
@@ -238,5 +240,42 @@ namespace Daldevel.RemoteDesktopManager
         public Connection RootConnection => null;
 
         public bool HasRootConnection => RootConnection != null;
+
+        /// <summary>
+        /// The images of the system vault: its entries of the custom image kind.
+        /// </summary>
+        public Connection[] GlobalCustomImages => Connections.FindAll(c => c.ConnectionType == ConnectionType.System_CustomImage).ToArray();
+
+        /// <summary>
+        /// Adds an image to the vault or replaces the one of the same ID; the data source saves it unless it goes to
+        /// the cache only.
+        /// </summary>
+        public void SaveImage(Connection image, bool cacheOnly)
+        {
+            int index = Connections.FindIndex(c => c.ID == image.ID);
+            if (index >= 0)
+                Connections[index] = image;
+            else
+                Connections.Add(image);
+
+            if (!cacheOnly)
+                DataSource?.SaveConnections(this, new[] { image });
+        }
+
+        public void SaveImages(Connection[] images)
+        {
+            foreach (Connection image in images)
+                SaveImage(image, false);
+        }
+
+        public void DeleteImage(Connection image)
+        {
+            Connections.RemoveAll(c => c.ID == image.ID);
+        }
+
+        /// <summary>
+        /// The engine of the data source's vault of privileged accounts, where it has one.
+        /// </summary>
+        public ConnectionEngine PamEngine { get; set; }
     }
 }

@@ -41,5 +41,15 @@ namespace Daldevel.RemoteDesktopManager
         {
             return connection == null || connection.Security.RoleOverride != SecurityRoleOverride.ForceOff;
         }
+
+        /// <summary>
+        /// The rights that the signed-in user's roles give on the data source.
+        /// </summary>
+        public HashSet<SecurityRoleDataSourceRight> Rights { get; } = new HashSet<SecurityRoleDataSourceRight>();
+
+        public bool HasAccess(SecurityRoleDataSourceRight right)
+        {
+            return Rights.Contains(right);
+        }
     }
 }

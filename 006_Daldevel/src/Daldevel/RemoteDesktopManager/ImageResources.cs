@@ -9,10 +9,6 @@ namespace Daldevel.RemoteDesktopManager
     /// </summary>
     public static partial class ImageResources
     {
-        public static Image ApplicationSmall => new NSImage(new CGSize(16, 16));
-
-        public static Image ApplicationLarge => new NSImage(new CGSize(32, 32));
-
         public static Image SessionPowerShellLarge => new NSImage(new CGSize(32, 32));
 
         public static Image BatchActionConvertWebToWebBrowserLarge => new NSImage(new CGSize(32, 32));

@@ -1,3 +1,5 @@
+using System.Drawing.Imaging;
+using Daldevel.Utils;
 using AppKit;
 
 namespace Daldevel.Drawing
@@ -25,6 +27,42 @@ namespace Daldevel.Drawing
         public static Image GetImageNamed(string name)
         {
             return new NSImage(new CoreGraphics.CGSize(32, 32));
+        }
+
+        public static implicit operator NSImage(Image image)
+        {
+            return image?.NativeImage;
+        }
+
+        public int Width => (int)this.NativeImage.Size.Width;
+
+        public int Height => (int)this.NativeImage.Size.Height;
+
+        public string ImageName
+        {
+            get => this.NativeImage.Name;
+            set => this.NativeImage.Name = value;
+        }
+
+        /// <summary>
+        /// Reads an image; bytes that are no image throw.
+        /// </summary>
+        public static Image FromStream(Stream stream)
+        {
+            return NSImage.FromStream(stream);
+        }
+
+        public Image Copy()
+        {
+            return (NSImage)this.NativeImage.Copy();
+        }
+
+        /// <summary>
+        /// The image as PNG bytes.
+        /// </summary>
+        public byte[] ToByteArray()
+        {
+            return ImageUtils.ToBytes(this, ImageFormat.Png);
         }
     }
 }

@@ -63,5 +63,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return true;
         }
+
+        /// <summary>
+        /// The kind of session that the add-on of this ID brings, null if none does.
+        /// </summary>
+        public static AddOnConnectionTypeDescriptor GetAddOnInfo(Guid addOnID)
+        {
+            return ConnectionTypeManager.Descriptors.OfType<AddOnConnectionTypeDescriptor>().FirstOrDefault(d => d.SessionAddOn.AddOnID == addOnID);
+        }
     }
 }

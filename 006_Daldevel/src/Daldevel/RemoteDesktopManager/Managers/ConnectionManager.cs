@@ -145,5 +145,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return EngineCurrencyManager.CurrentEngine?.FindConnection(connectionID)?.ConnectionType == Business.ConnectionType.VPN;
         }
+
+        /// <summary>
+        /// The entries of the current data source.
+        /// </summary>
+        public static Connection[] Connections => EngineCurrencyManager.CurrentEngine?.Connections.ToArray() ?? Array.Empty<Connection>();
     }
 }

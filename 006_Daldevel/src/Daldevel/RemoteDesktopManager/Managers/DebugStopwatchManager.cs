@@ -1,3 +1,4 @@
+using System.Runtime.CompilerServices;
 using System;
 using System.Diagnostics;
 
@@ -8,7 +9,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     /// </summary>
     public static class DebugStopwatchManager
     {
-        public static IDisposable Create(string name)
+        public static IDisposable Create([CallerMemberName] string name = null)
         {
             return new Measure(name);
         }

@@ -6,5 +6,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class DpiManager
     {
         public static int ScalePercent => 100;
+
+        public const int DefaultDpi = 96;
+
+        public static int ScaleSize(int size, int? deviceDpi = null)
+        {
+            return deviceDpi == null ? size : size * deviceDpi.Value / DefaultDpi;
+        }
     }
 }

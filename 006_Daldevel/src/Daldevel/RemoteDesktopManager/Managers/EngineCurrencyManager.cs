@@ -46,8 +46,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
 
         /// <summary>
-        /// The engine of the settings shared by all data sources: here the current one.
+        /// The engine of the system vault, which holds what all vaults share (the custom images).
         /// </summary>
-        public static ConnectionEngine GlobalEngine => CurrentEngine;
+        public static ConnectionEngine GlobalEngine
+        {
+            get => globalEngine ??= new Engine.ConnectionEngine { IsGlobal = true, DataSource = CurrentEngine?.DataSource };
+            set => globalEngine = value;
+        }
+
+        private static ConnectionEngine globalEngine;
     }
 }

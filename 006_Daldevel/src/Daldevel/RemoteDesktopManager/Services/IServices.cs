@@ -177,4 +177,12 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ICookiesService
     {
     }
+
+    public interface IImageService
+    {
+    }
+
+    public interface ICustomImageService
+    {
+    }
 }
