@@ -70,7 +70,7 @@ namespace Daldevel.Utils
             return Convert.FromHexString(value);
         }
 
-        public static System.Security.SecureString ToSecureString(string value)
+        public static System.Security.SecureString ToSecureString(this string value)
         {
             var secure = new System.Security.SecureString();
             foreach (var character in value ?? string.Empty)
@@ -91,5 +91,8 @@ namespace Daldevel.Utils
 
             return new System.Net.NetworkCredential(string.Empty, value).Password;
         }
-    }
+    
+
+        public static bool IsGuid(string value) => Guid.TryParse(value, out _);
+}
 }

@@ -18,5 +18,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public abstract string TypeID { get; }
 
         public virtual string TypeName(Connection connection) => TypeID;
-    }
+    
+
+        /// <summary>
+        /// The kind is left out of the free edition.
+        /// </summary>
+        public virtual bool IsExcludedFromFree => false;
+}
 }

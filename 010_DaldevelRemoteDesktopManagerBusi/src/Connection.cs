@@ -284,7 +284,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string[] Groups => (this.Group ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries);
 
         [XmlIgnore]
-        public string GroupMain => this.Group ?? string.Empty;
+        public string GroupMain { get => this.Group ?? string.Empty; set => this.Group = value; }
 
         [XmlIgnore]
         public bool IsSubConnection => !string.IsNullOrEmpty(this.ParentID);
@@ -398,5 +398,108 @@ namespace Daldevel.RemoteDesktopManager.Business
             string[] folders = RemoteDesktopManager.Managers.GroupConnectionManager.SplitGroup(group, true);
             return folders.Select((_, i) => string.Join("\\", folders.Take(i + 1))).ToArray();
         }
-    }
+    
+
+        /// <summary>
+        /// The host with its port ("host:port" when the entry has one); setting it splits a numeric port off.
+        /// </summary>
+        [XmlIgnore]
+        public string HostFull
+        {
+            get => HostPort > 0 ? Host + ":" + HostPort : Host ?? string.Empty;
+            set
+            {
+                int index = value?.LastIndexOf(':') ?? -1;
+                (Host, HostPort) = index > 0 && int.TryParse(value.Substring(index + 1), out int port) ? (value.Substring(0, index), port) : (value, 0);
+            }
+        }
+
+        public ConnectionTemplate Template { get; set; } = new ConnectionTemplate();
+
+        public string TemplateName { get; set; }
+
+        public Connection[] TemplateGroup { get; set; }
+
+        public bool SharedTemplate { get; set; }
+
+        /// <summary>
+        /// The ID of the template that the entry was made from.
+        /// </summary>
+        public string TemplateSourceID { get; set; }
+
+        [XmlIgnore]
+        public bool IsTemplate => LocalTemplate || SharedTemplate;
+
+        [XmlIgnore]
+        public bool IsTemplateGroup => ConnectionType == ConnectionType.TemplateGroup;
+
+        public static void ResetID(Connection connection) => connection.ID = Guid.NewGuid();
+
+        public Connection Copy() => Copy(null);
+
+        public FtpConnection Ftp { get; set; } = new FtpConnection();
+
+        public PuttyConnection Putty { get; set; } = new PuttyConnection();
+
+        public ScpConnection Scp { get; set; } = new ScpConnection();
+
+        public WebDavConnection WebDav { get; set; } = new WebDavConnection();
+
+        public string PrivateKeyConnectionID { get; set; }
+
+        public string PrivateKeyDynamicDescription { get; set; }
+
+        public string PrivateKeyDynamicValue { get; set; }
+
+        public string PrivateKeySearchString { get; set; }
+
+        public byte[] Image { get; set; }
+
+        public string ImageName { get; set; }
+
+        public string ImageMD5 { get; set; }
+
+        public string CustomImageID { get; set; }
+
+        public string DescriptionRtf { get; set; }
+
+        public string DescriptionUrl { get; set; }
+
+        /// <summary>
+        /// The port the entry takes from its template, as written (variables allowed).
+        /// </summary>
+        public string CustomPort { get; set; }
+
+        public string CredentialConnectionSavedPath { get; set; }
+
+        public string CreatedBy { get; set; }
+
+        public DateTime? CreationDateTime { get; set; }
+
+        public string UpdatedBy { get; set; }
+
+        public DateTime? UpdateDateTime { get; set; }
+
+        public int AlternateHostMode { get; set; }
+
+        /// <summary>
+        /// The entry is of the mask's kind (and sub-kind when the mask names one); no mask matches all.
+        /// </summary>
+        public bool IsTypeMatch(Connection mask) => mask == null || (mask.ConnectionType == ConnectionType && (string.IsNullOrEmpty(mask.ConnectionSubType) || mask.ConnectionSubType == ConnectionSubType));
+
+        public void ClearPasswordHistory() => MetaInformation.PasswordHistory = Array.Empty<PasswordHistory>();
+
+        public void AddChild(Connection child)
+        {
+            child.ParentID = IDString;
+            Children.Add(child);
+        }
+
+
+        /// <summary>
+        /// A template that quick connect makes for a kind of session (not saved).
+        /// </summary>
+        [XmlIgnore]
+        public bool QuickConnectTemplate { get; set; }
+}
 }

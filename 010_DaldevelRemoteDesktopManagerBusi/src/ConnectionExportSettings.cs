@@ -18,5 +18,17 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// When set, the entries are written encrypted under this key.
         /// </summary>
         public SecureString MasterKey { get; set; }
-    }
+    
+
+        public bool IncludeAttachments { get; set; }
+
+        public bool IncludeDocumentation { get; set; }
+
+        public RDMExportVersion Version { get; set; } = RDMExportVersion.V9;
+
+        /// <summary>
+        /// The export is written to the entries' logs.
+        /// </summary>
+        public bool LogExport { get; set; }
+}
 }

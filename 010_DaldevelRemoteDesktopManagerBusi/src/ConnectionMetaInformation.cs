@@ -48,5 +48,23 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The entry's keywords, separated by spaces (a keyword with spaces between double quotes).
         /// </summary>
         public string Keywords { get; set; }
-    }
+    
+
+        public string ServerRemoteManagementUrl { get; set; }
+
+        public string OTPRecoveryCodes { get; set; }
+
+        public bool AllowMultipleConnections { get; set; }
+
+        public PasswordHistory[] PasswordHistory { get; set; } = new PasswordHistory[0];
+
+        /// <summary>
+        /// The password history is kept encrypted (the entry's sensitive data).
+        /// </summary>
+        public string SafePasswordHistory { get; set; }
+
+        public ConnectionMetaInformation Clone() => (ConnectionMetaInformation)SerializationManager.LoadObjectFromBytes(SerializationManager.SaveObjectToBytes(this), typeof(ConnectionMetaInformation));
+
+        public List<PasswordHistory> ClonePasswordHistoryList() => Clone().PasswordHistory.ToList();
+}
 }

@@ -10,5 +10,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public PamConnectionType PamType { get; set; }
 
         public string PolicyID { get; set; }
-    }
+    
+
+        public string ConnectionSubType { get; set; }
+
+        public string AnyIdentityTemplateID { get; set; }
+}
 }

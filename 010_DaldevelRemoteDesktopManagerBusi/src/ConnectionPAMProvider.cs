@@ -8,5 +8,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string AnyIdentityTemplateID { get; set; }
 
         public PamConnectionType PamType { get; set; }
-    }
+    
+
+        public string ConnectionSubType { get; set; }
+}
 }

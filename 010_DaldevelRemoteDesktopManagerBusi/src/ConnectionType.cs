@@ -128,6 +128,20 @@ namespace Daldevel.RemoteDesktopManager.Business
         RemoteDesktopManager,
         Unknown,
         WebPage,
-        CredentialEntry
+        CredentialEntry,
+        General,
+        CredentialExternalResolver = Credential,
+        PAMProvider = PamProvider,
+        Sync = Synchronizer,
+        SessionToolConnection = MacroTool,
+        Empty,
+        ExternalCredentialProvider,
+        Terminal,
+        TerminalServices,
+        TerminalServicesGateway,
+        FTPS,
+        FTPTunnel,
+        PrivateKey,
+        Rdp = RDP
     }
 }

@@ -18,5 +18,15 @@ namespace Daldevel.RemoteDesktopManager.Business
         public CredentialResolveMode CredentialResolveMode { get; set; }
 
         public CredentialRepositoryDestination Destination { get; set; }
-    }
+    
+
+        public CredentialResolveParameters()
+        {
+        }
+
+        /// <summary>
+        /// A one-time password that asks the user for its value is not asked for.
+        /// </summary>
+        public bool DontResolveDynamicPromptForOTP { get; set; }
+}
 }

@@ -31,5 +31,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// Whether the user is asked for the credentials when the entry opens.
         /// </summary>
         public virtual bool HasPromptForCredentials(Connection connection) => credentials.PromptForCredential || credentials.PromptForPassword;
-    }
+    
+
+        /// <summary>
+        /// Resolves the credentials for the entry; the resolver reads the credentials it was given, nothing to fetch.
+        /// </summary>
+        public virtual void Execute(Connection connection, Connection source, CredentialResolveParameters parameters)
+        {
+        }
+}
 }

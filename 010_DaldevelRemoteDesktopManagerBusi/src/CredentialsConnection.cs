@@ -52,5 +52,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public bool PromptForCredential { get; set; }
 
         public bool PromptForPassword { get; set; }
-    }
+    
+
+        public DataPrivateKey ToPrivateKey() => PrivateKey;
+
+        public void FromOTPInfo(OTPInfo otp)
+        {
+            OTPKey = otp.Key;
+            OTPTimeStep = otp.TimeStep;
+        }
+}
 }

@@ -40,5 +40,17 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The message that the administrator leaves for the users of the data source.
         /// </summary>
         public string SystemMessage { get; set; }
-    }
+    
+
+        public AddEntryMode AddEntryMode { get; set; }
+
+        public bool AllowLocalTemplates { get; set; } = true;
+
+        public bool AllowSharedTemplates { get; set; } = true;
+
+        /// <summary>
+        /// How the user is written in the entries' logs (created by, updated by).
+        /// </summary>
+        public ConnectionLogUserType ConnectionLogUserType { get; set; }
+}
 }

@@ -8,5 +8,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string Key { get; set; }
 
         public CredentialSourceMode SourceMode { get; set; }
-    }
+    
+
+        public void Assign(OTPConnection source)
+        {
+            Key = source.Key;
+            SourceMode = source.SourceMode;
+        }
+}
 }

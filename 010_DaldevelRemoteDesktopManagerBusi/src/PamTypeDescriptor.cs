@@ -19,5 +19,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             return Enum.IsDefined(pamType) ? catalogue.GetOrAdd(typePrefix + pamType, _ => new PamTypeDescriptor(typePrefix, pamType)) : null;
         }
-    }
+    
+
+        public PamConnectionType ConnectionType => PamType;
+
+        /// <summary>
+        /// The template of the identities that an account of this kind may take; none by default.
+        /// </summary>
+        public string AnyIdentityTemplateID { get; set; }
+}
 }

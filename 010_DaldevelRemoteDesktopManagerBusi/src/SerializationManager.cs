@@ -25,7 +25,7 @@ namespace Daldevel.RemoteDesktopManager
 
         public static object LoadObjectFromFile(string fileName, Type type)
         {
-            return LoadObjectFromBytes(File.ReadAllBytes(fileName), type);
+            return type == typeof(Business.Connection[]) ? LoadObjectFromString(File.ReadAllText(fileName), type) : LoadObjectFromBytes(File.ReadAllBytes(fileName), type);
         }
 
         public static T LoadObjectFromString<T>(string data)
@@ -93,5 +93,23 @@ namespace Daldevel.RemoteDesktopManager
                 return default;
             }
         }
-    }
+    
+
+        /// <summary>
+        /// Reads an object of the given type from its XML; entries (Connection[]) are also read from an RDM export of them.
+        /// </summary>
+        public static object LoadObjectFromString(string data, Type type)
+        {
+            if (string.IsNullOrEmpty(data))
+                return null;
+
+            if (type == typeof(Business.Connection[]) && data.Contains("<RDMExport", StringComparison.Ordinal))
+                return LoadObjectFromString<Business.RDMExport>(data)?.Connections;
+
+            using (var reader = new StringReader(data))
+            {
+                return GetSerializer(type).Deserialize(reader);
+            }
+        }
+}
 }

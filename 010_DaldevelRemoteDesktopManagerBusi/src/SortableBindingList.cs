@@ -13,5 +13,14 @@ namespace Daldevel.RemoteDesktopManager.Business
             foreach (var item in items)
                 Add(item);
         }
-    }
+    
+
+        public void Sort(Comparison<T> comparison)
+        {
+            var items = new List<T>(this);
+            items.Sort(comparison);
+            ClearItems();
+            AddRange(items);
+        }
+}
 }

@@ -14,5 +14,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The Jetsocat tunnel (a SOCKS5 proxy at Web.ProxyUrl and Web.ProxyPort) that runs for the entry while it is open.
         /// </summary>
         public System.Diagnostics.Process Jetsocat { get; set; }
-    }
+    
+
+        /// <summary>
+        /// The entry was made on the fly (quick connect, the command line) and is not saved.
+        /// </summary>
+        public bool IsDynamic { get; set; }
+}
 }

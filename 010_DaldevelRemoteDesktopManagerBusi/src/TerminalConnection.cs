@@ -3,7 +3,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// <summary>
     /// The terminal settings of an entry: the ports it forwards.
     /// </summary>
-    public class TerminalConnection
+    public class TerminalConnection : PrivateKeySettings
     {
         public TerminalPortForward[] PortForwards { get; set; } = new TerminalPortForward[0];
     }

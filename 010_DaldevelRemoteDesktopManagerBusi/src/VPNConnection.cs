@@ -8,5 +8,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         public VPNApplication Application { get; set; }
 
         public string ApplicationSubType { get; set; }
-    }
+    
+
+        public VPNConnection Clone() => (VPNConnection)MemberwiseClone();
+}
 }

@@ -174,5 +174,39 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public virtual void ResolvePasswords(RemoteDesktopManager.ConnectionEngine engine, Connection connection)
         {
         }
-    }
+    
+
+        /// <summary>
+        /// The data source keeps the user's own credentials (my personal credentials, private key, privileged account);
+        /// the others keep them in files on this computer.
+        /// </summary>
+        public virtual bool SupportMyCredentialsStoredInDatabase => false;
+
+        public virtual Connection GetMyPersonalCredentials() => null;
+
+        public virtual Connection GetMyPersonalPrivateKey() => null;
+
+        public virtual void SaveMyPersonalCredentials(Connection connection)
+        {
+        }
+
+        public virtual void SaveMyPersonalPrivateKey(Connection connection)
+        {
+        }
+
+        public virtual void SaveMyPrivilegedAccount(Connection connection)
+        {
+        }
+
+        public bool IsSQLite => DataSourceType == DataSourceType.SQLite;
+
+        public virtual bool IsHub => false;
+
+        public virtual bool IsHubPersonal => false;
+
+        /// <summary>
+        /// The data source keeps templates shared by its users.
+        /// </summary>
+        public virtual bool IsSharedTemplateSupported => false;
+}
 }

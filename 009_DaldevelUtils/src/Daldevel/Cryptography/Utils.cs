@@ -19,7 +19,7 @@ namespace Daldevel.Cryptography
 
         public static string EncodeToBase64String(byte[] data)
         {
-            return Convert.ToBase64String(data);
+            return data == null ? null : Convert.ToBase64String(data);
         }
 
         public static byte[] StringToUtf8ByteArray(string value)

@@ -65,5 +65,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             engine.SaveConnection(connection, true);
             return new[] { connection };
         }
-    }
+    
+
+        /// <summary>
+        /// Redraws the lists of templates; without a window there is none.
+        /// </summary>
+        public static void RefreshTemplates(ConnectionEngine engine)
+        {
+        }
+}
 }

@@ -237,5 +237,49 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             return null;
         }
-    }
+    
+
+        /// <summary>
+        /// The template that the template selector picks without a window (its first one unless a run sets one).
+        /// </summary>
+        public static string SelectedTemplateID { get; set; }
+
+        /// <summary>
+        /// Shows the templates to pick one; without a window the default button answers (OK with the template named by
+        /// SelectedTemplateID, else the first one listed; none listed: no template, the plain entry).
+        /// </summary>
+        public static Services.SelectTemplateResult ShowSelectTemplate(ConnectionEngine engine, Business.Connection[] templates, bool allowIntelligentAdd, bool multiSelect, bool allowLocalTemplates, bool isOpenWithParameters)
+        {
+            var offered = (templates ?? Managers.TemplateManager.SharedTemplates(engine)).Concat(allowLocalTemplates || multiSelect ? Managers.TemplateManager.LocalTemplates : Array.Empty<Business.Connection>()).ToArray();
+            var picked = offered.FirstOrDefault(t => SelectedTemplateID == null || t.IDString == SelectedTemplateID);
+            var answer = PromptAnswer ?? (picked == null ? DialogResult.None : DialogResult.OK);
+            return new Services.SelectTemplateResult { Result = answer, TemplateId = picked?.IDString, TemplateIds = picked == null ? Array.Empty<Guid>() : new[] { picked.ID } };
+        }
+
+        /// <summary>
+        /// Shows the host templates to pick some; without a window the default button (OK) answers with the first one.
+        /// </summary>
+        public static (DialogResult, Business.Connection[]) ShowSelectHostTemplate(ConnectionEngine engine, Business.Connection[] templates, bool allowEmpty, bool multiSelect)
+        {
+            var answer = PromptAnswer ?? (templates.Length == 0 ? DialogResult.None : DialogResult.OK);
+            return (answer, templates.Take(1).ToArray());
+        }
+
+        /// <summary>
+        /// Shows the entry's editor; without a window the default button (OK) answers: the entry as it is, edited.
+        /// Cancelled, there is no result.
+        /// </summary>
+        public static object ShowConnectionEditor(ConnectionEngine engine, Services.ConnectionEditorParameters parameters)
+        {
+            return (PromptAnswer ?? DialogResult.OK) is DialogResult.OK or DialogResult.Yes ? new Services.ConnectionEditorResult { Edited = true } : null;
+        }
+
+        /// <summary>
+        /// Asks for the kind of credential; without a window the default one (the user name and password) answers.
+        /// </summary>
+        public static Business.ICredentialTypeResult SelectCredentialType(ConnectionEngine engine)
+        {
+            return new Services.CredentialTypeResult { Canceled = PromptAnswer == DialogResult.Cancel, CredentialType = Business.CredentialResolverConnectionType.Default };
+        }
+}
 }

@@ -9,5 +9,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Every update, betas included, is offered.
         /// </summary>
         public bool ForceUpdatingAllUpdateAndBeta { get; set; }
-    }
+    
+
+        public bool DisableMyPersonalCredentials { get; set; }
+
+        public bool DisableMyPersonalPrivateKey { get; set; }
+
+        public bool DisableMyPrivilegedAccount { get; set; }
+}
 }

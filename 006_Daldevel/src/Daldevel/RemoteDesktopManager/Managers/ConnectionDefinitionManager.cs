@@ -39,5 +39,19 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return connection?.ConnectionType == ConnectionType.DataEntry;
         }
-    }
+    
+
+        /// <summary>
+        /// A credential entry of the default kind (its own user name and password).
+        /// </summary>
+        public static bool IsDefaultCredentialType(Connection connection, bool includeEmpty)
+        {
+            return connection != null && IsCredentialType(connection) && (connection.Credentials.CredentialType == CredentialResolverConnectionType.Default || (includeEmpty && connection.Credentials.CredentialType == CredentialResolverConnectionType.Undefined));
+        }
+
+        public static bool IsPlaylistType(Connection connection, bool includeVirtual)
+        {
+            return connection != null && connection.ConnectionType == ConnectionType.PlayList;
+        }
+}
 }

@@ -120,5 +120,31 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             return prepared;
         }
-    }
+    
+
+        /// <summary>
+        /// Keeps the password that the entry had when it was saved last in its password history, when it changed.
+        /// </summary>
+        public static void DoSavePasswordHistory(ConnectionEngine engine, Connection connection)
+        {
+            var saved = connection.LocalTemplate ? OptionManager.Options.Templates.FirstOrDefault(t => t.ID == connection.ID) : engine?.FindConnection(connection.IDString) ?? engine?.Templates.FirstOrDefault(t => t.ID == connection.ID);
+            if (saved == null || string.IsNullOrEmpty(saved.HostPassword) || saved.HostPassword == connection.HostPassword)
+            {
+                return;
+            }
+
+            var history = new PasswordHistory { Password = saved.HostPassword, UserName = saved.HostUserName, ModifiedDateTime = DateTime.UtcNow };
+            connection.MetaInformation.PasswordHistory = connection.MetaInformation.PasswordHistory.Append(history).ToArray();
+        }
+
+        /// <summary>
+        /// A new entry made on the fly (quick connect, the command line): it is not saved in the data source.
+        /// </summary>
+        public static Connection CreateConnectionDynamicInstance(ConnectionEngine engine, ConnectionType connectionType, bool isNew)
+        {
+            var connection = CreateConnectionInstance(engine, connectionType, false, isNew);
+            connection.TempConnectionData.IsDynamic = true;
+            return connection;
+        }
+}
 }

@@ -18,5 +18,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public Business.DataSourceSettings DataSourceSettings { get; set; } = new Business.DataSourceSettings();
 
         public UserConnectionOverrides UserOverride { get; } = new UserConnectionOverrides();
-    }
+    
+
+        public Business.SecurityRole Role { get; } = new Business.SecurityRole();
+
+        public bool IsAdministrator => Role.IsAdministrator;
+
+        public string UserInfoID => User.UserID;
+
+        /// <summary>
+        /// The user's own credentials were read from the data source once.
+        /// </summary>
+        public bool IsUserPersonalCredentialsLoaded { get; set; }
+}
 }

@@ -59,7 +59,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string HtmlAssetPath => Path.Combine(ResourcesDirectory, "Html");
 
-        public static string LocalApplicationDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), APPLICATION_FOLDER);
+        public static string LocalApplicationDirectory => CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), APPLICATION_FOLDER));
 
         public static string LogDebugFileName => Path.Combine(LogDirectory, "Debug.log");
 
@@ -278,5 +278,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return new string(name.Select(c => invalidChars.Contains(c) ? '_' : c).ToArray());
         }
-    }
+    
+
+        /// <summary>
+        /// The default templates of the entry kinds, one file per kind.
+        /// </summary>
+        public static string DefaultTypeTemplateDirectory => CreateDirectory(Path.Combine(ApplicationSupportDirectory, "DefaultTemplates"));
+}
 }

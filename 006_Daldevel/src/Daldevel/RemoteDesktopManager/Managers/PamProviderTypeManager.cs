@@ -20,5 +20,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static void SetHostUserName(ConnectionEngine engine, Connection connection, string userName) => connection.HostUserName = userName;
-    }
+    
+
+        public static PamProviderTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => Enum.GetValues<PamConnectionType>().Select(t => new PamProviderTypeDescriptor(t)).ToArray();
+}
 }

@@ -8,5 +8,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class PamTypeManager
     {
         public static PamTypeDescriptor Find(ConnectionEngine engine, Connection connection) => PamTypeDescriptor.Find("Pam", connection.PAM.PamType);
-    }
+    
+
+        public static PamTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => Enum.GetValues<PamConnectionType>().Select(t => PamTypeDescriptor.Find("Pam", t)).ToArray();
+}
 }

@@ -120,5 +120,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return GetJwtForSerial(Serial) != null;
         }
-    }
+    
+
+        /// <summary>
+        /// The free edition: the trial is over and no serial counts.
+        /// </summary>
+        public static bool IsFree(ConnectionEngine engine) => IsTrial && DateTime.Today >= TrialStart.AddDays(TrialDays);
+}
 }

@@ -12,7 +12,7 @@ using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Business.Helpers;
 using Daldevel.RemoteDesktopManager.Forms;
-using static Daldevel.RemoteDesktopManager.Kernel;
+using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
 using Daldevel.RemoteDesktopManager.Services.Managers;
@@ -20,6 +20,7 @@ using Daldevel.Utils;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
+    using Utils = Daldevel.Cryptography.Utils;
     public static partial class TemplateManager
     {
         #region static

@@ -70,5 +70,34 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             return value;
         }
-    }
+    
+
+        public const string HostVariable = "$HOST$";
+
+        public const string HostWithoutDomainVariable = "$HOST_NO_DOMAIN$";
+
+        public const string RemoteManagementServerHostVariable = "$REMOTE_MANAGEMENT_SERVER_HOST$";
+
+        /// <summary>
+        /// A host's name without its domain (server01 of server01.corp.test); an IP address stays whole.
+        /// </summary>
+        public static string GetHostWithoutDomain(string host)
+        {
+            if (string.IsNullOrEmpty(host) || System.Net.IPAddress.TryParse(host, out _))
+            {
+                return host;
+            }
+
+            return host.Split('.')[0];
+        }
+
+        /// <summary>
+        /// Writes the values of an entry in place of its variables (the depth and resolve flags of nested entries have no
+        /// use here: an entry's variables are its own values).
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, int depth, bool resolve, bool allowSendKeyPassword)
+        {
+            return ReplaceVariables(engine, value, connection, allowSendKeyPassword);
+        }
+}
 }

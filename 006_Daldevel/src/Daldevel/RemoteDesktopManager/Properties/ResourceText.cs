@@ -92,6 +92,12 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string LogMessage_CopiedXToClipboard => "Copied {0} to clipboard";
 
         public static string LogMessage_UsedByConnectionXDestinationY => "Used by {0} ({1})";
+
+        public static string CredentialSourceMode_MyDefault => "My personal credentials";
+
+        public static string CreateMyDefaultPrivateKey_MyDefaultPrivateKey => "My default private key";
+
+        public static string CredentialSourceMode_MyPrivilegedAccount => "My privileged account";
     }
 
     public static class MsgResources
@@ -182,6 +188,18 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string AreYouSureYouWantToDeleteX => "Are you sure you want to delete {0}?";
 
         public static string YouCannotMoveAParentFolderToItsChildFolder => ResourceText.FromKey(nameof(YouCannotMoveAParentFolderToItsChildFolder));
+
+        public static string ActionDisabledByPolicy => ResourceText.FromKey(nameof(ActionDisabledByPolicy));
+
+        public static string TheXIsMandatory => "The {0} is mandatory.";
+
+        public static string TheXMustHaveAtLeastYCharacters => "The {0} must have at least {1} characters.";
+
+        public static string TheXMustHaveNoMoreThanYCharacters => "The {0} must have no more than {1} characters.";
+
+        public static string TheXMustHaveBetweenYAndZCharacters => "The {0} must have between {1} and {2} characters.";
+
+        public static string TheXMustHaveYCharacters => "The {0} must have {1} characters.";
     }
 
     public static class UIResources
@@ -222,6 +240,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblRunningSinceValue => "Running since: {0}";
 
         public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
+
+        public static string lblDefaultTemplate => ResourceText.FromKey(nameof(lblDefaultTemplate));
     }
 
     public static class StaticResources

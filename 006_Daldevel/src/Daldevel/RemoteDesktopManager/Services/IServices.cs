@@ -169,4 +169,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ICookiesService
     {
     }
+
+    public interface ITemplateService
+    {
+    }
 }

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+namespace Daldevel.RemoteDesktopManager.Business
+{
+    /// <summary>
+    /// The signed-in user's role in a data source: an administrator has every right, another user the rights given.
+    /// </summary>
+    public class SecurityRole
+    {
+        public bool IsAdministrator { get; set; } = true;
+
+        public HashSet<SecurityRoleDataSourceRight> Rights { get; } = new HashSet<SecurityRoleDataSourceRight>();
+
+        public bool HasAccess(SecurityRoleDataSourceRight right) => IsAdministrator || Rights.Contains(right);
+
+        /// <summary>
+        /// The user is one of the roles or users named (separated by semicolons).
+        /// </summary>
+        public bool UserHasRole(string roles, string userID, string userName, bool allowEmpty)
+        {
+            var names = (roles ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+            return names.Length == 0 ? allowEmpty : Array.Exists(names, n => string.Equals(n, userName, StringComparison.OrdinalIgnoreCase) || string.Equals(n, userID, StringComparison.OrdinalIgnoreCase));
+        }
+    }
+}
