@@ -5,10 +5,11 @@ using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.RemoteDesktopManager.Services;
+using Daldevel.RemoteDesktopManager.Services.Managers;
 
 namespace Daldevel.Tests
 {
-    // [G] templates and my personal credentials.
+    // [G] templates, my personal credentials, quick connect and play lists.
     [Collection("App state")]
     public class TemplateTests : DataFolderTests
     {
@@ -94,5 +95,54 @@ namespace Daldevel.Tests
             Assert.False(TemplateManager.EditMyPersonalCredentials(engine));
             PolicyManager.Policy.DisableMyPersonalCredentials = false;
         }
-    }
+    
+
+        private static Connection[] Opened(params Connection[] entries) => ConnectionManager.OpenedConnections.Select(r => r.Connection).Where(c => entries.Any(e => e.ID == c.ID)).ToArray();
+
+        [Fact]
+        public void QuickConnectOpensAHostAndRemembersIt()
+        {
+            var engine = Engine();
+
+            Assert.True(QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { HostName = "web01:3390", QuickConnectType = "RDP", UserName = "alice" }));
+
+            var entry = ConnectionManager.OpenedConnections.Last().Connection;
+            Assert.Equal(("web01", 3390, "alice", true), (entry.Host, entry.HostPort, entry.HostUserName, entry.TempConnectionData.IsQuickConnect));
+            Assert.Equal(("web01:3390", "RDP"), (OptionManager.Options.QuickConnect[0], OptionManager.OptionExtension.QuickConnectDetails[0].QuickConnectType));
+            Assert.True(QuickConnectManager.SaveQuickConnectWithSeparateCredentials(engine, entry));
+            Assert.Equal(engine.Connections[0].IDString, engine.Connections[1].CredentialConnectionID);
+            Assert.Equal(("alice", ""), (engine.Connections[0].HostUserName, engine.Connections[1].HostUserName));
+
+            var template = SaveLocalTemplate(engine, "Db", "$QUICK_CONNECT$");
+            Assert.True(new QuickConnectService().QuickConnect(engine, new QuickConnectParameter { HostName = "db01", QuickConnectType = template.IDString }));
+            Assert.Equal(template.IDString, ConnectionManager.OpenedConnections.Last().Connection.TemplateSourceID);
+            Assert.False(QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { HostName = "db02", QuickConnectType = Guid.NewGuid().ToString() }));
+        }
+
+        [Fact]
+        public void APlayListOpensAndClosesItsEntries()
+        {
+            var engine = Engine();
+            var entries = new[] { "web01", "db01" }.Select(n => new Connection { Name = n, Host = n, ConnectionType = ConnectionType.RDP }).ToArray();
+            Array.ForEach(entries, e => engine.SaveConnection(e, false));
+            var service = new PlayListService();
+            var list = new ConnectionPlayList { Name = "Morning", DataSourceID = engine.DataSource.ID.ToString(), ConnectionIDs = entries.Select(e => e.IDString).ToList() };
+
+            Assert.True(service.SavePlayList(list));
+            Assert.False(service.SavePlayList(list, false));
+            service.ExecutePlayList(engine, service.GetPlayLists().Single(), OpenConnectionMode.Default);
+            Assert.Equal(2, Opened(entries).Length);
+            service.ClosePlayList(engine, list);
+            Assert.Empty(Opened(entries));
+
+            var other = service.ClonePlayList(engine, list, false);
+            other.DataSourceID = Guid.NewGuid().ToString();
+            service.ExecutePlayList(engine, other, OpenConnectionMode.Default);
+            Assert.Empty(Opened(entries));
+
+            service.SetPlayListToDefault("Morning");
+            service.DeletePlayList("Morning");
+            Assert.Equal(("", 0), (OptionManager.Options.DefaultPlayList, service.GetPlayLists().Length));
+        }
+}
 }

@@ -94,5 +94,8 @@ namespace Daldevel.Utils
     
 
         public static bool IsGuid(string value) => Guid.TryParse(value, out _);
+
+
+        public static bool IsNullOrEmpty(System.Security.SecureString value) => value == null || value.Length == 0;
 }
 }

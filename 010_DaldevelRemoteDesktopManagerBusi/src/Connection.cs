@@ -501,5 +501,23 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// </summary>
         [XmlIgnore]
         public bool QuickConnectTemplate { get; set; }
+
+
+        /// <summary>
+        /// The host with its port, as the quick connect and the command line give it.
+        /// </summary>
+        [XmlIgnore]
+        public string HostWithPort
+        {
+            get => HostFull;
+            set => HostFull = value;
+        }
+
+        public RDPConnection RDP { get; set; } = new RDPConnection();
+
+        /// <summary>
+        /// The title of the session's tab, in place of the entry's name.
+        /// </summary>
+        public string TabTitle { get; set; }
 }
 }

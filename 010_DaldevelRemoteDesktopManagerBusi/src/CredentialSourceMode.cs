@@ -7,6 +7,9 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         Inherit,
         Field,
-        PropertyEntry
+        PropertyEntry,
+        Modal,
+        Vault,
+        Prompt
     }
 }

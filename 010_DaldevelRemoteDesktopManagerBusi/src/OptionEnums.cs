@@ -246,7 +246,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Credential,
         HistoryDialog,
         None,
-        Normal
+        Normal,
+        ForceNewConnection
     }
 
     public enum PasswordManagerProFilterMode

@@ -20,5 +20,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The entry was made on the fly (quick connect, the command line) and is not saved.
         /// </summary>
         public bool IsDynamic { get; set; }
+
+
+        /// <summary>
+        /// The entry was made by quick connect, for the host it was given.
+        /// </summary>
+        public bool IsQuickConnect { get; set; }
+
+        public string QuickConnectValue { get; set; }
 }
 }

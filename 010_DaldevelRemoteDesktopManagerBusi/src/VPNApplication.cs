@@ -12,6 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         NativeSSH,
         VPNLink,
         DaldevelGateway,
-        Daldevel_VPN
+        Daldevel_VPN,
+        DevoGateway = DaldevelGateway
     }
 }

@@ -11,5 +11,18 @@ namespace Daldevel.RemoteDesktopManager.Business
     
 
         public VPNConnection Clone() => (VPNConnection)MemberwiseClone();
+
+
+        public bool Enabled { get; set; }
+
+        public VPNMode Mode { get; set; }
+
+        public string DaldevelGatewayID { get; set; }
+
+        /// <summary>
+        /// The access token of the gateway for this session (not saved).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public DaldevelGatewayToken GatewayToken { get; set; }
 }
 }

@@ -208,5 +208,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// The data source keeps templates shared by its users.
         /// </summary>
         public virtual bool IsSharedTemplateSupported => false;
+
+
+        [System.Xml.Serialization.XmlIgnore]
+        public DaldevelGatewaySubDataSource DaldevelGateway { get; } = new DaldevelGatewaySubDataSource();
 }
 }

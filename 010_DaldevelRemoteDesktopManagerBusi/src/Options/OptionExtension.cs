@@ -25,5 +25,9 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public List<string> OpenedPrivateVaultNodeListByDataSource { get; set; } = new List<string>();
 
         public HostValue SelectHostByOptionMac { get; set; }
-    }
+    
+
+
+        public List<QuickConnectDetail> QuickConnectDetails { get; set; } = new List<QuickConnectDetail>();
+}
 }

@@ -58,5 +58,9 @@ namespace Daldevel.RemoteDesktopManager
         public bool IsCurrentSharedVault => !IsUser && !IsGlobal;
 
         public SecurityRole Role => Context.Role;
-    }
+    
+
+
+        public ConnectionEngineSecurityProvider SecurityProvider { get; } = new ConnectionEngineSecurityProvider();
+}
 }

@@ -22,5 +22,23 @@ namespace Daldevel.RemoteDesktopManager.AvaloniaUI
         public string Message { get; }
 
         public string Title { get; }
-    }
+    
+
+
+        public ChoicePromptParameters(ConnectionEngine engine, string message, string title, ChoiceItemViewModel[] choices, bool showRememberChoice)
+            : this(engine, message, title, choices)
+        {
+            ShowRememberChoice = showRememberChoice;
+        }
+
+        /// <summary>
+        /// The prompt offers to remember the answer.
+        /// </summary>
+        public bool ShowRememberChoice { get; }
+
+        /// <summary>
+        /// The entry that the question is about.
+        /// </summary>
+        public Business.Connection Connection { get; set; }
+}
 }

@@ -8,5 +8,12 @@ namespace Daldevel.RemoteDesktopManager.AvaloniaUI
         public bool Cancelled { get; set; }
 
         public int Result { get; set; }
-    }
+    
+
+
+        /// <summary>
+        /// The user asked that the answer be remembered.
+        /// </summary>
+        public bool RememberMyChoice { get; set; }
+}
 }

@@ -73,5 +73,16 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static void RefreshTemplates(ConnectionEngine engine)
         {
         }
+
+
+        /// <summary>
+        /// Adds a new entry to the data source and saves it.
+        /// </summary>
+        public static bool AddConnection(ConnectionEngine engine, Connection connection, bool save)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            engine.SaveConnection(connection, save);
+            return true;
+        }
 }
 }

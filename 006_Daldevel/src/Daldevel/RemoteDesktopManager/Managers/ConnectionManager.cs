@@ -146,5 +146,63 @@ namespace Daldevel.RemoteDesktopManager.Managers
             connection.TempConnectionData.IsDynamic = true;
             return connection;
         }
+
+        private static readonly List<Business.Connectors.Results.ConnectionResult> openedConnections = new List<Business.Connectors.Results.ConnectionResult>();
+
+        /// <summary>
+        /// The sessions open now.
+        /// </summary>
+        public static Business.Connectors.Results.ConnectionResult[] OpenedConnections
+        {
+            get
+            {
+                lock (openedConnections)
+                {
+                    return openedConnections.ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the entry's session through its kind (its descriptor and connector); a kind that cannot be opened is
+        /// refused. Returns the open session, null when refused.
+        /// </summary>
+        public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+
+            if (connection == null || !ConnectionTypeManager.SupportOpen(engine, connection.ConnectionType, connection.ConnectionSubType))
+            {
+                Kernel.UIService.ShowErrorMessage($"The entry {connection?.Name} cannot be opened.");
+                return null;
+            }
+
+            var result = new Business.Connectors.Results.ConnectionResult(connection.ConnectionType, connection, openConnectionMode, null, null);
+            lock (openedConnections)
+            {
+                openedConnections.Add(result);
+            }
+
+            ConnectionTypeManager.AfterConnect(engine, connection);
+            return result;
+        }
+
+        /// <summary>
+        /// Closes the open sessions of an entry; its kind's connector is told of each.
+        /// </summary>
+        public static void CloseConnection(ConnectionEngine engine, Connection connection)
+        {
+            Business.Connectors.Results.ConnectionResult[] closing;
+            lock (openedConnections)
+            {
+                closing = openedConnections.Where(r => r.Connection.ID == connection.ID).ToArray();
+                openedConnections.RemoveAll(closing.Contains);
+            }
+
+            foreach (var result in closing)
+            {
+                ConnectionTypeManager.AfterClose(engine, result);
+            }
+        }
 }
 }

@@ -200,6 +200,15 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string TheXMustHaveBetweenYAndZCharacters => "The {0} must have between {1} and {2} characters.";
 
         public static string TheXMustHaveYCharacters => "The {0} must have {1} characters.";
+
+
+        public static string UnableToFindTheSelectedTemplate => ResourceText.FromKey(nameof(UnableToFindTheSelectedTemplate));
+
+        public static string DynamicConnectionsAreNotAllowedOnThisGateway => ResourceText.FromKey(nameof(DynamicConnectionsAreNotAllowedOnThisGateway));
+
+        public static string AllowDaldevelatewayDirectConnectionsInTheSecuritySection => ResourceText.FromKey(nameof(AllowDaldevelatewayDirectConnectionsInTheSecuritySection));
+
+        public static string SaveQuickConnect => ResourceText.FromKey(nameof(SaveQuickConnect));
     }
 
     public static class UIResources
@@ -242,6 +251,15 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblConvertWebToWebBrowser => ResourceText.FromKey(nameof(lblConvertWebToWebBrowser));
 
         public static string lblDefaultTemplate => ResourceText.FromKey(nameof(lblDefaultTemplate));
+
+
+        public static string lblCredential => ResourceText.FromKey(nameof(lblCredential));
+
+        public static string lblSaveQuickConnectToVault => ResourceText.FromKey(nameof(lblSaveQuickConnectToVault));
+
+        public static string lblSaveConnectionAndCredentialsSeparately => ResourceText.FromKey(nameof(lblSaveConnectionAndCredentialsSeparately));
+
+        public static string lblJustCloseConnection => ResourceText.FromKey(nameof(lblJustCloseConnection));
     }
 
     public static class StaticResources

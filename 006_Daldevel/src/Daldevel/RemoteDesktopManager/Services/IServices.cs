@@ -173,4 +173,12 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ITemplateService
     {
     }
+
+    public interface IQuickConnectService
+    {
+    }
+
+    public interface IPlayListService
+    {
+    }
 }

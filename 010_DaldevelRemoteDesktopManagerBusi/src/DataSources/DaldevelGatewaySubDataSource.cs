@@ -1,0 +1,22 @@
+namespace Daldevel.RemoteDesktopManager.Business.DataSources
+{
+    /// <summary>
+    /// The Daldevel Gateways of a data source: the access tokens for a session through one of them.
+    /// </summary>
+    public class DaldevelGatewaySubDataSource
+    {
+        /// <summary>
+        /// A token for the entry's gateway (its VPN's gateway ID), granted by the data source's server; a data source
+        /// that grants none answers why.
+        /// </summary>
+        public virtual (DaldevelGatewayToken, string) GenerateToken(ConnectionEngine engine, Connection connection, string reason)
+        {
+            return (null, "The data source grants no gateway token.");
+        }
+
+        public DaldevelGatewayToken GenerateDaldevelGatewayToken(string token)
+        {
+            return string.IsNullOrEmpty(token) ? null : new DaldevelGatewayToken { Token = token };
+        }
+    }
+}
