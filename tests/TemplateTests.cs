@@ -97,6 +97,24 @@ namespace Daldevel.Tests
         }
     
 
+        [Fact]
+        public void ATemplateTakesTheEntrysHostAndOnlyItsRolesSeeIt()
+        {
+            var engine = Engine();
+            var template = new Connection { Host = "$HOST$", HostPort = 8080, ConnectionType = ConnectionType.RDP };
+            template.Template.PortSource = TemplatePortSource.Template;
+            TemplateManager.ApplySpecificSettingsToTemplate(engine, template, new Connection { Name = "web01", Host = "web01.corp.test", HostUserName = "alice" });
+            Assert.Equal(("web01", "web01.corp.test:8080", "alice"), (template.Name, template.HostFull, template.HostUserName));
+
+            var opsOnly = new Connection { TemplateName = "Ops", SharedTemplate = true };
+            opsOnly.Template.Permissions = [new ConnectionPermission { Override = SecurityRoleOverride.ForceOn, Roles = "ops" }];
+            engine.SaveTemplate(opsOnly);
+            engine.Context.Role.IsAdministrator = false;
+            Assert.Empty(TemplateManager.GetTemplatesWithPermission(engine, SecurityRoleRight.Add, true));
+            engine.Context.User.UserID = "ops";
+            Assert.Single(new TemplateService().GetTemplatesWithPermission(engine, SecurityRoleRight.Add));
+        }
+
         private static Connection[] Opened(params Connection[] entries) => ConnectionManager.OpenedConnections.Select(r => r.Connection).Where(c => entries.Any(e => e.ID == c.ID)).ToArray();
 
         [Fact]

@@ -54,7 +54,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public string OTPRecoveryCodes { get; set; }
 
-        public bool AllowMultipleConnections { get; set; }
+        public DefaultBoolean AllowMultipleConnections { get; set; }
 
         public PasswordHistory[] PasswordHistory { get; set; } = new PasswordHistory[0];
 
