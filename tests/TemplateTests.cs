@@ -80,13 +80,15 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void MyPersonalCredentialsAreEditedAndMyPrivilegedAccountCreated()
+        public void MyPersonalCredentialsAndPrivateKeyAreEditedAndMyPrivilegedAccountCreated()
         {
             var engine = Engine();
             TemplateManager.ClearMyPersonalCredentials(engine);
 
             Assert.True(TemplateManager.EditMyPersonalCredentials(engine));
             Assert.Contains("My personal credentials", File.ReadAllText(Path.Combine(FileManager.LocalApplicationDirectory, "Credentials.rdt")));
+            Assert.True(TemplateManager.EditMyPersonalPrivateKey(engine));
+            Assert.Contains("PrivateKey", File.ReadAllText(Path.Combine(FileManager.LocalApplicationDirectory, "PrivateKey.rdt")));
             Assert.Null(TemplateManager.CreateMyPrivilegedAccount(engine, allowNull: true));
             var account = new TemplateService().CreateMyPrivilegedAccount(engine);
             Assert.Equal((ConnectionType.Credential, BusinessResources.CredentialSourceMode_MyPrivilegedAccount), (account.ConnectionType, account.Name));

@@ -6,7 +6,7 @@ using Daldevel.RemoteDesktopManager.Properties;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-    // Moved from TemplateManager.cs (the rest of which is not in the build yet): the personal files and their re-keying.
+    // Moved from TemplateManager.cs: the personal files and their re-keying; beside them the missing CreateMyPrivilegedAccount.
     using Utils = Daldevel.Cryptography.Utils;
 
     public static partial class TemplateManager
