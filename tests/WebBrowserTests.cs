@@ -66,6 +66,7 @@ namespace Daldevel.Tests
         {
             var vpn = new Connection { VPN = { Application = VPNApplication.Daldevel_VPN }, ProxyTunnel = { ProxyHost = "127.0.0.1", ProxyPort = 1080, Username = "u", Password = "p", ProxyType = ProxyTunnelType.Socks5 } };
             var entry = WebEntry("http://127.0.0.1/");
+            entry.ConnectionType = ConnectionType.Device_WebURL;
             new WebBrowserService().InjectProxy(EntryTypeTests.Engine(vpn, entry), entry, vpn.ID.ToString());
             Assert.Equal(("127.0.0.1", 1080, "u", "p", ChromeProxyType.Proxy_SOCKS5, CredentialSourceMode.PropertyEntry),
                 (entry.Web.ProxyUrl, entry.Web.ProxyPort, entry.Web.ProxyUsername, entry.Web.ProxyPassword, entry.Web.ChromeProxyType, entry.Web.ProxyCredentialSource));

@@ -69,19 +69,6 @@ namespace Daldevel.Utils
         {
             return Convert.FromHexString(value);
         }
-
-        public static System.Security.SecureString ToSecureString(string value)
-        {
-            var secure = new System.Security.SecureString();
-            foreach (var character in value ?? string.Empty)
-            {
-                secure.AppendChar(character);
-            }
-
-            secure.MakeReadOnly();
-            return secure;
-        }
-
         public static string FromSecureString(System.Security.SecureString value)
         {
             if (value == null)
@@ -96,5 +83,24 @@ namespace Daldevel.Utils
         {
             return string.Format(format, args);
         }
+
+        public static System.Security.SecureString ToSecureString(this string value)
+        {
+            var secure = new System.Security.SecureString();
+            foreach (var character in value ?? string.Empty)
+            {
+                secure.AppendChar(character);
+            }
+
+            secure.MakeReadOnly();
+            return secure;
+        }
+
+    
+
+        public static bool IsGuid(string value) => Guid.TryParse(value, out _);
+
+
+        public static bool IsNullOrEmpty(System.Security.SecureString value) => value == null || value.Length == 0;
     }
 }

@@ -38,5 +38,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public Image GetLargeImage(string connectionSubType) => ImageResources.GetSvgLargeImage(GetSvgName(connectionSubType), ImagePaletteType);
 
         public Image GetSmallImage(string connectionSubType) => ImageResources.GetSvgSmallImage(GetSvgName(connectionSubType), ImagePaletteType);
+
+    
+
+        /// <summary>
+        /// The kind is left out of the free edition.
+        /// </summary>
+        public virtual bool IsExcludedFromFree => false;
     }
 }

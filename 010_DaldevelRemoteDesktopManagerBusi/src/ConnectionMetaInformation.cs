@@ -55,5 +55,24 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The host's network card address, the one Wake-on-LAN wakes.
         /// </summary>
         public string MAC { get; set; }
+
+    
+
+        public string ServerRemoteManagementUrl { get; set; }
+
+        public string OTPRecoveryCodes { get; set; }
+
+        public DefaultBoolean AllowMultipleConnections { get; set; }
+
+        public PasswordHistory[] PasswordHistory { get; set; } = new PasswordHistory[0];
+
+        /// <summary>
+        /// The password history is kept encrypted (the entry's sensitive data).
+        /// </summary>
+        public string SafePasswordHistory { get; set; }
+
+        public ConnectionMetaInformation Clone() => (ConnectionMetaInformation)SerializationManager.LoadObjectFromBytes(SerializationManager.SaveObjectToBytes(this), typeof(ConnectionMetaInformation));
+
+        public List<PasswordHistory> ClonePasswordHistoryList() => Clone().PasswordHistory.ToList();
     }
 }

@@ -6,7 +6,6 @@ namespace Daldevel.RemoteDesktopManager.Business
     public enum ConnectionType
     {
         Credential,
-        Daldevel_RDM_Credential = Credential,
         Note,
         PasswordEchoNet,
         Web,
@@ -19,7 +18,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         MacroTool,
         Document,
         VirtualGroup,
-        ItemIdConnection = VirtualGroup,
         SynchronizerGroup,
         Synchronizer,
         RDP,
@@ -78,7 +76,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         ProxmoxConsole,
         VirtualBox,
         WebBrowser,
-        Device_WebURL = WebBrowser,
         Azure,
         AWSConsole,
         EntraIDConsole,
@@ -140,6 +137,20 @@ namespace Daldevel.RemoteDesktopManager.Business
         Dashboard,
         Template,
         PAMProvider,
-        System_CustomImage
+        System_CustomImage,
+        General,
+        Empty,
+        ExternalCredentialProvider,
+        Terminal,
+        TerminalServices,
+        TerminalServicesGateway,
+        FTPS,
+        FTPTunnel,
+        PrivateKey,
+        Daldevel_RDM_Credential,
+        ItemIdConnection,
+        Device_WebURL,
+        CredentialExternalResolver,
+        SessionToolConnection
     }
 }

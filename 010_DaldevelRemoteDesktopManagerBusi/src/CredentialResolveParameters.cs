@@ -28,5 +28,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string CredentialRepositoryID { get; set; }
 
         public string PrivateVaultSearchString { get; set; }
+
+        /// <summary>
+        /// A one-time password that asks the user for its value is not asked for.
+        /// </summary>
+        public bool DontResolveDynamicPromptForOTP { get; set; }
     }
 }

@@ -54,5 +54,18 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The data source is disconnected (or goes offline) when the application closes.
         /// </summary>
         public DefaultBoolean AutoLockOnClose { get; set; }
+
+    
+
+        public AddEntryMode AddEntryMode { get; set; }
+
+        public bool AllowLocalTemplates { get; set; } = true;
+
+        public bool AllowSharedTemplates { get; set; } = true;
+
+        /// <summary>
+        /// How the user is written in the entries' logs (created by, updated by).
+        /// </summary>
+        public ConnectionLogUserType ConnectionLogUserType { get; set; }
     }
 }

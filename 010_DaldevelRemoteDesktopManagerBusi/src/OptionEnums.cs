@@ -260,7 +260,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Normal,
         Edit,
         StartSynchronizer,
-        CreateEntry
+        CreateEntry,
+        ForceNewConnection
     }
 
     public enum PasswordManagerProFilterMode

@@ -21,5 +21,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         }
 
         public PamConnectionType ConnectionType => PamType;
+
+        /// <summary>
+        /// The template of the identities that an account of this kind may take; none by default.
+        /// </summary>
+        public string AnyIdentityTemplateID { get; set; }
     }
 }

@@ -3,7 +3,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// <summary>
     /// The settings of a PuTTY entry, which the app's own terminal opens in its place.
     /// </summary>
-    public class PuttyConnection
+    public class PuttyConnection : PrivateKeySettings
     {
         public string Host { get; set; }
 

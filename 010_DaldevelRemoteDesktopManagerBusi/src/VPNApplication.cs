@@ -31,6 +31,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         ExistingCyberArkSIA,
         Tailscale,
         SSHGateway,
-        AddOn
+        AddOn,
+        DevoGateway = DaldevelGateway
     }
 }

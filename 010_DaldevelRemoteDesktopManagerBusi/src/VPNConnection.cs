@@ -92,5 +92,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public VPNCloseMode CloseMode { get; set; }
 
         public string VPNName { get; set; }
+
+
+        public bool Enabled { get; set; }
+
+        /// <summary>
+        /// The access token of the gateway for this session (not saved).
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public DaldevelGatewayToken GatewayToken { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         CheckIfURLcodeIsValid,
 
         DaldevelGatewayOnly,
-        Auto
+        Auto,
+        Default
     }
 }

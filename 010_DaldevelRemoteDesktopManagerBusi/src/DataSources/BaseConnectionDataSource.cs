@@ -270,5 +270,40 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         /// The data source holds a vault of privileged accounts.
         /// </summary>
         public bool IsPamVaultSupported { get; set; }
+
+    
+
+        /// <summary>
+        /// The data source keeps the user's own credentials (my personal credentials, private key, privileged account);
+        /// the others keep them in files on this computer.
+        /// </summary>
+        public virtual bool SupportMyCredentialsStoredInDatabase => false;
+
+        public virtual Connection GetMyPersonalCredentials() => null;
+
+        public virtual Connection GetMyPersonalPrivateKey() => null;
+
+        public virtual void SaveMyPersonalCredentials(Connection connection)
+        {
+        }
+
+        public virtual void SaveMyPersonalPrivateKey(Connection connection)
+        {
+        }
+
+        public virtual void SaveMyPrivilegedAccount(Connection connection)
+        {
+        }
+
+        public bool IsSQLite => DataSourceType == DataSourceType.SQLite;
+
+        /// <summary>
+        /// The data source keeps templates shared by its users.
+        /// </summary>
+        public virtual bool IsSharedTemplateSupported => false;
+
+
+        [System.Xml.Serialization.XmlIgnore]
+        public DaldevelGatewaySubDataSource DaldevelGateway { get; } = new DaldevelGatewaySubDataSource();
     }
 }

@@ -27,5 +27,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public HostValue SelectHostByOptionMac { get; set; }
 
         public EventHash[] EventHash { get; set; } = new EventHash[0];
+
+    
+
+
+        public List<QuickConnectDetail> QuickConnectDetails { get; set; } = new List<QuickConnectDetail>();
     }
 }

@@ -117,5 +117,25 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             ResolvePasswords(engine, connection);
         }
+
+    
+
+        /// <summary>
+        /// Redraws the lists of templates; without a window there is none.
+        /// </summary>
+        public static void RefreshTemplates(ConnectionEngine engine)
+        {
+        }
+
+
+        /// <summary>
+        /// Adds a new entry to the data source and saves it.
+        /// </summary>
+        public static bool AddConnection(ConnectionEngine engine, Connection connection, bool save)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+            engine.SaveConnection(connection, save);
+            return true;
+        }
     }
 }

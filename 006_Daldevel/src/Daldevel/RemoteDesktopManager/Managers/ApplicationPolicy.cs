@@ -23,5 +23,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Whether the servers' certificates are checked for revocation: forced, denied, or left to the user's option.
         /// </summary>
         public PolicyValue CheckForServerCertificateRevocation { get; set; }
+
+    
+
+        public bool DisableMyPersonalCredentials { get; set; }
+
+        public bool DisableMyPersonalPrivateKey { get; set; }
+
+        public bool DisableMyPrivilegedAccount { get; set; }
     }
 }

@@ -150,5 +150,90 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The entries of the current data source.
         /// </summary>
         public static Connection[] Connections => EngineCurrencyManager.CurrentEngine?.Connections.ToArray() ?? Array.Empty<Connection>();
+
+    
+
+        /// <summary>
+        /// Keeps the password that the entry had when it was saved last in its password history, when it changed.
+        /// </summary>
+        public static void DoSavePasswordHistory(ConnectionEngine engine, Connection connection)
+        {
+            var saved = connection.LocalTemplate ? OptionManager.Options.Templates.FirstOrDefault(t => t.ID == connection.ID) : engine?.FindConnection(connection.IDString) ?? engine?.Templates.FirstOrDefault(t => t.ID == connection.ID);
+            if (saved == null || string.IsNullOrEmpty(saved.HostPassword) || saved.HostPassword == connection.HostPassword)
+            {
+                return;
+            }
+
+            var history = new PasswordHistory { Password = saved.HostPassword, UserName = saved.HostUserName, ModifiedDateTime = DateTime.UtcNow };
+            connection.MetaInformation.PasswordHistory = connection.MetaInformation.PasswordHistory.Append(history).ToArray();
+        }
+
+        /// <summary>
+        /// A new entry made on the fly (quick connect, the command line): it is not saved in the data source.
+        /// </summary>
+        public static Connection CreateConnectionDynamicInstance(ConnectionEngine engine, ConnectionType connectionType, bool isNew)
+        {
+            var connection = CreateConnectionInstance(engine, connectionType, false, isNew);
+            connection.TempConnectionData.IsDynamic = true;
+            return connection;
+        }
+
+        private static readonly List<Business.Connectors.Results.ConnectionResult> openedConnections = new List<Business.Connectors.Results.ConnectionResult>();
+
+        /// <summary>
+        /// The sessions open now.
+        /// </summary>
+        public static Business.Connectors.Results.ConnectionResult[] OpenedConnections
+        {
+            get
+            {
+                lock (openedConnections)
+                {
+                    return openedConnections.ToArray();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the entry's session through its kind (its descriptor and connector); a kind that cannot be opened is
+        /// refused. Returns the open session, null when refused.
+        /// </summary>
+        public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
+        {
+            EngineCurrencyManager.AssertNotNull(ref engine);
+
+            if (connection == null || !ConnectionTypeManager.SupportOpen(engine, connection.ConnectionType, connection.ConnectionSubType))
+            {
+                Kernel.UIService.ShowErrorMessage($"The entry {connection?.Name} cannot be opened.");
+                return null;
+            }
+
+            var result = new Business.Connectors.Results.ConnectionResult(connection.ConnectionType, connection, openConnectionMode, null, null);
+            lock (openedConnections)
+            {
+                openedConnections.Add(result);
+            }
+
+            ConnectionTypeManager.AfterConnect(engine, connection);
+            return result;
+        }
+
+        /// <summary>
+        /// Closes the open sessions of an entry; its kind's connector is told of each.
+        /// </summary>
+        public static void CloseConnection(ConnectionEngine engine, Connection connection)
+        {
+            Business.Connectors.Results.ConnectionResult[] closing;
+            lock (openedConnections)
+            {
+                closing = openedConnections.Where(r => r.Connection.ID == connection.ID).ToArray();
+                openedConnections.RemoveAll(closing.Contains);
+            }
+
+            foreach (var result in closing)
+            {
+                ConnectionTypeManager.AfterClose(engine, result);
+            }
+        }
     }
 }

@@ -28,5 +28,16 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The data source gives each user a vault of their own.
         /// </summary>
         public bool IsUserVaultSupported { get; set; }
+
+    
+
+        public Business.SecurityRole Role { get; } = new Business.SecurityRole();
+
+        public string UserInfoID => User.UserID;
+
+        /// <summary>
+        /// The user's own credentials were read from the data source once.
+        /// </summary>
+        public bool IsUserPersonalCredentialsLoaded { get; set; }
     }
 }

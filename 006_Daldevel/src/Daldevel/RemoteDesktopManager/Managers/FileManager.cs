@@ -64,7 +64,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string HtmlAssetPath => Path.Combine(ResourcesDirectory, "Html");
 
-        public static string LocalApplicationDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), APPLICATION_FOLDER);
+        public static string LocalApplicationDirectory => CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), APPLICATION_FOLDER));
 
         public static string LogDebugFileName => Path.Combine(LogDirectory, "Debug.log");
 
@@ -298,5 +298,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Where an empty file of each extension is made, to ask the system for the extension's icon.
         /// </summary>
         public static string ExtensionsDirectory => CreateDirectory(Path.Combine(ApplicationSupportDirectory, "Extensions"));
+
+    
+
+        /// <summary>
+        /// The default templates of the entry kinds, one file per kind.
+        /// </summary>
+        public static string DefaultTypeTemplateDirectory => CreateDirectory(Path.Combine(ApplicationSupportDirectory, "DefaultTemplates"));
     }
 }

@@ -22,5 +22,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static void SetHostUserName(ConnectionEngine engine, Connection connection, string userName) => connection.HostUserName = userName;
 
         public static PamTypeDescriptor Find(ConnectionEngine engine, PamConnectionType connectionType, string connectionSubType, string anyIdentityTemplateId) => PamTypeDescriptor.Find("PamProvider", connectionType);
+
+    
+
+        public static PamProviderTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => Enum.GetValues<PamConnectionType>().Select(t => new PamProviderTypeDescriptor(t)).ToArray();
     }
 }

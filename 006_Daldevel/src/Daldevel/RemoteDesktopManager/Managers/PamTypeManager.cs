@@ -12,5 +12,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static PamTypeDescriptor Find(ConnectionEngine engine, PamConnectionType connectionType, string connectionSubType, string anyIdentityTemplateId) => PamTypeDescriptor.Find("Pam", connectionType);
 
         public static PamTypeDescriptor[] GetDescriptors(ConnectionEngine engine) => Enum.GetValues<PamConnectionType>().Select(pamType => PamTypeDescriptor.Find("Pam", pamType)).ToArray();
+
+    
+
+        public static PamTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => Enum.GetValues<PamConnectionType>().Select(t => PamTypeDescriptor.Find("Pam", t)).ToArray();
     }
 }

@@ -92,6 +92,12 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string LogMessage_CopiedXToClipboard => "Copied {0} to clipboard";
 
         public static string LogMessage_UsedByConnectionXDestinationY => "Used by {0} ({1})";
+
+        public static string CredentialSourceMode_MyDefault => "My personal credentials";
+
+        public static string CreateMyDefaultPrivateKey_MyDefaultPrivateKey => "My default private key";
+
+        public static string CredentialSourceMode_MyPrivilegedAccount => "My privileged account";
     }
 
     public static class MsgResources
@@ -254,6 +260,27 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string SynchronizationCanOnlyBeStartedByAnAdministrator => ResourceText.FromKey(nameof(SynchronizationCanOnlyBeStartedByAnAdministrator));
 
         public static string ConfirmCloseVPN => ResourceText.FromKey(nameof(ConfirmCloseVPN));
+
+        public static string ActionDisabledByPolicy => ResourceText.FromKey(nameof(ActionDisabledByPolicy));
+
+        public static string TheXIsMandatory => "The {0} is mandatory.";
+
+        public static string TheXMustHaveAtLeastYCharacters => "The {0} must have at least {1} characters.";
+
+        public static string TheXMustHaveNoMoreThanYCharacters => "The {0} must have no more than {1} characters.";
+
+        public static string TheXMustHaveBetweenYAndZCharacters => "The {0} must have between {1} and {2} characters.";
+
+        public static string TheXMustHaveYCharacters => "The {0} must have {1} characters.";
+
+
+        public static string UnableToFindTheSelectedTemplate => ResourceText.FromKey(nameof(UnableToFindTheSelectedTemplate));
+
+        public static string DynamicConnectionsAreNotAllowedOnThisGateway => ResourceText.FromKey(nameof(DynamicConnectionsAreNotAllowedOnThisGateway));
+
+        public static string AllowDaldevelatewayDirectConnectionsInTheSecuritySection => ResourceText.FromKey(nameof(AllowDaldevelatewayDirectConnectionsInTheSecuritySection));
+
+        public static string SaveQuickConnect => ResourceText.FromKey(nameof(SaveQuickConnect));
     }
 
     public static class UIResources
@@ -310,6 +337,17 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblAutomatic => ResourceText.FromKey(nameof(lblAutomatic));
 
         public static string lblZipPassword => ResourceText.FromKey(nameof(lblZipPassword));
+
+        public static string lblDefaultTemplate => ResourceText.FromKey(nameof(lblDefaultTemplate));
+
+
+        public static string lblCredential => ResourceText.FromKey(nameof(lblCredential));
+
+        public static string lblSaveQuickConnectToVault => ResourceText.FromKey(nameof(lblSaveQuickConnectToVault));
+
+        public static string lblSaveConnectionAndCredentialsSeparately => ResourceText.FromKey(nameof(lblSaveConnectionAndCredentialsSeparately));
+
+        public static string lblJustCloseConnection => ResourceText.FromKey(nameof(lblJustCloseConnection));
     }
 
     public static class StaticResources

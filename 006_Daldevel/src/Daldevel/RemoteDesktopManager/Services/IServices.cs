@@ -185,4 +185,16 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ICustomImageService
     {
     }
+
+    public interface ITemplateService
+    {
+    }
+
+    public interface IQuickConnectService
+    {
+    }
+
+    public interface IPlayListService
+    {
+    }
 }

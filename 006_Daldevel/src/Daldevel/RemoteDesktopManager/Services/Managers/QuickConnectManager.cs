@@ -57,7 +57,7 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
             if (templates == null)
                 return;
 
-            AddQuickConnectTemplate(engine, templates, ConnectionType.Rdp);
+            AddQuickConnectTemplate(engine, templates, ConnectionType.RDP);
             AddQuickConnectTemplate(engine, templates, ConnectionType.ARD);
             AddQuickConnectTemplate(engine, templates, ConnectionType.VNC);
             AddQuickConnectTemplate(engine, templates, ConnectionType.WebBrowser);
@@ -129,7 +129,7 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
             switch (parameter.QuickConnectType)
             {
                 case "RDP":
-                    conn = ConnectionManager.CreateConnectionDynamicInstance(engine, ConnectionType.Rdp, true);
+                    conn = ConnectionManager.CreateConnectionDynamicInstance(engine, ConnectionType.RDP, true);
                     break;
                 case "ARD":
                     conn = ConnectionManager.CreateConnectionDynamicInstance(engine, ConnectionType.ARD, true);
