@@ -4,6 +4,7 @@ using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Business.Shared.Managers;
 using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.Tests
 {
@@ -44,6 +45,19 @@ namespace Daldevel.Tests
             Assert.False(LockManager.ValidateApplicationLogon("wrong"));
             Assert.True(LockManager.ValidateApplicationLogon("correct horse"));
             Assert.True(File.Exists(FileManager.CurrentOptionEncryptionFileName));
+        }
+
+        [Fact]
+        public void TheAppStartsLockedOnlyWhenItsLockIsSetUp()
+        {
+            ILockService service = new LockService();
+
+            service.EnsureLockedIfNeeded();
+            Assert.False(service.IsLocked);
+
+            LockManager.SaveApplicationLogon("correct horse");
+            service.EnsureLockedIfNeeded();
+            Assert.True(service.IsLocked);
         }
 
         [Fact]

@@ -169,4 +169,47 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface ICookiesService
     {
     }
+
+    public interface ILockService
+    {
+        bool IsLocked { get; }
+
+        void EnsureLockedIfNeeded();
+    }
+
+    public interface IClipboardService
+    {
+    }
+
+    public interface IOnePasswordService
+    {
+    }
+
+    public interface IOpenedConnectionService
+    {
+    }
+
+    public interface INetworkService
+    {
+    }
+
+    public interface IConnectionDefinitionService
+    {
+    }
+
+    public interface INameIDService
+    {
+    }
+
+    public interface ICertificateService
+    {
+    }
+
+    public interface ICloudService
+    {
+    }
+
+    public interface IMigrationConnectionService
+    {
+    }
 }

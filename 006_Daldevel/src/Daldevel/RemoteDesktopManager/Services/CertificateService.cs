@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class CertificateService : ICertificateService
+    {
+        public string ServiceName => "CertificateService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class ClipboardService : IClipboardService
+    {
+        public string ServiceName => "ClipboardService";
+    }
+}

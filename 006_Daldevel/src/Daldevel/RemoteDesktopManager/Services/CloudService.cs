@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class CloudService : ICloudService
+    {
+        public string ServiceName => "CloudService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class ConnectionDefinitionService : IConnectionDefinitionService
+    {
+        public string ServiceName => "ConnectionDefinitionService";
+    }
+}

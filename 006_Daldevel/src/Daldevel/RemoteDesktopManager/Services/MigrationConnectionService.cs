@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class MigrationConnectionService : IMigrationConnectionService
+    {
+        public string ServiceName => "MigrationConnectionService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class NameIDService : INameIDService
+    {
+        public string ServiceName => "NameIDService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class NetworkService : INetworkService
+    {
+        public string ServiceName => "NetworkService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class OnePasswordService : IOnePasswordService
+    {
+        public string ServiceName => "OnePasswordService";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    public class OpenedConnectionService : IOpenedConnectionService
+    {
+        public string ServiceName => "OpenedConnectionService";
+    }
+}
