@@ -105,6 +105,29 @@ namespace Daldevel.Tests
             }
         }
 
+        [Fact]
+        public void TheStartOpensTheLocalDataSourceMadeInTheDataFolderOnTheFirstRun()
+        {
+            OptionManager.LoadOptions();
+            EngineCurrencyManager.CurrentEngine = null;
+
+            DataSourceManager.OpenDefaultDataSource();
+
+            var local = Assert.IsType<XmlConnectionDataSource>(Assert.Single(DataSourceManager.DataSources));
+            Assert.StartsWith(folder, local.FileName);
+            Assert.True(File.Exists(local.FileName));
+            Assert.Same(local, EngineCurrencyManager.CurrentEngine.DataSource);
+            var entry = new Daldevel.RemoteDesktopManager.Business.Connection { ID = Guid.NewGuid(), Name = "web" };
+            local.SaveConnections(null, new[] { entry });
+
+            // The next run opens the same data source, with its entries.
+            EngineCurrencyManager.CurrentEngine = null;
+            DataSourceManager.OpenDefaultDataSource();
+
+            Assert.Equal(local.ID, Assert.Single(DataSourceManager.DataSources).ID);
+            Assert.Equal(entry.ID, Assert.Single(EngineCurrencyManager.CurrentEngine.Connections).ID);
+        }
+
         // A web server on this machine that answers every request with the text; RDM_UPDATE_FEED_URL points at it.
         private static HttpListener Serve(string answer)
         {

@@ -6,6 +6,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// <summary>
     /// A data source as the options hold it: its identity, its credentials and how it is saved.
     /// </summary>
+    [XmlInclude(typeof(XmlConnectionDataSource))]
     public class BaseConnectionDataSource
     {
         public Guid ID { get; set; }

@@ -236,5 +236,30 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return true;
         }
+
+        /// <summary>
+        /// Opens the data source that the application starts on: on the first run a local data source (an XML file in the
+        /// application's data folder) is made the default one and kept in the options; the default one is selected and its
+        /// entries read. Options encrypted by the application password are opened when the application is unlocked.
+        /// </summary>
+        public static void OpenDefaultDataSource()
+        {
+            if (OptionManager.OptionEncryption.IsEncryptedByLock)
+                return;
+
+            Business.Shared.Managers.LocalEncryptionManager.Key = OptionManager.OptionEncryption.LocalKeyStored;
+            OptionManager.LoadSensitiveOptions();
+            if (!HasDataSources)
+            {
+                var local = new XmlConnectionDataSource { ID = Guid.NewGuid(), IsDefault = true };
+                local.SetDefaultSettings();
+                local.SaveConnections(null, Array.Empty<Connection>());
+                OptionManager.OptionSensitive.DataSources = new BaseConnectionDataSource[] { local };
+                OptionManager.SaveOptionsSensitive();
+            }
+
+            SelectDataSource();
+            Kernel.ActionService.RefreshConnections(EngineCurrencyManager.CurrentEngine);
+        }
     }
 }
