@@ -2,7 +2,8 @@
 // applications (Linux has no application bundles: every process of this machine counts as a running application whose
 // bundle identifier is its program name).
 // NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and
-// returns once Terminate is called. The workspace reports each process of this machine that ends.
+// returns once Terminate is called (which calls the delegate's WillTerminate first). The workspace reports each process
+// of this machine that ends.
 // Only the members that the project's files call.
 using System.Diagnostics;
 using System.Reflection;
@@ -14,6 +15,10 @@ namespace AppKit
 	public class NSApplicationDelegate : NSObject
 	{
 		public virtual void DidFinishLaunching(NSNotification notification)
+		{
+		}
+
+		public virtual void WillTerminate(NSNotification notification)
 		{
 		}
 	}
@@ -57,6 +62,7 @@ namespace AppKit
 
 		public void Terminate(NSObject sender)
 		{
+			Delegate?.WillTerminate(new NSNotification("NSApplicationWillTerminateNotification", this, null));
 			Terminated = true;
 			terminated.Set();
 		}
