@@ -41,6 +41,7 @@ namespace Daldevel.RemoteDesktopManager.Services
             ServiceContainer.Register(typeof(ISystemService), new SystemService());
             ServiceContainer.Register(typeof(ITemplateService), new TemplateService());
             ServiceContainer.Register(typeof(ITerminalService), new TerminalService());
+            ServiceContainer.Register(typeof(ITerminalScriptService), ServiceContainer.Resolve<ITerminalService>());
             ServiceContainer.Register(typeof(ITrackingService), new TrackingService());
             ServiceContainer.Register(typeof(IUpdateService), new UpdateService());
             ServiceContainer.Register(typeof(IVPNService), new VPNService());

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Daldevel.RemoteDesktopManager.Services
 {
-    public class TerminalService : ITerminalService
+    public class TerminalService : ITerminalService, ITerminalScriptService
     {
         public string ServiceName => "TerminalService";
 
