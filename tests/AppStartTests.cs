@@ -1,0 +1,50 @@
+using System.Diagnostics;
+using System.Reflection;
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
+
+namespace Daldevel.Tests
+{
+    // The app's start through its real Main: the program is run in the test's own data folder.
+    [Collection("App state")]
+    public class AppStartTests : DataFolderTests
+    {
+        static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
+
+        static (int, string) Run(params string[] args)
+        {
+            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true };
+            using var process = Process.Start(start);
+            var output = process.StandardOutput.ReadToEnd();
+            Assert.True(process.WaitForExit(60000));
+            return (process.ExitCode, output);
+        }
+
+        [Fact]
+        public void HelpEndsTheAppOnceItsLocalDataSourceIsMade()
+        {
+            var (code, _) = Run("/?");
+
+            Assert.Equal(255, code);    // ShowHelp's -1
+            Assert.True(File.Exists(Path.Combine(folder, "config", "Remote Desktop Manager", "DataSources", "Connections.xml")));
+        }
+
+        [Fact]
+        public void AnEntryOfTheDataSourceIsOpenedByItsID()
+        {
+            OptionManager.LoadOptions();
+            OptionManager.Options.OpenSessionShortcutSilent = false;
+            OptionManager.SaveOptions();
+            DataSourceManager.OpenDefaultDataSource();
+            var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
+            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };
+            local.SaveConnections(null, new[] { entry });
+
+            var (code, output) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
+
+            Assert.Equal(0, code);
+            Assert.Contains("Opening session intranet...", output);
+        }
+    }
+}
