@@ -114,6 +114,8 @@ namespace Daldevel.Tests
 
         public SyncTypeManagerTests()
         {
+            SpinWait.SpinUntil(() => !SyncTypeManager.Running, 30000);   // a synchronization that another test started
+            Daldevel.RemoteDesktopManager.Kernel.UIService.PromptAnswer = null;
             source = new XmlConnectionDataSource { Name = "Local", FileName = Path.Combine(folder, "Connections.xml"), IsLogged = true };
             engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = source };
             EngineCurrencyManager.CurrentEngine = engine;
