@@ -1,8 +1,5 @@
 using System.Diagnostics;
 using System.Reflection;
-using Daldevel.RemoteDesktopManager.Business;
-using Daldevel.RemoteDesktopManager.Business.DataSources;
-using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.Tests
 {
@@ -33,13 +30,7 @@ namespace Daldevel.Tests
         [Fact]
         public void AnEntryOfTheDataSourceIsOpenedByItsID()
         {
-            OptionManager.LoadOptions();
-            OptionManager.Options.OpenSessionShortcutSilent = false;
-            OptionManager.SaveOptions();
-            DataSourceManager.OpenDefaultDataSource();
-            var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
-            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };
-            local.SaveConnections(null, new[] { entry });
+            var (local, entry) = CommandLineTests.MakeEntry();
 
             var (code, output) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
 

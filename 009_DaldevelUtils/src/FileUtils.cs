@@ -16,7 +16,7 @@ namespace Daldevel.Utils
             return File.ReadAllBytes(fileName);
         }
 
-        public static string ReadAllText(string fileName)
+        public static string ReadAllText(this string fileName)
         {
             return File.ReadAllText(fileName);
         }

@@ -563,5 +563,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The title of the session's tab, in place of the entry's name.
         /// </summary>
         public string TabTitle { get; set; }
+
+        /// <summary>
+        /// Gives the entry a new password; true once set.
+        /// </summary>
+        public bool SetPassword(string password)
+        {
+            HostPassword = password;
+            return true;
+        }
     }
 }

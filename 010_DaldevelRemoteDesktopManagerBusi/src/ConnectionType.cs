@@ -151,6 +151,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         ItemIdConnection,
         Device_WebURL,
         CredentialExternalResolver,
-        SessionToolConnection
+        SessionToolConnection,
+        LogicalGroup,
+        PasswordManager,
+        RemoteDesktop
     }
 }

@@ -207,7 +207,7 @@ namespace Daldevel.RemoteDesktopManager
         /// Adds the entry to the engine, or puts it in place of the entry with its ID, and writes the entries where the
         /// data source keeps them (at the end of a batch while one runs) when this engine works on the data source.
         /// </summary>
-        public bool SaveConnection(Connection connection, Connection original, bool silent, bool skipValidation, bool refresh)
+        public bool SaveConnection(Connection connection, Connection original, bool silent, bool skipValidation = false, bool refresh = true)
         {
             var index = Connections.FindIndex(c => c.ID == connection.ID);
             if (index < 0)

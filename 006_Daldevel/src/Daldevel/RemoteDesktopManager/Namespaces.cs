@@ -22,3 +22,7 @@ namespace Daldevel.Images
 namespace Daldevel.RemoteDesktopManager.Data.Database
 {
 }
+
+namespace Daldevel.Utils.Log
+{
+}

@@ -137,5 +137,22 @@ namespace Daldevel.RemoteDesktopManager.Kernel
             engine.SaveConnection(connection, save);
             return true;
         }
+
+        /// <summary>
+        /// Switches to the data source of that ID.
+        /// </summary>
+        public static void SelectDataSource(Guid id)
+        {
+            DataSourceManager.SelectDataSource(DataSourceManager.FindDataSource(id, true));
+        }
+
+        /// <summary>
+        /// Closes the entry's open session and opens it again.
+        /// </summary>
+        public static void Reconnect(ConnectionEngine engine, Connection connection)
+        {
+            ConnectionManager.CloseConnection(engine, connection);
+            ConnectionManager.OpenConnection(engine, connection, OpenConnectionMode.Normal);
+        }
     }
 }

@@ -13,5 +13,13 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             return OptionManager.Options.ProfilerLevel >= (int)level;
         }
+
+        /// <summary>
+        /// The profiler's viewer: without a window, its level is named on the error output.
+        /// </summary>
+        public static void ShowViewer()
+        {
+            Console.Error.WriteLine("Profiler level: " + OptionManager.Options.ProfilerLevel);
+        }
     }
 }

@@ -235,5 +235,55 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 ConnectionTypeManager.AfterClose(engine, result);
             }
         }
+
+        /// <summary>
+        /// Makes the data source's engine the current one.
+        /// </summary>
+        public static void SetDataSource(Business.DataSources.BaseConnectionDataSource dataSource)
+        {
+            EngineCurrencyManager.CurrentEngine = dataSource.Engine ?? new Engine.ConnectionEngine { DataSource = dataSource };
+        }
+
+        /// <summary>
+        /// Reads the entries of the engine's data source.
+        /// </summary>
+        public static void LoadConnections(ref ConnectionEngine engine)
+        {
+            Kernel.ActionService.RefreshConnections(engine);
+        }
+
+        public static Connection CreateConnectionInstance(ConnectionEngine engine, ConnectionType connectionType)
+        {
+            return CreateConnectionInstance(engine, connectionType, false, true);
+        }
+
+        /// <summary>
+        /// The entry has an open session to bring forward.
+        /// </summary>
+        public static bool CanFocusConnection(ConnectionEngine engine, Connection connection, bool showMessage)
+        {
+            return OpenedConnections.Any(r => r.Connection.ID == connection.ID);
+        }
+
+        /// <summary>
+        /// The entry has an open session to close.
+        /// </summary>
+        public static bool CanCloseConnection(ConnectionEngine engine, Connection connection)
+        {
+            return CanFocusConnection(engine, connection, false);
+        }
+
+        /// <summary>
+        /// Brings the entry's open session forward: without a window, it is named on the output.
+        /// </summary>
+        public static void FocusConnection(Connection connection)
+        {
+            Console.WriteLine($"Session {connection.Name} is open.");
+        }
+
+        public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionParameter openConnectionParameter, Forms.IForm form)
+        {
+            return OpenConnection(engine, connection, openConnectionParameter.Mode);
+        }
     }
 }

@@ -118,7 +118,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			}
 		}
 
-		private static DataSources.BaseConnectionDataSource CurrentDataSource
+		private static Business.DataSources.BaseConnectionDataSource CurrentDataSource
 		{
 			get
 			{
@@ -238,7 +238,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 				return AttachParentProcess;
 			}
 
-			if (ConnectionManager.DataSource == null || ConnectionManager.DataSource.ID != CurrentDataSource.ID || EngineCurrencyManager.CurrentUIEngine.Connections.Length == 0)
+			if (ConnectionManager.DataSource == null || ConnectionManager.DataSource.ID != CurrentDataSource.ID || EngineCurrencyManager.CurrentUIEngine.Connections.Count == 0)
 			{
 				ActionService.SelectDataSource(CurrentDataSource.ID);
 
@@ -661,7 +661,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			{
 				string content = file.ReadAllText();
 
-				if (!SerializationUtils.IsXml(content))
+				if (!Utils.SerializationUtils.IsXml(content))
 				{
 					UIService.ShowErrorMessage(MsgResources.UnableToOpenEncryptedFile);
 					return AttachParentProcess;
@@ -728,6 +728,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 		private static int ShowHelp()
 		{
+			WriteLine(CommandLineManager.Usage);
 			return -1;
 		}
 

@@ -210,10 +210,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static void SelectDataSource()
         {
-            var dataSource = GetDefaultDataSource();
+            SelectDataSource(GetDefaultDataSource());
+        }
+
+        /// <summary>
+        /// Makes the data source the current one, unless a handler of DataSourceChanging refuses.
+        /// </summary>
+        public static void SelectDataSource(BaseConnectionDataSource dataSource)
+        {
             if (dataSource != null && !IsCurrent(dataSource) && InvokeDataSourceChanging(ConnectionManager.DataSource, dataSource))
             {
-                EngineCurrencyManager.CurrentEngine = dataSource.Engine ?? new Engine.ConnectionEngine { DataSource = dataSource };
+                ConnectionManager.SetDataSource(dataSource);
                 InvokeDataSourceChanged(dataSource);
             }
         }

@@ -41,6 +41,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static ConnectionEngine E17132 => CurrentEngine;
 
         /// <summary>
+        /// The engine that the sessions open through (the current one).
+        /// </summary>
+        public static ConnectionEngine JumpEngine => CurrentEngine;
+
+        /// <summary>
         /// The engine of the user's private vault.
         /// </summary>
         public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;

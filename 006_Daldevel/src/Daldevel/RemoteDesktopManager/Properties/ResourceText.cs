@@ -281,6 +281,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string AllowDaldevelatewayDirectConnectionsInTheSecuritySection => ResourceText.FromKey(nameof(AllowDaldevelatewayDirectConnectionsInTheSecuritySection));
 
         public static string SaveQuickConnect => ResourceText.FromKey(nameof(SaveQuickConnect));
+
+        public static string UnableToOpenEncryptedFile => ResourceText.FromKey(nameof(UnableToOpenEncryptedFile));
     }
 
     public static class UIResources

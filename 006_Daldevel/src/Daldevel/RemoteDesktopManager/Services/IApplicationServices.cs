@@ -31,4 +31,8 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IApplicationService
     {
     }
+
+    public interface IConsoleService
+    {
+    }
 }

@@ -30,5 +30,21 @@ namespace Daldevel.RemoteDesktopManager.Utils
                 return (T)SerializationManager.GetSerializer(typeof(T)).Deserialize(reader);
             }
         }
+
+        /// <summary>
+        /// The text is an XML document (an encrypted file is not).
+        /// </summary>
+        public static bool IsXml(string value)
+        {
+            try
+            {
+                new XmlDocument().LoadXml(value);
+                return true;
+            }
+            catch (XmlException)
+            {
+                return false;
+            }
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Daldevel.RemoteDesktopManager.Services
+{
+    /// <summary>
+    /// Told when a service has started.
+    /// </summary>
+    public delegate void ServiceStartedHandler(ServiceStartedArgs args);
+}

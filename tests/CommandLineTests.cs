@@ -1,0 +1,64 @@
+using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
+using Daldevel.RemoteDesktopManager.Managers;
+using Daldevel.RemoteDesktopManager.Services;
+
+namespace Daldevel.Tests
+{
+    // The command-line mode (ConsoleService.Run), in the test's own data folder.
+    [Collection("App state")]
+    public class CommandLineTests : DataFolderTests
+    {
+        static (int?, string, string) Run(params string[] args)
+        {
+            var (output, error) = (new StringWriter(), new StringWriter());
+            var (stdout, stderr) = (Console.Out, Console.Error);
+            Console.SetOut(output);
+            Console.SetError(error);
+            try
+            {
+                var console = new ConsoleService();
+                console.Reset();
+                return (console.Run(args), output.ToString(), error.ToString());
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+                Console.SetError(stderr);
+            }
+        }
+
+        // The local data source, made in the test's folder, with one entry that the options let the command line name.
+        internal static (XmlConnectionDataSource, Connection) MakeEntry()
+        {
+            OptionManager.LoadOptions();
+            OptionManager.Options.OpenSessionShortcutSilent = false;
+            OptionManager.SaveOptions();
+            DataSourceManager.OpenDefaultDataSource();
+            var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
+            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };
+            local.SaveConnections(null, new[] { entry });
+            return (local, entry);
+        }
+
+        // In this order: once a run asked for help, the command line keeps showing it (the app runs one command).
+        [Fact]
+        public void AnUnknownSwitchIsRefusedAnEntryIsOpenedByItsIDAndHelpListsTheSwitches()
+        {
+            var (local, entry) = MakeEntry();
+
+            var (code, _, error) = Run("/Bogus");
+            Assert.Equal(0, code);
+            Assert.Contains("Unknown switch: /Bogus", error);
+
+            (code, var output, _) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
+            Assert.Equal(0, code);
+            Assert.Contains("Opening session intranet...", output);
+            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+
+            (code, output, _) = Run("/?");
+            Assert.Equal(-1, code);
+            Assert.Contains("/session:<value>", output);
+        }
+    }
+}
