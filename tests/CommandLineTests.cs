@@ -33,7 +33,7 @@ namespace Daldevel.Tests
         {
             OptionManager.LoadOptions();
             OptionManager.Options.OpenSessionShortcutSilent = false;
-            OptionManager.SaveOptions();
+            OptionManager.SaveOptions(true);    // saved although no main window is ready
             DataSourceManager.OpenDefaultDataSource();
             var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
             var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };

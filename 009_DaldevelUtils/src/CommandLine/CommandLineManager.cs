@@ -20,7 +20,7 @@ namespace Daldevel.Utils.CommandLine
         /// <summary>
         /// The registered switches, one a line, as the help shows them.
         /// </summary>
-        public string Usage => string.Join(Environment.NewLine, options.Select(o => string.Join(" | ", o.Switches.Select(s => "/" + (s.EndsWith(':') ? s + "<value>" : s)))));
+        public string Usage => string.Join(Environment.NewLine, options.Select(o => string.Join(" | ", o.Switches.Select(s => "/" + s.TrimEnd(':') + (o is ValueCommandLineOption ? ":<value>" : string.Empty)))));
 
         /// <summary>
         /// Sets the switches that the arguments name; false when an argument is not a registered switch
