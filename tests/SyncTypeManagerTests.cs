@@ -129,10 +129,10 @@ namespace Daldevel.Tests
             Dispose();
         }
 
-        Connection[] Saved() => source.LoadConnections();
+        Connection[] Saved() => source.LoadConnections() ?? [];
 
         // (the data source's file may be in the middle of a write)
-        void WaitFor(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(() => { try { return condition(); } catch (InvalidOperationException) { return false; } }, 30000), messages.ToString());
+        void WaitFor(Func<bool> condition) => Assert.True(SpinWait.SpinUntil(() => { try { return condition(); } catch (Exception) { return false; } }, 30000), messages.ToString());
 
         const string Instances = """
             <DescribeInstancesResponse xmlns="http://ec2.amazonaws.com/doc/2016-11-15/"><requestId>r1</requestId><reservationSet><item><reservationId>r-1</reservationId><instancesSet>
