@@ -523,5 +523,23 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
             return new Services.CredentialTypeResult { Canceled = PromptAnswer == DialogResult.Cancel, CredentialType = Business.CredentialResolverConnectionType.Default };
         }
+
+        /// <summary>
+        /// Asks the user to trust a server's unknown fingerprint; without a window the answer set for the prompts, else No.
+        /// </summary>
+        public static DialogResult ShowFingerprintRegistration(ConnectionEngine engine, string host, string fingerprint)
+        {
+            ShowMessage("Fingerprint", host + ": " + fingerprint);
+            return PromptAnswer ?? DialogResult.No;
+        }
+
+        /// <summary>
+        /// Asks the user a terminal server's prompt; without a window nobody answers (null).
+        /// </summary>
+        public static string ShowTerminalPrompt(ConnectionEngine engine, string instruction, string prompt)
+        {
+            ShowMessage("Terminal", prompt);
+            return null;
+        }
     }
 }

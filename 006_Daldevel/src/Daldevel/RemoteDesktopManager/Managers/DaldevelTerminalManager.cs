@@ -1,6 +1,9 @@
 using System.Collections.Concurrent;
 using System.Threading;
+using System.Windows.Forms;
+using Daldevel.Protocols;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Kernel;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
@@ -34,6 +37,80 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 input.Write(lines[i] + "\r");
                 input.Flush();
+            }
+        }
+
+        /// <summary>
+        /// Answers a server's keyboard-interactive prompts: a prompt that asks for a password takes the entry's password,
+        /// any other is asked of the user; when one stays unanswered, the request is left unanswered.
+        /// </summary>
+        public static void OnInteractive(ConnectionEngine engine, object owner, Interactive interactive, TerminalInteractiveParameters parameters)
+        {
+            var responses = new string[interactive.Prompts.Length];
+
+            for (int i = 0; i < responses.Length; i++)
+            {
+                string prompt = interactive.Prompts[i];
+
+                if (!string.IsNullOrEmpty(parameters?.Password) && prompt.Contains("password", StringComparison.OrdinalIgnoreCase))
+                    responses[i] = parameters.Password;
+                else
+                    ThreadManager.Invoke(() => responses[i] = UIService.ShowTerminalPrompt(engine, interactive.Instruction, prompt));
+
+                if (responses[i] == null)
+                    return;
+            }
+
+            interactive.Responses = responses;
+        }
+
+        /// <summary>
+        /// The algorithms from the options' comma-separated lists, in their order; an empty list offers none of its kind.
+        /// </summary>
+        public static SshAlgorithms SshAlgorithmList(string cipherList, string hostKeyList, string kexList, string macList)
+        {
+            return new SshAlgorithms
+            {
+                Ciphers = SplitAlgorithms(cipherList),
+                HostKeys = SplitAlgorithms(hostKeyList),
+                KeyExchanges = SplitAlgorithms(kexList),
+                Macs = SplitAlgorithms(macList)
+            };
+        }
+
+        private static string[] SplitAlgorithms(string list)
+        {
+            return (list ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        }
+
+        /// <summary>
+        /// Logs why the terminal closed and tells the user, with the terminal's last message; a closing without a cause says nothing.
+        /// </summary>
+        public static void ProcessDisconnectionCause(ConnectionEngine engine, Connection connection, Exception disconnectionCause, string lastLogMessage)
+        {
+            if (disconnectionCause == null)
+                return;
+
+            LogManager.LogError(disconnectionCause);
+            UIService.ShowErrorMessage(connection.Name + ": " + disconnectionCause.Message, lastLogMessage);
+        }
+
+        /// <summary>
+        /// Asks the user whether to trust a server's unknown fingerprint: for this time (OK), for good (Yes), else refused.
+        /// </summary>
+        public static SshServerAuthenticationResponse ShowFingerprintRegistration(ConnectionEngine engine, string host, string fingerprint)
+        {
+            DialogResult result = DialogResult.Cancel;
+            ThreadManager.Invoke(() => result = UIService.ShowFingerprintRegistration(engine, host, fingerprint));
+
+            switch (result)
+            {
+                case DialogResult.OK:
+                    return SshServerAuthenticationResponse.AcceptOnce;
+                case DialogResult.Yes:
+                    return SshServerAuthenticationResponse.AcceptAndSave;
+                default:
+                    return SshServerAuthenticationResponse.Reject;
             }
         }
     }

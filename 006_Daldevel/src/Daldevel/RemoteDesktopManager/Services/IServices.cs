@@ -52,6 +52,10 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface ITerminalService
+    {
+    }
+
     public interface IBaseConnectionTypeService
     {
         IConnectionTypeDescriptor[] Descriptors { get; }
