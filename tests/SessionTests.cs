@@ -169,5 +169,26 @@ namespace Daldevel.Tests
             IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOn, "Power on");
             Assert.Empty(device.Requests);
         }
+    
+
+        [Fact]
+        public void AnExpiredEntryIsNotOpened()
+        {
+            var service = new ConnectionStatusUIService();
+            var error = new StringWriter();
+            var standardError = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                Assert.True(service.ProcessStatus(null, new Connection()));
+                Assert.False(service.ProcessStatus(null, new Connection { Status = ConnectionStatusUIManager.ExpiredStatus, StatusMessage = "Gone from the directory" }));
+            }
+            finally
+            {
+                Console.SetError(standardError);
+            }
+
+            Assert.Contains("Gone from the directory", error.ToString());
+        }
     }
 }

@@ -240,4 +240,9 @@ namespace Daldevel.RemoteDesktopManager.Services
     public interface IMigrationConnectionService
     {
     }
+
+    public interface IConnectionStatusUIService
+    {
+        bool ProcessStatus(ConnectionEngine engine, Connection connection, bool automaticCheckOutPossible = true);
+    }
 }
