@@ -1,5 +1,5 @@
 // Stand-in for macOS's SystemConfiguration framework (host): the reachability of the network, and the dynamic store of
-// the network's state as the app's client binding names it (Client.SCDynamicStore). Plain: an address is reachable while
+// the network's state as the app's client binding names it (Client.SCDynamicStore). Plain: an address or a host is reachable while
 // this machine has a network up, and a scheduled reachability calls its notification when that changes (.NET's view of
 // the network); the store answers the keys of the primary interface and of an interface's IPv4 addresses from this
 // machine's interfaces. Only the members that the project's files call.
@@ -15,6 +15,7 @@ namespace SystemConfiguration
 	{
 		Reachable = 1 << 1,
 		ConnectionRequired = 1 << 2,
+		ConnectionAutomatic = 1 << 3,
 	}
 
 	public class NetworkReachability
@@ -41,6 +42,19 @@ namespace SystemConfiguration
 		public void Schedule() => NetworkChange.NetworkAvailabilityChanged += (sender, e) => notification?.Invoke(Flags(e.IsAvailable));
 
 		static NetworkReachabilityFlags Flags(bool available) => available ? NetworkReachabilityFlags.Reachable : 0;
+
+		public NetworkReachability(string host)
+		{
+			Host = host;
+		}
+
+		public string Host { get; }
+
+		public void Unschedule() => notification = null;
+
+		public void Dispose()
+		{
+		}
 	}
 }
 

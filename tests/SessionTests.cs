@@ -190,5 +190,15 @@ namespace Daldevel.Tests
 
             Assert.Contains("Gone from the directory", error.ToString());
         }
+    
+
+        [Fact]
+        public void AHostIsReachableWhileTheNetworkIsUp()
+        {
+            using (var observer = new NetworkReachabilityObserver("127.0.0.1", reachable => { }))
+                Assert.Equal(NetworkInterface.GetIsNetworkAvailable(), observer.Reachable);
+            Assert.Throws<ArgumentNullException>(() => new NetworkReachabilityObserver(""));
+            Assert.Throws<ArgumentNullException>(() => new NetworkReachabilityObserver("127.0.0.1", null));
+        }
     }
 }
