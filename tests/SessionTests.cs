@@ -169,5 +169,36 @@ namespace Daldevel.Tests
             IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOn, "Power on");
             Assert.Empty(device.Requests);
         }
+    
+
+        [Fact]
+        public void AnExpiredEntryIsNotOpened()
+        {
+            var service = new ConnectionStatusUIService();
+            var error = new StringWriter();
+            var standardError = Console.Error;
+            Console.SetError(error);
+            try
+            {
+                Assert.True(service.ProcessStatus(null, new Connection()));
+                Assert.False(service.ProcessStatus(null, new Connection { Status = ConnectionStatusUIManager.ExpiredStatus, StatusMessage = "Gone from the directory" }));
+            }
+            finally
+            {
+                Console.SetError(standardError);
+            }
+
+            Assert.Contains("Gone from the directory", error.ToString());
+        }
+    
+
+        [Fact]
+        public void AHostIsReachableWhileTheNetworkIsUp()
+        {
+            using (var observer = new NetworkReachabilityObserver("127.0.0.1", reachable => { }))
+                Assert.Equal(NetworkInterface.GetIsNetworkAvailable(), observer.Reachable);
+            Assert.Throws<ArgumentNullException>(() => new NetworkReachabilityObserver(""));
+            Assert.Throws<ArgumentNullException>(() => new NetworkReachabilityObserver("127.0.0.1", null));
+        }
     }
 }
