@@ -4,7 +4,9 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
+using Core;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 
@@ -91,12 +93,51 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void TheMacAddressOfThisMachineIsDetected()
+        public void TheMacAddressOfAnEntryIsDetectedAndSaved()
         {
             var card = NetworkInterface.GetAllNetworkInterfaces().First(n => n.GetIPProperties().UnicastAddresses.Any(a => a.Address.ToString() == PingManager.LocalIP));
+            var entry = new Connection { ConnectionType = ConnectionType.RDP, Name = "this machine", Host = PingManager.LocalIP };
+            var engine = EngineCurrencyManager.CurrentEngine = EntryTypeTests.Engine(entry);
+            engine.DataSource = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") };
+            var action = new BatchActionDetectMacAddress { Engine = engine };
 
-            Assert.Equal(card.GetPhysicalAddress().ToString(), PingManager.GetMACAddress(PingManager.LocalIP)?.Replace(":", ""));
-            Assert.Null(PingManager.GetMACAddress("no-such-host.invalid"));
+            Assert.True(action.CanExecute(entry, new BatchActionParameter()));
+            Assert.Equal(BatchActionResultStatus.Success, action.Execute(entry, new BatchActionParameter()).Status);
+            Assert.Equal(card.GetPhysicalAddress().ToString(), Assert.Single(((XmlConnectionDataSource)engine.DataSource).LoadConnections()).MetaInformation.MAC.Replace(":", ""));
+
+            // the loopback card has no address of its own, nor has the ARP cache one for it
+            entry.Host = "127.0.0.1";
+            var result = action.Execute(entry, new BatchActionParameter());
+            Assert.Equal((BatchActionResultStatus.OperationFailed, "Mac address could not be detected"), (result.Status, result.Message));
+        }
+
+        [Fact]
+        public void TheRDPServiceGivesAnRDPFilesValuesAndPutsAnEntryBehindItsGateway()
+        {
+            var service = new RDPService();
+            Assert.Equal("TERMSRV/127.0.0.1", service.BuildCredentialTarget("127.0.0.1"));
+            Assert.Equal((AuthentificationLevel.WarnMe, 0u, 24, 2, SoundHook.DoNotPlay, 1),
+                (service.GetAuthenticationLevel(2), service.GetAuthentificationLevelIntValue(AuthentificationLevel.ConnectAndDontWarnMe), service.GetColorIntValue(ScreenColor.Colors24Bit),
+                service.GetKeyboardHookIntValue(KeyboardHook.InFullScreenMode), service.GetSoundHook(2), service.GetSoundHookIntValue(SoundHook.LeaveAtRemoteComputer)));
+            Assert.Equal((ClientSpec.FullMode, ClientSpec.SmallCacheMode), (service.ToClientProtocolSpec(RDPClientSpec.Automatic), service.ToClientProtocolSpec(RDPClientSpec.SmallCacheMode)));
+
+            var gateway = new Connection { ConnectionType = ConnectionType.Gateway, Host = "127.0.0.1", HostUserName = "gw", HostDomain = "CORP", HostPassword = "gw-secret" };
+            var entry = new Connection { ConnectionType = ConnectionType.RDP, Host = "127.0.0.1" };
+            var engine = EntryTypeTests.Engine(gateway, entry);
+            service.InjectGateway(engine, entry, Guid.NewGuid().ToString());
+            Assert.Null(entry.RDP.GatewayHostname);
+            service.InjectGateway(engine, entry, gateway.ID.ToString());
+            Assert.Equal(("127.0.0.1", "gw", "CORP", "gw-secret", RDPGatewayProfileUsageMethod.Specific, RDPGatewayUsageMethod.Always),
+                (entry.RDP.GatewayHostname, entry.RDP.GatewayUserName, entry.RDP.GatewayDomain, entry.RDP.GatewayPassword, entry.RDP.GatewayProfileUsageMethod, entry.RDP.GatewayUsageMethod));
+        }
+
+        [Fact]
+        public void AKeyboardLayoutIsNamedFromItsIdentifier()
+        {
+            var service = new RDPService();
+            Assert.Contains(service.GetKeyboardLayoutDataTable().Rows.Cast<System.Data.DataRow>(), row => (string)row["ID"] == "0000040C" && (string)row["Name"] == "French (France)");
+            Assert.Equal((0x409, "English (United States)"), (service.GetKeyboardLayoutId("00000409"), service.GetKeyboardLayoutName("00000409")));
+            Assert.Equal((0, string.Empty), (service.GetKeyboardLayoutId(string.Empty), service.GetKeyboardLayoutName(string.Empty)));
         }
 
         // An Intel AMT machine's web service on 127.0.0.1:16992: Digest sign-in (admin / P@ss), then it keeps the SOAP

@@ -305,7 +305,9 @@ namespace Daldevel.RemoteDesktopManager.Business
 
     public enum RDPClientSpec
     {
-        Automatic
+        Automatic,
+        ThinClientMode,
+        SmallCacheMode
     }
 
     public enum RDPLogOffMethod

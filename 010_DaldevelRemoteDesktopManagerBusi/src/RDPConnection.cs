@@ -10,5 +10,11 @@ namespace Daldevel.RemoteDesktopManager.Business
         public RDPGatewayProfileUsageMethod GatewayProfileUsageMethod { get; set; }
 
         public RDPGatewayUsageMethod GatewayUsageMethod { get; set; }
+
+        public string GatewayUserName { get; set; }
+
+        public string GatewayDomain { get; set; }
+
+        public string GatewayPassword { get; set; }
     }
 }

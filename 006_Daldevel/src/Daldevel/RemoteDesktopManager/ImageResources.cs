@@ -35,5 +35,9 @@ namespace Daldevel.RemoteDesktopManager
         /// The large image of the given name.
         /// </summary>
         public static Image GetLargeImage(string name, string variant) => ApplicationLarge;
+
+        public static Image BatchActionDetectMacAddressesSmall => new NSImage(new CGSize(16, 16));
+
+        public static Image BatchActionDetectMacAddressesLarge => new NSImage(new CGSize(32, 32));
     }
 }

@@ -149,6 +149,14 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         {
         }
 
+        /// <summary>
+        /// Redraws the main window's views, as the window is asked to; without a window there is none.
+        /// </summary>
+        public static void RefreshView(this Forms.IFrmMain frmMain, bool reload)
+        {
+            RefreshView();
+        }
+
         private static void ShowMessage(string kind, string message)
         {
             Console.Error.WriteLine(kind + ": " + message);

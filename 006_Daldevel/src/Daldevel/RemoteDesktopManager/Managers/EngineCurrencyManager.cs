@@ -60,5 +60,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         private static ConnectionEngine globalEngine;
+
+        /// <summary>
+        /// The current engine, under the name that some callers use.
+        /// </summary>
+        public static ConnectionEngine Current => CurrentEngine;
     }
 }

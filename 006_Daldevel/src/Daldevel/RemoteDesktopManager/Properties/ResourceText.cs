@@ -283,6 +283,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string SaveQuickConnect => ResourceText.FromKey(nameof(SaveQuickConnect));
 
         public static string UnableToOpenEncryptedFile => ResourceText.FromKey(nameof(UnableToOpenEncryptedFile));
+
+        public static string MacAddressCouldNotBeDetected => ResourceText.FromKey(nameof(MacAddressCouldNotBeDetected));
     }
 
     public static class UIResources
@@ -350,6 +352,8 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string lblSaveConnectionAndCredentialsSeparately => ResourceText.FromKey(nameof(lblSaveConnectionAndCredentialsSeparately));
 
         public static string lblJustCloseConnection => ResourceText.FromKey(nameof(lblJustCloseConnection));
+
+        public static string lblDetectMacAddresses => ResourceText.FromKey(nameof(lblDetectMacAddresses));
     }
 
     public static class StaticResources

@@ -174,6 +174,10 @@ namespace Daldevel.RemoteDesktopManager.Services
     {
     }
 
+    public interface IRDPService
+    {
+    }
+
     public interface IWebBrowserService
     {
     }

@@ -36,7 +36,7 @@ namespace Daldevel.RemoteDesktopManager.Services
             return RDPManager.GetKeyboardHookIntValue(hook);
         }
 
-        public DataTable GetKeyboardLayoutDataTable()
+        public System.Data.DataTable GetKeyboardLayoutDataTable()
         {
             return RDPManager.GetKeyboardLayoutDataTable();
         }
