@@ -46,5 +46,10 @@ namespace Daldevel.Utils
         }
 
         public static readonly string[] Empty = new string[0];
+
+        public static bool IsEmpty<T>(this ICollection<T> values)
+        {
+            return values.Count == 0;
+        }
     }
 }

@@ -102,5 +102,12 @@ namespace Daldevel.Utils
 
 
         public static bool IsNullOrEmpty(System.Security.SecureString value) => value == null || value.Length == 0;
+
+        public static bool IsNullOrEmpty(string value) => string.IsNullOrEmpty(value);
+
+        /// <summary>
+        /// The text's UTF-8 bytes.
+        /// </summary>
+        public static byte[] ToBytes(this string value) => System.Text.Encoding.UTF8.GetBytes(value);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Daldevel.Drawing;
 using Daldevel.Images;
+using Daldevel.RemoteDesktopManager.Properties;
 using Daldevel.Resources;
 
 namespace Daldevel.RemoteDesktopManager.Business
@@ -45,5 +46,27 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The kind is left out of the free edition.
         /// </summary>
         public virtual bool IsExcludedFromFree => false;
+
+        /// <summary>
+        /// The rows of an entry's fields in its HTML overview: its host and credentials, the password concealed.
+        /// </summary>
+        public virtual OverviewRow[] ExportToHtml(Connection connection, HtmlExportParameters parameters)
+        {
+            return CreateHtmlRows(connection.Host, connection.HostUserName, connection.HostDomain, connection.HostPassword, parameters);
+        }
+
+        protected static OverviewRow[] CreateHtmlRows(string host, string userName, string domain, string password, HtmlExportParameters parameters, params OverviewRow[] more)
+        {
+            OverviewRow[] rows =
+            [
+                new OverviewRow { ClassName = "Host", Label = UIResources.lblHost, Value = host },
+                new OverviewRow { ClassName = "UserName", Label = UIResources.lblUsername, Value = userName },
+                new OverviewRow { ClassName = "Domain", Label = UIResources.lblDomain, Value = domain },
+                new OverviewRowPassword(password, parameters.Password, parameters.Mode != HtmlExportMode.Context, [OverviewRow.CreateRevealItemButton(true)]) { ClassName = "Password", Label = UIResources.lblPassword },
+                .. more
+            ];
+
+            return rows.Where(row => !string.IsNullOrEmpty(row.Value)).ToArray();
+        }
     }
 }

@@ -572,5 +572,25 @@ namespace Daldevel.RemoteDesktopManager.Business
             HostPassword = password;
             return true;
         }
+
+        public DescriptionMode DescriptionMode { get; set; }
+
+        /// <summary>
+        /// The name of the entry's icon: its kind's.
+        /// </summary>
+        public string GetSvgName(ConnectionEngine engine) => RemoteDesktopManager.Managers.ImageManager.GetDefaultSvgName(engine, this);
+
+        /// <summary>
+        /// The entry belongs to another vault than the one open.
+        /// </summary>
+        public bool IsExternalRepository => !string.IsNullOrEmpty(RepositoryID) && RepositoryID != (RemoteDesktopManager.Managers.EngineCurrencyManager.CurrentEngine?.RepositoryID ?? string.Empty);
+
+        /// <summary>
+        /// The address of the description's web page, the entry's values written in place of its variables.
+        /// </summary>
+        public string GetDescriptionUrlFormatted(ConnectionEngine engine)
+        {
+            return RemoteDesktopManager.Managers.VariableManager.ReplaceVariables(engine, DescriptionUrl, this, RemoteDesktopManager.Managers.VariableManager.VariableContext.Macro, false, true);
+        }
     }
 }

@@ -14,5 +14,13 @@ namespace Daldevel.RemoteDesktopManager.Business
         public virtual void AfterConnect(Connection connection)
         {
         }
+
+        /// <summary>
+        /// The rows of an entry's fields in its HTML overview: its kind's.
+        /// </summary>
+        public virtual OverviewRow[] ExportToHtml(Connection connection, HtmlExportParameters parameters)
+        {
+            return Descriptor.ExportToHtml(connection, parameters);
+        }
     }
 }

@@ -74,5 +74,46 @@ namespace Daldevel.RemoteDesktopManager.Business
         public ConnectionMetaInformation Clone() => (ConnectionMetaInformation)SerializationManager.LoadObjectFromBytes(SerializationManager.SaveObjectToBytes(this), typeof(ConnectionMetaInformation));
 
         public List<PasswordHistory> ClonePasswordHistoryList() => Clone().PasswordHistory.ToList();
+
+        public DateTime? Expiration { get; set; }
+
+        public bool CustomField2Hidden { get; set; }
+
+        public bool CustomField3Hidden { get; set; }
+
+        public bool CustomField4Hidden { get; set; }
+
+        public bool CustomField5Hidden { get; set; }
+
+        public string GetCustomField1ValueOrSensitive() => this.CustomField1Value;
+
+        public string GetCustomField2ValueOrSensitive() => this.CustomField2Value;
+
+        public string GetCustomField3ValueOrSensitive() => this.CustomField3Value;
+
+        public string GetCustomField4ValueOrSensitive() => this.CustomField4Value;
+
+        public string GetCustomField5ValueOrSensitive() => this.CustomField5Value;
+
+        /// <summary>
+        /// The entry's contact: a contact entry (its ID), or a name written in its place.
+        /// </summary>
+        public string ContactLinkID { get; set; }
+
+        public string ContactLinkCustom { get; set; }
+
+        /// <summary>
+        /// The entry's team: a contact entry (its ID), or a name written in its place.
+        /// </summary>
+        public string TeamLinkID { get; set; }
+
+        public string TeamLinkCustom { get; set; }
+
+        /// <summary>
+        /// The label of a data entry's resource (its host) and owner, in place of the default ones.
+        /// </summary>
+        public string ResourceText { get; set; }
+
+        public string OwnerText { get; set; }
     }
 }

@@ -17,5 +17,18 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// The template of the "any identity" kind (empty for any, null for none).
         /// </summary>
         public string AnyIdentityTemplateID { get; set; }
+
+        public string ProviderName { get; set; }
+
+        public PamCheckout[] Checkouts { get; set; } = new PamCheckout[0];
+
+        public bool LastHeartbeatSuccessful { get; set; }
+
+        public DateTime? LastHeartbeatDateTime { get; set; }
+
+        /// <summary>
+        /// Whether the account's password is the one its provider holds, as the last check found.
+        /// </summary>
+        public PamSyncStatus SyncStatus { get; set; }
     }
 }

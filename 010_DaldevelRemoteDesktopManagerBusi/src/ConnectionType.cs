@@ -154,6 +154,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         SessionToolConnection,
         LogicalGroup,
         PasswordManager,
-        RemoteDesktop
+        RemoteDesktop,
+        PAMAccount
     }
 }

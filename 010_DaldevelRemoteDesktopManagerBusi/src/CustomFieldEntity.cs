@@ -28,7 +28,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public string CustomFieldValueSensitive { get; set; }
 
-        public string Tag { get; set; }
+        public object Tag { get; set; }
 
         public void SetCustomFieldValueOrSensitive(string value)
         {
@@ -41,5 +41,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 this.CustomFieldValue = value;
             }
         }
+
+        public string GetCustomFieldValueOrSensitive() => this.CustomFieldHidden ? this.CustomFieldValueSensitive : this.CustomFieldValue;
     }
 }

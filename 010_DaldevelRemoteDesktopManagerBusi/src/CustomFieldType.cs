@@ -5,6 +5,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public enum CustomFieldType
     {
-        Text
+        Text,
+        Plain,
+        Concealed
     }
 }

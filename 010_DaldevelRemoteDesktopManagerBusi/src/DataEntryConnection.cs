@@ -69,5 +69,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string WebSubmitHtmlElementName { get; set; }
         public bool WebUrlUseRegularExpression { get; set; }
         public string WebUsernameHtmlElementName { get; set; }
+
+        public string DownloadUrl { get; set; }
+
+        public string Employee { get; set; }
     }
 }

@@ -30,5 +30,14 @@ namespace Daldevel.RemoteDesktopManager.Business
         public DataEntryConnectionTypeDescriptor NewInstance() => (DataEntryConnectionTypeDescriptor)MemberwiseClone();
 
         public void LoadEngine(ConnectionEngine engine) => Engine = engine;
+
+        /// <summary>
+        /// The rows of a data entry's fields: its credentials (the password concealed) and its note.
+        /// </summary>
+        public override OverviewRow[] ExportToHtml(Connection connection, HtmlExportParameters parameters)
+        {
+            var data = connection.DataEntry;
+            return CreateHtmlRows(null, data.WebUserName, data.WebDomain, data.WebPassword, parameters, new OverviewRow { ClassName = "SecureNote", Label = RemoteDesktopManager.Properties.UIResources.lblNote, Value = RtfHelper.ToText(data.SecureNoteRtf) });
+        }
     }
 }

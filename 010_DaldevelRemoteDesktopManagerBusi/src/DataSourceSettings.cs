@@ -67,5 +67,10 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// How the user is written in the entries' logs (created by, updated by).
         /// </summary>
         public ConnectionLogUserType ConnectionLogUserType { get; set; }
+
+        /// <summary>
+        /// The users may send an entry's values with Daldevel Send.
+        /// </summary>
+        public bool EnableDaldevelSend { get; set; }
     }
 }

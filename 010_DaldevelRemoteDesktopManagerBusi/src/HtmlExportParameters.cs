@@ -8,5 +8,12 @@ namespace Daldevel.RemoteDesktopManager.Business
         public string Password { get; set; }
 
         public bool IsIncludeCreationMetadata { get; set; }
+
+        public HtmlExportMode Mode { get; set; }
+
+        /// <summary>
+        /// The page carries its style sheet and images in itself, rather than beside it in the assets folder.
+        /// </summary>
+        public bool EmbedAsset { get; set; }
     }
 }

@@ -32,6 +32,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         Tailscale,
         SSHGateway,
         AddOn,
-        DevoGateway = DaldevelGateway
+        DevoGateway = DaldevelGateway,
+        SessionVPN = AddOn + 1,
+        SessionSSH = AddOn + 2
     }
 }

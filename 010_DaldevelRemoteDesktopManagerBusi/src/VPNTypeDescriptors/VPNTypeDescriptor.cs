@@ -36,5 +36,10 @@ namespace Daldevel.RemoteDesktopManager.Business.VPNTypeDescriptors
         public virtual void SetDynamicPort(Connection connection, int port)
         {
         }
+
+        /// <summary>
+        /// The kind's name, as the lists show it.
+        /// </summary>
+        public string Name => TypeName(null);
     }
 }

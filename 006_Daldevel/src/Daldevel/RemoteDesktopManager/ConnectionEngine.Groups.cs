@@ -104,5 +104,13 @@ namespace Daldevel.RemoteDesktopManager
                 DataSource.SaveConnections(this, Connections.ToArray());
             }
         }
+
+        /// <summary>
+        /// The folder's entry; a folder that has none is given a virtual one unless asked not to.
+        /// </summary>
+        public Connection FindConnectionGroup(string group, bool noDefaultGroup)
+        {
+            return FindConnectionGroup(group) ?? (noDefaultGroup ? null : ConnectionManager.CreateVirtualGroupConnection(this, group));
+        }
     }
 }

@@ -51,5 +51,7 @@ namespace Daldevel.RemoteDesktopManager
         {
             return Rights.Contains(right);
         }
+
+        public bool CanViewSensitiveInformation(Connection connection) => connection != null;
     }
 }

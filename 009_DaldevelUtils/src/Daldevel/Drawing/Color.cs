@@ -18,5 +18,7 @@ namespace Daldevel.Drawing
         {
             return nativeColor == null ? null : new Color(nativeColor);
         }
+
+        public static Color Black => NSColor.FromCalibratedRgb(0, 0, 0);
     }
 }

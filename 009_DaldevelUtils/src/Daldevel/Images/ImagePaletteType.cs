@@ -25,5 +25,9 @@ namespace Daldevel.Images
         CustomImageRoyal,
         CustomImageTheme,
         CustomImageYellow,
+        Website,
+        Folder,
+        FixedAssigned,
+        Documentation,
     }
 }

@@ -305,5 +305,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// The default templates of the entry kinds, one file per kind.
         /// </summary>
         public static string DefaultTypeTemplateDirectory => CreateDirectory(Path.Combine(ApplicationSupportDirectory, "DefaultTemplates"));
+
+        /// <summary>
+        /// The style sheets and images that the app's HTML pages find beside them.
+        /// </summary>
+        public static string HtmlAssetDirectory => CreateDirectory(Path.Combine(TempDirectory, "HtmlAssets"));
     }
 }

@@ -14,5 +14,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
             using var reader = new StreamReader(stream);
             return reader.ReadToEnd();
         }
+
+        /// <summary>
+        /// A style sheet made ready to be a template's partial: a "{{" in it stays text.
+        /// </summary>
+        public static string PrepareCssText(string cssText)
+        {
+            return cssText.Replace("{{", "\\{{");
+        }
     }
 }

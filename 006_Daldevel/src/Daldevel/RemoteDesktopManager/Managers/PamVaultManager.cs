@@ -13,5 +13,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static Connection[] Connections => EngineCurrencyManager.CurrentEngine?.PamEngine?.Connections.ToArray() ?? System.Array.Empty<Connection>();
+
+        /// <summary>
+        /// Whether a privileged account's password is the one its provider holds, as the last check found.
+        /// </summary>
+        public static PamSyncStatus GetSyncStatus(ConnectionEngine engine, Connection connection)
+        {
+            return connection.PAM.SyncStatus;
+        }
     }
 }

@@ -33,5 +33,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             Kernel.UIService.ShowReport(engine, this, showOptions);
         }
+
+        /// <summary>
+        /// The style sheet of a report: the one that the user sets for it in the options, else the app's (a resource),
+        /// as a style element when asked.
+        /// </summary>
+        public static string GetCssText(ConnectionEngine engine, string cssResourceName, Guid reportID, bool asStyleElement)
+        {
+            string css = ReportManager.GetOptionReportCSS(engine, reportID);
+
+            if (string.IsNullOrEmpty(css))
+            {
+                css = ReportManager.GetResourceContent(cssResourceName);
+            }
+
+            return asStyleElement ? "<style type=\"text/css\">" + css + "</style>" : css;
+        }
     }
 }

@@ -31,5 +31,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
             lock (currentRepositories)
                 currentRepositories[engine.DataSource.ID.ToString()] = repositoryID.ToString();
         }
+
+        /// <summary>
+        /// The name of a vault of the data source; the data sources here do not name their vaults, so its ID.
+        /// </summary>
+        public static string GetRepositoryName(ConnectionEngine engine, System.Guid repositoryID)
+        {
+            return repositoryID.ToString();
+        }
     }
 }

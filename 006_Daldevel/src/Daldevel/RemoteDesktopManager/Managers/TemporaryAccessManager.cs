@@ -22,5 +22,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return TemporaryAccessResult.NO_MATCH;
         }
+
+        /// <summary>
+        /// The data source grants temporary access: a server data source may.
+        /// </summary>
+        public static bool IsSupported(ConnectionEngine engine)
+        {
+            return engine.DataSource?.IsEnterpriseDataSource == true;
+        }
+
+        /// <summary>
+        /// The requests granted to a user on an entry that are still running; the data sources here keep none.
+        /// </summary>
+        public static Business.Security.AccessRequest[] GetActiveAccessRequests(ConnectionEngine engine, Guid connectionID, string userID)
+        {
+            return Array.Empty<Business.Security.AccessRequest>();
+        }
     }
 }

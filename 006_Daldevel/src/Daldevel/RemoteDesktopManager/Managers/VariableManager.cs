@@ -124,5 +124,28 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             return ReplaceVariables(engine, value, connection, allowSendKeyPassword);
         }
+
+        /// <summary>
+        /// Writes the values of an entry in place of its variables as plain text (a folder's path shown on a page), the
+        /// password when asked.
+        /// </summary>
+        public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, int depth = 0, bool showSecret = false)
+        {
+            return ReplaceVariables(engine, value, connection, VariableContext.Macro, showSecret, true);
+        }
+
+        /// <summary>
+        /// A copy of the entry whose name, host and description have the entry's values in place of their variables
+        /// (the password when asked), for showing it; the entry itself is left as it is.
+        /// </summary>
+        public static Connection ApplyVariables(ConnectionEngine engine, bool showSecret, bool resolve, Connection connection, int depth = 0)
+        {
+            Connection copy = connection.Clone(false);
+            copy.Name = ReplaceVariables(engine, connection.Name, connection, depth, showSecret);
+            copy.Host = ReplaceVariables(engine, connection.Host, connection, depth, showSecret);
+            copy.Description = ReplaceVariables(engine, connection.Description, connection, depth, showSecret);
+            copy.DescriptionUrl = ReplaceVariables(engine, connection.DescriptionUrl, connection, depth, showSecret);
+            return copy;
+        }
 }
 }

@@ -100,7 +100,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string CredentialSourceMode_MyPrivilegedAccount => "My privileged account";
     }
 
-    public static class MsgResources
+    public static partial class MsgResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(MsgResources));
 
@@ -285,7 +285,7 @@ namespace Daldevel.RemoteDesktopManager.Properties
         public static string UnableToOpenEncryptedFile => ResourceText.FromKey(nameof(UnableToOpenEncryptedFile));
     }
 
-    public static class UIResources
+    public static partial class UIResources
     {
         public static ResourceManager ResourceManager { get; } = new KeyResourceManager(typeof(UIResources));
 
