@@ -57,7 +57,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
                 var group = Field("Group");
                 if (settings.ForceUseGroup || string.IsNullOrEmpty(group))
                 {
-                    group = string.IsNullOrEmpty(group) ? settings.Group : string.IsNullOrEmpty(settings.Group) ? group : settings.Group + "\\" + group;
+                    group = RemoteDesktopManager.Managers.GroupConnectionManager.ConcatGroups(settings.Group, group);
                 }
 
                 connection.Group = group ?? string.Empty;
