@@ -198,9 +198,9 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public bool IsOffline { get; set; }
 
         /// <summary>
-        /// The data source has users and permissions of its own; the local kinds have none.
+        /// The data source has users and permissions of its own (its security settings say so); the local kinds have none.
         /// </summary>
-        public virtual bool IsSecuritySupported => false;
+        public bool IsSecuritySupported => Security.IsSupported;
 
         /// <summary>
         /// The sessions that the data source's users have open.
