@@ -185,7 +185,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public string RepositoryID { get; set; } = string.Empty;
 
         /// <summary>
-        /// The data source is a Hub (business or personal); the kinds in the build are not.
+        /// The data source is a Hub (business or personal).
         /// </summary>
         public virtual bool IsHub => false;
 

@@ -18,5 +18,7 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
         public bool IsBusiness { get; set; }
 
         public bool IsEnterprise { get; set; }
+
+        public override bool IsHub => true;
     }
 }
