@@ -33,9 +33,7 @@ namespace Foundation
 		internal static object ValueForKeyPath(object target, string keyPath)
 			=> keyPath.Length == 0 ? target : keyPath.Split('.').Aggregate(target, (value, key) => value is NSDictionary dictionary ? dictionary[key] : Exported(value, key)?.GetValue(value));
 
-		static System.Reflection.PropertyInfo Exported(object target, string key)
-			=> target?.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-				.FirstOrDefault(p => (p.GetCustomAttributes(typeof(ExportAttribute), true).FirstOrDefault() as ExportAttribute)?.Selector == key);
+		static System.Reflection.PropertyInfo Exported(object target, string key) => target == null ? null : ExportedMember(target.GetType(), key) as System.Reflection.PropertyInfo;
 
 		// Key-value observing: nothing observes the stand-in's objects.
 		public void WillChangeValue(string forKey)

@@ -105,7 +105,7 @@ namespace Foundation
 {
 	public partial class NSObject : INativeObject
 	{
-		static readonly ConcurrentDictionary<(Type, string), MethodInfo> exported = new();
+		static readonly ConcurrentDictionary<(Type, string), MemberInfo> exported = new();
 		NativeHandle handle;
 
 		public NSObject()
@@ -139,7 +139,8 @@ namespace Foundation
 		/// <summary>Runs a message: the member exported under the selector, else the receiver's forwarding.</summary>
 		internal object Perform(string selector, object[] args)
 		{
-			var method = exported.GetOrAdd((GetType(), selector), key => FindExported(key.Item1, key.Item2));
+			var member = ExportedMember(GetType(), selector);
+			var method = member as MethodInfo ?? (member as PropertyInfo)?.GetMethod;
 			if (method is null)
 				return ForwardInvocation(selector, args);
 			try {
@@ -153,12 +154,15 @@ namespace Foundation
 		protected internal virtual object ForwardInvocation(string selector, object[] args)
 			=> throw new ObjCException(new NSException("NSInvalidArgumentException", $"-[{GetType().Name} {selector}]: unrecognized selector sent to instance", null));
 
-		static MethodInfo FindExported(Type type, string selector)
+		/// <summary>The method or property of the type (or of a base type) that carries the selector's [Export]; null if none.</summary>
+		internal static MemberInfo ExportedMember(Type type, string selector) => exported.GetOrAdd((type, selector), key => FindExported(key.Item1, key.Item2));
+
+		static MemberInfo FindExported(Type type, string selector)
 		{
 			for (; type != null; type = type.BaseType)
 				foreach (var member in type.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (member is MethodInfo or PropertyInfo && member.GetCustomAttribute<ExportAttribute>()?.Selector == selector)
-						return member as MethodInfo ?? ((PropertyInfo)member).GetMethod;
+						return member;
 			return null;
 		}
 
