@@ -89,7 +89,7 @@ namespace Daldevel.NetworkManagement.LDAP
             if (pageSize > 0)
                 request.Controls.Add(paging);
 
-            try
+            var result = Run(() =>
             {
                 while (true)
                 {
@@ -109,17 +109,9 @@ namespace Daldevel.NetworkManagement.LDAP
 
                     paging.Cookie = page.Cookie;
                 }
-            }
-            catch (DirectoryOperationException ex)
-            {
-                return new LDAPSearchResult((int)ex.Response.ResultCode, ex.Message, entries);
-            }
-            catch (LdapException ex)
-            {
-                return new LDAPSearchResult(ex.ErrorCode, ex.Message, entries);
-            }
+            });
 
-            return new LDAPSearchResult(0, string.Empty, entries);
+            return new LDAPSearchResult(result.ResultCode, result.Message, entries);
         }
 
         private static LDAPResult Run(Action request)
