@@ -1,10 +1,8 @@
 // Stand-in for macOS's ApplicationServices framework (host): the accessibility check that the app calls by P/Invoke at
-// its macOS path. The function is in the stand-in's small C library (native/Carbon.c, libCarbon.so); this module points
-// the macOS path at it when no other resolver takes it. Plain: a process is not trusted until the user grants it
-// (ProcessTrusted plays the grant).
-using System.Runtime.CompilerServices;
+// its macOS path. The function is in the stand-in's small C library (native/Carbon.c, libCarbon.so), which the Carbon
+// stand-in's module points that path at. Plain: a process is not trusted until the user grants it (ProcessTrusted plays
+// the grant).
 using System.Runtime.InteropServices;
-using System.Runtime.Loader;
 
 namespace Stubs
 {
@@ -20,12 +18,5 @@ namespace Stubs
 
 		[DllImport(Carbon.FrameworkPath)]
 		static extern void StubSetProcessTrusted(int trusted);
-
-		[ModuleInitializer]
-		internal static void RedirectFramework()
-		{
-			AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
-				name == FrameworkPath ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libCarbon.so")) : IntPtr.Zero;
-		}
 	}
 }

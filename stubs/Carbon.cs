@@ -1,9 +1,10 @@
 // Stand-in for macOS's Carbon framework (host): the app calls it by P/Invoke at its macOS path. The functions are the small
-// C library built from native/Carbon.c with the stand-in (libCarbon.so); this module points the macOS path at it for every
-// assembly of the process, and PressHotKey plays the user pressing a global hotkey.
-using System.Reflection;
+// C library built from native/Carbon.c with the stand-in (libCarbon.so); this module points the macOS paths of the
+// frameworks that library plays (Carbon's and ApplicationServices') at it, and PressHotKey plays the user pressing a
+// global hotkey.
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Runtime.Loader;
 
 namespace Stubs
 {
@@ -11,12 +12,12 @@ namespace Stubs
 	{
 		public const string FrameworkPath = "/System/Library/Frameworks/Carbon.framework/Carbon";
 
+		/// <summary>A P/Invoke at the macOS path of Carbon or ApplicationServices loads the stand-in's C library.</summary>
 		[ModuleInitializer]
 		internal static void RedirectFramework()
 		{
-			AppDomain.CurrentDomain.AssemblyLoad += (sender, args) => Redirect(args.LoadedAssembly);
-			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
-				Redirect(assembly);
+			AssemblyLoadContext.Default.ResolvingUnmanagedDll += (assembly, name) =>
+				name is FrameworkPath or ApplicationServices.FrameworkPath ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libCarbon.so")) : IntPtr.Zero;
 		}
 
 		/// <summary>The user presses the key combination (Carbon's modifier values): the handler's answer, or -9874 when
@@ -25,20 +26,5 @@ namespace Stubs
 
 		[DllImport(FrameworkPath)]
 		static extern int StubPressHotKey(uint keyCode, uint modifiers);
-
-		static void Redirect(Assembly assembly)
-		{
-			if (assembly.IsDynamic)
-				return;
-			try
-			{
-				NativeLibrary.SetDllImportResolver(assembly, (name, _, _) =>
-					name == FrameworkPath ? NativeLibrary.Load(Path.Combine(AppContext.BaseDirectory, "libCarbon.so")) : IntPtr.Zero);
-			}
-			catch (InvalidOperationException)
-			{
-				// The assembly resolves its native libraries itself.
-			}
-		}
 	}
 }
