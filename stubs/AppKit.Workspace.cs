@@ -12,7 +12,8 @@ namespace AppKit
 		public static bool TrackReleasedWhenClosed { get; set; }
 	}
 
-	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends.</summary>
+	/// <summary>Posts NSWorkspaceDidTerminateApplicationNotification, with the process's id, for each process that ends
+	/// once its notification center is in use.</summary>
 	public partial class NSWorkspace : NSObject
 	{
 		public const string WillSleepNotification = "NSWorkspaceWillSleepNotification";
@@ -20,13 +21,16 @@ namespace AppKit
 
 		public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
 
-		public NSNotificationCenter NotificationCenter { get; } = new NSNotificationCenter();
+		readonly Lazy<NSNotificationCenter> notificationCenter;
 
-		NSWorkspace()
-		{
+		public NSNotificationCenter NotificationCenter => notificationCenter.Value;
+
+		/// <summary>The notification center is made at its first use, which starts the watch from the processes running then.</summary>
+		NSWorkspace() => notificationCenter = new Lazy<NSNotificationCenter>(() => {
 			var running = Running();
 			new Thread(() => Watch(running)) { IsBackground = true }.Start();
-		}
+			return new NSNotificationCenter();
+		});
 
 		void Watch(HashSet<int> running)
 		{
