@@ -1,23 +1,17 @@
-using Daldevel.RemoteDesktopManager.Managers;
-
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     /// <summary>
-    /// The application's lock as the managers call it.
+    /// The application's lock as the managers call it: the lock service.
     /// </summary>
     public static class LockService
     {
-        public static bool IsLocked => LockManager.IsLocked;
+        private static readonly Services.LockService service = new Services.LockService();
 
-        /// <summary>
-        /// An application that can be locked (its password, or another way, is set) starts locked.
-        /// </summary>
+        public static bool IsLocked => service.IsLocked;
+
         public static void EnsureLockedIfNeeded()
         {
-            if (LockManager.CanLockApplication)
-            {
-                LockManager.Lock(false, true);
-            }
+            service.EnsureLockedIfNeeded();
         }
     }
 }
