@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Managers;
+
 namespace Daldevel.RemoteDesktopManager.Kernel
 {
     /// <summary>
@@ -5,12 +7,8 @@ namespace Daldevel.RemoteDesktopManager.Kernel
     /// </summary>
     public static class ApplicationService
     {
-        /// <summary>
-        /// The program is Remote Desktop Manager, not one of the maker's other programs built from these sources: the
-        /// app here starts as Remote Desktop Manager (its descriptor is RemoteDesktopManagerDescriptor).
-        /// </summary>
-        public static bool IsRemoteDesktopManager => true;
+        public static bool IsRemoteDesktopManager => ApplicationManager.IsRemoteDesktopManager;
 
-        public static string ApplicationName => new RemoteDesktopManagerDescriptor().ApplicationName;
+        public static string ApplicationName => ApplicationManager.ApplicationName;
     }
 }
