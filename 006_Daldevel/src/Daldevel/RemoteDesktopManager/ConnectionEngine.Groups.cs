@@ -60,6 +60,19 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public void SaveConnection(Connection connection, bool save)
         {
+            PutConnection(connection);
+
+            if (save)
+            {
+                SaveDataSource();
+            }
+        }
+
+        /// <summary>
+        /// Adds the entry, or puts it in place of the one of the same ID.
+        /// </summary>
+        private void PutConnection(Connection connection)
+        {
             int index = Connections.FindIndex(c => c.ID == connection.ID);
             if (index >= 0)
             {
@@ -68,11 +81,6 @@ namespace Daldevel.RemoteDesktopManager
             else
             {
                 Connections.Add(connection);
-            }
-
-            if (save)
-            {
-                SaveDataSource();
             }
         }
 

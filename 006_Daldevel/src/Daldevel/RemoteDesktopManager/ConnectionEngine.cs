@@ -209,15 +209,7 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public bool SaveConnection(Connection connection, Connection original, bool silent, bool skipValidation = false, bool refresh = true)
         {
-            var index = Connections.FindIndex(c => c.ID == connection.ID);
-            if (index < 0)
-                Connections.Add(connection);
-            else
-                Connections[index] = connection;
-
-            if (DataSource?.Engine == this && !DataSource.IsInBatch)
-                DataSource.SaveConnections(this, Connections.ToArray());
-
+            SaveConnection(connection, true);
             return true;
         }
 
@@ -252,11 +244,7 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public void SaveImage(Connection image, bool cacheOnly)
         {
-            int index = Connections.FindIndex(c => c.ID == image.ID);
-            if (index >= 0)
-                Connections[index] = image;
-            else
-                Connections.Add(image);
+            PutConnection(image);
 
             if (!cacheOnly)
                 DataSource?.SaveConnections(this, new[] { image });
