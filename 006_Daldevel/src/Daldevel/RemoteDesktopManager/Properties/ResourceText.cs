@@ -24,6 +24,14 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
             return string.Join(" ", words);
         }
+
+        /// <summary>
+        /// The text of a key named with a prefix ("LogMessage_PasswordViewed" reads "Password viewed").
+        /// </summary>
+        public static string FromKeyAfterPrefix(string key)
+        {
+            return FromKey(key.Substring(key.IndexOf('_') + 1));
+        }
     }
 
     /// <summary>
@@ -61,33 +69,33 @@ namespace Daldevel.RemoteDesktopManager.Properties
 
         public static string LogMessage_SyncUpdatedConnectionX => "Updated the entry {0}";
 
-        public static string ConnectionLogMessage_ConnectionStringViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_ConnectionStringViewed).Substring(nameof(ConnectionLogMessage_ConnectionStringViewed).IndexOf('_') + 1));
+        public static string ConnectionLogMessage_ConnectionStringViewed => ResourceText.FromKeyAfterPrefix(nameof(ConnectionLogMessage_ConnectionStringViewed));
 
-        public static string ConnectionLogMessage_PasswordViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_PasswordViewed).Substring(nameof(ConnectionLogMessage_PasswordViewed).IndexOf('_') + 1));
+        public static string ConnectionLogMessage_PasswordViewed => ResourceText.FromKeyAfterPrefix(nameof(ConnectionLogMessage_PasswordViewed));
 
-        public static string ConnectionLogMessage_SensitiveDataViewed => ResourceText.FromKey(nameof(ConnectionLogMessage_SensitiveDataViewed).Substring(nameof(ConnectionLogMessage_SensitiveDataViewed).IndexOf('_') + 1));
+        public static string ConnectionLogMessage_SensitiveDataViewed => ResourceText.FromKeyAfterPrefix(nameof(ConnectionLogMessage_SensitiveDataViewed));
 
-        public static string ConnectionLogMessage_TypingMacroExecuted => ResourceText.FromKey(nameof(ConnectionLogMessage_TypingMacroExecuted).Substring(nameof(ConnectionLogMessage_TypingMacroExecuted).IndexOf('_') + 1));
+        public static string ConnectionLogMessage_TypingMacroExecuted => ResourceText.FromKeyAfterPrefix(nameof(ConnectionLogMessage_TypingMacroExecuted));
 
-        public static string LogMessage_CopiedDomainToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedDomainToClipboard).Substring(nameof(LogMessage_CopiedDomainToClipboard).IndexOf('_') + 1));
+        public static string LogMessage_CopiedDomainToClipboard => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_CopiedDomainToClipboard));
 
-        public static string LogMessage_CopiedOneTimePasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedOneTimePasswordToClipboard).Substring(nameof(LogMessage_CopiedOneTimePasswordToClipboard).IndexOf('_') + 1));
+        public static string LogMessage_CopiedOneTimePasswordToClipboard => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_CopiedOneTimePasswordToClipboard));
 
-        public static string LogMessage_CopiedPasswordToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedPasswordToClipboard).Substring(nameof(LogMessage_CopiedPasswordToClipboard).IndexOf('_') + 1));
+        public static string LogMessage_CopiedPasswordToClipboard => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_CopiedPasswordToClipboard));
 
-        public static string LogMessage_CopiedSerialToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedSerialToClipboard).Substring(nameof(LogMessage_CopiedSerialToClipboard).IndexOf('_') + 1));
+        public static string LogMessage_CopiedSerialToClipboard => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_CopiedSerialToClipboard));
 
-        public static string LogMessage_CopiedUsernameToClipboard => ResourceText.FromKey(nameof(LogMessage_CopiedUsernameToClipboard).Substring(nameof(LogMessage_CopiedUsernameToClipboard).IndexOf('_') + 1));
+        public static string LogMessage_CopiedUsernameToClipboard => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_CopiedUsernameToClipboard));
 
-        public static string LogMessage_DomainWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_DomainWasReadInPowerShell).Substring(nameof(LogMessage_DomainWasReadInPowerShell).IndexOf('_') + 1));
+        public static string LogMessage_DomainWasReadInPowerShell => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_DomainWasReadInPowerShell));
 
-        public static string LogMessage_PasswordWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_PasswordWasReadInPowerShell).Substring(nameof(LogMessage_PasswordWasReadInPowerShell).IndexOf('_') + 1));
+        public static string LogMessage_PasswordWasReadInPowerShell => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_PasswordWasReadInPowerShell));
 
-        public static string LogMessage_SuppliedUsernamePasswordToWebLogin => ResourceText.FromKey(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).Substring(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin).IndexOf('_') + 1));
+        public static string LogMessage_SuppliedUsernamePasswordToWebLogin => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_SuppliedUsernamePasswordToWebLogin));
 
-        public static string LogMessage_UsedUsernamePasswordForLogin => ResourceText.FromKey(nameof(LogMessage_UsedUsernamePasswordForLogin).Substring(nameof(LogMessage_UsedUsernamePasswordForLogin).IndexOf('_') + 1));
+        public static string LogMessage_UsedUsernamePasswordForLogin => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_UsedUsernamePasswordForLogin));
 
-        public static string LogMessage_UsernameWasReadInPowerShell => ResourceText.FromKey(nameof(LogMessage_UsernameWasReadInPowerShell).Substring(nameof(LogMessage_UsernameWasReadInPowerShell).IndexOf('_') + 1));
+        public static string LogMessage_UsernameWasReadInPowerShell => ResourceText.FromKeyAfterPrefix(nameof(LogMessage_UsernameWasReadInPowerShell));
 
         public static string LogMessage_CopiedXToClipboard => "Copied {0} to clipboard";
 
