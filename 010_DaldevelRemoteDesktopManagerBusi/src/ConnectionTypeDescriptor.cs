@@ -1,4 +1,5 @@
 using System;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -10,10 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         public ConnectionType ConnectionType => connectionType;
 
-        /// <summary>
-        /// The kind and its sub type, as ConnectionTypeManager.GetTypeID writes them.
-        /// </summary>
-        public override string TypeID => ConnectionType + SubType;
+        public override string TypeID => ConnectionTypeManager.GetTypeID(ConnectionType, SubType);
 
         public virtual ConnectionCategory ConnectionCategory => ConnectionCategory.Sessions;
 

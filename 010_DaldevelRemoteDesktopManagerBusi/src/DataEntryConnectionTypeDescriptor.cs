@@ -10,10 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         public DataEntryConnectionType ConnectionType => connectionType;
 
-        /// <summary>
-        /// The kind and its sub type, as DataEntryConnectionTypeManager.GetTypeID writes them.
-        /// </summary>
-        public override string TypeID => $"DataEntry{ConnectionType}{SubType}";
+        public override string TypeID => DataEntryConnectionTypeManager.GetTypeID(ConnectionType, SubType);
 
         /// <summary>
         /// The copy actions that this kind adds to an entry's menu: none unless a kind has some.

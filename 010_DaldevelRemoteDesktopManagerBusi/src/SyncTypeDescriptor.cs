@@ -11,7 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public ConnectionEngine Engine { get; private set; }
 
-        public override string TypeID => "Sync" + ConnectionType + SubType;
+        public override string TypeID => SyncTypeManager.GetTypeID(ConnectionType, SubType);
 
         public SyncTypeDescriptor NewInstance(ConnectionEngine engine)
         {
