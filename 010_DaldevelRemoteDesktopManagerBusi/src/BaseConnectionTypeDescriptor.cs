@@ -19,6 +19,11 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public virtual string SubType => null;
 
+        /// <summary>
+        /// The kind's sub type is the one given: no sub type is an empty one, and the case is ignored.
+        /// </summary>
+        protected bool IsSubType(string connectionSubType) => string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+
         public abstract string TypeID { get; }
 
         public virtual string TypeName(Connection connection) => TypeID;

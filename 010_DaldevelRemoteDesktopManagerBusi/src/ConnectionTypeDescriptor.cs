@@ -73,7 +73,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public bool IsOfType(ConnectionType connectionType, string connectionSubType)
         {
-            return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+            return ConnectionType == connectionType && IsSubType(connectionSubType);
         }
 
         public virtual bool CanCloseWithKillProcess(Connection connection) => false;

@@ -21,7 +21,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public bool IsOfType(DataEntryConnectionType connectionType, string connectionSubType)
         {
-            return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+            return ConnectionType == connectionType && IsSubType(connectionSubType);
         }
 
         public DataEntryConnectionTypeDescriptor NewInstance() => (DataEntryConnectionTypeDescriptor)MemberwiseClone();
