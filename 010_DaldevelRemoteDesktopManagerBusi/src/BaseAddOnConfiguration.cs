@@ -1,5 +1,4 @@
 using System.IO;
-using System.Xml.Serialization;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -8,26 +7,16 @@ namespace Daldevel.RemoteDesktopManager.Business
     /// </summary>
     public abstract class BaseAddOnConfiguration<T> where T : BaseAddOnConfiguration<T>, new()
     {
-        private static readonly XmlSerializer serializer = new XmlSerializer(typeof(T));
-
         public static T FromXml(string xml)
         {
-            if (string.IsNullOrEmpty(xml))
-            {
-                return new T();
-            }
-
-            using (var reader = new StringReader(xml))
-            {
-                return (T)serializer.Deserialize(reader);
-            }
+            return string.IsNullOrEmpty(xml) ? new T() : SerializationManager.LoadObjectFromString<T>(xml);
         }
 
         public string ToXml()
         {
             using (var writer = new StringWriter())
             {
-                serializer.Serialize(writer, this);
+                SerializationManager.GetSerializer(typeof(T)).Serialize(writer, this);
                 return writer.ToString();
             }
         }
