@@ -33,10 +33,7 @@ namespace Daldevel.RemoteDesktopManager
             if (string.IsNullOrEmpty(data))
                 return default;
 
-            using (var reader = new StringReader(data))
-            {
-                return (T)GetSerializer(typeof(T)).Deserialize(reader);
-            }
+            return (T)Deserialize(data, typeof(T));
         }
 
         public static byte[] SaveObjectToBytes(object data)
@@ -73,10 +70,7 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public static T LoadObjectFromStringNotNull<T>(string xml)
         {
-            using (var reader = new StringReader(xml))
-            {
-                return (T)(GetSerializer(typeof(T)).Deserialize(reader) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
-            }
+            return (T)(Deserialize(xml, typeof(T)) ?? throw new InvalidDataException($"No {typeof(T).Name} in the XML"));
         }
 
         /// <summary>
@@ -125,6 +119,11 @@ namespace Daldevel.RemoteDesktopManager
             if (type == typeof(Business.Connection[]) && data.Contains("<RDMExport", StringComparison.Ordinal))
                 return LoadObjectFromString<Business.RDMExport>(data)?.Connections;
 
+            return Deserialize(data, type);
+        }
+
+        private static object Deserialize(string data, Type type)
+        {
             using (var reader = new StringReader(data))
             {
                 return GetSerializer(type).Deserialize(reader);
