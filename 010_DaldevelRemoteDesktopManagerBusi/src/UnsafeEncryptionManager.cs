@@ -15,12 +15,12 @@ namespace Daldevel.RemoteDesktopManager
     {
         public static string Obfuscate(string value, string key)
         {
-            return Convert.ToBase64String(Managed.Encrypt(Encoding.UTF8.GetBytes(value), SHA256.HashData(Encoding.UTF8.GetBytes(key))));
+            return Convert.ToBase64String(Managed.Encrypt(Encoding.UTF8.GetBytes(value), Sha256(key)));
         }
 
         public static string Deobfuscate(string value, string key)
         {
-            return Encoding.UTF8.GetString(Managed.Decrypt(Convert.FromBase64String(value), SHA256.HashData(Encoding.UTF8.GetBytes(key))));
+            return Encoding.UTF8.GetString(Deobfuscate(Convert.FromBase64String(value), key));
         }
 
         /// <summary>
@@ -32,14 +32,14 @@ namespace Daldevel.RemoteDesktopManager
 
         public static byte[] Deobfuscate(byte[] value, string key)
         {
-            return Managed.Decrypt(value, SHA256.HashData(Encoding.UTF8.GetBytes(key)));
+            return Managed.Decrypt(value, Sha256(key));
         }
 
         public static Stream Obfuscate(Stream value, string key)
         {
             var plain = new MemoryStream();
             value.CopyTo(plain);
-            return new MemoryStream(Managed.Encrypt(plain.ToArray(), SHA256.HashData(Encoding.UTF8.GetBytes(key))));
+            return new MemoryStream(Managed.Encrypt(plain.ToArray(), Sha256(key)));
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Daldevel.RemoteDesktopManager
         /// </summary>
         public static string CreateHash(string value)
         {
-            return Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(value)));
+            return Convert.ToHexStringLower(Sha256(value));
         }
 
         public static byte[] GenerateKey()
@@ -131,7 +131,15 @@ namespace Daldevel.RemoteDesktopManager
 
         private static byte[] SaltKey(string passPhrase, string saltValue)
         {
-            return Rfc2898DeriveBytes.Pbkdf2(passPhrase, SHA256.HashData(Encoding.UTF8.GetBytes(saltValue ?? string.Empty)), SaltIterations, HashAlgorithmName.SHA256, 32);
+            return Rfc2898DeriveBytes.Pbkdf2(passPhrase, Sha256(saltValue ?? string.Empty), SaltIterations, HashAlgorithmName.SHA256, 32);
+        }
+
+        /// <summary>
+        /// The SHA-256 of a text's UTF-8 bytes: the AES-256 key of a key that the code names, the PBKDF2 salt of a salt.
+        /// </summary>
+        private static byte[] Sha256(string value)
+        {
+            return SHA256.HashData(Encoding.UTF8.GetBytes(value));
         }
     }
 
