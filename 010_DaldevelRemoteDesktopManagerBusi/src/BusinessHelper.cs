@@ -10,7 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Business
             if (!string.IsNullOrEmpty(containerName))
                 value = value.GetType().GetProperty(containerName)?.GetValue(value);
 
-            return value?.GetType().GetProperty(propertyName)?.GetValue(value);
+            return Daldevel.Utils.ReflectionUtils.GetPropertyValue(value, propertyName);
         }
 
         /// <summary>
