@@ -460,7 +460,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         [XmlIgnore]
         public string HostFull
         {
-            get => HostPort > 0 ? Host + ":" + HostPort : Host ?? string.Empty;
+            get => Host.AddPortToHost(HostPort) ?? string.Empty;
             set
             {
                 int index = value?.LastIndexOf(':') ?? -1;
