@@ -425,7 +425,7 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// </summary>
         public bool AllowPasswordVariable { get; set; }
 
-        public string GetNameFormatted(RemoteDesktopManager.ConnectionEngine engine) => string.IsNullOrEmpty(Group) ? Name : Group + "\\" + Name;
+        public string GetNameFormatted(RemoteDesktopManager.ConnectionEngine engine) => GetNameFull(engine);
 
         /// <summary>
         /// The entry's own image (PNG, JPEG... or SVG bytes), with its MD5; an entry of the system vault's images keeps
