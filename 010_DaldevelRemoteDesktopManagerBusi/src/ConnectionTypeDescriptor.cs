@@ -149,11 +149,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public virtual string GetHostPassword(Connection connection, CredentialResolveMode resolveMode) => connection.HostPassword ?? string.Empty;
 
-        public virtual bool SetHostPassword(Connection connection, string password)
-        {
-            connection.HostPassword = password;
-            return true;
-        }
+        public virtual bool SetHostPassword(Connection connection, string password) => connection.SetPassword(password);
 
         public virtual string GetHostUrl(Connection connection) => connection.HostUrl ?? string.Empty;
 
