@@ -1,4 +1,5 @@
 using System;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
@@ -10,10 +11,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         public ConnectionType ConnectionType => connectionType;
 
-        /// <summary>
-        /// The kind and its sub type, as ConnectionTypeManager.GetTypeID writes them.
-        /// </summary>
-        public override string TypeID => ConnectionType + SubType;
+        public override string TypeID => ConnectionTypeManager.GetTypeID(ConnectionType, SubType);
 
         public virtual ConnectionCategory ConnectionCategory => ConnectionCategory.Sessions;
 
@@ -75,7 +73,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public bool IsOfType(ConnectionType connectionType, string connectionSubType)
         {
-            return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+            return ConnectionType == connectionType && IsSubType(connectionSubType);
         }
 
         public virtual bool CanCloseWithKillProcess(Connection connection) => false;
@@ -151,11 +149,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public virtual string GetHostPassword(Connection connection, CredentialResolveMode resolveMode) => connection.HostPassword ?? string.Empty;
 
-        public virtual bool SetHostPassword(Connection connection, string password)
-        {
-            connection.HostPassword = password;
-            return true;
-        }
+        public virtual bool SetHostPassword(Connection connection, string password) => connection.SetPassword(password);
 
         public virtual string GetHostUrl(Connection connection) => connection.HostUrl ?? string.Empty;
 

@@ -10,10 +10,7 @@ namespace Daldevel.RemoteDesktopManager.Business
     {
         public DataEntryConnectionType ConnectionType => connectionType;
 
-        /// <summary>
-        /// The kind and its sub type, as DataEntryConnectionTypeManager.GetTypeID writes them.
-        /// </summary>
-        public override string TypeID => $"DataEntry{ConnectionType}{SubType}";
+        public override string TypeID => DataEntryConnectionTypeManager.GetTypeID(ConnectionType, SubType);
 
         /// <summary>
         /// The copy actions that this kind adds to an entry's menu: none unless a kind has some.
@@ -24,7 +21,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         public bool IsOfType(DataEntryConnectionType connectionType, string connectionSubType)
         {
-            return ConnectionType == connectionType && string.Equals(SubType ?? string.Empty, connectionSubType ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+            return ConnectionType == connectionType && IsSubType(connectionSubType);
         }
 
         public DataEntryConnectionTypeDescriptor NewInstance() => (DataEntryConnectionTypeDescriptor)MemberwiseClone();
