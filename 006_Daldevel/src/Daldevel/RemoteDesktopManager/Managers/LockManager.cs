@@ -17,7 +17,7 @@ using SharedConnectionManager = Daldevel.RemoteDesktopManager.Business.Shared.Ma
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
-    public static partial class LockManager
+    public static class LockManager
     {
         public const string IntegratedValue = "[INTEGRATED]";
         private static string integratedFlag;
@@ -31,6 +31,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         private static bool canLockWithWindowsPassword;
         private static bool canLockWithWindowsPasswordSet;
+
+        private static bool protectWithFingerprint;
 
         public static string ApplicationPassword
         {
@@ -207,6 +209,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         public static bool IsLocked { get; set; }
+
+        public static bool ProtectWithFingerprint
+        {
+            get
+            {
+                return protectWithFingerprint;
+            }
+            set
+            {
+                protectWithFingerprint = value;
+                foreach( var source in OptionManager.OptionSensitive.DataSources)
+                {
+                    source.ProtectWithFingerprint = value;
+                }
+
+                OptionManager.SaveOptionsSensitive();
+            }
+        }
 
         public static string VersionStamp
         {
