@@ -291,6 +291,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static long? StartupElapsedMilliseconds => startupWatch?.ElapsedMilliseconds;
 
+        public static string Version => SystemManager.AssemblyVersion.ToString();
+
         private static Stopwatch startupWatch = null;
 
         public static void ApplicationLoaded()
