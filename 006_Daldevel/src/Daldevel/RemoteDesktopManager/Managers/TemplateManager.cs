@@ -1084,6 +1084,148 @@ namespace Daldevel.RemoteDesktopManager.Managers
             engine.SharedEngine.LegacyAddTemplate(connection);
         }
 
+        public static void RekeyMyPersonnalFiles(byte[] oldMasterKey, byte[] newMasterKey)
+        {
+            string decryptedMyPerso = null;
+            string decryptedMyPersoPrivateKey = null;
+            string decryptedMyPrivilegedAccount = null;
+
+            string encryptedMyPerso = null;
+            string encryptedMyPersoPrivateKey = null;
+            string encryptedMyPrivilegedAccount = null;
+
+            if (File.Exists(GetMyPersonalCredentialsFileName()))
+            {         
+                encryptedMyPerso = File.ReadAllText(GetMyPersonalCredentialsFileName());
+            }
+            if (File.Exists(GetMyPersonalPrivateKeyFileName()))
+            {
+                encryptedMyPersoPrivateKey = File.ReadAllText(GetMyPersonalPrivateKeyFileName());
+            }
+            if (File.Exists(GetMyPrivilegedAccountFileName()))
+            {
+                encryptedMyPrivilegedAccount = File.ReadAllText(GetMyPrivilegedAccountFileName());
+            }
+
+            if (oldMasterKey != null)
+            {
+
+                if (!string.IsNullOrEmpty(encryptedMyPerso))
+                {
+                    decryptedMyPerso = encryptedMyPerso;
+                    try
+                    {
+                        decryptedMyPerso = Managed.DecryptWithKeyAsUtf8String(encryptedMyPerso, oldMasterKey);
+                    }
+                    catch (DaldevelCryptoException)
+                    {
+                        try
+                        {
+                            decryptedMyPerso = ImportExportHelper.Unprotect(encryptedMyPerso, Utils.EncodeToBase64String(UnsafeAdvancedEncryptionManager.Masterkey))?.Data;
+                        }
+                        catch (DaldevelCryptoException ex)
+                        {
+                            LogManager.LogDebug(ex);
+                        }
+                    }
+                }
+                if (!string.IsNullOrEmpty(encryptedMyPersoPrivateKey))
+                {
+                    decryptedMyPersoPrivateKey = encryptedMyPersoPrivateKey;
+                    try
+                    {
+                        decryptedMyPersoPrivateKey = Managed.DecryptWithKeyAsUtf8String(encryptedMyPersoPrivateKey, oldMasterKey);                  
+                    }
+                    catch (DaldevelCryptoException)
+                    {
+                        try
+                        {
+                            decryptedMyPersoPrivateKey = ImportExportHelper.Unprotect(encryptedMyPersoPrivateKey, Utils.EncodeToBase64String(UnsafeAdvancedEncryptionManager.Masterkey))?.Data;                          
+                        }
+                        catch (DaldevelCryptoException ex)
+                        {
+                            LogManager.LogDebug(ex);
+                        }
+                    }
+                }
+                if (!string.IsNullOrEmpty(encryptedMyPrivilegedAccount))
+                {
+                    decryptedMyPrivilegedAccount = encryptedMyPrivilegedAccount;
+                    try
+                    {
+                        decryptedMyPrivilegedAccount = Managed.DecryptWithKeyAsUtf8String(encryptedMyPrivilegedAccount, oldMasterKey);
+                    }
+                    catch (DaldevelCryptoException)
+                    {
+                        try
+                        {
+                            decryptedMyPrivilegedAccount = ImportExportHelper.Unprotect(encryptedMyPrivilegedAccount, Utils.EncodeToBase64String(UnsafeAdvancedEncryptionManager.Masterkey))?.Data;
+                        }
+                        catch (DaldevelCryptoException ex)
+                        {
+                            LogManager.LogDebug(ex);
+                        }
+                    }
+                }
+            }
+            else
+            {
+                decryptedMyPerso = encryptedMyPerso;
+                decryptedMyPersoPrivateKey = encryptedMyPersoPrivateKey;
+                decryptedMyPrivilegedAccount = encryptedMyPrivilegedAccount;
+            }
+            if (newMasterKey != null)
+            {
+                if (!string.IsNullOrEmpty(decryptedMyPerso))
+                {
+                    try
+                    {
+                        decryptedMyPerso = Managed.EncryptWithKeyAsBase64String(decryptedMyPerso, newMasterKey);
+                    }
+                    catch (DaldevelCryptoException ex)
+                    {
+                        LogManager.LogDebug(ex);
+                    }
+                }
+                if (!string.IsNullOrEmpty(decryptedMyPersoPrivateKey))
+                {
+                    try
+                    {
+                        decryptedMyPersoPrivateKey = Managed.EncryptWithKeyAsBase64String(decryptedMyPersoPrivateKey, newMasterKey);
+                    }
+                    catch (DaldevelCryptoException ex)
+                    {
+                        LogManager.LogDebug(ex);
+                    }
+                }
+                if (!string.IsNullOrEmpty(decryptedMyPrivilegedAccount))
+                {
+                    try
+                    {
+                        decryptedMyPrivilegedAccount = Managed.EncryptWithKeyAsBase64String(decryptedMyPrivilegedAccount, newMasterKey);
+                    }
+                    catch (DaldevelCryptoException ex)
+                    {
+                        LogManager.LogDebug(ex);
+                    }
+                }
+            }
+
+            if (encryptedMyPerso != null)
+            {
+                File.WriteAllText(GetMyPersonalCredentialsFileName(), decryptedMyPerso);
+            }
+            if (encryptedMyPersoPrivateKey != null)
+            {
+                File.WriteAllText(GetMyPersonalPrivateKeyFileName(), decryptedMyPersoPrivateKey);
+            }
+
+            if (encryptedMyPrivilegedAccount != null)
+            {
+                File.WriteAllText(GetMyPrivilegedAccountFileName(), decryptedMyPrivilegedAccount);
+            }
+        }
+        
         public static void RemoveLocalTemplate(Connection connection, bool save = true)
         {
             if (connection == null)
@@ -1622,6 +1764,21 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 subTemplateId = "_" + subTemplateId;
             }
             return Path.Combine(FileManager.DefaultTypeTemplateDirectory, defaultTemplateTypeId + subTemplateId + ".rdt");
+        }
+
+        private static string GetMyPersonalCredentialsFileName()
+        {
+            return Path.Combine(FileManager.LocalApplicationDirectory, "Credentials.rdt");
+        }
+
+        private static string GetMyPrivilegedAccountFileName()
+        {
+            return Path.Combine(FileManager.LocalApplicationDirectory, "PrivilegedAccount.rdt");
+        }
+
+        private static string GetMyPersonalPrivateKeyFileName()
+        {
+            return Path.Combine(FileManager.LocalApplicationDirectory, "PrivateKey.rdt");
         }
 
         private static bool IsEmptyMyDefault(Connection connection)
