@@ -319,11 +319,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         private static void AddToGroup(ConnectionEngine engine, Connection connection, string currentGroup)
         {
-            if (!string.IsNullOrEmpty(currentGroup))
-            {
-                connection.Group = string.IsNullOrEmpty(connection.Group) ? currentGroup : currentGroup + "\\" + connection.Group;
-            }
-
+            connection.Group = GroupConnectionManager.ConcatGroups(currentGroup, connection.Group);
             engine.Connections.Add(connection);
         }
 
