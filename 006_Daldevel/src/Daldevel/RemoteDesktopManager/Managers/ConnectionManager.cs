@@ -118,7 +118,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static string GetConnectionPath(ConnectionEngine engine, Business.Connection connection)
         {
-            return string.IsNullOrEmpty(connection.Group) ? connection.Name : connection.Group + "\\" + connection.Name;
+            return connection.GetNameFull(engine);
         }
 
         /// <summary>
