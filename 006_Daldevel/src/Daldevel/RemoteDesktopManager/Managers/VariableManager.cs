@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Security;
 using Daldevel.RemoteDesktopManager.Business;
 
@@ -29,15 +30,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool allowSendKeyPassword = false)
         {
-            if (string.IsNullOrEmpty(value) || connection == null)
-                return value;
-
-            value = Replace(value, "$NAME$", connection.Name);
-            value = Replace(value, "$HOST$", connection.Host);
-            value = Replace(value, "$USERNAME$", connection.HostUserName);
-            value = Replace(value, "$DOMAIN$", connection.HostDomain);
-
-            return allowSendKeyPassword ? Replace(value, "$PASSWORD$", connection.HostPassword) : value;
+            return Replace(value, connection, SecurityElement.Escape, allowSendKeyPassword, connection?.HostPassword);
         }
 
         /// <summary>
@@ -48,9 +41,23 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return ReplaceVariables(engine, value, connection, false);
         }
 
-        private static string Replace(string value, string variable, string replacement)
+        /// <summary>
+        /// Writes the entry's values, each encoded, in place of $NAME$, $HOST$, $USERNAME$ and $DOMAIN$, and the password
+        /// given in place of $PASSWORD$ when asked (a missing value is written empty).
+        /// </summary>
+        private static string Replace(string value, Connection connection, Func<string, string> encode, bool replacePassword, string password)
         {
-            return value.Replace(variable, SecurityElement.Escape(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
+            if (string.IsNullOrEmpty(value) || connection == null)
+                return value;
+
+            var variables = new List<(string, string)> { ("$NAME$", connection.Name), ("$HOST$", connection.Host), ("$USERNAME$", connection.HostUserName), ("$DOMAIN$", connection.HostDomain) };
+            if (replacePassword)
+                variables.Add(("$PASSWORD$", password));
+
+            foreach (var (variable, replacement) in variables)
+                value = value.Replace(variable, encode(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
+
+            return value;
         }
 
         public enum VariableContext
@@ -64,18 +71,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, VariableContext context, bool includePassword, bool plainText)
         {
-            if (!plainText)
-                return ReplaceVariables(engine, value, connection, includePassword);
-
-            if (string.IsNullOrEmpty(value) || connection == null)
-                return value;
-
-            value = value.Replace("$NAME$", connection.Name, StringComparison.OrdinalIgnoreCase)
-                         .Replace("$HOST$", connection.Host, StringComparison.OrdinalIgnoreCase)
-                         .Replace("$USERNAME$", connection.HostUserName, StringComparison.OrdinalIgnoreCase)
-                         .Replace("$DOMAIN$", connection.HostDomain, StringComparison.OrdinalIgnoreCase);
-
-            return includePassword ? value.Replace("$PASSWORD$", connection.HostPassword, StringComparison.OrdinalIgnoreCase) : value;
+            return Replace(value, connection, plainText ? text => text : SecurityElement.Escape, includePassword, connection?.HostPassword);
         }
 
         /// <summary>
@@ -84,16 +80,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static string ReplaceVariables(ConnectionEngine engine, string value, Connection connection, bool useScriptVariable, bool escapeForJavaScript, bool useJavascriptListString)
         {
-            if (string.IsNullOrEmpty(value) || connection == null)
-                return value;
-
-            foreach (var (variable, replacement) in new[] { ("$NAME$", connection.Name), ("$HOST$", connection.Host), ("$USERNAME$", connection.HostUserName), ("$DOMAIN$", connection.HostDomain), ("$PASSWORD$", useScriptVariable ? connection.HostPassword : null) })
-            {
-                string text = replacement ?? string.Empty;
-                value = value.Replace(variable, escapeForJavaScript ? System.Web.HttpUtility.JavaScriptStringEncode(text) : text, StringComparison.OrdinalIgnoreCase);
-            }
-
-            return value;
+            return Replace(value, connection, escapeForJavaScript ? System.Web.HttpUtility.JavaScriptStringEncode : text => text, true, useScriptVariable ? connection?.HostPassword : null);
         }
     
 
