@@ -60,7 +60,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             EngineCurrencyManager.AssertNotNull(ref engine);
             string fileName = FileManager.GetCurrentFavoriteFolderListFileName(engine?.DataSource);
-            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
             SerializationManager.SaveObjectToFile(fileName, LoadedFolders.ToArray());
         }
     }
