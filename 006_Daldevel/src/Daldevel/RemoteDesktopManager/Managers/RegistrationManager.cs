@@ -125,6 +125,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// The free edition: the trial is over and no serial counts.
         /// </summary>
-        public static bool IsFree(ConnectionEngine engine) => IsTrial && DateTime.Today >= TrialStart.AddDays(TrialDays);
+        public static bool IsFree(ConnectionEngine engine) => !IsReady(engine);
 }
 }
