@@ -15,6 +15,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
     
 
-        public static PamTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => Enum.GetValues<PamConnectionType>().Select(t => PamTypeDescriptor.Find("Pam", t)).ToArray();
+        public static PamTypeDescriptor[] GetDescriptors(ConnectionEngine engine, bool includeDeprecated) => GetDescriptors(engine);
     }
 }
