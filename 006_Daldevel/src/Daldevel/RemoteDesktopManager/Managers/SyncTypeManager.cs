@@ -427,7 +427,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 						}
 
 						DoSynchronize(currentEngine, result, connection, false);
-						Business.Synchronizers.SynchronizerResultsProcessor.ProcessResult(new SynchronizerExecutionContext(currentEngine), result);
+						ProcessResult(currentEngine, result);
 					}
 					finally
 					{
@@ -681,7 +681,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
 			task.ContinueWith(_ =>
 			{
-				var log = Business.Synchronizers.SynchronizerResultsProcessor.ProcessResult(new SynchronizerExecutionContext(engine), result2);
+				var log = ProcessResult(engine, result2);
 
 				if (AutoOpenManager.CloseOnDisconnnect && EmbeddedViewService.ConnectionCount == 0)
 				{
