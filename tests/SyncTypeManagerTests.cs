@@ -178,6 +178,23 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void AnEC2EntrysInstancesAreMadeFromItsTemplate()
+        {
+            using var server = new LocalServer((request, body) => (200, Instances));
+            Environment.SetEnvironmentVariable("RDM_AWS_EC2_URL", server.Url);
+            var template = new Connection { Name = "machine", TemplateName = "EC2 machine", ConnectionType = ConnectionType.RDPConfigured, Description = "from the template", LocalTemplate = true };
+            TemplateManager.SaveTemplate(engine, template);
+            var ec2 = new Connection { Name = "AWS", ConnectionType = ConnectionType.Synchronizer };
+            (ec2.Sync.SyncType, ec2.Sync.UserName, ec2.Sync.Password, ec2.Sync.AmazonRegion, ec2.Sync.TemplateID) = (SyncConnectionType.EC2, "AKID", "secret", "us-east-1", template.IDString);
+            engine.SaveConnection(ec2, null, true, true, false);
+
+            SyncTypeManager.Synchronize(engine, ec2);
+
+            WaitFor(() => Saved().Any(c => c.Name == "web01"));
+            Assert.Equal(("from the template", template.IDString), Saved().Where(c => c.Name == "web01").Select(c => (c.Description, c.TemplateSourceID)).Single());
+        }
+
+        [Fact]
         public void AResultWithAnAddedAndADeletedEntryIsAppliedToTheDataSource()
         {
             var syncEntry = new Connection { Name = "CSV", ConnectionType = ConnectionType.Synchronizer };

@@ -71,12 +71,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return connection;
         }
 
-        /// <summary>
-        /// The entries' templates (TemplateManager.cs) are not in the build yet: the entry is a new one of the default kind.
-        /// </summary>
-        public Connection CreateFromTemplate(string templateId, bool allowEmpty, ConnectionType defaultType) => CreateConnectionInstance(defaultType);
+        public Connection CreateFromTemplate(string templateId, bool allowEmpty, ConnectionType defaultType) => TemplateManager.CreateFromTemplate(engine, templateId, allowEmpty, defaultType);
 
-        public Connection FindTemplateByName(string name) => null;
+        public Connection FindTemplateByName(string name) => TemplateManager.FindTemplateByName(engine, name);
 
         public void DeleteConnection(Connection connection) => ConnectionManager.DeleteConnection(engine, connection);
 
