@@ -297,6 +297,8 @@ namespace Daldevel.RemoteDesktopManager.Business
             this.Children.Remove(child);
             child.TempConnectionData.ParentLegacy = null;
         }
+
+        /// <summary>
         /// The private key that the entry signs in with, if it has its own.
         /// </summary>
         public DataPrivateKey PrivateKey { get; set; }

@@ -24,9 +24,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// A folder that stands for a machine (a server, a workstation...) has the host and the credentials of that machine.
-        /// </summary>
-        /// <summary>
         /// The folders that hold the entry, from the nearest (its own folder) to the root; a folder missing from the
         /// engine is skipped.
         /// </summary>
