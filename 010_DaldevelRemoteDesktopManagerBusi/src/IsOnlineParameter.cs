@@ -18,3 +18,6 @@ namespace Daldevel.RemoteDesktopManager.Business
         public int Port { get; set; }
     }
 }
+
+// The invokable operations' namespace, which IActiveDirectoryManagerExecutionContext imports for IsOnlineParameter.
+namespace Daldevel.RemoteDesktopManager.Business.Invokables { }
