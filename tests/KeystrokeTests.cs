@@ -12,33 +12,27 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class KeystrokeTests
     {
-        class Recorder : IInputMessageDispatcher
+        // The app's start registers its keyboard: the macOS dispatcher posts the keys as Quartz events. Its main-thread
+        // tool is taken back: the other tests run their main-thread work at once.
+        static KeystrokeTests()
         {
-            public readonly List<INPUT> Inputs = new List<INPUT>();
-
-            public uint DispatchInput(INPUT[] inputs)
-            {
-                lock (Inputs)
-                    Inputs.AddRange(inputs);
-                return (uint)inputs.Length;
-            }
+            ServiceInitializer.Initialize();
+            ThreadManager.RegisterTool(null);
         }
 
-        static readonly Recorder recorder = new Recorder();
+        static int read;
 
-        static KeystrokeTests() => ServiceContainer.Register(typeof(BaseKeyboardSimulator), new BaseKeyboardSimulator(recorder));
+        static int Unread => CGEvent.Posted.Length - read;
 
-        // What was typed: text as its characters, keys as <code>, a key held down as <code+ and let go as >code.
+        // What was typed since: text as its characters, keys as <code>, a key held down as <code+ and let go as >code.
         static string Typed()
         {
-            lock (recorder.Inputs)
-            {
-                var typed = string.Concat(recorder.Inputs.Select(i => i.Data.Keyboard).Select(k => !k.IsKeyCode
-                    ? ((k.Flags & BaseKeyboardSimulator.KEYEVENTF_KEYUP) == 0 ? ((char)k.Scan).ToString() : "")
-                    : ((k.Flags & BaseKeyboardSimulator.KEYEVENTF_KEYUP) == 0 ? $"<{k.KeyCode:X}+" : $">{k.KeyCode:X}")));
-                recorder.Inputs.Clear();
-                return typed.Replace("<24+>24", "<ENTER>").Replace("<30+>30", "<TAB>");
-            }
+            var posted = CGEvent.Posted;
+            var typed = string.Concat(posted.Skip(read).Select(e => e.GetUnicodeString() != ""
+                ? (e.KeyDown ? e.GetUnicodeString() : "")
+                : (e.KeyDown ? $"<{e.VirtualKey:X}+" : $">{e.VirtualKey:X}")));
+            read = posted.Length;
+            return typed.Replace("<24+>24", "<ENTER>").Replace("<30+>30", "<TAB>");
         }
 
         static void WaitFor(Func<bool> done)
@@ -60,17 +54,38 @@ namespace Daldevel.Tests
             Assert.Contains("{F5}", SendKeys.Sent);
 
             SendKeyManager.SendInternal(null, "$PASSWORD$.", 0, 0, connection, includePassword: false);
-            WaitFor(() => recorder.Inputs.Count >= 22);
+            WaitFor(() => Unread >= 22);
             Assert.Equal("$PASSWORD$.", Typed());
         }
 
         [Fact]
-        public void WithoutAccessibilityPermissionNothingIsTyped()
+        public void AMacroAndAnAfterConnectMacroAreTypedOnceTheUserGrantsAccessibility()
         {
-            new SendKeyService().Send(null, "secret", 0, 0, null, false);
-            Thread.Sleep(200);
+            var engine = EntryTypeTests.Engine();
+            var entry = new Connection { HostUserName = "alice", Events = { AfterConnectionTypingMacroEnabled = true, AfterConnectionTypingMacro = "$USERNAME${TAB}{CTRL}v{ENTER}" } };
+            var sendKeys = (SendKeyService)ServiceContainer.Resolve<ISendKeyService>();
 
+            Stubs.ApplicationServices.ProcessTrusted = false;
+            sendKeys.Send(engine, entry.Events.AfterConnectionTypingMacro, 0, 0, entry, false);
+            Thread.Sleep(200);
             Assert.Equal("", Typed());
+
+            Stubs.ApplicationServices.ProcessTrusted = true;
+            try
+            {
+                sendKeys.Send(engine, entry.Events.AfterConnectionTypingMacro, 0, 0, entry, false);
+                WaitFor(() => Unread >= 18);
+                Assert.Equal(CGEventFlags.Control, CGEvent.Posted.Skip(read).Single(e => e.VirtualKey == 9 && e.KeyDown).Flags);
+                Assert.Equal("alice<TAB><3B+<9+>9>3B<ENTER>", Typed());
+
+                Assert.True(((EventService)ServiceContainer.Resolve<IEventService>()).ExecuteOnAfterConnect(engine, entry));
+                WaitFor(() => Unread >= 18);
+                Assert.Equal("alice<TAB><3B+<9+>9>3B<ENTER>", Typed());
+            }
+            finally
+            {
+                Stubs.ApplicationServices.ProcessTrusted = false;
+            }
         }
 
         [Fact]
@@ -106,7 +121,7 @@ namespace Daldevel.Tests
             CGWindowList.Add(editor);
 
             SendKeyManager.Send("{WINDOW:Editor}x", 0);
-            WaitFor(() => recorder.Inputs.Count >= 2);
+            WaitFor(() => Unread >= 2);
 
             Assert.Same(editor, CGWindowList.Windows[0]);
             Assert.Equal("x", Typed());

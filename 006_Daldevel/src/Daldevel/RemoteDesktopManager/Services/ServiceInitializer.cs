@@ -80,6 +80,7 @@ namespace Daldevel.RemoteDesktopManager.Services
             ServiceContainer.Register(typeof(IConnectionStatusUIService), new ConnectionStatusUIService());
             ServiceContainer.Register(typeof(IEventService), new EventService());
             ServiceContainer.Register(typeof(IKeychainService), new KeychainService());
+            ServiceContainer.Register(typeof(BaseKeyboardSimulator), new BaseKeyboardSimulator(new MacInputMessageDispatcher()));
             
             ThreadManager.RegisterTool(new ThreadTool());
         }
