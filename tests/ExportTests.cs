@@ -135,8 +135,49 @@ namespace Daldevel.Tests
             Assert.Equal("td { color: red; }", service.GetOptionReportCSS(Engine(), report.ReportID));
             Assert.Equal(string.Empty, service.GetOptionReportCSS(Engine(), ReportManager.Reports[0].ReportID));
             Assert.Equal(string.Empty, service.GetOptionReportCSS(Engine(), Guid.Empty));
-            Assert.Equal(string.Empty, service.GetResourceContent(service.ConnectionStatusReportTemplate));
+            Assert.Equal(string.Empty, service.GetResourceContent(service.SQLPermissionReportTemplate));
             OptionManager.Options.ReportsArray = [];
+        }
+
+        // A report run after the app's start on its local data source: the page that the system is asked to open.
+        static string RunReport(Action<RemoteDesktopManager.ConnectionEngine> run, params Connection[] entries)
+        {
+            OptionManager.LoadOptions();
+            DataSourceManager.OpenDefaultDataSource();
+            var engine = EngineCurrencyManager.CurrentEngine;
+            Array.ForEach(entries, entry => engine.SaveConnection(entry, null, true));
+            run(engine);
+            return File.ReadAllText(AppKit.NSWorkspace.SharedWorkspace.OpenedUrls.Last().Path);
+        }
+
+        [Fact]
+        public void TheReportPickedByNameListsTheExpiredEntries()
+        {
+            var (expired, current) = (new Connection { Name = "db01" }, new Connection { Name = "web01" });
+            expired.MetaInformation.Expiration = DateTime.Now.AddDays(-1);
+            current.MetaInformation.Expiration = DateTime.Now.AddDays(1);
+            RemoteDesktopManager.Kernel.UIService.SelectedReportName = "ConnectionExpiredEntry";
+            try
+            {
+                string html = RunReport(ReportManager.SelectReport, expired, current);
+
+                foreach (string text in new[] { "<title>Connection expired entry</title>", "<th>Expiration</th>", "<td>db01</td>", "<style" })
+                    Assert.Contains(text, html);
+                Assert.DoesNotContain("web01", html);
+            }
+            finally
+            {
+                RemoteDesktopManager.Kernel.UIService.SelectedReportName = null;
+            }
+        }
+
+        [Fact]
+        public void AReportOnUsersSaysTheLocalDataSourceHasNone()
+        {
+            string html = RunReport(engine => ReportManager.GetReportDescriptorByReportType("User").Execute(engine, false));
+
+            Assert.Contains("<p>The data source Local has no users.</p>", html);
+            Assert.DoesNotContain("<table>", html);
         }
 
         [Fact]

@@ -163,18 +163,25 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Shows the catalogue of reports to pick one; without a window none is picked.
+        /// The report that the report selector picks without a window, by the name of its kind (none unless a run names one).
+        /// </summary>
+        public static string SelectedReportName { get; set; }
+
+        /// <summary>
+        /// Shows the catalogue of reports to pick one; without a window the one that SelectedReportName names is picked.
         /// </summary>
         public static Managers.ReportDescriptor ShowSelectReport(ConnectionEngine engine)
         {
-            return null;
+            return SelectedReportName == null ? null : Managers.ReportManager.GetReportDescriptorByReportType(SelectedReportName);
         }
 
         /// <summary>
-        /// Shows a report in its window; without a window nothing is shown.
+        /// Shows a report's page in its window, after the report's options when asked; without a window the system opens
+        /// the page, and there are no options to show.
         /// </summary>
         public static void ShowReport(ConnectionEngine engine, Managers.ReportDescriptor report, bool showOptions)
         {
+            AppKit.NSWorkspace.SharedWorkspace.OpenUrl(Foundation.NSUrl.FromFilename(report.FileName));
         }
 
         /// <summary>
