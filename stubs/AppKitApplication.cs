@@ -1,6 +1,6 @@
 // Stand-in for macOS's AppKit (host): the application, its delegate and appearance, view controllers, the running
 // applications (Linux has no application bundles: every process of this machine counts as a running application whose
-// bundle identifier is its program name).
+// bundle identifier is its program name; a .NET program run by the `dotnet` host is named by its assembly).
 // NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and
 // returns once Terminate is called (which calls the delegate's WillTerminate first). The workspace reports each process
 // of this machine that ends.
@@ -100,7 +100,23 @@ namespace AppKit
 
 		public static NSRunningApplication[] GetRunningApplications(string bundleIdentifier)
 		{
-			return Process.GetProcessesByName(bundleIdentifier).Select(p => new NSRunningApplication { ProcessIdentifier = p.Id }).ToArray();
+			return Process.GetProcesses().Where(p => ProgramName(p) == bundleIdentifier).Select(p => new NSRunningApplication { ProcessIdentifier = p.Id }).ToArray();
+		}
+
+		/// <summary>The process's program: "dotnet app.dll" (or "dotnet exec … app.dll") runs the program app.</summary>
+		static string ProgramName(Process process)
+		{
+			if (process.ProcessName != "dotnet")
+				return process.ProcessName;
+			try
+			{
+				var assembly = File.ReadAllText($"/proc/{process.Id}/cmdline").Split('\0').Skip(1).FirstOrDefault(a => a.EndsWith(".dll"));
+				return assembly == null ? process.ProcessName : Path.GetFileNameWithoutExtension(assembly);
+			}
+			catch (IOException)
+			{
+				return null;    // it ended meanwhile
+			}
 		}
 
 		public bool Activate(NSApplicationActivationOptions options)

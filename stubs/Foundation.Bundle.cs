@@ -14,10 +14,11 @@ namespace Foundation
 
 		string bundleIdentifier;
 
-		/// <summary>The bundle's identifier, as its Info.plist names it; the main bundle's is the program's name.</summary>
+		/// <summary>The bundle's identifier, as its Info.plist names it; the main bundle's is the program's name (its entry
+		/// assembly's, however it was started: by its own name or through `dotnet`).</summary>
 		public string BundleIdentifier
 		{
-			get => bundleIdentifier ?? (path == null ? System.Diagnostics.Process.GetCurrentProcess().ProcessName : InfoValue("CFBundleIdentifier"));
+			get => bundleIdentifier ?? (path == null ? System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? System.Diagnostics.Process.GetCurrentProcess().ProcessName : InfoValue("CFBundleIdentifier"));
 			set => bundleIdentifier = value;
 		}
 
