@@ -19,6 +19,15 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void WithoutArgumentsTheAppKeepsRunning()
+        {
+            using var process = Process.Start(program);
+
+            Assert.False(process.WaitForExit(5000));
+            process.Kill();
+        }
+
+        [Fact]
         public void HelpEndsTheAppOnceItsLocalDataSourceIsMade()
         {
             var (code, _) = Run("/?");

@@ -1,3 +1,4 @@
+using Daldevel.RemoteDesktopManager;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.DataSources;
 using Daldevel.RemoteDesktopManager.Managers;
@@ -42,10 +43,15 @@ namespace Daldevel.Tests
         }
 
         // In this order: once a run asked for help, the command line keeps showing it (the app runs one command).
+        // What a link or an .rdm file hands on is opened once the app has started (AutoOpenManager.Open, which the start
+        // calls when the command line keeps the app running), and only once; /Close closes the entry's sessions.
         [Fact]
-        public void AnUnknownSwitchIsRefusedAnEntryIsOpenedByItsIDAndHelpListsTheSwitches()
+        public void AnUnknownSwitchIsRefusedEntriesAreOpenedByIDLinkOrFileAndClosedAndHelpListsTheSwitches()
         {
             var (local, entry) = MakeEntry();
+            var file = Path.Combine(folder, "intranet.rdm");
+            var saved = new Connection { Name = "intranet file", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/", OpenEmbedded = true };
+            File.WriteAllText(file, SerializationManager.SaveObjectToString(new[] { saved }));
 
             var (code, _, error) = Run("/Bogus");
             Assert.Equal(0, code);
@@ -55,6 +61,20 @@ namespace Daldevel.Tests
             Assert.Equal(0, code);
             Assert.Contains("Opening session intranet...", output);
             Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+
+            Assert.Equal(0, Run("/Close", $"/Session:{entry.ID}").Item1);
+            AutoOpenManager.Open();
+            Assert.DoesNotContain(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+
+            Assert.Null(Run($"rdm://open?DataSource={local.ID}&Session={entry.ID}").Item1);
+            Assert.DoesNotContain(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+            AutoOpenManager.Open();
+            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+
+            Assert.Null(Run(file).Item1);
+            AutoOpenManager.Open();
+            AutoOpenManager.Open();
+            Assert.Single(ConnectionManager.OpenedConnections, r => r.Connection.ID == saved.ID);
 
             (code, output, _) = Run("/?");
             Assert.Equal(-1, code);

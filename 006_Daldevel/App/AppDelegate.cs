@@ -10,7 +10,8 @@ namespace Daldevel.RemoteDesktopManager
     {
         /// <summary>
         /// Starts the services and the application, opens the data source, then runs the command line: a command that is
-        /// done (help, filter, close...) ends the application with its code; otherwise the application keeps running.
+        /// done (help, close...) ends the application with its code; otherwise the application keeps running and opens
+        /// what the command line handed on (AutoOpenManager).
         /// </summary>
         public override void DidFinishLaunching(NSNotification notification)
         {
@@ -31,11 +32,15 @@ namespace Daldevel.RemoteDesktopManager
             DataSourceManager.OpenDefaultDataSource();
             applicationService.InitializePhaseTwo(args);
 
-            exitCode = ((ConsoleService)ServiceContainer.Resolve<IConsoleService>()).Run(args);
+            exitCode = ConsoleManager.ProcessArguments(args);
             if (exitCode.HasValue)
             {
                 Environment.ExitCode = exitCode.Value;
                 NSApplication.SharedApplication.Terminate(this);
+            }
+            else
+            {
+                AutoOpenManager.Open();
             }
         }
 

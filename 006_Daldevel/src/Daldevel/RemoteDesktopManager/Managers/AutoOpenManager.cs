@@ -1,10 +1,12 @@
 using System.Security;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Services.Managers;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The entries that the app opens by itself (from the command line); with /Close the app quits when they are done.
+    /// The entries that the app opens by itself once started (from the command line, a link, a file); with Close, the
+    /// entries whose open sessions it closes.
     /// </summary>
     public static class AutoOpenManager
     {
@@ -54,5 +56,49 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static string TemplateID { get; set; }
 
         public static string UserName { get; set; }
+
+        /// <summary>
+        /// Acts once, when the app has started, on what the command line or a link handed on, through the opening path
+        /// (ConnectionManager.OpenConnection): with Close, the open sessions of ConnectionIDs are closed; else the entry read
+        /// from a file, the template with the host given (as quick connect does), or the entries of ConnectionIDs in the
+        /// data source DataSourceID are opened.
+        /// </summary>
+        public static void Open()
+        {
+            var engine = EngineCurrencyManager.JumpEngine;
+
+            if (Close)
+            {
+                foreach (var connection in ConnectionManager.OpenedConnections.Select(r => r.Connection).Where(c => ConnectionIDs.Contains(c.ID)).DistinctBy(c => c.ID))
+                    ConnectionManager.CloseConnection(engine, connection);
+            }
+            else if (Connection != null)
+            {
+                ConnectionManager.OpenConnection(engine, Connection, OpenConnectionMode);
+            }
+            else if (!string.IsNullOrEmpty(TemplateID))
+            {
+                QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { QuickConnectType = TemplateID, HostName = HostName, PortString = PortText, UserName = UserName, Domain = Domain, Password = Password, TabTitle = TabTitle });
+            }
+            else if (DataSourceID.HasValue && ConnectionIDs != null)
+            {
+                Kernel.ActionService.SelectDataSource(DataSourceID.Value);
+                engine = EngineCurrencyManager.DataSourceEngine;
+
+                if (engine?.DataSource.ID == DataSourceID)
+                {
+                    if (engine.Connections.Count == 0)
+                        ConnectionManager.LoadConnections(ref engine);
+
+                    foreach (var connection in ConnectionIDs.Select(engine.FindConnection).Where(c => c != null))
+                        ConnectionManager.OpenConnection(engine, connection, OpenConnectionMode);
+                }
+            }
+
+            Close = false;
+            Connection = null;
+            ConnectionIDs = null;
+            TemplateID = null;
+        }
     }
 }

@@ -214,13 +214,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Makes the data source the current one, unless a handler of DataSourceChanging refuses.
+        /// Makes the data source the current one, unless a handler of DataSourceChanging refuses; the debug log names it
+        /// with its id (the one that the command line's /DataSource takes).
         /// </summary>
         public static void SelectDataSource(BaseConnectionDataSource dataSource)
         {
             if (dataSource != null && !IsCurrent(dataSource) && InvokeDataSourceChanging(ConnectionManager.DataSource, dataSource))
             {
                 ConnectionManager.SetDataSource(dataSource);
+                LogManager.LogDebug($"Data source {dataSource.Name} opened, id {dataSource.ID}");
                 InvokeDataSourceChanged(dataSource);
             }
         }
