@@ -18,7 +18,7 @@ namespace Daldevel.Hub.Core.Authentication
                    ? ("https://login.staging.example",
                     "YOUR_STAGING_CLIENT_ID",
                     "https://login.staging.example/op/success")
-                : (Environment.GetEnvironmentVariable("RDM_LOGIN_URL") ?? "https://login.example",
+                : ("https://login.example",
                     "YOUR_CLIENT_ID",
                     "https://login.example/op/success");
         }
