@@ -40,7 +40,7 @@ namespace Daldevel.Utils
 
         public static Guid ToGuid(this string value)
         {
-            return Guid.Parse(value);
+            return Guid.TryParse(value, out var guid) ? guid : Guid.Empty;
         }
 
         public static Guid? ToNullableGuid(this string value)
