@@ -457,16 +457,18 @@ namespace Daldevel.RemoteDesktopManager.Business
     
 
         /// <summary>
-        /// The host with its port ("host:port" when the entry has one); setting it splits a numeric port off.
+        /// The host with its port ("host:port" when the entry has one, "[IPv6]:port"); setting it splits a numeric port off
+        /// a host with one colon or a bracketed address.
         /// </summary>
         [XmlIgnore]
         public string HostFull
         {
-            get => Host.AddPortToHost(HostPort) ?? string.Empty;
+            get => (HostPort > 0 && Host?.Contains(':') == true ? "[" + Host + "]" : Host).AddPortToHost(HostPort) ?? string.Empty;
             set
             {
                 int index = value?.LastIndexOf(':') ?? -1;
-                (Host, HostPort) = index > 0 && int.TryParse(value.Substring(index + 1), out int port) ? (value.Substring(0, index), port) : (value, 0);
+                (Host, HostPort) = index > 0 && (value.IndexOf(':') == index || value[index - 1] == ']') && int.TryParse(value.Substring(index + 1), out int port) ? (value.Substring(0, index), port) : (value, 0);
+                Host = Host?.Trim('[', ']');
             }
         }
 
@@ -550,13 +552,23 @@ namespace Daldevel.RemoteDesktopManager.Business
 
 
         /// <summary>
-        /// The host with its port, as the quick connect and the command line give it.
+        /// The host with its port, as the quick connect and the command line give it (a web entry's address).
         /// </summary>
         [XmlIgnore]
         public string HostWithPort
         {
-            get => HostFull;
-            set => HostFull = value;
+            get => ConnectionType == ConnectionType.WebBrowser ? WebBrowserUrl : HostFull;
+            set
+            {
+                if (ConnectionType == ConnectionType.WebBrowser)
+                {
+                    WebBrowserUrl = value;
+                }
+                else
+                {
+                    HostFull = value;
+                }
+            }
         }
 
         public RDPConnection RDP { get; set; } = new RDPConnection();
