@@ -66,7 +66,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public Connection CreateConnectionByTypeName(string connectionTypeName, string subType)
         {
-            var connection = CreateConnectionInstance(Enum.Parse<ConnectionType>(connectionTypeName, true));
+            if (!Enum.TryParse<ConnectionType>(connectionTypeName, true, out var connectionType))
+            {
+                return null;
+            }
+
+            var connection = CreateConnectionInstance(connectionType);
             SetConnectionSubType(connection, subType);
             return connection;
         }
