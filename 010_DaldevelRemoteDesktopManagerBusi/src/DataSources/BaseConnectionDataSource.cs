@@ -7,6 +7,22 @@ namespace Daldevel.RemoteDesktopManager.Business.DataSources
     /// A data source as the options hold it: its identity, its credentials and how it is saved.
     /// </summary>
     [XmlInclude(typeof(XmlConnectionDataSource))]
+    [XmlInclude(typeof(DaldevelOnlineDriveConnectionDataSource))]
+    [XmlInclude(typeof(HubConnectionDataSource))]
+    [XmlInclude(typeof(HubPersonalConnectionDataSource))]
+    [XmlInclude(typeof(DropBoxConnectionDataSource))]
+    [XmlInclude(typeof(FtpConnectionDataSource))]
+    [XmlInclude(typeof(GoogleDriveConnectionDataSource))]
+    [XmlInclude(typeof(MariaDBConnectionDataSource))]
+    [XmlInclude(typeof(MySQLConnectionDataSource))]
+    [XmlInclude(typeof(RDMOConnectionDataSource))]
+    [XmlInclude(typeof(RDMSConnectionDataSource))]
+    [XmlInclude(typeof(S3ConnectionDataSource))]
+    [XmlInclude(typeof(SFTPConnectionDataSource))]
+    [XmlInclude(typeof(SQLServerConnectionDataSource))]
+    [XmlInclude(typeof(SQLiteConnectionDataSource))]
+    [XmlInclude(typeof(WebConnectionDataSource))]
+    [XmlInclude(typeof(WebDavConnectionDataSource))]
     public class BaseConnectionDataSource
     {
         public Guid ID { get; set; }
