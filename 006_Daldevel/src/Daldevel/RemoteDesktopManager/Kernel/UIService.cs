@@ -192,7 +192,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static bool ShowConfirmationMessage(string message, bool topMost = true)
         {
             ShowMessage("Confirmation", message);
-            return true;
+            return (PromptAnswer ?? DialogResult.OK) is DialogResult.OK or DialogResult.Yes;
         }
 
         /// <summary>
@@ -310,7 +310,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static bool ShowConfirmationMessage(string message)
         {
             ShowMessage("Confirmation", message);
-            return true;
+            return (PromptAnswer ?? DialogResult.OK) is DialogResult.OK or DialogResult.Yes;
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static System.Windows.Forms.DialogResult ShowYesNoCancelMessage(Daldevel.Drawing.Image image, string message, string yesText, string noText, string cancelText)
         {
             ShowMessage("Question", message);
-            return System.Windows.Forms.DialogResult.Yes;
+            return PromptAnswer ?? System.Windows.Forms.DialogResult.Yes;
         }
 
         /// <summary>
@@ -422,7 +422,7 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         public static System.Windows.Forms.DialogResult ShowCertificatePrompt(ConnectionEngine engine, System.Security.Cryptography.X509Certificates.X509Certificate2 certificate, System.Net.Security.SslPolicyErrors? errors)
         {
             ShowMessage("Certificate", certificate.Subject + " (" + certificate.Thumbprint + "): " + errors);
-            return System.Windows.Forms.DialogResult.No;
+            return PromptAnswer ?? System.Windows.Forms.DialogResult.No;
         }
 
         /// <summary>
