@@ -4,7 +4,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 {
     /// <summary>
     /// Builds a program's command line: switches take the builder's prefix ("-", "--", "/") unless they carry it,
-    /// values go as they are, each part separated by a space.
+    /// values go as they are (quoted when they hold spaces), each part separated by a space.
     /// </summary>
     public class ProcessArgumentBuilder(string switchPrefix)
     {
@@ -49,9 +49,12 @@ namespace Daldevel.RemoteDesktopManager.Business
             AddValue(value);
         }
 
+        /// <summary>
+        /// A value with spaces goes quoted, as one argument, unless it carries its own quotes or switches ("-x", "/X").
+        /// </summary>
         public void AddValue(string value)
         {
-            arguments.Add(value);
+            arguments.Add(value != null && value.Contains(' ') && !value.Contains('"') && !value.StartsWith('-') && !value.StartsWith('/') ? QuoteString(value) : value);
         }
 
         public override string ToString()
