@@ -150,6 +150,27 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void TheSystemVaultsImagesAndTheSharedTemplatesAreReadBackByTheNextStart()
+        {
+            var (local, entry) = CommandLineTests.MakeEntry();
+            var engine = EngineCurrencyManager.CurrentEngine;
+            entry.Image = Png(28, 28);
+            engine.SaveConnection(entry, null, true);
+            CustomImageManager.MigrateCustomImages(engine);
+            TemplateManager.SaveTemplate(engine, new Connection { TemplateName = "Ops", ConnectionType = ConnectionType.RDP });
+            var image = Assert.Single(CustomImageManager.Images);
+
+            (EngineCurrencyManager.CurrentEngine, EngineCurrencyManager.GlobalEngine, local.Engine) = (null, null, null);   // the next start
+            DataSourceManager.OpenDefaultDataSource();
+
+            engine = EngineCurrencyManager.CurrentEngine;
+            Assert.Equal(image.ID, Assert.Single(CustomImageManager.Images).ID);
+            Assert.Equal(28, ImageManager.GetLargeImage(engine, Assert.Single(engine.Connections)).Width);
+            Assert.Equal(ConnectionType.RDP, TemplateManager.FindSharedTemplateByName(engine, "Ops").ConnectionType);
+            (EngineCurrencyManager.CurrentEngine, EngineCurrencyManager.GlobalEngine) = (null, null);
+        }
+
+        [Fact]
         public void ABitmapIsReadFromItsFileWithItsRetinaFileOrFromBytes()
         {
             var path = Path.Combine(folder, "icon.png");

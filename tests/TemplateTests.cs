@@ -15,7 +15,7 @@ namespace Daldevel.Tests
     {
         private RemoteDesktopManager.Engine.ConnectionEngine Engine()
         {
-            var engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") }, GlobalEngine = new RemoteDesktopManager.Engine.ConnectionEngine { IsGlobal = true } };
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") } };
             EngineCurrencyManager.CurrentEngine = engine;
             (UIService.PromptAnswer, UIService.SelectedTemplateID) = (null, null);
             OptionManager.Options.Templates.Clear();

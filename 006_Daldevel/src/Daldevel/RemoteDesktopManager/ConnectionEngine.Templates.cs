@@ -9,7 +9,12 @@ namespace Daldevel.RemoteDesktopManager
     /// </summary>
     public abstract partial class ConnectionEngine
     {
-        private readonly List<Connection> templates = new List<Connection>();
+        private readonly List<Connection> sharedTemplates = new List<Connection>();
+
+        /// <summary>
+        /// The shared templates: the system vault keeps them.
+        /// </summary>
+        private List<Connection> templates => GlobalEngine.sharedTemplates;
 
         public Connection[] Templates => templates.ToArray();
 
@@ -25,11 +30,15 @@ namespace Daldevel.RemoteDesktopManager
             template.SharedTemplate = true;
             templates.RemoveAll(t => t.ID == template.ID);
             templates.Add(template);
+            if (DataSource?.Engine == this)
+                DataSource.SaveConnections(this, new[] { template });   // saved with the data source's entries
         }
 
         public void DeleteTemplate(Connection template)
         {
             templates.RemoveAll(t => t.ID == template.ID);
+            if (DataSource?.Engine == this)
+                DataSource.DeleteConnections(this, new[] { template });
         }
 
         public void LegacyAddTemplate(Connection template)

@@ -152,20 +152,10 @@ namespace Daldevel.RemoteDesktopManager
 
         private ConnectionEngine sharedEngine;
 
-        private ConnectionEngine globalEngine;
-
         /// <summary>
-        /// The engine of the settings shared by all data sources.
+        /// The engine of the data source's system vault (EngineCurrencyManager.GlobalEngine); the system vault's is itself.
         /// </summary>
-        public ConnectionEngine GlobalEngine
-        {
-            get
-            {
-                EnsureRelatedEngines();
-                return globalEngine;
-            }
-            set => globalEngine = value;
-        }
+        public ConnectionEngine GlobalEngine => IsGlobal ? this : EngineCurrencyManager.GlobalEngine;
 
         private void EnsureRelatedEngines()
         {
@@ -174,13 +164,11 @@ namespace Daldevel.RemoteDesktopManager
 
             var shared = SharedEngine;
             var user = new RelatedEngine { dataSource = dataSource };   // the data source stays its own engine's
-            var global = new RelatedEngine { IsGlobal = true };
 
-            foreach (var engine in new[] { shared, user, global })
+            foreach (var engine in new[] { shared, user })
             {
                 engine.sharedEngine = shared;
                 engine.userEngine = user;
-                engine.globalEngine = global;
             }
         }
 
@@ -259,6 +247,7 @@ namespace Daldevel.RemoteDesktopManager
         public void DeleteImage(Connection image)
         {
             Connections.RemoveAll(c => c.ID == image.ID);
+            DataSource?.DeleteConnections(this, new[] { image });
         }
 
         /// <summary>

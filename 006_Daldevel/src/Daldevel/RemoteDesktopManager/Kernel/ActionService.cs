@@ -23,14 +23,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Reads the entries of the engine's data source again.
+        /// Reads the entries of the engine's data source again: the system vault's images and the shared templates go to
+        /// the global engine.
         /// </summary>
         public static void RefreshConnections(ConnectionEngine engine)
         {
             if (engine.DataSource is XmlConnectionDataSource xml)
             {
+                var connections = xml.LoadConnections();
+                var global = engine.GlobalEngine;
                 engine.Connections.Clear();
-                engine.Connections.AddRange(xml.LoadConnections());
+                engine.Connections.AddRange(connections.Where(c => c.ConnectionType != ConnectionType.System_CustomImage && !c.SharedTemplate));
+                global.Connections.Clear();
+                global.Connections.AddRange(connections.Where(c => c.ConnectionType == ConnectionType.System_CustomImage));
+                Array.ForEach(global.Templates, global.DeleteTemplate);
+                Array.ForEach(connections.Where(c => c.SharedTemplate).ToArray(), global.SaveTemplate);
                 engine.DataSource.IsLogged = true;
             }
         }

@@ -51,11 +51,12 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static ConnectionEngine PrivateVaultEngine => PrivateConnectionManager.Engine;
 
         /// <summary>
-        /// The engine of the system vault, which holds what all vaults share (the custom images).
+        /// The engine of the current data source's system vault, which holds what all its vaults share (the custom images,
+        /// the shared templates): a new one when the current data source changes.
         /// </summary>
         public static ConnectionEngine GlobalEngine
         {
-            get => globalEngine ??= new Engine.ConnectionEngine { IsGlobal = true, DataSource = CurrentEngine?.DataSource };
+            get => globalEngine != null && globalEngine.DataSource == CurrentEngine?.DataSource ? globalEngine : globalEngine = new Engine.ConnectionEngine { IsGlobal = true, DataSource = CurrentEngine?.DataSource };
             set => globalEngine = value;
         }
 
