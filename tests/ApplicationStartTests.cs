@@ -130,6 +130,33 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void TheApplicationsTicksDisconnectADataSourceIdlePastItsTimeOutAndReconnectItOnInput()
+        {
+            var dataSource = new XmlConnectionDataSource { Name = "Local", IsLogged = true };
+            var engine = new RemoteDesktopManager.Engine.ConnectionEngine { DataSource = dataSource };
+            (engine.DataSourceSettings.AutoLockTimeOut, engine.DataSourceSettings.AutoLockAutomaticallyReconnectOnActivity) = (5, DefaultBoolean.True);
+            EngineCurrencyManager.CurrentEngine = engine;
+            CoreGraphics.CGEventSource.LastInputEvent = DateTime.Now.AddMinutes(-6);
+            Application.Tick += ApplicationManager.OnApplicationTick;     // as the app's start joins it
+            try
+            {
+                Application.Run();
+                Assert.True(SpinWait.SpinUntil(() => !dataSource.IsLogged, 5000));
+                Assert.Equal(AutoDisconnectState.Idle, LockManager.AutoDisconnectState);
+
+                CoreGraphics.CGEventSource.LastInputEvent = DateTime.Now;   // the user is back
+                Assert.True(SpinWait.SpinUntil(() => dataSource.IsLogged, 5000));
+                Assert.Equal(AutoDisconnectState.None, LockManager.AutoDisconnectState);
+            }
+            finally
+            {
+                Application.Tick -= ApplicationManager.OnApplicationTick;
+                Application.Shutdown();
+                EngineCurrencyManager.CurrentEngine = null;
+            }
+        }
+
+        [Fact]
         public void ExitingLogsTheDataSourceOffAndShutsTheApplicationDown()
         {
             var dataSource = new XmlConnectionDataSource { Name = "Local", IsLogged = true };

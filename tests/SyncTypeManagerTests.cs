@@ -195,6 +195,32 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void AnAutomaticSynchronizerRunsOnTheApplicationsTicksAlone()
+        {
+            using var server = new LocalServer((request, body) => (200, Instances));
+            Environment.SetEnvironmentVariable("RDM_AWS_EC2_URL", server.Url);
+            var ec2 = new Connection { Name = "AWS", ConnectionType = ConnectionType.Synchronizer };
+            (ec2.Sync.SyncType, ec2.Sync.UserName, ec2.Sync.Password, ec2.Sync.AmazonRegion, ec2.Sync.AutomaticSync) = (SyncConnectionType.EC2, "AKID", "secret", "us-east-1", true);
+            engine.SaveConnection(ec2, null, true, true, false);
+            SyncTypeManager.Reset();
+            var tick = typeof(Application).GetMethod("LogicTick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+
+            Application.Tick += ApplicationManager.OnApplicationTick;     // as the app's start joins it
+            try
+            {
+                for (var i = 0; i < 31; i++)
+                    tick.Invoke(null, [null]);
+            }
+            finally
+            {
+                Application.Tick -= ApplicationManager.OnApplicationTick;
+            }
+
+            WaitFor(() => Saved().Any(c => c.Name == "web01"));
+            WaitFor(() => !SyncTypeManager.Running);
+        }
+
+        [Fact]
         public void AResultWithAnAddedAndADeletedEntryIsAppliedToTheDataSource()
         {
             var syncEntry = new Connection { Name = "CSV", ConnectionType = ConnectionType.Synchronizer };

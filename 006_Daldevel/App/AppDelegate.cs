@@ -28,6 +28,8 @@ namespace Daldevel.RemoteDesktopManager
             }
 
             Application.Run();
+            Application.Tick += ApplicationManager.OnApplicationTick;   // the periodic work
+            LockManager.Hook();
             DataSourceManager.OpenDefaultDataSource();
             applicationService.InitializePhaseTwo(args);
 

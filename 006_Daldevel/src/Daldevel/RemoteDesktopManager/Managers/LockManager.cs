@@ -282,6 +282,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 if (engine != null && idleTime >= engine.DataSourceSettings.AutoLockTimeOut * 1000 * 60)
                 {
+                    if (engine.DataSourceSettings.AutoLockTimeOut > 0 && AutoDisconnectState == AutoDisconnectState.None)
+                    {
+                        DisconnectDataSource(engine, AutoDisconnectState.Idle);
+                    }
+
                     return;
                 }
 
