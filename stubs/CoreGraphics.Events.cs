@@ -24,7 +24,7 @@ namespace CoreGraphics
 		Command = 0x00100000,
 	}
 
-	public class CGEventSource
+	public partial class CGEventSource
 	{
 		public CGEventSource(CGEventSourceStateID stateID)
 		{
@@ -67,6 +67,7 @@ namespace CoreGraphics
 		{
 			lock (posted)
 				posted.Add(evt);
+			CGEventSource.LastInputEvent = DateTime.Now;
 		}
 	}
 }

@@ -9,6 +9,7 @@ using Daldevel.RemoteDesktopManager.Services;
 namespace Daldevel.Tests
 {
     // The application lock over the app's own options, each test in its own data folder.
+    [Collection("App state")]
     public class LockTests : DataFolderTests
     {
         public LockTests()
