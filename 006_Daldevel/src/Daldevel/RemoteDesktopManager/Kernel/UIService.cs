@@ -282,12 +282,12 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Asks a yes-or-no question; without a window the question is written out and answered no.
+        /// Asks a yes-or-no question; without a window the question is written out and answered as set for the prompts, else no.
         /// </summary>
         public static System.Windows.Forms.DialogResult ShowYesNoQuestionMessage(string message)
         {
             ShowMessage("Question", message);
-            return System.Windows.Forms.DialogResult.No;
+            return PromptAnswer ?? System.Windows.Forms.DialogResult.No;
         }
 
         /// <summary>
@@ -355,12 +355,12 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Offers to retry; without a window nobody can set things right, so it does not retry.
+        /// Offers to retry; without a window it retries only when the answer set for the prompts is Retry.
         /// </summary>
         public static bool ShowRetryMessage(string message)
         {
             ShowMessage("Retry", message);
-            return false;
+            return PromptAnswer == DialogResult.Retry;
         }
 
         /// <summary>
