@@ -29,11 +29,11 @@ namespace Daldevel.Tests
 
             tray.ShowStatusToolTip("Remote Desktop Manager", "server01 is open", "SessionRDP");
             tray.ExecuteNotificationAction(new NotificationAction(() => clicked = true));
-            tray.NotifyTrial();     // an unregistered copy runs its trial
+            tray.NotifyTrial();     // an unregistered copy, with no trial days
 
             var shown = UNUserNotificationCenter.Current.DeliveredRequests.TakeLast(2).Select(r => r.Content.Body).ToArray();
             Assert.Equal("server01 is open", shown[0]);
-            Assert.EndsWith("left in the trial.", shown[1]);
+            Assert.StartsWith("Not registered", shown[1]);
             Assert.True(clicked);
         }
 

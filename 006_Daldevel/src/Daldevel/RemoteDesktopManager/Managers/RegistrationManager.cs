@@ -1,18 +1,18 @@
 using System;
-using System.Diagnostics;
 using System.Reflection;
+using AppKit;
+using Foundation;
 
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// The licence held on this computer: its serial and the data source that holds it.
-    /// A serial counts only once the licence server has issued its token; until then the copy runs its trial, which
-    /// counts from the first start of the app (the options' creation date).
+    /// A serial counts only once the licence server has issued its token, and a trial only once the licence server has
+    /// issued it (RequestTrial); no licence server answers here, so this copy is unregistered, with no trial days,
+    /// whatever its options, the date or its files say.
     /// </summary>
     public static class RegistrationManager
     {
-        public const int TrialDays = 30;
-
         public static Guid LicenseDatasourceID { get; set; }
 
         public static string Serial { get; set; }
@@ -26,14 +26,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static bool IsTrial => !IsRegistered;
 
-        public static DateTime TrialStart => OptionManager.Options.CreationDate.Date;
-
-        public static int TrialRemainingDays => Math.Max(0, TrialDays - (DateTime.Today - TrialStart).Days);
+        /// <summary>
+        /// The days left of the trial that the licence server issued; no licence server answers here, so none was issued.
+        /// </summary>
+        public static int TrialRemainingDays => 0;
 
         /// <summary>
-        /// The end of the trial; a registered licence's end comes with the server's token, and none is held here.
+        /// The end of the licence or trial, which comes with the licence server's token; none is held here.
         /// </summary>
-        public static DateTime? LicenseExpiration => IsTrial ? TrialStart.AddDays(TrialDays) : null;
+        public static DateTime? LicenseExpiration => null;
 
         /// <summary>
         /// Opens the store's page that the environment variable RDM_STORE_URL names; without it the user is told so.
@@ -47,11 +48,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return;
             }
 
-            Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
+            NSWorkspace.SharedWorkspace.OpenUrl(new NSUrl(url));
         }
 
         /// <summary>
-        /// Tells the user when the trial is over and no licence is registered.
+        /// Tells the user when the copy may not run: no licence is registered and no trial was issued.
         /// </summary>
         public static void CheckRegistration(ConnectionEngine engine)
         {
@@ -63,7 +64,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static string GetExpirationLabel()
         {
-            return GetExpirationLabel(LicenseExpiration, false);
+            return IsRegistered ? GetExpirationLabel(LicenseExpiration, false) : "Not registered: the licence server has issued no licence and no trial to this copy.";
         }
 
         public static string GetExpirationLabel(DateTime? date, bool isSubscription)

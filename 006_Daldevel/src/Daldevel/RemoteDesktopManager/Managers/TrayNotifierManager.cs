@@ -18,13 +18,13 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Tells the user how many days the trial has left, while it runs on a trial.
+        /// Tells the user, while the copy is not registered, what its licence is (no trial days unless the licence server issued them).
         /// </summary>
         public static void NotifyTrial()
         {
             if (RegistrationManager.IsTrial)
             {
-                ShowStatusToolTip(ApplicationManager.Descriptor.ApplicationName, $"{RegistrationManager.TrialRemainingDays} days left in the trial.", ImageResources.ApplicationLarge);
+                ShowStatusToolTip(ApplicationManager.Descriptor.ApplicationName, RegistrationManager.GetExpirationLabel(), ImageResources.ApplicationLarge);
             }
         }
 
