@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Reflection;
+using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.Tests
 {
@@ -9,12 +10,22 @@ namespace Daldevel.Tests
     {
         static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
 
-        static (int, string) Run(params string[] args)
+        static (int, string) Run(params string[] args) => Run(string.Empty, false, args);
+
+        // The run types the lock screen's answers on the app's standard input; an app that stays locked keeps running
+        // without acting on its command line, and is ended after a few seconds.
+        static (int, string) Run(string input, bool staysLocked, params string[] args)
         {
-            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true };
+            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardInput = true };
             using var process = Process.Start(start);
+            process.StandardInput.Write(input);
+            process.StandardInput.Close();
+            var exited = process.WaitForExit(staysLocked ? 3000 : 60000);
+            if (!exited)
+                process.Kill();
             var output = process.StandardOutput.ReadToEnd();
-            Assert.True(process.WaitForExit(60000));
+            process.WaitForExit();
+            Assert.True(exited || staysLocked);
             return (process.ExitCode, output);
         }
 
@@ -36,6 +47,30 @@ namespace Daldevel.Tests
 
             Assert.Equal(0, code);
             Assert.Contains("Opening session intranet...", output);
+        }
+
+        [Fact]
+        public void AnAppWhoseOptionsItsPasswordEncryptsStartsLockedAndOnlyItsPasswordAndCodeOpenItsEntries()
+        {
+            var (local, entry) = CommandLineTests.MakeEntry();
+            OptionManager.Options.ApplicationPasswordEncrypt = true;
+            LockManager.SaveApplicationLogon("s3cret");
+            LockManager.GoogleAuthenticatorKey = "JBSWY3DPEHPK3PXP";
+            OptionManager.SaveOptions(true);
+            OptionManager.SaveOptionsSensitive();
+            var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(LockManager.GoogleAuthenticatorKey));
+            string[] args = [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"];
+            try
+            {
+                Assert.DoesNotContain("Opening session", Run("wrong\n", true, args).Item2);
+                Assert.DoesNotContain("Opening session", Run($"s3cret\n{totp.ComputeTotp(DateTime.UtcNow.AddMinutes(5))}\n", true, args).Item2);
+                Assert.Contains("Opening session intranet...", Run($"s3cret\n{totp.ComputeTotp()}\n", false, args).Item2);
+            }
+            finally
+            {
+                LockManager.GoogleAuthenticatorKey = null;
+                LockManager.ClearApplicationLogon();
+            }
         }
     }
 }

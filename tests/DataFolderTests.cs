@@ -10,6 +10,7 @@ namespace Daldevel.Tests
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
+            Console.SetIn(TextReader.Null);     // nobody answers the app's password prompt unless the test does
         }
 
         public void Dispose() => Directory.Delete(folder, true);

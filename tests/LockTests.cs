@@ -38,10 +38,13 @@ namespace Daldevel.Tests
         public void TheAppLocksAndOnlyItsPasswordUnlocksIt()
         {
             LockManager.SaveApplicationLogon("correct horse");
+            Console.SetIn(new StringReader("wrong\ncorrect horse\n"));
 
-            LockManager.Lock(false);
-
+            LockManager.Lock(false);            // the lock screen is given a wrong password
             Assert.True(LockManager.IsLocked);
+            RemoteDesktopManager.Kernel.UIService.LockUI();     // then the right one
+            Assert.False(LockManager.IsLocked);
+
             Assert.False(LockManager.ValidateApplicationLogon("wrong"));
             Assert.True(LockManager.ValidateApplicationLogon("correct horse"));
             Assert.True(File.Exists(FileManager.CurrentOptionEncryptionFileName));
@@ -82,11 +85,17 @@ namespace Daldevel.Tests
             Assert.False(LockManager.ValidateApplicationLogon("S3cret"));
             Assert.True(LockManager.ValidateApplicationLogon("s3cret"));
 
-            // The next start: the password opens the master key, which opens the local key.
+            // The next start: the data source waits until the password given to the lock screen opens the master key,
+            // which opens the local key.
             OptionManager.Options.ApplicationPassword = null;
             LocalEncryptionManager.Key = null;
-            LockManager.DecryptOptions("s3cret");
+            EngineCurrencyManager.CurrentEngine = null;
+            DataSourceManager.OpenDefaultDataSource();
+            Assert.Null(EngineCurrencyManager.CurrentEngine);
+            Console.SetIn(new StringReader("s3cret\n"));
+            RemoteDesktopManager.Kernel.UIService.LockUI();
             Assert.Equal(localKey, LocalEncryptionManager.Key);
+            Assert.NotNull(EngineCurrencyManager.CurrentEngine.DataSource);
 
             LockManager.ClearApplicationLogon();
             Assert.False(LockManager.CanLockWithApplicationPassword);
@@ -157,14 +166,22 @@ namespace Daldevel.Tests
         }
 
         [Fact]
-        public void ASecondFactorWithoutItsDescriptorNeverPasses()
+        public void GoogleAuthenticatorPassesWithTheCurrentCodeOnlyAndAFactorWithoutItsDescriptorNever()
         {
+            if (TwoFactorManager.Find(TwoFactorAuthenticationType.GoogleAuthenticator) == null)
+                TwoFactorManager.Register(new GoogleAuthenticatorTwoFactorDescriptor());     // as the app's start does
             var engine = Engine();
             var info = new TwoFactorInfo { AuthenticationType = TwoFactorAuthenticationType.GoogleAuthenticator, Secret = "JBSWY3DPEHPK3PXP" };
-            engine.DataSource.TwoFactorInfo = info;
+            var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(info.Secret));
+            Console.SetIn(new StringReader($"{totp.ComputeTotp()}\n{totp.ComputeTotp(DateTime.UtcNow.AddMinutes(5))}\n"));
 
             Assert.True(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, null));
+            Assert.True(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, info));
             Assert.False(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, info));
+
+            var yubikey = new TwoFactorInfo { AuthenticationType = TwoFactorAuthenticationType.Yubikey, Secret = "cccccbcgujhi" };
+            engine.DataSource.TwoFactorInfo = yubikey;
+            Assert.False(LockManager.EnsureDataSourceUnlockedTwoFactor(engine, yubikey));
             Assert.False(LockManager.EnsureDataSourceUnlockedTwoFactorLegacy(engine));
             Assert.False(new Daldevel.RemoteDesktopManager.Services.TwoFactorService().ValidateServerMode(info));
         }

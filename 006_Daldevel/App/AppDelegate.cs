@@ -17,6 +17,7 @@ namespace Daldevel.RemoteDesktopManager
             string[] args = NSProcessInfo.ProcessInfo.Arguments.Skip(1).ToArray();
 
             ServiceInitializer.Initialize();
+            TwoFactorManager.Register(new Business.GoogleAuthenticatorTwoFactorDescriptor());
             Application.Initialise();
 
             var applicationService = (ApplicationService)ServiceContainer.Resolve<IApplicationService>();
@@ -31,7 +32,8 @@ namespace Daldevel.RemoteDesktopManager
             DataSourceManager.OpenDefaultDataSource();
             applicationService.InitializePhaseTwo(args);
 
-            exitCode = ((ConsoleService)ServiceContainer.Resolve<IConsoleService>()).Run(args);
+            // An app left locked (its lock screen not passed) keeps running without acting on its command line.
+            exitCode = LockManager.IsLocked ? null : ((ConsoleService)ServiceContainer.Resolve<IConsoleService>()).Run(args);
             if (exitCode.HasValue)
             {
                 Environment.ExitCode = exitCode.Value;

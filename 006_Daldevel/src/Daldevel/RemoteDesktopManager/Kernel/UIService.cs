@@ -135,11 +135,48 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Hides the app's windows behind the lock; without a window the lock is only reported.
+        /// Hides the app's windows behind the lock screen, which unlocks the app once each check set up passes: the
+        /// application password (which opens the options that it encrypts), Touch ID and the code of each second factor;
+        /// the data source opens then. Without a window the password and the codes are asked with ShowLoginPassword.
         /// </summary>
         public static void LockUI()
         {
             ShowMessage("Lock", "The application is locked.");
+            var password = Managers.LockManager.CanLockWithApplicationPassword ? ShowLoginPassword("Application password", null, null, null, true) : null;
+            if ((Managers.LockManager.CanLockWithApplicationPassword && (password == null || !Managers.LockManager.ValidateApplicationLogon(password)))
+                || (Managers.LockManager.CanLockWithFingerprint && !Services.LocalAuthenticationHelper.EvaluatePolicy(true, "Unlock").HasSucceeded))
+            {
+                return;
+            }
+
+            // The second factors are kept in the sensitive options, which the local key that the password opened reads.
+            Managers.LockManager.DecryptOptions(password);
+            if (!Business.Shared.Managers.LocalEncryptionManager.IsReady)
+            {
+                return;
+            }
+
+            if (!Managers.OptionManager.OptionSensitive.IsLoaded)
+            {
+                Managers.OptionManager.LoadSensitiveOptions();
+            }
+
+            var secondFactors = new[]
+            {
+                (Business.TwoFactorAuthenticationType.GoogleAuthenticator, Managers.LockManager.GoogleAuthenticatorKey),
+                (Business.TwoFactorAuthenticationType.Yubikey, Managers.LockManager.Yubikey),
+                (Business.TwoFactorAuthenticationType.Duo, Managers.LockManager.DuoAuthenticationAccountName)
+            };
+            if (secondFactors.All(factor => string.IsNullOrEmpty(factor.Item2)
+                || Managers.LockManager.EnsureDataSourceUnlockedTwoFactor(null, new Business.TwoFactorInfo { AuthenticationType = factor.Item1, Secret = factor.Item2 })))
+            {
+                Managers.LockManager.IsLocked = false;
+                ShowMessage("Lock", "The application is unlocked.");
+                if (Managers.ConnectionManager.DataSource == null)
+                {
+                    Managers.DataSourceManager.OpenDefaultDataSource();
+                }
+            }
         }
 
         /// <summary>
@@ -400,12 +437,12 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Asks for a password; without a window none is given.
+        /// Asks for a password; without a window the next line of the standard input answers (none at its end).
         /// </summary>
         public static string ShowLoginPassword(string title, Daldevel.Drawing.Image image, string userName, string message, bool topMost)
         {
             ShowMessage("Password", title);
-            return null;
+            return Console.In.ReadLine();
         }
 
         /// <summary>

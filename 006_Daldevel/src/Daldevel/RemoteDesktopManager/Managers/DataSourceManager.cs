@@ -247,14 +247,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// <summary>
         /// Opens the data source that the application starts on: on the first run a local data source (an XML file in the
         /// application's data folder) is made the default one and kept in the options; the default one is selected and its
-        /// entries read. Options encrypted by the application password are opened when the application is unlocked.
+        /// entries read. Options encrypted by the application password wait until its password opened their local key.
         /// </summary>
         public static void OpenDefaultDataSource()
         {
-            if (OptionManager.OptionEncryption.IsEncryptedByLock)
+            if (!OptionManager.OptionEncryption.IsEncryptedByLock)
+                Business.Shared.Managers.LocalEncryptionManager.Key = OptionManager.OptionEncryption.LocalKeyStored;
+            else if (!Business.Shared.Managers.LocalEncryptionManager.IsReady)
                 return;
 
-            Business.Shared.Managers.LocalEncryptionManager.Key = OptionManager.OptionEncryption.LocalKeyStored;
             OptionManager.LoadSensitiveOptions();
             if (!HasDataSources)
             {
