@@ -7,11 +7,11 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class AppStartTests : DataFolderTests
     {
-        static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
+        internal static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
 
-        static (int, string) Run(params string[] args)
+        (int, string) Run(params string[] args)
         {
-            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true };
+            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, Environment = { ["HOME"] = folder } };
             using var process = Process.Start(start);
             var output = process.StandardOutput.ReadToEnd();
             Assert.True(process.WaitForExit(60000));

@@ -36,7 +36,7 @@ namespace Daldevel.Tests
             OptionManager.SaveOptions(true);    // saved although no main window is ready
             DataSourceManager.OpenDefaultDataSource();
             var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
-            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };
+            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://127.0.0.1:9/" } };
             local.SaveConnections(null, new[] { entry });
             return (local, entry);
         }
@@ -46,6 +46,7 @@ namespace Daldevel.Tests
         public void AnUnknownSwitchIsRefusedAnEntryIsOpenedByItsIDAndHelpListsTheSwitches()
         {
             var (local, entry) = MakeEntry();
+            var browser = OpeningTests.InstallBrowser(folder);
 
             var (code, _, error) = Run("/Bogus");
             Assert.Equal(0, code);
@@ -54,7 +55,7 @@ namespace Daldevel.Tests
             (code, var output, _) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
             Assert.Equal(0, code);
             Assert.Contains("Opening session intranet...", output);
-            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://127.0.0.1:9/", 5000));   // opened in the browser
 
             (code, output, _) = Run("/?");
             Assert.Equal(-1, code);

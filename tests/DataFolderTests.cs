@@ -6,6 +6,9 @@ namespace Daldevel.Tests
     {
         protected readonly string folder = Directory.CreateTempSubdirectory("rdm-tests-").FullName;
 
+        // The tests run as the app: its bundle is the app program's folder, where its build placed the RDP helper.
+        static DataFolderTests() => Foundation.NSBundle.MainBundle.BundlePath = Path.GetDirectoryName(AppStartTests.program);
+
         protected DataFolderTests()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(folder, "config"));

@@ -29,7 +29,8 @@ namespace Daldevel.Tests
             Assert.Equal((32, 32), (icon.Width, icon.Height));
             Assert.Equal(16, service.GetDefaultSmallImage(engine, ConnectionType.RDP, null).Width);
             Assert.Equal("RDP", service.GetDefaultSvgName(engine, ConnectionType.RDP, null, null));
-            Assert.Equal("Session", service.GetDefaultSvgName(engine, ConnectionType.RDPConfigured, null, null));
+            Assert.Equal("RDPConfigured", service.GetDefaultSvgName(engine, ConnectionType.RDPConfigured, null, null));
+            Assert.Equal("Session", service.GetDefaultSvgName(engine, ConnectionType.Dashboard, null, null));
             Assert.Equal("Folder", service.GetDefaultSvgName(engine, ConnectionType.Group, null, null));
             Assert.Equal("TemplateGroup", service.GetDefaultSvgName(engine, ConnectionType.Template, null, null));
             var contact = new Connection { ConnectionType = ConnectionType.Contact };
@@ -42,7 +43,7 @@ namespace Daldevel.Tests
             Assert.True(index > ImageManager.SelectedGroupRootImageIndex);
             Assert.Equal(16, service.GetSmallImage(index).Width);
             Assert.Equal(service.SmallImageList.Images.Count, service.LargeImageList.Images.Count);
-            Assert.Equal(ImageManager.NotFoundImageIndex, service.GetImageIndex(new Connection { ConnectionType = ConnectionType.RDPConfigured }));
+            Assert.Equal(ImageManager.NotFoundImageIndex, service.GetImageIndex(new Connection { ConnectionType = ConnectionType.Dashboard }));
         }
 
         [Fact]

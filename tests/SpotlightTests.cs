@@ -12,8 +12,8 @@ namespace Daldevel.Tests
         [Fact]
         public void TheEntriesAreIndexedAndOpenedFromSpotlight()
         {
-            var engine = new RemoteDesktopManager.Engine.ConnectionEngine();
-            var server = new Connection { Name = "server01", Group = @"Servers\Paris", ConnectionType = ConnectionType.RDPConfigured };
+            var engine = EngineCurrencyManager.CurrentEngine = new RemoteDesktopManager.Engine.ConnectionEngine();   // the data source in use
+            var server = new Connection { Name = "server01", Group = @"Servers\Paris", ConnectionType = ConnectionType.RDPConfigured, Host = "127.0.0.1" };
             engine.Connections.AddRange(new[] { server, new Connection { Name = "Servers", ConnectionType = ConnectionType.Group } });
             engine.UserEngine.IsReady = true;
             engine.UserEngine.Connections.Add(new Connection { Name = "my key", ConnectionType = ConnectionType.Credential });
@@ -37,7 +37,8 @@ namespace Daldevel.Tests
                 UserInfo = NSDictionary.FromObjectAndKey(new NSString(server.ID.ToString()), new NSString("kCSSearchableItemActivityIdentifier")),
             });
             Assert.Equal(ViewMode.Standard, UIService.ViewMode);
-            Assert.Contains($"Open server01 ({server.ID}) Run", File.ReadAllText(FileManager.LogDebugFileName));
+            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == server.ID);
+            ConnectionManager.CloseConnection(engine, server);
         }
     }
 }

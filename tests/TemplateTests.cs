@@ -137,6 +137,7 @@ namespace Daldevel.Tests
             Assert.True(new QuickConnectService().QuickConnect(engine, new QuickConnectParameter { HostName = "db01", QuickConnectType = template.IDString }));
             Assert.Equal(template.IDString, ConnectionManager.OpenedConnections.Last().Connection.TemplateSourceID);
             Assert.False(QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { HostName = "db02", QuickConnectType = Guid.NewGuid().ToString() }));
+            Array.ForEach(ConnectionManager.OpenedConnections, session => ConnectionManager.CloseConnection(engine, session));   // their RDP helpers stop
         }
 
         [Fact]

@@ -17,6 +17,7 @@ namespace Daldevel.RemoteDesktopManager
             string[] args = NSProcessInfo.ProcessInfo.Arguments.Skip(1).ToArray();
 
             ServiceInitializer.Initialize();
+            AddOnManager.Load();
             Application.Initialise();
 
             var applicationService = (ApplicationService)ServiceContainer.Resolve<IApplicationService>();

@@ -24,9 +24,9 @@ namespace Daldevel.RemoteDesktopManager.Business
         /// <summary>
         /// Runs a command line (its variables expanded) through the shell, after waiting the given seconds, in the home folder
         /// when asked; it waits for the end when asked (timeout in seconds, 0 for none) and shows an error when it fails and
-        /// the result is checked. Running as administrator and pausing at the end are Windows' ways, not taken here.
+        /// the result is checked (false then). Running as administrator and pausing at the end are Windows' ways, not taken here.
         /// </summary>
-        public static void RunCommandLine(RemoteDesktopManager.ConnectionEngine engine, string commandLine, bool useDefaultWorkingDirectory, bool waitForExit = false, int timeout = 0, bool runAsAdmin = false, bool validateResult = false, bool pause = false, int waitBeforeStart = 0)
+        public static bool RunCommandLine(RemoteDesktopManager.ConnectionEngine engine, string commandLine, bool useDefaultWorkingDirectory, bool waitForExit = false, int timeout = 0, bool runAsAdmin = false, bool validateResult = false, bool pause = false, int waitBeforeStart = 0)
         {
             if (waitBeforeStart > 0)
                 System.Threading.Thread.Sleep(waitBeforeStart * 1000);
@@ -40,12 +40,17 @@ namespace Daldevel.RemoteDesktopManager.Business
             using var process = System.Diagnostics.Process.Start(startInfo);
 
             if (!waitForExit)
-                return;
+                return true;
 
             if (!process.WaitForExit(timeout > 0 ? timeout * 1000 : -1))
                 process.Kill(true);
             else if (validateResult && process.ExitCode != 0)
+            {
                 RemoteDesktopManager.Kernel.UIService.ShowErrorMessage($"{commandLine}: exit code {process.ExitCode}");
+                return false;
+            }
+
+            return true;
         }
     }
 }

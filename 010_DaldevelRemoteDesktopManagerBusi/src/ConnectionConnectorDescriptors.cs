@@ -1,10 +1,9 @@
 // The connectors of the kinds of session: each carries out what its kind does after a session opens or closes;
-// these kinds do nothing more there.
+// these kinds do nothing more there, and this build opens none of their sessions (OpeningConnectorDescriptors.cs has those that it opens).
 namespace Daldevel.RemoteDesktopManager.Business
 {
     public class AIAssistantConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class ActiveDirectoryConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class AddOnConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AppleRemoteDesktopConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AwsConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AzureBlobStorageConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
@@ -16,7 +15,6 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class CitrixConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class CitrixWebConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class CommandLineConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class ConnectionDocumentConnectorDescriptor : ConnectionConnectorDescriptor;
     public class ConnectionSyncConnectorDescriptor : ConnectionConnectorDescriptor;
     public class ContactConnectorDescriptor : ConnectionConnectorDescriptor;
     public class CredentialConnectorDescriptor : ConnectionConnectorDescriptor;
@@ -71,7 +69,6 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class ProxyTunnelConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class PuttyConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class RDGatewayConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class RDPConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class RadminConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class RepositoryConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class RootConnectorDescriptor : ConnectionConnectorDescriptor;
@@ -92,10 +89,8 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class VMwareConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VMwareVmrcConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VNCConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class VPNConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VirtualBoxConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VirtualPCConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class WebBrowserConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class WebDavConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class WindowsVirtualPCConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class XWindowConnectionConnectorDescriptor : ConnectionConnectorDescriptor;

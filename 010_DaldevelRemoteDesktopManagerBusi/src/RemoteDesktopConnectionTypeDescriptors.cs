@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
-    public class RDPConnectionTypeDescriptor() : ConnectionTypeDescriptor(ConnectionType.RDP, 3389)
+    public class RDPConnectionTypeDescriptor(ConnectionType connectionType = ConnectionType.RDP) : ConnectionTypeDescriptor(connectionType, 3389)
     {
         public override bool SupportEmbedded => true;
 

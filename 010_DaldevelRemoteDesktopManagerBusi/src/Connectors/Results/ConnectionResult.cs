@@ -1,7 +1,7 @@
 namespace Daldevel.RemoteDesktopManager.Business.Connectors.Results
 {
     /// <summary>
-    /// A session that has closed: its entry, and the entry it was opened from when it ran a copy.
+    /// A session: its entry, and the entry it was opened from when it ran a copy.
     /// </summary>
     public class ConnectionResult
     {
@@ -33,5 +33,15 @@ namespace Daldevel.RemoteDesktopManager.Business.Connectors.Results
         public System.Diagnostics.Process Process { get; set; }
 
         public BusinessSessionRecordingParameters SessionRecordingParameters { get; set; }
+
+        /// <summary>
+        /// The VPN opened for the session, closed with it.
+        /// </summary>
+        public VpnResult VpnResult { get; set; }
+
+        /// <summary>
+        /// The helper program that runs an embedded RDP session.
+        /// </summary>
+        internal Daldevel.RemoteConnections.RDPProcess RDPProcess { get; set; }
     }
 }

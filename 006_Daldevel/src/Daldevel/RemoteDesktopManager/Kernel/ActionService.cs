@@ -48,11 +48,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Opens the entry's session. The session kinds (ConnectionTypeManager) are not in the build yet: the request is logged.
+        /// Opens the entry's session (ConnectionManager.OpenConnection).
         /// </summary>
         public static void OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionParameter parameter)
         {
-            LogManager.LogDebug($"Open {connection.Name} ({connection.ID}) {parameter.Mode}");
+            ConnectionManager.OpenConnection(engine, connection, parameter, null);
         }
 
         /// <summary>

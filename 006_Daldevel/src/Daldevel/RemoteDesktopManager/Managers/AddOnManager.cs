@@ -13,9 +13,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class AddOnManager
     {
         private static readonly List<AddOnInfo> addOns = new List<AddOnInfo>();
+        private static bool loaded;
 
+        /// <summary>
+        /// Creates the add-ons, once: the app's start runs it, and ConnectionTypeManager's catalogue when it is made.
+        /// </summary>
         public static void Load()
         {
+            if (loaded)
+                return;
+
+            loaded = true;
             foreach (var sessionAddOn in new ISessionAddOn[] { new NoMachineAddOn(), new AzureStorageExplorerAddOn(), new VMwareVmrcAddOn() })
             {
                 ConnectionTypeManager.RegisterAddOn(sessionAddOn, true);

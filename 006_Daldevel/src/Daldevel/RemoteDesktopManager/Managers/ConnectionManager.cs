@@ -194,9 +194,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
+        static ConnectionManager()
+        {
+            Services.Application.ShutdownRequested += () =>
+            {
+                foreach (var result in OpenedConnections)
+                {
+                    CloseConnection(null, result);
+                }
+
+                return true;
+            };
+        }
+
         /// <summary>
-        /// Opens the entry's session through its kind (its descriptor and connector); a kind that cannot be opened is
-        /// refused. Returns the open session, null when refused.
+        /// Opens the entry's session: the entry as it is used (its folder's VPN when it inherits it, its values in place
+        /// of its variables), its before-connect events (false cancels), its VPN when it or its folder has one (one that
+        /// does not open cancels), the session through its kind's connector, then the after-connect events. A kind that this
+        /// build does not open is refused. Returns the open session, null when refused or not opened.
         /// </summary>
         public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
         {
@@ -208,31 +223,140 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return null;
             }
 
-            var result = new Business.Connectors.Results.ConnectionResult(connection.ConnectionType, connection, openConnectionMode, null, null);
+            var connector = ConnectionTypeManager.FindConnector(engine, connection.ConnectionType, connection.ConnectionSubType);
+            if (connector?.CanOpen != true)
+            {
+                Kernel.UIService.ShowErrorMessage($"The entry {connection.Name} is of the kind {ConnectionTypeManager.GetTypeID(connection)}, which this build does not open.");
+                return null;
+            }
+
+            connection = ApplyVariables(engine, connection);
+            if (connection.VPN.Mode == VPNMode.Inherited)
+            {
+                VPNManager.ApplyInheritedVPN(engine, connection);
+            }
+
+            if (!EventManager.ExecuteOnBeforeConnect(engine, connection, null))
+            {
+                return null;
+            }
+
+            VpnResult vpn = null;
+            if (connection.VPN.Mode != VPNMode.None && connection.VPN.Mode != VPNMode.Inherited && (vpn = OpenVPN(engine, connection)) == null)
+            {
+                return null;
+            }
+
+            var result = connector.Open(engine, connection, openConnectionMode);
+            if (result == null)
+            {
+                if (vpn != null)
+                {
+                    CloseVPN(engine, connection, vpn);
+                }
+
+                return null;
+            }
+
+            result.VpnResult ??= vpn;
             lock (openedConnections)
             {
                 openedConnections.Add(result);
             }
 
             ConnectionTypeManager.AfterConnect(engine, connection);
+            EventManager.ExecuteOnAfterConnect(engine, connection);
+
+            if (result.Process != null)
+            {
+                result.Process.EnableRaisingEvents = true;
+                result.Process.Exited += (sender, e) => CloseConnection(engine, result);
+                if (result.Process.HasExited)
+                {
+                    CloseConnection(engine, result);
+                }
+            }
+
             return result;
         }
 
         /// <summary>
-        /// Closes the open sessions of an entry; its kind's connector is told of each.
+        /// A copy of the entry with its values in place of its variables everywhere in it (its events' command lines...):
+        /// its saved form, as a session tool's is prepared; the password only when the data source lets it be sent.
+        /// </summary>
+        private static Connection ApplyVariables(ConnectionEngine engine, Connection connection)
+        {
+            var subData = new ConnectionSubData(connection);
+            var saved = VariableManager.ReplaceVariables(engine, SerializationManager.SaveObjectToString(connection), connection, engine.Context.AllowSendKeyPassword);
+            var applied = SerializationManager.LoadObjectFromString<Connection>(saved);
+            subData.Restore(applied);
+            return applied;
+        }
+
+        /// <summary>
+        /// Opens the entry's VPN; null, told to the user, when it did not open.
+        /// </summary>
+        internal static VpnResult OpenVPN(ConnectionEngine engine, Connection connection)
+        {
+            var vpn = VPNManager.OpenVPN(engine, connection);
+            if (vpn == null || !(vpn.Opened || vpn.Ready))
+            {
+                Kernel.UIService.ShowErrorMessage($"The VPN of {connection.Name} did not open.");
+                return null;
+            }
+
+            return vpn;
+        }
+
+        /// <summary>
+        /// Closes the VPN that the entry opened as its close mode says (the user asked first when it says so); one that
+        /// was open before is left open.
+        /// </summary>
+        internal static void CloseVPN(ConnectionEngine engine, Connection connection, VpnResult vpn = null)
+        {
+            if (vpn?.Ready == true)
+            {
+                return;
+            }
+
+            var closeMode = connection.VPN.CloseMode;
+            var forceClose = closeMode == VPNCloseMode.CloseWithAppQuestion && Kernel.UIService.ShowConfirmationMessage(string.Format(Properties.MsgResources.ConfirmCloseVPN, connection.VPN.VPNName));
+            if (closeMode == VPNCloseMode.CloseWithApp || forceClose)
+            {
+                VPNManager.CloseVPN(engine, connection, forceClose);
+            }
+        }
+
+        /// <summary>
+        /// Closes the open sessions of an entry.
         /// </summary>
         public static void CloseConnection(ConnectionEngine engine, Connection connection)
         {
-            Business.Connectors.Results.ConnectionResult[] closing;
+            foreach (var result in OpenedConnections.Where(r => r.Connection.ID == connection.ID))
+            {
+                CloseConnection(engine, result);
+            }
+        }
+
+        /// <summary>
+        /// Closes an open session (once): its kind's connector ends it (an RDP session disconnects and its helper
+        /// stops), the after-disconnect events run and its VPN is closed as the entry says.
+        /// </summary>
+        public static void CloseConnection(ConnectionEngine engine, Business.Connectors.Results.ConnectionResult result)
+        {
             lock (openedConnections)
             {
-                closing = openedConnections.Where(r => r.Connection.ID == connection.ID).ToArray();
-                openedConnections.RemoveAll(closing.Contains);
+                if (!openedConnections.Remove(result))
+                {
+                    return;
+                }
             }
 
-            foreach (var result in closing)
+            ConnectionTypeManager.AfterClose(engine, result);
+            EventManager.ExecuteOnAfterDisconnect(engine, result.Connection, null);
+            if (result.VpnResult != null)
             {
-                ConnectionTypeManager.AfterClose(engine, result);
+                CloseVPN(engine, result.Connection, result.VpnResult);
             }
         }
 

@@ -2109,6 +2109,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             rdpConnectionTypeDescriptor = new RDPConnectionTypeDescriptor();
 
             AddDescriptor(rdpConnectionTypeDescriptor, new RDPConnectionConnectorDescriptor());
+            AddDescriptor(new RDPConnectionTypeDescriptor(ConnectionType.RDPConfigured), new RDPConnectionConnectorDescriptor());
             AddDescriptor(new VNCConnectionTypeDescriptor(), new VNCConnectionConnectorDescriptor());
             AddDescriptor(new AppleRemoteDesktopConnectionTypeDescriptor(), new AppleRemoteDesktopConnectionConnectorDescriptor());
             AddDescriptor(new BeyondTrustAdminSessionConnectionTypeDescriptor(), new BeyondTrustAdminSessionConnectionConnectorDescriptor());

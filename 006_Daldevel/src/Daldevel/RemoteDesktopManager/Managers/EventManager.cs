@@ -267,11 +267,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     }
                     return true;
                 case ConnectionEventType.CommandLine:
-                    BusinessHelper.RunCommandLine(engine, info.CommandLine, info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
-                    return true;
+                    return BusinessHelper.RunCommandLine(engine, info.CommandLine, info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
                 case ConnectionEventType.ScriptFile:
-                    BusinessHelper.RunCommandLine(engine, info.ScriptFileName, info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
-                    return true;
+                    return BusinessHelper.RunCommandLine(engine, info.ScriptFileName, info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
                 case ConnectionEventType.MessageBox:
                     if (!string.IsNullOrEmpty(info.PromptMessage))
                         UIService.ShowMessage(info.PromptMessage);

@@ -4,7 +4,6 @@ using System.Linq;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Business.Synchronizers;
 using Daldevel.RemoteDesktopManager.Kernel;
-using Daldevel.RemoteDesktopManager.Properties;
 using Foundation;
 
 namespace Daldevel.RemoteDesktopManager.Managers
@@ -130,9 +129,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (vpn == null || vpn.Mode == VPNMode.None)
                 return;
 
-            var forceClose = vpn.CloseMode == VPNCloseMode.CloseWithAppQuestion && UIService.ShowConfirmationMessage(string.Format(MsgResources.ConfirmCloseVPN, vpn.VPNName));
-            if (vpn.CloseMode == VPNCloseMode.CloseWithApp || forceClose)
-                VPNManager.CloseVPN(engine, source, forceClose);
+            ConnectionManager.CloseVPN(engine, source);
         }
 
         public void Refresh() => UIService.RefreshView();
