@@ -8,15 +8,15 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class AppStartTests : DataFolderTests
     {
-        static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
+        internal static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
 
-        static (int, string) Run(params string[] args) => Run(string.Empty, false, args);
+        (int, string) Run(params string[] args) => Run(string.Empty, false, args);
 
         // The run types the lock screen's answers on the app's standard input; an app that stays locked keeps running
         // without acting on its command line, and is ended after a few seconds.
-        static (int, string) Run(string input, bool staysLocked, params string[] args)
+        (int, string) Run(string input, bool staysLocked, params string[] args)
         {
-            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardInput = true };
+            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardInput = true, Environment = { ["HOME"] = folder } };
             using var process = Process.Start(start);
             process.StandardInput.Write(input);
             process.StandardInput.Close();

@@ -37,7 +37,7 @@ namespace Daldevel.Tests
             OptionManager.SaveOptions(true);    // saved although no main window is ready
             DataSourceManager.OpenDefaultDataSource();
             var local = (XmlConnectionDataSource)DataSourceManager.DataSources[0];
-            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/" };
+            var entry = new Connection { ID = Guid.NewGuid(), Name = "intranet", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://127.0.0.1:9/" } };
             local.SaveConnections(null, new[] { entry });
             return (local, entry);
         }
@@ -50,8 +50,11 @@ namespace Daldevel.Tests
         {
             var (local, entry) = MakeEntry();
             var file = Path.Combine(folder, "intranet.rdm");
-            var saved = new Connection { Name = "intranet file", ConnectionType = ConnectionType.WebBrowser, Url = "http://127.0.0.1:9/", OpenEmbedded = true };
+            var saved = new Connection { Name = "intranet file", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://127.0.0.1:9/" }, OpenEmbedded = true };
             File.WriteAllText(file, SerializationManager.SaveObjectToString(new[] { saved }));
+            var browser = OpeningTests.InstallBrowser(folder);
+            // The browser stays a few seconds: its session is open until its process ends.
+            File.WriteAllText(Path.Combine(folder, "Browser.app", "Contents", "MacOS", "browser"), $"#!/bin/sh\necho \"$@\" > '{browser}'\nsleep 5\n");
 
             var (code, _, error) = Run("/Bogus");
             Assert.Equal(0, code);
@@ -60,7 +63,7 @@ namespace Daldevel.Tests
             (code, var output, _) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
             Assert.Equal(0, code);
             Assert.Contains("Opening session intranet...", output);
-            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://127.0.0.1:9/", 5000));   // opened in the browser
 
             Assert.Equal(0, Run("/Close", $"/Session:{entry.ID}").Item1);
             AutoOpenManager.Open();

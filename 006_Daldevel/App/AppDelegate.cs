@@ -19,6 +19,7 @@ namespace Daldevel.RemoteDesktopManager
 
             ServiceInitializer.Initialize();
             TwoFactorManager.Register(new Business.GoogleAuthenticatorTwoFactorDescriptor());
+            AddOnManager.Load();
             Application.Initialise();
 
             var applicationService = (ApplicationService)ServiceContainer.Resolve<IApplicationService>();
