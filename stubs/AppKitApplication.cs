@@ -1,12 +1,15 @@
 // Stand-in for macOS's AppKit (host): the application, its delegate and appearance, view controllers, the running
 // applications (Linux has no application bundles: every process of this machine counts as a running application whose
 // bundle identifier is its program name; a .NET program run by the `dotnet` host is named by its assembly).
-// NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and
-// returns once Terminate is called (which calls the delegate's WillTerminate first). The workspace reports each process
-// of this machine that ends.
+// NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and,
+// as macOS does, ends the process (with Environment.ExitCode) once Terminate is called (which calls the delegate's
+// WillTerminate first, once). This machine's way to quit an
+// application without a window, the terminal's interrupt (SIGINT) or SIGTERM, is macOS's Quit: Terminate. The workspace
+// reports each process of this machine that ends.
 // Only the members that the project's files call.
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Foundation;
 using ObjCRuntime;
 
@@ -26,6 +29,7 @@ namespace AppKit
 	public class NSApplication : NSObject
 	{
 		readonly ManualResetEventSlim terminated = new();
+		int terminating;
 
 		public static NSApplication SharedApplication { get; } = new NSApplication();
 
@@ -56,12 +60,23 @@ namespace AppKit
 		{
 			var type = Assembly.GetEntryAssembly()!.GetTypes().First(t => typeof(NSApplicationDelegate).IsAssignableFrom(t) && t.GetCustomAttribute<RegisterAttribute>()?.Name == "AppDelegate");
 			SharedApplication.Delegate = (NSApplicationDelegate)Activator.CreateInstance(type);
+			using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, Quit);
+			using var termination = PosixSignalRegistration.Create(PosixSignal.SIGTERM, Quit);
 			SharedApplication.Delegate.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", SharedApplication, null));
 			SharedApplication.terminated.Wait();
+			Environment.Exit(Environment.ExitCode);
+		}
+
+		static void Quit(PosixSignalContext context)
+		{
+			context.Cancel = true;
+			SharedApplication.Terminate(SharedApplication);
 		}
 
 		public void Terminate(NSObject sender)
 		{
+			if (Interlocked.Exchange(ref terminating, 1) == 1)
+				return;
 			Delegate?.WillTerminate(new NSNotification("NSApplicationWillTerminateNotification", this, null));
 			Terminated = true;
 			terminated.Set();

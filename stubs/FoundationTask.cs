@@ -1,6 +1,7 @@
 // Stand-in for macOS's Foundation (host): processes, pipes, notifications, this process and its bundle.
-// NSTask runs a real process whose output comes through NSPipe/NSFileHandle; a notification goes to its observers on
-// the thread that posts it. Only the members that the project's files call.
+// NSTask runs a real process whose output comes through NSPipe/NSFileHandle, in a process group of its own as macOS's
+// does (through setsid: the terminal's interrupt reaches the application, not its helper); a notification goes to its
+// observers on the thread that posts it. Only the members that the project's files call.
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using ObjCRuntime;
@@ -209,7 +210,8 @@ namespace Foundation
 
 		public void Launch()
 		{
-			var info = new ProcessStartInfo(LaunchPath) { UseShellExecute = false, RedirectStandardOutput = StandardOutput is NSPipe, RedirectStandardError = StandardError is NSPipe };
+			var info = new ProcessStartInfo("setsid") { UseShellExecute = false, RedirectStandardOutput = StandardOutput is NSPipe, RedirectStandardError = StandardError is NSPipe };
+			info.ArgumentList.Add(LaunchPath);
 			foreach (var argument in Arguments ?? [])
 				info.ArgumentList.Add(argument);
 			if (Environment != null) {

@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.Reflection;
+using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
 
 namespace Daldevel.Tests
@@ -56,6 +57,46 @@ namespace Daldevel.Tests
 
             Assert.Equal(0, code);
             Assert.Contains("Opening session intranet...", output);
+        }
+
+        // The command line opens its entry (not embedded) in the default browser, whose session is open until the test
+        // writes the file 'close' (a minute at most).
+        Process OpenInBrowser(Action<Connection> change = null)
+        {
+            var (local, entry) = CommandLineTests.MakeEntry();
+            change?.Invoke(entry);
+            local.SaveConnections(null, [entry]);
+            var opened = OpeningTests.InstallBrowser(Path.Combine(folder, "Applications"));
+            File.WriteAllText(Path.Combine(folder, "Applications", "Browser.app", "Contents", "MacOS", "browser"),
+                $"#!/bin/sh\necho \"$@\" > '{opened}'\nfor i in $(seq 600); do [ -f '{folder}/close' ] && break; sleep 0.1; done\n");
+            var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"]) { Environment = { ["HOME"] = folder } });
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(opened), 60000));
+            return process;
+        }
+
+        [Fact]
+        public void TheSessionThatTheCommandLineOpenedKeepsTheAppRunningUntilItCloses()
+        {
+            using var process = OpenInBrowser();
+
+            Assert.False(process.WaitForExit(2000));
+            File.WriteAllText(Path.Combine(folder, "close"), string.Empty);
+            Assert.True(process.WaitForExit(10000));
+            Assert.Equal(0, process.ExitCode);
+        }
+
+        [Fact]
+        public void QuittingTheAppWithSIGTERMClosesItsOpenSession()
+        {
+            var closed = Path.Combine(folder, "closed");
+            using var process = OpenInBrowser(entry => entry.Events.AfterDisconnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch {closed}", WaitForExit = true });
+
+            Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
+            var exited = process.WaitForExit(10000);
+            File.WriteAllText(Path.Combine(folder, "close"), string.Empty);
+            Assert.True(exited);
+            Assert.Equal(0, process.ExitCode);
+            Assert.True(File.Exists(closed));      // its after-disconnect event ran
         }
 
         [Fact]

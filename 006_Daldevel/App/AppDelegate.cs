@@ -10,8 +10,8 @@ namespace Daldevel.RemoteDesktopManager
     {
         /// <summary>
         /// Starts the services and the application, opens the data source, then runs the command line: a command that is
-        /// done (help, close...) ends the application with its code; otherwise the application keeps running and opens
-        /// what the command line handed on (AutoOpenManager).
+        /// done (help, close...) ends the application with its code, once the sessions it opened have closed; otherwise the
+        /// application keeps running and opens what the command line handed on (AutoOpenManager).
         /// </summary>
         public override void DidFinishLaunching(NSNotification notification)
         {
@@ -40,12 +40,22 @@ namespace Daldevel.RemoteDesktopManager
             exitCode = LockManager.IsLocked ? null : ConsoleManager.ProcessArguments(args);
             if (exitCode.HasValue)
             {
+                // The command line is done; the sessions it opened keep the application running until the last one closes.
                 Environment.ExitCode = exitCode.Value;
-                NSApplication.SharedApplication.Terminate(this);
+                ConnectionManager.ConnectionClosed += TerminateOnceClosed;
+                TerminateOnceClosed();
             }
             else
             {
                 AutoOpenManager.Open();
+            }
+        }
+
+        void TerminateOnceClosed()
+        {
+            if (!ConnectionManager.HasRunningConnections)
+            {
+                NSApplication.SharedApplication.Terminate(this);
             }
         }
 

@@ -194,6 +194,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
         }
 
+        /// <summary>
+        /// A session that something ends is open (its program exits, the helper reports the disconnection): a document
+        /// handed to the system is none.
+        /// </summary>
+        public static bool HasRunningConnections => OpenedConnections.Any(r => r.Process != null || r.RDPProcess != null);
+
+        /// <summary>
+        /// Told once a session has closed.
+        /// </summary>
+        public static event Action ConnectionClosed;
+
         static ConnectionManager()
         {
             Services.Application.ShutdownRequested += () =>
@@ -358,6 +369,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
             {
                 CloseVPN(engine, result.Connection, result.VpnResult);
             }
+
+            ConnectionClosed?.Invoke();
         }
 
         /// <summary>
