@@ -60,7 +60,7 @@ namespace Daldevel.Tests
         }
 
         // The command line opens its entry (not embedded) in the default browser, whose session is open until the test
-        // writes the file 'close' (a minute at most).
+        // writes the file 'close', or ends.
         Process OpenInBrowser(Action<Connection> change = null)
         {
             var (local, entry) = CommandLineTests.MakeEntry();
@@ -68,7 +68,7 @@ namespace Daldevel.Tests
             local.SaveConnections(null, [entry]);
             var opened = OpeningTests.InstallBrowser(Path.Combine(folder, "Applications"));
             File.WriteAllText(Path.Combine(folder, "Applications", "Browser.app", "Contents", "MacOS", "browser"),
-                $"#!/bin/sh\necho \"$@\" > '{opened}'\nfor i in $(seq 600); do [ -f '{folder}/close' ] && break; sleep 0.1; done\n");
+                $"#!/bin/sh\necho \"$@\" > '{opened}'\nwhile [ -d '{folder}' ] && [ ! -f '{folder}/close' ]; do sleep 0.1; done\n");
             var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"]) { Environment = { ["HOME"] = folder } });
             Assert.True(SpinWait.SpinUntil(() => File.Exists(opened), 60000));
             return process;
@@ -92,9 +92,7 @@ namespace Daldevel.Tests
             using var process = OpenInBrowser(entry => entry.Events.AfterDisconnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch {closed}", WaitForExit = true });
 
             Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
-            var exited = process.WaitForExit(10000);
-            File.WriteAllText(Path.Combine(folder, "close"), string.Empty);
-            Assert.True(exited);
+            Assert.True(process.WaitForExit(10000));
             Assert.Equal(0, process.ExitCode);
             Assert.True(File.Exists(closed));      // its after-disconnect event ran
         }
