@@ -3,9 +3,8 @@
 // bundle identifier is its program name; a .NET program run by the `dotnet` host is named by its assembly).
 // NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and,
 // as macOS does, ends the process (with Environment.ExitCode) once Terminate is called (which calls the delegate's
-// WillTerminate first, once). This machine's way to quit an
-// application without a window, the terminal's interrupt (SIGINT) or SIGTERM, is macOS's Quit: Terminate. The workspace
-// reports each process of this machine that ends.
+// WillTerminate first, once). This machine's way to quit an application without a window, the terminal's interrupt
+// (SIGINT) or SIGTERM, is macOS's Quit: Terminate. The workspace reports each process of this machine that ends.
 // Only the members that the project's files call.
 using System.Diagnostics;
 using System.Reflection;
