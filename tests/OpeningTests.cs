@@ -1,5 +1,6 @@
 using AppKit;
 using Daldevel.RemoteDesktopManager.Business;
+using Daldevel.RemoteDesktopManager.Kernel;
 using Daldevel.RemoteDesktopManager.Managers;
 using Daldevel.RemoteDesktopManager.Services;
 using Foundation;
@@ -79,6 +80,34 @@ namespace Daldevel.Tests
             Assert.Null(ConnectionManager.OpenConnection(engine, entry, OpenConnectionMode.Normal));
             Assert.Equal(opened, NSWorkspace.SharedWorkspace.OpenedUrls.Count);
             Assert.DoesNotContain(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
+        }
+
+        [Fact]
+        public void AnEntryWithACommandLineEventAsksFirstWhenRiskyEventsPromptCancelCancelsAndContinueIsRemembered()
+        {
+            OptionManager.Options.SessionRiskyEvents = RiskyEvents.AlwaysPrompt;
+            var entry = new Connection { Name = "notes", ConnectionType = ConnectionType.Document, Document = { Filename = folder },
+                Events = { BeforeConnection = { EventType = ConnectionEventType.CommandLine, CommandLine = $"echo ran >> '{folder}/ran'", WaitForExit = true } } };
+            try
+            {
+                UIService.PromptAnswer = System.Windows.Forms.DialogResult.Cancel;
+                Assert.Null(ConnectionManager.OpenConnection(engine, entry, OpenConnectionMode.Normal));
+                Assert.False(File.Exists(Path.Combine(folder, "ran")));
+
+                UIService.PromptAnswer = null;                                         // continue and remember
+                ConnectionManager.OpenConnection(engine, entry, OpenConnectionMode.Normal);
+                UIService.PromptAnswer = System.Windows.Forms.DialogResult.Cancel;     // not asked again
+                ConnectionManager.OpenConnection(engine, entry, OpenConnectionMode.Normal);
+                Assert.Equal("ran\nran\n", File.ReadAllText(Path.Combine(folder, "ran")));
+
+                entry.Events.BeforeConnection.CommandLine += " ";                        // changed: asked again
+                Assert.Null(ConnectionManager.OpenConnection(engine, entry, OpenConnectionMode.Normal));
+            }
+            finally
+            {
+                (UIService.PromptAnswer, OptionManager.Options.SessionRiskyEvents) = (null, 0);
+                ConnectionManager.CloseConnection(engine, entry);
+            }
         }
 
         [Fact]

@@ -220,7 +220,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// Opens the entry's session: the entry as it is used (its folder's VPN when it inherits it, its values in place
-        /// of its variables), its before-connect events (false cancels), its VPN when it or its folder has one (one that
+        /// of its variables), the risky events' warning when it has one (Cancel cancels), its before-connect events (false cancels), its VPN when it or its folder has one (one that
         /// does not open cancels), the session through its kind's connector, then the after-connect events. A kind that this
         /// build does not open is refused. Returns the open session, null when refused or not opened.
         /// </summary>
@@ -238,6 +238,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (connector?.CanOpen != true)
             {
                 Kernel.UIService.ShowErrorMessage($"The entry {connection.Name} is of the kind {ConnectionTypeManager.GetTypeID(connection)}, which this build does not open.");
+                return null;
+            }
+
+            try
+            {
+                if (EventManager.ContainsRiskyEvent(connection))
+                {
+                    EventManager.CheckEventSecurityWarning(engine, connection);
+                }
+            }
+            catch (UserCancelConnectionException)
+            {
                 return null;
             }
 
