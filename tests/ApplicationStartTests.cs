@@ -71,18 +71,20 @@ namespace Daldevel.Tests
                 }
             });
             var url = $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            Application.Tick += ApplicationManager.OnApplicationTick;     // as the app's start joins it
             Application.Run();
+            UIService.PromptAnswer = System.Windows.Forms.DialogResult.OK;     // trusted for this run
             try
             {
                 await Assert.ThrowsAsync<HttpRequestException>(() => HttpUtils.CreateHttpClient().GetStringAsync(url));
-                Assert.True(UIService.WillPromptForCertificate);                // the user is asked at the next heartbeat
 
-                OptionManager.OptionSensitive.ApplicationKnownCertificatesWithHostname["127.0.0.1"] = certificate.Thumbprint;
+                Assert.True(SpinWait.SpinUntil(() => ApplicationManager.IsCertificateTrusted("127.0.0.1", certificate.Thumbprint), 5000));   // asked at a tick
                 Assert.Equal("hello", await HttpUtils.CreateHttpClient().GetStringAsync(url));
             }
             finally
             {
-                ApplicationManager.OnApplicationHeartbeat(null, EventArgs.Empty);  // trusted by now: no longer asked
+                Application.Tick -= ApplicationManager.OnApplicationTick;
+                UIService.PromptAnswer = null;
                 Application.Shutdown();
                 listener.Stop();
             }
