@@ -83,5 +83,19 @@ namespace Daldevel.Tests
             Assert.Equal(-1, code);
             Assert.Contains("/session:<value>", output);
         }
+
+        [Fact]
+        public void ATemplateOpensOnTheHostGivenInPlaceOfItsQuickConnectVariable()
+        {
+            MakeEntry();
+            var template = new Connection { TemplateName = "Intranet", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://$QUICK_CONNECT$:8080/start" }, LocalTemplate = true };
+            TemplateManager.SaveTemplate(EngineCurrencyManager.CurrentEngine, template);
+            OptionManager.SaveOptions(true);
+            var browser = OpeningTests.InstallBrowser(folder);
+
+            Assert.Equal(0, Run($"/Template:{template.ID}", "/Host:server01").Item1);
+
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://server01:8080/start", 5000));
+        }
     }
 }

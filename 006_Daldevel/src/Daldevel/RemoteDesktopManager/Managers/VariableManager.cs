@@ -7,7 +7,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
     /// Replaces the variables written in a value: %NAME% of the environment, ~ for the home folder, and the values of an
-    /// entry ($NAME$, $HOST$, $USERNAME$, $DOMAIN$, $PASSWORD$).
+    /// entry ($NAME$, $HOST$, $USERNAME$, $DOMAIN$, $PASSWORD$, and $QUICK_CONNECT$, the host that quick connect was given).
     /// </summary>
     public static class VariableManager
     {
@@ -43,7 +43,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         /// <summary>
         /// Writes the entry's values, each encoded, in place of $NAME$, $HOST$, $USERNAME$ and $DOMAIN$, and the password
-        /// given in place of $PASSWORD$ when asked (a missing value is written empty).
+        /// given in place of $PASSWORD$ when asked, and the host that quick connect was given in place of $QUICK_CONNECT$ (a
+        /// missing value is written empty).
         /// </summary>
         private static string Replace(string value, Connection connection, Func<string, string> encode, bool replacePassword, string password)
         {
@@ -53,6 +54,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var variables = new List<(string, string)> { ("$NAME$", connection.Name), ("$HOST$", connection.Host), ("$USERNAME$", connection.HostUserName), ("$DOMAIN$", connection.HostDomain) };
             if (replacePassword)
                 variables.Add(("$PASSWORD$", password));
+            variables.Add(("$QUICK_CONNECT$", connection.TempConnectionData?.QuickConnectValue));
 
             foreach (var (variable, replacement) in variables)
                 value = value.Replace(variable, encode(replacement ?? string.Empty), StringComparison.OrdinalIgnoreCase);
