@@ -113,7 +113,7 @@ namespace Daldevel.Tests
         [Fact]
         public void AKindThatThisBuildDoesNotOpenIsRefusedBeforeItsEvents()
         {
-            var entry = new Connection { Name = "screen", ConnectionType = ConnectionType.VNC, Host = "127.0.0.1",
+            var entry = new Connection { Name = "screen", ConnectionType = ConnectionType.TeamViewer, Host = "127.0.0.1",
                 Events = { BeforeConnection = { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch '{folder}/ran'", WaitForExit = true } } };
             var (error, stderr) = (new StringWriter(), Console.Error);
             Console.SetError(error);
@@ -126,7 +126,7 @@ namespace Daldevel.Tests
                 Console.SetError(stderr);
             }
 
-            Assert.Contains("The entry screen is of the kind VNC, which this build does not open.", error.ToString());
+            Assert.Contains("The entry screen is of the kind TeamViewer, which this build does not open.", error.ToString());
             Assert.DoesNotContain(ConnectionManager.OpenedConnections, r => r.Connection.ID == entry.ID);
             Assert.False(File.Exists(Path.Combine(folder, "ran")));
         }

@@ -141,6 +141,20 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void QuickConnectHandsAScreenSharingOrSSHAddressToTheSystemWhichStaysOpenUntilClosed()
+        {
+            var engine = Engine();
+
+            Assert.True(QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { HostName = "10.0.0.5:5901", QuickConnectType = "VNC" }));
+            Assert.True(QuickConnectManager.QuickConnect(engine, new QuickConnectParameter { HostName = "fe80::1", QuickConnectType = "SSH", UserName = "alice" }));
+
+            Assert.Equal(["vnc://10.0.0.5:5901", "ssh://alice@[fe80::1]"], AppKit.NSWorkspace.SharedWorkspace.OpenedUrls.TakeLast(2).Select(u => u.AbsoluteString));
+            var sessions = ConnectionManager.OpenedConnections.TakeLast(2).ToArray();
+            Assert.Equal([ConnectionType.VNC, ConnectionType.SSHShell], sessions.Select(s => s.Connection.ConnectionType));
+            Array.ForEach(sessions, session => ConnectionManager.CloseConnection(engine, session));
+        }
+
+        [Fact]
         public void APlayListOpensAndClosesItsEntries()
         {
             var engine = Engine();

@@ -4,7 +4,6 @@ namespace Daldevel.RemoteDesktopManager.Business
 {
     public class AIAssistantConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class ActiveDirectoryConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class AppleRemoteDesktopConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AwsConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AzureBlobStorageConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class AzureConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
@@ -56,7 +55,6 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class NativeSerialConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class NativeSftpConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class NativeSshKeyDashboardConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class NativeSshShellConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class NativeSshTunnelConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class NativeTelnetConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class NativeTftpConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
@@ -88,7 +86,6 @@ namespace Daldevel.RemoteDesktopManager.Business
     public class VMwareConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VMwareConsoleConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VMwareVmrcConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
-    public class VNCConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VirtualBoxConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class VirtualPCConnectionConnectorDescriptor : ConnectionConnectorDescriptor;
     public class WebDavConnectionConnectorDescriptor : ConnectionConnectorDescriptor;

@@ -1,4 +1,5 @@
 // The connectors of the kinds of session that this build opens: each opens an entry's session as its kind does.
+using System;
 using AppKit;
 using Daldevel.RemoteDesktopManager.Business.Connectors.Results;
 using Daldevel.RemoteDesktopManager.Kernel;
@@ -115,6 +116,45 @@ namespace Daldevel.RemoteDesktopManager.Business
             return vpn == null ? null : new ConnectionResult(connection.ConnectionType, connection, openConnectionMode, null, null) { VpnResult = vpn };
         }
     }
+
+    /// <summary>
+    /// A session that an application of macOS runs: the entry's address, scheme://[user@]host[:port], handed to the
+    /// system, which opens it in the application of its scheme. Nothing tells when that session ends: it stays open until
+    /// it is closed.
+    /// </summary>
+    public abstract class SystemAddressConnectionConnectorDescriptor(string scheme) : ConnectionConnectorDescriptor
+    {
+        public override bool CanOpen => true;
+
+        public override ConnectionResult Open(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
+        {
+            var port = ConnectionTypeManager.GetHostPort(engine, connection);
+            var address = new UriBuilder(scheme, ConnectionTypeManager.GetHost(engine, connection), port == Descriptor.GetDefaultPort(connection) ? -1 : port)
+                { UserName = Uri.EscapeDataString(ConnectionManager.ExtractUserName(engine, connection, true) ?? string.Empty) };
+            var url = NSUrl.FromString(address.ToString().TrimEnd('/'));
+            if (url == null || !NSWorkspace.SharedWorkspace.OpenUrl(url))
+            {
+                return null;
+            }
+
+            return new ConnectionResult(connection.ConnectionType, connection, openConnectionMode, null, null);
+        }
+    }
+
+    /// <summary>
+    /// A VNC session, in Screen Sharing.
+    /// </summary>
+    public class VNCConnectionConnectorDescriptor() : SystemAddressConnectionConnectorDescriptor("vnc");
+
+    /// <summary>
+    /// An Apple Remote Desktop session, in Screen Sharing (VNC).
+    /// </summary>
+    public class AppleRemoteDesktopConnectionConnectorDescriptor() : SystemAddressConnectionConnectorDescriptor("vnc");
+
+    /// <summary>
+    /// An SSH shell, in Terminal.
+    /// </summary>
+    public class NativeSshShellConnectionConnectorDescriptor() : SystemAddressConnectionConnectorDescriptor("ssh");
 
     /// <summary>
     /// A document: written to a file, which the system opens in its application.
