@@ -9,11 +9,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class ProtocolHandlerManager
     {
         /// <summary>
-        /// Null: the app keeps running to open the link's entries; -1 when the link names none.
+        /// Null: the app keeps running to open the link's entries; -1 when the link names none (or is not one).
         /// </summary>
         public static int? Process(string link)
         {
-            var query = HttpUtility.ParseQueryString(new Uri(link).Query);
+            var query = HttpUtility.ParseQueryString(Uri.TryCreate(link, UriKind.Absolute, out var uri) ? uri.Query : string.Empty);
             var ids = (query["Session"] ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries);
 
             if (!Guid.TryParse(query["DataSource"], out Guid dataSourceID) || ids.Length == 0 || !ids.All(id => Guid.TryParse(id, out _)))
