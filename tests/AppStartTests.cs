@@ -86,6 +86,20 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void ATemplateOpensOnTheHostGivenInPlaceOfItsQuickConnectVariable()
+        {
+            CommandLineTests.MakeEntry();
+            var template = new Connection { TemplateName = "Intranet", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://$QUICK_CONNECT$:8080/start" }, LocalTemplate = true };
+            TemplateManager.SaveTemplate(EngineCurrencyManager.CurrentEngine, template);
+            OptionManager.SaveOptions(true);
+            var browser = OpeningTests.InstallBrowser(Path.Combine(folder, "Applications"));
+
+            Assert.Equal(0, Run($"/Template:{template.ID}", "/Host:server01").Item1);
+
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://server01:8080/start", 5000));
+        }
+
+        [Fact]
         public void QuittingTheAppWithSIGTERMClosesItsOpenSession()
         {
             var closed = Path.Combine(folder, "closed");

@@ -84,18 +84,17 @@ namespace Daldevel.Tests
             Assert.Contains("/session:<value>", output);
         }
 
-        [Fact]
-        public void ATemplateOpensOnTheHostGivenInPlaceOfItsQuickConnectVariable()
+        [Theory]
+        [InlineData("<Entries />")]
+        [InlineData("<ArrayOfConnection><Connection><ConnectionType>Bogus</ConnectionType></Connection></ArrayOfConnection>")]
+        public void ALinkThatIsNotOneAndAnRdmFileOfAnotherShapeAreRefused(string content)
         {
-            MakeEntry();
-            var template = new Connection { TemplateName = "Intranet", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://$QUICK_CONNECT$:8080/start" }, LocalTemplate = true };
-            TemplateManager.SaveTemplate(EngineCurrencyManager.CurrentEngine, template);
-            OptionManager.SaveOptions(true);
-            var browser = OpeningTests.InstallBrowser(folder);
+            var file = Path.Combine(folder, "other.rdm");
+            File.WriteAllText(file, content);
 
-            Assert.Equal(0, Run($"/Template:{template.ID}", "/Host:server01").Item1);
-
-            Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://server01:8080/start", 5000));
+            var (code, output, _) = Run("rdm://[oops");
+            Assert.Equal((-1, "ERROR: Invalid link rdm://[oops"), (code, output.Trim()));
+            Assert.Equal(-1, Run(file).Item1);      // as an empty file
         }
     }
 }

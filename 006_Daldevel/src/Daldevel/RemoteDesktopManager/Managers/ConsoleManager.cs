@@ -667,7 +667,15 @@ namespace Daldevel.RemoteDesktopManager.Managers
 					return AttachParentProcess;
 				}
 
-				Connection[] connections = SerializationManager.LoadObjectFromString(content, typeof(Connection[])) as Connection[];
+				Connection[] connections;
+				try
+				{
+					connections = SerializationManager.LoadObjectFromString(content, typeof(Connection[])) as Connection[];
+				}
+				catch (InvalidOperationException)
+				{
+					connections = null;	// XML of another shape: no entries
+				}
 
 				if (extension == ".rdmj".ToUpper())
 				{
