@@ -167,6 +167,11 @@ namespace Daldevel.RemoteDesktopManager.Kernel
                 (Business.TwoFactorAuthenticationType.Yubikey, Managers.LockManager.Yubikey),
                 (Business.TwoFactorAuthenticationType.Duo, Managers.LockManager.DuoAuthenticationAccountName)
             };
+            foreach (var factor in secondFactors.Where(factor => !string.IsNullOrEmpty(factor.Item2) && Managers.TwoFactorManager.Find(factor.Item1) == null))
+            {
+                ShowMessage("Lock", $"The second factor {factor.Item1} is not supported on this platform: the application stays locked.");
+            }
+
             if (secondFactors.All(factor => string.IsNullOrEmpty(factor.Item2)
                 || Managers.LockManager.EnsureDataSourceUnlockedTwoFactor(null, new Business.TwoFactorInfo { AuthenticationType = factor.Item1, Secret = factor.Item2 })))
             {
