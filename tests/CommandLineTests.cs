@@ -84,6 +84,22 @@ namespace Daldevel.Tests
             Assert.Contains("/session:<value>", output);
         }
 
+        [Fact]
+        public void AnRdpFileOpensItsAddressInTheRDPHelper()
+        {
+            MakeEntry();
+            var file = Path.Combine(folder, "lab.rdp");
+            File.WriteAllText(file, "full address:s:127.0.0.1:3390\r\nusername:s:alice\r\n");
+
+            Assert.Null(Run(file).Item1);
+            AutoOpenManager.Open();
+
+            var session = Assert.Single(ConnectionManager.OpenedConnections, r => r.Connection.Name == "lab");
+            Assert.Equal((ConnectionType.RemoteDesktop, "127.0.0.1", 3390, "alice"), (session.Connection.ConnectionType, session.Connection.Host, session.Connection.HostPort, session.Connection.HostUserName));
+            Assert.True(session.RDPProcess.RDPProxy.Connected);
+            ConnectionManager.CloseConnection(null, session);
+        }
+
         [Theory]
         [InlineData("<Entries />")]
         [InlineData("<ArrayOfConnection><Connection><ConnectionType>Bogus</ConnectionType></Connection></ArrayOfConnection>")]

@@ -52,13 +52,13 @@ namespace Daldevel.Tests
         {
             var service = new ImportExportService();
             var entry = service.BuildRDPConnection(Engine(), "screen mode id:i:2\r\nfull address:s:srv01:3390\r\nusername:s:alice\r\ndomain:s:CORP\r\n", true);
-            Assert.Equal((ConnectionType.RDPConfigured, "srv01:3390", "srv01:3390", "alice", "CORP"), (entry.ConnectionType, entry.Name, entry.Host, entry.HostUserName, entry.HostDomain));
+            Assert.Equal((ConnectionType.RDPConfigured, "srv01:3390", "srv01", 3390, "alice", "CORP"), (entry.ConnectionType, entry.Name, entry.Host, entry.HostPort, entry.HostUserName, entry.HostDomain));
 
             string file = Path.Combine(folder, "srv01.rdp");
             service.ExportToRDPFile(Engine(), entry, file, OpenConnectionMode.Default);
             var copy = new Connection();
             Assert.True(service.ImportFromRDPBytes(copy, File.ReadAllBytes(file)));
-            Assert.Equal(("srv01:3390", "alice", "CORP"), (copy.Host, copy.HostUserName, copy.HostDomain));
+            Assert.Equal(("srv01:3390", "alice", "CORP"), (copy.HostFull, copy.HostUserName, copy.HostDomain));
             Assert.Null(service.BuildRDPConnection(Engine(), "screen mode id:i:2", false));
         }
 

@@ -2110,6 +2110,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             AddDescriptor(rdpConnectionTypeDescriptor, new RDPConnectionConnectorDescriptor());
             AddDescriptor(new RDPConnectionTypeDescriptor(ConnectionType.RDPConfigured), new RDPConnectionConnectorDescriptor());
+            AddDescriptor(new RDPConnectionTypeDescriptor(ConnectionType.RemoteDesktop), new RDPConnectionConnectorDescriptor());
             AddDescriptor(new VNCConnectionTypeDescriptor(), new VNCConnectionConnectorDescriptor());
             AddDescriptor(new AppleRemoteDesktopConnectionTypeDescriptor(), new AppleRemoteDesktopConnectionConnectorDescriptor());
             AddDescriptor(new BeyondTrustAdminSessionConnectionTypeDescriptor(), new BeyondTrustAdminSessionConnectionConnectorDescriptor());

@@ -34,7 +34,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return null;
             }
 
-            connection.Name = connection.Host;
+            connection.Name = connection.HostFull;
             return connection;
         }
 
@@ -58,7 +58,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         public static string WriteToRDP(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
         {
             var rdp = new StringBuilder();
-            foreach (var (name, value) in new[] { (RdpFullAddress, connection.Host), (RdpUserName, connection.HostUserName), (RdpDomain, connection.HostDomain) })
+            foreach (var (name, value) in new[] { (RdpFullAddress, connection.HostFull), (RdpUserName, connection.HostUserName), (RdpDomain, connection.HostDomain) })
             {
                 if (!string.IsNullOrEmpty(value))
                 {
@@ -302,7 +302,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 switch (parts[0].ToLowerInvariant())
                 {
                     case RdpFullAddress:
-                        connection.Host = parts[2];
+                        connection.HostFull = parts[2];
                         hasHost = parts[2].Length > 0;
                         break;
                     case RdpUserName:
