@@ -2,6 +2,7 @@ using System.Diagnostics;
 using System.Reflection;
 using Daldevel.RemoteDesktopManager.Business;
 using Daldevel.RemoteDesktopManager.Managers;
+using Newtonsoft.Json.Linq;
 
 namespace Daldevel.Tests
 {
@@ -97,6 +98,26 @@ namespace Daldevel.Tests
             Assert.Equal(0, Run($"/Template:{template.ID}", "/Host:server01").Item1);
 
             Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://server01:8080/start", 5000));
+        }
+
+        [Fact]
+        public void AnEntrysOpenVPNConnectProfileConnectsBeforeItsSessionAndQuitsAfter()
+        {
+            var (applications, profile) = (Path.Combine(folder, "Applications"), Path.Combine(folder, "office.ovpn"));
+            var log = AddOnTests.Install(applications, "OpenVPN Connect", "OpenVPN Connect");
+            File.WriteAllText(Path.Combine(applications, "OpenVPN Connect.app", "Contents", "MacOS", "OpenVPN Connect"), $"#!/bin/sh\necho \"$@\" >> '{log}'\n");
+            File.WriteAllText(profile, "client");
+            var status = new JObject { ["profiles"] = new JObject { ["p1"] = new JObject { ["id"] = "p1", ["profileDisplayName"] = "Office", ["filePath"] = profile } } };
+            Directory.CreateDirectory(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data"));
+            File.WriteAllText(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data/conf.json"), new JObject { ["persist:root"] = new JObject { ["status"] = status.ToString() }.ToString() }.ToString());
+
+            using var process = OpenInBrowser(entry => (entry.VPN.Mode, entry.VPN.Application, entry.VPN.ApplicationSubType, entry.VPN.AddOn.Properties) = (VPNMode.Default, VPNApplication.AddOn,
+                new Guid(OpenVPNConnectAddOnOpener.ADDON_ID).ToString(), new OpenVPNConnectConfiguration { ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = profile }.ToXml()));
+
+            Assert.Equal("--connect-shortcut=p1", File.ReadAllText(log).Trim());
+            File.WriteAllText(Path.Combine(folder, "close"), string.Empty);
+            Assert.True(process.WaitForExit(10000));
+            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(log).EndsWith("--quit\n"), 5000));
         }
 
         [Fact]

@@ -8,9 +8,21 @@ using ProcessManager = Daldevel.RemoteDesktopManager.Managers.ProcessManager;
 
 namespace Daldevel.RemoteDesktopManager.Business
 {
-    public class OpenVPNConnectAddOnOpener : BaseVPNAddOnOpener
+    /// <summary>
+    /// The OpenVPN add-on's other application, OpenVPN Connect: a kind of VPN (an add-on's, VPNApplication.AddOn) of a sub
+    /// type of its own, ADDON_ID.
+    /// </summary>
+    public class OpenVPNConnectAddOnOpener : BaseVPNAddOnOpener, IVPNAddOn
     {
+        public const string ADDON_ID = "{E1111BC2-E075-4CA5-AE5E-97A985F6401A}";
+
         private const string APPLICATION_EXECUTABLE = "Contents/MacOS/OpenVPN Connect";
+
+        public Guid AddOnID => new Guid(ADDON_ID);
+
+        public string Name => "OpenVPN Connect";
+
+        public bool SupportCredentials => false;
 
         private readonly string configurationPath = Environment.ExpandEnvironmentVariables("%HOME%/Library/Application Support/OpenVPN Connect/data/conf.json");
 
@@ -69,7 +81,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             string profileName = GetProfileId(configuration);
             string tempProfilePath;
-            configuration.ProfilePath = tempProfilePath = System.IO.Path.Combine(FileManager.TempDirectory, Guid.NewGuid() + ".ovpn");
+            tempProfilePath = System.IO.Path.Combine(FileManager.TempDirectory, Guid.NewGuid() + ".ovpn");
 
             if (string.IsNullOrEmpty(profileName))
             {

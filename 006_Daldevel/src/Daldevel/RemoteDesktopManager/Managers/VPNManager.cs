@@ -145,6 +145,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             VPNManager.RegisterDescriptor(new ExistingCyberArkPSMProxyVPNTypeDescriptor());
             VPNManager.RegisterDescriptor(new ExistingCyberArkSIAVPNTypeDescriptor());
             VPNManager.RegisterDescriptor(new TailscaleVPNTypeDescriptor());
+            VPNManager.RegisterDescriptor(new AddOnVPNTypeDescriptor(new OpenVPNConnectAddOnOpener()));
 
             VPNManager.RegisterDescriptor(new InheritedVPNTypeDescriptor());
             VPNManager.RegisterDescriptor(new SSHGatewayVPNTypeDescriptor());
