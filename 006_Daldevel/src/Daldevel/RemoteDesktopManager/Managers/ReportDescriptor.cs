@@ -57,7 +57,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 ReportType.ConnectionStatus => (["Name", "Folder", "Status", "Status message"], Rows(entries.Where(c => !string.IsNullOrEmpty(c.Status)), c => [c.Status, c.StatusMessage]), null),
                 ReportType.CredentialEntryUsage => (["Name", "Folder", "Used by"], Usage(entries, Business.ConnectionType.Credential, c => engine.FindConnection(c.CredentialConnectionID)), null),
                 ReportType.VPNEntryUsage => (["Name", "Folder", "Used by"], Usage(entries, Business.ConnectionType.VPN, c => VPNManager.GetInheritedVPNConnection(engine, c)), null),
-                ReportType.Connection => (["Name", "Folder", "Kind", "Host", "User"], Rows(entries, c => [LocalizationManager.GetEnumText(c.ConnectionType), c.Host, c.HostUserName]), null),
+                ReportType.Connection => (["Name", "Folder", "Kind", "Host", "User"], Rows(entries, c => [LocalizationManager.GetEnumText(c.ConnectionType), ConnectionTypeManager.GetHost(engine, c), c.HostUserName]), null),
                 ReportType.AssetOverview => (["Name", "Folder", "Host"], Rows(entries.Where(c => c.DataEntry.HasType(Business.DataEntryConnectionType.ITAsset)), c => [c.DataEntry.Host]), null),
                 ReportType.ConnectionExpiredWarranty => (null, null, "No entry of this build holds a warranty."),
                 ReportType.AssetAccountingOverview => (null, null, "No entry of this build holds the accounting of an asset."),
