@@ -219,10 +219,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// Opens the entry's session: the entry as it is used (its folder's VPN when it inherits it, its values in place
-        /// of its variables), the risky events' warning when it has one (Cancel cancels), its before-connect events (false cancels), its VPN when it or its folder has one (one that
-        /// does not open cancels), the session through its kind's connector, then the after-connect events. A kind that this
-        /// build does not open is refused. Returns the open session, null when refused or not opened.
+        /// Opens the entry's session: the risky events' warning when it has a command-line or script event (Cancel
+        /// cancels), the entry as it is used (its folder's VPN when it inherits it, its values in place of its variables),
+        /// its before-connect events (false cancels), its VPN when it or its folder has one (one that does not open
+        /// cancels), the session through its kind's connector, then the after-connect events. A kind that this build does
+        /// not open is refused. Returns the open session, null when refused or not opened.
         /// </summary>
         public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
         {
