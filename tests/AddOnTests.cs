@@ -9,13 +9,13 @@ namespace Daldevel.Tests
     [Collection("App state")]
     public class AddOnTests : DataFolderTests
     {
-        // Installs "<name>.app" in the folder, whose program writes the arguments it was started with to a file; returns that file.
+        // Installs "<name>.app" in the folder, whose program adds the arguments of each start to a file, a line each; returns that file.
         internal static string Install(string folder, string application, string executable)
         {
             var program = Path.Combine(folder, application + ".app", "Contents", "MacOS", executable);
             var output = Path.Combine(folder, executable + ".args");
             Directory.CreateDirectory(Path.GetDirectoryName(program));
-            File.WriteAllText(program, $"#!/bin/sh\necho \"$@\" > '{output}'\n");
+            File.WriteAllText(program, $"#!/bin/sh\necho \"$@\" >> '{output}'\n");
             File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
             AppKit.NSWorkspace.SharedWorkspace.ApplicationDirectories.Add(folder);
             return output;

@@ -105,7 +105,6 @@ namespace Daldevel.Tests
         {
             var (applications, profile) = (Path.Combine(folder, "Applications"), Path.Combine(folder, "office.ovpn"));
             var log = AddOnTests.Install(applications, "OpenVPN Connect", "OpenVPN Connect");
-            File.WriteAllText(Path.Combine(applications, "OpenVPN Connect.app", "Contents", "MacOS", "OpenVPN Connect"), $"#!/bin/sh\necho \"$@\" >> '{log}'\n");
             File.WriteAllText(profile, "client");
             var status = new JObject { ["profiles"] = new JObject { ["p1"] = new JObject { ["id"] = "p1", ["profileDisplayName"] = "Office", ["filePath"] = profile } } };
             Directory.CreateDirectory(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data"));

@@ -215,7 +215,6 @@ namespace Daldevel.Tests
 
             var profile = Path.Combine(folder, "home.ovpn");                 // a file not imported yet: imported first
             File.WriteAllText(profile, "client");
-            File.WriteAllText(Path.Combine(folder, "OpenVPN Connect.app/Contents/MacOS/OpenVPN Connect"), $"#!/bin/sh\necho \"$@\" >> '{output}'\n");
             opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Home", ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = profile }.ToXml(), null, new Connection());
             Assert.Contains($"--import-profile={profile} --name=Home", File.ReadAllText(output));
         }
