@@ -4,7 +4,8 @@
 // NSApplication.Main makes the delegate registered as "AppDelegate" in the program, calls its DidFinishLaunching and,
 // as macOS does, ends the process (with Environment.ExitCode) once Terminate is called (which calls the delegate's
 // WillTerminate first, once). This machine's way to quit an application without a window, the terminal's interrupt
-// (SIGINT) or SIGTERM, is macOS's Quit: Terminate. The workspace reports each process of this machine that ends.
+// (SIGINT) or SIGTERM, is macOS's Quit: Terminate, which reaches the application as through its main run loop, once
+// DidFinishLaunching has returned. The workspace reports each process of this machine that ends.
 // Only the members that the project's files call.
 using System.Diagnostics;
 using System.Reflection;
@@ -27,6 +28,7 @@ namespace AppKit
 
 	public class NSApplication : NSObject
 	{
+		readonly ManualResetEventSlim launched = new();
 		readonly ManualResetEventSlim terminated = new();
 		int terminating;
 
@@ -62,6 +64,7 @@ namespace AppKit
 			using var interrupt = PosixSignalRegistration.Create(PosixSignal.SIGINT, Quit);
 			using var termination = PosixSignalRegistration.Create(PosixSignal.SIGTERM, Quit);
 			SharedApplication.Delegate.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", SharedApplication, null));
+			SharedApplication.launched.Set();
 			SharedApplication.terminated.Wait();
 			Environment.Exit(Environment.ExitCode);
 		}
@@ -69,7 +72,11 @@ namespace AppKit
 		static void Quit(PosixSignalContext context)
 		{
 			context.Cancel = true;
-			SharedApplication.Terminate(SharedApplication);
+			Task.Run(() =>
+			{
+				SharedApplication.launched.Wait();
+				SharedApplication.Terminate(SharedApplication);
+			});
 		}
 
 		public void Terminate(NSObject sender)

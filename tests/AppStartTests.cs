@@ -31,6 +31,9 @@ namespace Daldevel.Tests
             return (process.ExitCode, output);
         }
 
+        // Quits the app as the terminal's kill does.
+        static void Quit(Process process) => Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
+
         [Fact]
         public void WithoutArgumentsTheAppKeepsRunning()
         {
@@ -61,8 +64,8 @@ namespace Daldevel.Tests
         }
 
         // The command line opens its entry (not embedded) in the default browser, whose session is open until the test
-        // writes the file 'close', or ends.
-        Process OpenInBrowser(Action<Connection> change = null)
+        // writes the file 'close', or ends. Returns once the browser opened it (or the file named is there).
+        Process OpenInBrowser(Action<Connection> change = null, string waitFor = null)
         {
             var (local, entry) = CommandLineTests.MakeEntry();
             change?.Invoke(entry);
@@ -71,7 +74,7 @@ namespace Daldevel.Tests
             File.WriteAllText(Path.Combine(folder, "Applications", "Browser.app", "Contents", "MacOS", "browser"),
                 $"#!/bin/sh\necho \"$@\" > '{opened}'\nwhile [ -d '{folder}' ] && [ ! -f '{folder}/close' ]; do sleep 0.1; done\n");
             var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"]) { Environment = { ["HOME"] = folder } });
-            Assert.True(SpinWait.SpinUntil(() => File.Exists(opened), 60000));
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(waitFor ?? opened), 60000));
             return process;
         }
 
@@ -125,10 +128,25 @@ namespace Daldevel.Tests
             var closed = Path.Combine(folder, "closed");
             using var process = OpenInBrowser(entry => entry.Events.AfterDisconnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch {closed}", WaitForExit = true });
 
-            Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
+            Quit(process);
             Assert.True(process.WaitForExit(10000));
             Assert.Equal(0, process.ExitCode);
             Assert.True(File.Exists(closed));      // its after-disconnect event ran
+        }
+
+        [Fact]
+        public void AQuitDuringTheStartComesOnceTheCommandLineOpenedItsEntryAndClosesIt()
+        {
+            var (waiting, go, closed) = (Path.Combine(folder, "waiting"), Path.Combine(folder, "go"), Path.Combine(folder, "closed"));
+            using var process = OpenInBrowser(entry => (entry.Events.BeforeConnection, entry.Events.AfterDisconnection) = (
+                new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch '{waiting}'; while [ ! -f '{go}' ]; do sleep 0.1; done", WaitForExit = true },
+                new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch '{closed}'", WaitForExit = true }), waiting);
+
+            Quit(process);
+            File.WriteAllText(go, string.Empty);
+            Assert.True(process.WaitForExit(10000));
+            Assert.Equal(0, process.ExitCode);
+            Assert.True(File.Exists(closed));
         }
 
         [Fact]
