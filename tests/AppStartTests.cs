@@ -103,8 +103,9 @@ namespace Daldevel.Tests
             Assert.True(SpinWait.SpinUntil(() => File.Exists(browser) && File.ReadAllText(browser).Trim() == "http://server01:8080/start", 5000));
         }
 
-        [Fact]
-        public void AnEntrysOpenVPNConnectProfileConnectsBeforeItsSessionAndQuitsAfter()
+        // Installs OpenVPN Connect (its test application) with the profile p1 of a file; gives the VPN settings that
+        // connect that file's profile to the entry, and returns the file of the test application's arguments.
+        string InstallOpenVPNConnect(Connection entry)
         {
             var (applications, profile) = (Path.Combine(folder, "Applications"), Path.Combine(folder, "office.ovpn"));
             var log = AddOnTests.Install(applications, "OpenVPN Connect", "OpenVPN Connect");
@@ -112,14 +113,38 @@ namespace Daldevel.Tests
             var status = new JObject { ["profiles"] = new JObject { ["p1"] = new JObject { ["id"] = "p1", ["profileDisplayName"] = "Office", ["filePath"] = profile } } };
             Directory.CreateDirectory(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data"));
             File.WriteAllText(Path.Combine(folder, "Library/Application Support/OpenVPN Connect/data/conf.json"), new JObject { ["persist:root"] = new JObject { ["status"] = status.ToString() }.ToString() }.ToString());
+            (entry.VPN.Application, entry.VPN.ApplicationSubType, entry.VPN.AddOn.Properties) = (VPNApplication.AddOn,
+                new Guid(OpenVPNConnectAddOnOpener.ADDON_ID).ToString(), new OpenVPNConnectConfiguration { ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = profile }.ToXml());
+            return log;
+        }
 
-            using var process = OpenInBrowser(entry => (entry.VPN.Mode, entry.VPN.Application, entry.VPN.ApplicationSubType, entry.VPN.AddOn.Properties) = (VPNMode.Default, VPNApplication.AddOn,
-                new Guid(OpenVPNConnectAddOnOpener.ADDON_ID).ToString(), new OpenVPNConnectConfiguration { ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = profile }.ToXml()));
+        [Fact]
+        public void AnEntrysOpenVPNConnectProfileConnectsBeforeItsSessionAndQuitsAfter()
+        {
+            string log = null;
+            using var process = OpenInBrowser(entry => (log, entry.VPN.Mode) = (InstallOpenVPNConnect(entry), VPNMode.Default));
 
             Assert.Equal("--connect-shortcut=p1", File.ReadAllText(log).Trim());
             File.WriteAllText(Path.Combine(folder, "close"), string.Empty);
             Assert.True(process.WaitForExit(10000));
             Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(log).EndsWith("--quit\n"), 5000));
+        }
+
+        [Fact]
+        public void AVPNEntryOpenedFromTheCommandLineKeepsTheAppRunningUntilItIsQuit()
+        {
+            var (local, _) = CommandLineTests.MakeEntry();
+            var vpn = new Connection { ID = Guid.NewGuid(), Name = "office", ConnectionType = ConnectionType.VPN };
+            var log = InstallOpenVPNConnect(vpn);
+            local.SaveConnections(null, [vpn]);
+
+            using var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{vpn.ID}"]) { Environment = { ["HOME"] = folder } });
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(log), 60000));
+            Assert.False(process.WaitForExit(2000));
+            Assert.Equal("--connect-shortcut=p1", File.ReadAllText(log).Trim());
+            Quit(process);
+            Assert.True(process.WaitForExit(10000));
+            Assert.Equal("--connect-shortcut=p1\n--quit\n", File.ReadAllText(log));
         }
 
         [Fact]

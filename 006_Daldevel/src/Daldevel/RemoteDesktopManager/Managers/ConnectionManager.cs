@@ -195,10 +195,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
 
         /// <summary>
-        /// A session that something ends is open (its program exits, the helper reports the disconnection): a document
-        /// handed to the system is none.
+        /// A session that something ends is open (its program exits, the helper reports the disconnection), or one whose
+        /// VPN this app opened and closes with it: a document handed to the system is none.
         /// </summary>
-        public static bool HasRunningConnections => OpenedConnections.Any(r => r.Process != null || r.RDPProcess != null);
+        public static bool HasRunningConnections => OpenedConnections.Any(r => r.Process != null || r.RDPProcess != null || r.VpnResult?.Ready == false);
 
         /// <summary>
         /// Told once a session has closed.
