@@ -15,11 +15,12 @@ namespace Daldevel.Tests
         (int, string) Run(params string[] args) => Run(string.Empty, false, args);
 
         // The run types the lock screen's answers on the app's standard input; an app that stays locked keeps running
-        // without acting on its command line, and is ended after a few seconds.
+        // without acting on its command line, and is ended after a few seconds. Returns its output, then its error output.
         (int, string) Run(string input, bool staysLocked, params string[] args)
         {
-            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardInput = true, Environment = { ["HOME"] = folder } };
+            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true, Environment = { ["HOME"] = folder } };
             using var process = Process.Start(start);
+            var error = process.StandardError.ReadToEndAsync();
             process.StandardInput.Write(input);
             process.StandardInput.Close();
             var exited = process.WaitForExit(staysLocked ? 3000 : 60000);
@@ -28,7 +29,7 @@ namespace Daldevel.Tests
             var output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();
             Assert.True(exited || staysLocked);
-            return (process.ExitCode, output);
+            return (process.ExitCode, output + error.Result);
         }
 
         // Quits the app as the terminal's kill does.
@@ -172,6 +173,20 @@ namespace Daldevel.Tests
             Assert.True(process.WaitForExit(10000));
             Assert.Equal(0, process.ExitCode);
             Assert.True(File.Exists(closed));
+        }
+
+        [Fact]
+        public void ContinueAndRememberOfTheRiskyEventsQuestionIsKeptForTheNextStart()
+        {
+            var (local, entry) = CommandLineTests.MakeEntry();
+            OptionManager.Options.SessionRiskyEvents = RiskyEvents.AlwaysPrompt;
+            OptionManager.SaveOptions(true);
+            entry.Events.BeforeConnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = "true", WaitForExit = true };
+            local.SaveConnections(null, [entry]);
+            string[] args = [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"];
+
+            Assert.Contains("Question: ", Run(args).Item2);         // answered with its default, continue and remember
+            Assert.DoesNotContain("Question: ", Run(args).Item2);
         }
 
         [Fact]

@@ -59,9 +59,14 @@ namespace Daldevel.RemoteDesktopManager
             }
         }
 
+        /// <summary>
+        /// Shuts the application down (its sessions close), then saves its options (those that the lock's password
+        /// encrypts only when it opened them).
+        /// </summary>
         public override void WillTerminate(NSNotification notification)
         {
             Application.Shutdown();
+            OptionManager.SaveAllOptions();
         }
     }
 }
