@@ -12,6 +12,9 @@ namespace Daldevel.Tests
     {
         internal static readonly string program = typeof(AppStartTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "RemoteDesktopManager").Value;
 
+        // The update check at start reads a feed on this machine (none answers unless a test serves one).
+        public AppStartTests() => Environment.SetEnvironmentVariable("RDM_UPDATE_FEED_URL", "http://127.0.0.1:9/{0}.xml");
+
         (int, string) Run(params string[] args) => Run(string.Empty, false, args);
 
         // The run types the lock screen's answers on the app's standard input; an app that stays locked keeps running
@@ -187,6 +190,32 @@ namespace Daldevel.Tests
 
             Assert.Contains("Question: ", Run(args).Item2);         // answered with its default, continue and remember
             Assert.DoesNotContain("Question: ", Run(args).Item2);
+        }
+
+        [Fact]
+        public void TheStartChecksTheFeedForUpdatesWhenItsOptionIsOn()
+        {
+            using var feed = new LocalServer((request, body) => (200, "<rss version=\"2.0\"><channel><title>RDM</title></channel></rss>"));
+            Environment.SetEnvironmentVariable("RDM_UPDATE_FEED_URL", feed.Url + "/{0}.xml");
+            CommandLineTests.MakeEntry();
+            OptionManager.Options.CheckForUpdateAtStartup = false;
+            OptionManager.SaveOptions(true);
+            using (var off = Process.Start(new ProcessStartInfo(program) { Environment = { ["HOME"] = folder } }))
+            {
+                Assert.False(off.WaitForExit(5000));
+                Quit(off);
+                off.WaitForExit();
+            }
+
+            Assert.Empty(feed.Requests);
+            OptionManager.Options.CheckForUpdateAtStartup = true;
+            OptionManager.SaveOptions(true);
+            using var on = Process.Start(new ProcessStartInfo(program) { Environment = { ["HOME"] = folder } });
+            // One check: it reads the feed for the newest version, then for the update's information.
+            SpinWait.SpinUntil(() => feed.Requests.Count == 2, 30000);
+            Quit(on);
+            on.WaitForExit();
+            Assert.Equal(["GET /RemoteDesktopManager.xml ", "GET /RemoteDesktopManager.xml "], feed.Requests);
         }
 
         [Fact]

@@ -9,9 +9,10 @@ namespace Daldevel.RemoteDesktopManager
     public class AppDelegate : NSApplicationDelegate
     {
         /// <summary>
-        /// Starts the services and the application, opens the data source, then runs the command line: a command that is
-        /// done (help, close...) ends the application with its code, once the sessions it opened have closed; otherwise the
-        /// application keeps running and opens what the command line handed on (AutoOpenManager).
+        /// Starts the services and the application, opens the data source, checks for updates in the background when the
+        /// options say so, then runs the command line: a command that is done (help, close...) ends the application with
+        /// its code, once the sessions it opened have closed; otherwise the application keeps running and opens what the
+        /// command line handed on (AutoOpenManager).
         /// </summary>
         public override void DidFinishLaunching(NSNotification notification)
         {
@@ -35,6 +36,11 @@ namespace Daldevel.RemoteDesktopManager
             LockManager.Hook();
             DataSourceManager.OpenDefaultDataSource();
             applicationService.InitializePhaseTwo(args);
+            if (OptionManager.Options.CheckForUpdateAtStartup)
+            {
+                // The update check runs in the background, without holding up the start or the command line.
+                Task.Run(UpdateManager.CheckForUpdateInBackground);
+            }
 
             // An app left locked (its lock screen not passed) keeps running without acting on its command line.
             exitCode = LockManager.IsLocked ? null : ConsoleManager.ProcessArguments(args);
