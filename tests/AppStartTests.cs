@@ -35,6 +35,9 @@ namespace Daldevel.Tests
             return (process.ExitCode, output + error.Result);
         }
 
+        // Starts the app in the test's data folder, and leaves it running.
+        Process Start(params string[] args) => Process.Start(new ProcessStartInfo(program, args) { Environment = { ["HOME"] = folder } });
+
         // Quits the app as the terminal's kill does.
         static void Quit(Process process) => Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
 
@@ -77,7 +80,7 @@ namespace Daldevel.Tests
             var opened = OpeningTests.InstallBrowser(Path.Combine(folder, "Applications"));
             File.WriteAllText(Path.Combine(folder, "Applications", "Browser.app", "Contents", "MacOS", "browser"),
                 $"#!/bin/sh\necho \"$@\" > '{opened}'\nwhile [ -d '{folder}' ] && [ ! -f '{folder}/close' ]; do sleep 0.1; done\n");
-            var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{entry.ID}"]) { Environment = { ["HOME"] = folder } });
+            var process = Start($"/DataSource:{local.ID}", $"/Session:{entry.ID}");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(waitFor ?? opened), 60000));
             return process;
         }
@@ -142,7 +145,7 @@ namespace Daldevel.Tests
             var log = InstallOpenVPNConnect(vpn);
             local.SaveConnections(null, [vpn]);
 
-            using var process = Process.Start(new ProcessStartInfo(program, [$"/DataSource:{local.ID}", $"/Session:{vpn.ID}"]) { Environment = { ["HOME"] = folder } });
+            using var process = Start($"/DataSource:{local.ID}", $"/Session:{vpn.ID}");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(log), 60000));
             Assert.False(process.WaitForExit(2000));
             Assert.Equal("--connect-shortcut=p1", File.ReadAllText(log).Trim());
@@ -200,7 +203,7 @@ namespace Daldevel.Tests
             CommandLineTests.MakeEntry();
             OptionManager.Options.CheckForUpdateAtStartup = false;
             OptionManager.SaveOptions(true);
-            using (var off = Process.Start(new ProcessStartInfo(program) { Environment = { ["HOME"] = folder } }))
+            using (var off = Start())
             {
                 Assert.False(off.WaitForExit(5000));
                 Quit(off);
@@ -210,7 +213,7 @@ namespace Daldevel.Tests
             Assert.Empty(feed.Requests);
             OptionManager.Options.CheckForUpdateAtStartup = true;
             OptionManager.SaveOptions(true);
-            using var on = Process.Start(new ProcessStartInfo(program) { Environment = { ["HOME"] = folder } });
+            using var on = Start();
             // One check: it reads the feed for the newest version, then for the update's information.
             SpinWait.SpinUntil(() => feed.Requests.Count == 2, 30000);
             Quit(on);
