@@ -155,6 +155,22 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void AnEmbeddedEntryOpenedWithCloseOnDisconnectEndsTheAppOnceItsSessionCloses()
+        {
+            var (local, _) = CommandLineTests.MakeEntry();
+            var opened = Path.Combine(folder, "opened");
+            var entry = new Connection { ID = Guid.NewGuid(), Name = "server01", ConnectionType = ConnectionType.RDPConfigured, Host = "127.0.0.1", OpenEmbedded = true,
+                Events = { AfterConnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch '{opened}'", WaitForExit = true } } };
+            local.SaveConnections(null, [entry]);
+
+            using var process = Start($"/DataSource:{local.ID}", $"/Session:{entry.ID}", "/CloseOnDisconnect");
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(opened), 60000));
+            Process.Start("pkill", $"-P {process.Id} FreeRDPSandbox").WaitForExit();     // the RDP helper ends: the session closes
+            Assert.True(process.WaitForExit(10000));
+            Assert.Equal(0, process.ExitCode);
+        }
+
+        [Fact]
         public void QuittingTheAppWithSIGTERMClosesItsOpenSession()
         {
             var closed = Path.Combine(folder, "closed");

@@ -12,7 +12,7 @@ namespace Daldevel.RemoteDesktopManager
         /// Starts the services and the application, opens the data source, checks for updates in the background when the
         /// options say so, then runs the command line: a command that is done (help, close...) ends the application with
         /// its code, once the sessions it opened have closed; otherwise the application keeps running and opens what the
-        /// command line handed on (AutoOpenManager).
+        /// command line handed on (AutoOpenManager), and with /CloseOnDisconnect ends once those sessions have closed.
         /// </summary>
         public override void DidFinishLaunching(NSNotification notification)
         {
@@ -46,14 +46,19 @@ namespace Daldevel.RemoteDesktopManager
             exitCode = LockManager.IsLocked ? null : ConsoleManager.ProcessArguments(args);
             if (exitCode.HasValue)
             {
-                // The command line is done; the sessions it opened keep the application running until the last one closes.
                 Environment.ExitCode = exitCode.Value;
-                ConnectionManager.ConnectionClosed += TerminateOnceClosed;
-                TerminateOnceClosed();
             }
             else
             {
                 AutoOpenManager.Open();
+            }
+
+            if (exitCode.HasValue || AutoOpenManager.CloseOnDisconnnect)
+            {
+                // The command line is done (or asked to close on disconnect); the sessions it opened keep the application
+                // running until the last one closes.
+                ConnectionManager.ConnectionClosed += TerminateOnceClosed;
+                TerminateOnceClosed();
             }
         }
 
