@@ -137,12 +137,14 @@ namespace Daldevel.Tests
             Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(log).EndsWith("--quit\n"), 5000));
         }
 
+        // A VPN entry's session is its VPN: its own VPN mode does not open it a second time.
         [Fact]
-        public void AVPNEntryOpenedFromTheCommandLineKeepsTheAppRunningUntilItIsQuit()
+        public void AVPNEntryOpenedFromTheCommandLineConnectsOnceAndKeepsTheAppRunningUntilItIsQuit()
         {
             var (local, _) = CommandLineTests.MakeEntry();
             var vpn = new Connection { ID = Guid.NewGuid(), Name = "office", ConnectionType = ConnectionType.VPN };
             var log = InstallOpenVPNConnect(vpn);
+            vpn.VPN.Mode = VPNMode.Default;
             local.SaveConnections(null, [vpn]);
 
             using var process = Start($"/DataSource:{local.ID}", $"/Session:{vpn.ID}");

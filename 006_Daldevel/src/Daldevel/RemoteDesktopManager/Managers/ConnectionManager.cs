@@ -222,8 +222,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// Opens the entry's session: the risky events' warning when it has a command-line or script event (Cancel
         /// cancels), the entry as it is used (its folder's VPN when it inherits it, its values in place of its variables),
         /// its before-connect events (false cancels), its VPN when it or its folder has one (one that does not open
-        /// cancels), the session through its kind's connector, then the after-connect events. A kind that this build does
-        /// not open is refused. Returns the open session, null when refused or not opened.
+        /// cancels; a VPN entry's VPN is its session), the session through its kind's connector, then the after-connect
+        /// events. A kind that this build does not open is refused. Returns the open session, null when refused or not opened.
         /// </summary>
         public static Business.Connectors.Results.ConnectionResult OpenConnection(ConnectionEngine engine, Connection connection, OpenConnectionMode openConnectionMode)
         {
@@ -266,7 +266,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             }
 
             VpnResult vpn = null;
-            if (connection.VPN.Mode != VPNMode.None && connection.VPN.Mode != VPNMode.Inherited && (vpn = OpenVPN(engine, connection)) == null)
+            if (connection.ConnectionType != ConnectionType.VPN && connection.VPN.Mode != VPNMode.None && connection.VPN.Mode != VPNMode.Inherited && (vpn = OpenVPN(engine, connection)) == null)
             {
                 return null;
             }
