@@ -5,7 +5,9 @@
 // as macOS does, ends the process (with Environment.ExitCode) once Terminate is called (which calls the delegate's
 // WillTerminate first, once). This machine's way to quit an application without a window, the terminal's interrupt
 // (SIGINT) or SIGTERM, is macOS's Quit: Terminate, which reaches the application as through its main run loop, once
-// DidFinishLaunching has returned. The workspace reports each process of this machine that ends.
+// DidFinishLaunching has returned, or at once while a modal session runs (a window that waits for the user, as the lock
+// screen), through the modal session's run loop; one taken there while DidFinishLaunching runs ends the process itself,
+// as macOS's terminate does. The workspace reports each process of this machine that ends.
 // Only the members that the project's files call.
 using System.Diagnostics;
 using System.Reflection;
@@ -29,6 +31,7 @@ namespace AppKit
 	public class NSApplication : NSObject
 	{
 		readonly ManualResetEventSlim launched = new();
+		readonly ManualResetEventSlim modal = new();
 		readonly ManualResetEventSlim terminated = new();
 		int terminating;
 
@@ -74,9 +77,22 @@ namespace AppKit
 			context.Cancel = true;
 			Task.Run(() =>
 			{
-				SharedApplication.launched.Wait();
+				WaitHandle.WaitAny([SharedApplication.launched.WaitHandle, SharedApplication.modal.WaitHandle]);
 				SharedApplication.Terminate(SharedApplication);
+				if (!SharedApplication.launched.IsSet)
+					Environment.Exit(Environment.ExitCode);
 			});
+		}
+
+		public nint BeginModalSession(NSWindow window)
+		{
+			modal.Set();
+			return 1;
+		}
+
+		public void EndModalSession(nint session)
+		{
+			modal.Reset();
 		}
 
 		public void Terminate(NSObject sender)

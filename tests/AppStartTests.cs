@@ -262,5 +262,32 @@ namespace Daldevel.Tests
                 LockManager.ClearApplicationLogon();
             }
         }
+
+        [Fact]
+        public void AQuitWhileTheLockScreenAsksForThePasswordEndsTheAppStillLocked()
+        {
+            CommandLineTests.MakeEntry();
+            OptionManager.Options.ApplicationPasswordEncrypt = true;
+            LockManager.SaveApplicationLogon("s3cret");
+            OptionManager.SaveOptions(true);
+            OptionManager.SaveOptionsSensitive();
+            var options = Directory.GetFiles(Path.Combine(folder, "config", "Remote Desktop Manager"), "RemoteDesktopManager.*").Where(f => !f.EndsWith(".bak")).ToDictionary(f => f, File.ReadAllBytes);
+            try
+            {
+                using var process = Process.Start(new ProcessStartInfo(program) { RedirectStandardInput = true, RedirectStandardError = true, Environment = { ["HOME"] = folder } });
+                while (process.StandardError.ReadLine() is { } line && !line.StartsWith("Password:"))
+                {
+                }
+
+                Quit(process);
+                Assert.True(process.WaitForExit(5000));     // its standard input is still open, nothing typed
+                Assert.Equal(0, process.ExitCode);
+                Assert.All(options, file => Assert.Equal(file.Value, File.ReadAllBytes(file.Key)));
+            }
+            finally
+            {
+                LockManager.ClearApplicationLogon();
+            }
+        }
     }
 }

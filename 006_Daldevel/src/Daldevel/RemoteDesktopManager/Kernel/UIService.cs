@@ -449,12 +449,21 @@ namespace Daldevel.RemoteDesktopManager.Kernel
         }
 
         /// <summary>
-        /// Asks for a password; without a window the next line of the standard input answers (none at its end).
+        /// Asks for a password, in a modal session (the app can be quit while it waits); without a window the next line of
+        /// the standard input answers (none at its end).
         /// </summary>
         public static string ShowLoginPassword(string title, Daldevel.Drawing.Image image, string userName, string message, bool topMost)
         {
             ShowMessage("Password", title);
-            return Console.In.ReadLine();
+            var session = AppKit.NSApplication.SharedApplication.BeginModalSession(null);
+            try
+            {
+                return Console.In.ReadLine();
+            }
+            finally
+            {
+                AppKit.NSApplication.SharedApplication.EndModalSession(session);
+            }
         }
 
         /// <summary>
