@@ -165,11 +165,14 @@ namespace Daldevel.Tests
                 Events = { AfterConnection = new ConnectionEventInfo { EventType = ConnectionEventType.CommandLine, CommandLine = $"touch '{opened}'", WaitForExit = true } } };
             local.SaveConnections(null, [entry]);
 
+            var memory = Directory.GetFiles("/dev/shm");
             using var process = Start($"/DataSource:{local.ID}", $"/Session:{entry.ID}", "/CloseOnDisconnect");
             Assert.True(SpinWait.SpinUntil(() => File.Exists(opened), 60000));
             Process.Start("pkill", $"-P {process.Id} FreeRDPSandbox").WaitForExit();     // the RDP helper ends: the session closes
             Assert.True(process.WaitForExit(10000));
             Assert.Equal(0, process.ExitCode);
+            foreach (var left in Directory.GetFiles("/dev/shm").Except(memory))
+                File.Delete(left);      // the shared memory that the helper, ended so, did not release
         }
 
         [Fact]
