@@ -21,8 +21,7 @@ namespace Daldevel.Tests
         // without acting on its command line, and is ended after a few seconds. Returns its output, then its error output.
         (int, string) Run(string input, bool staysLocked, params string[] args)
         {
-            var start = new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardError = true, RedirectStandardInput = true, Environment = { ["HOME"] = folder } };
-            using var process = Process.Start(start);
+            using var process = Start(true, args);
             var error = process.StandardError.ReadToEndAsync();
             process.StandardInput.Write(input);
             process.StandardInput.Close();
@@ -35,8 +34,11 @@ namespace Daldevel.Tests
             return (process.ExitCode, output + error.Result);
         }
 
-        // Starts the app in the test's data folder, and leaves it running.
-        Process Start(params string[] args) => Process.Start(new ProcessStartInfo(program, args) { Environment = { ["HOME"] = folder } });
+        // Starts the app in the test's data folder, and leaves it running; redirected, its standard input and outputs are the test's.
+        Process Start(params string[] args) => Start(false, args);
+
+        Process Start(bool redirected, params string[] args) => Process.Start(new ProcessStartInfo(program, args)
+            { RedirectStandardOutput = redirected, RedirectStandardError = redirected, RedirectStandardInput = redirected, Environment = { ["HOME"] = folder } });
 
         // Quits the app as the terminal's kill does.
         static void Quit(Process process) => Process.Start("kill", $"-TERM {process.Id}").WaitForExit();
@@ -277,7 +279,7 @@ namespace Daldevel.Tests
             var options = Directory.GetFiles(Path.Combine(folder, "config", "Remote Desktop Manager"), "RemoteDesktopManager.*").Where(f => !f.EndsWith(".bak")).ToDictionary(f => f, File.ReadAllBytes);
             try
             {
-                using var process = Process.Start(new ProcessStartInfo(program) { RedirectStandardInput = true, RedirectStandardError = true, Environment = { ["HOME"] = folder } });
+                using var process = Start(true);
                 while (process.StandardError.ReadLine() is { } line && !line.StartsWith("Password:"))
                 {
                 }
