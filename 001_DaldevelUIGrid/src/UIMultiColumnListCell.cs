@@ -161,7 +161,7 @@ namespace Daldevel.UIGrid
 			public override NSView GetViewForItem(NSTableView tableView, NSTableColumn tableColumn, nint row)
 			{
 				NSTableCellView cell = new NSTableCellView(new CGRect(0, 0, 40, 24));
-				ListObject listObject = container.rows[(nuint)row];
+				ListObject listObject = (ListObject)container.nsArrayController.ArrangedObjects()[row];
 
 				if (listObject.RowData[tableColumn.Identifier] is NSButton)
 				{
