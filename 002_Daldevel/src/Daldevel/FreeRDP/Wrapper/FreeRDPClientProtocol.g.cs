@@ -188,7 +188,7 @@ namespace Daldevel.FreeRDP.Wrapper {
 		[global::System.Diagnostics.CodeAnalysis.DynamicDependency ("callback_27_Daldevel_FreeRDP_Wrapper_FreeRDPClientProtocol__ctor", typeof (__Registrar_Callbacks__))]
 		public FreeRDPClientProtocol () : base (NSObjectFlag.Empty)
 		{
-			IsDirectBinding = true;
+			IsDirectBinding = GetType () == typeof (FreeRDPClientProtocol);
 			if (IsDirectBinding) {
 				InitializeHandle (global::API.Messaging.IntPtr_objc_msgSend ((IntPtr) this.Handle, ObjCRuntime.Selector.GetHandle ("init")), "init");
 			} else {
@@ -200,14 +200,14 @@ namespace Daldevel.FreeRDP.Wrapper {
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		public FreeRDPClientProtocol (NSObjectFlag t) : base (t)
 		{
-			IsDirectBinding = true;
+			IsDirectBinding = GetType () == typeof (FreeRDPClientProtocol);
 		}
 
 		[global::ObjCRuntime.BindingImpl (global::ObjCRuntime.BindingImplOptions.Optimizable)]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		public FreeRDPClientProtocol (IntPtr handle) : base (handle)
 		{
-			IsDirectBinding = true;
+			IsDirectBinding = GetType () == typeof (FreeRDPClientProtocol);
 		}
 
 		[global::ObjCRuntime.BindingImpl (global::ObjCRuntime.BindingImplOptions.Optimizable)]
