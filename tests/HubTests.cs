@@ -117,7 +117,7 @@ namespace Daldevel.Tests
             info.AccessToken = "expired again";
             server.RefreshToken = "revoked";
             var refused = await Assert.ThrowsAsync<ApiException>(client.GetVersionAsync);
-            Assert.Equal((401, 1, string.Empty), (refused.StatusCode, server.TokenRequests, info.AccessToken));
+            Assert.Equal((401, 1, "expired again"), (refused.StatusCode, server.TokenRequests, info.AccessToken));
         }
 
         [Theory]

@@ -94,6 +94,11 @@ namespace Daldevel.Hub.Core.Delegate
 
             var (refreshToken, accessToken) =
                 await RefreshTokenWithoutAuthenticationContext(lucidAuthInformation.RefreshToken);
+            if (string.IsNullOrEmpty(accessToken))
+            {
+                return response;
+            }
+
             lucidAuthInformation.AccessToken = accessToken;
             lucidAuthInformation.RefreshToken = refreshToken;
             SetCustomHeaders(request, lucidAuthInformation, this.version);
