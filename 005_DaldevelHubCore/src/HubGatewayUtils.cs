@@ -30,7 +30,10 @@ namespace Daldevel.Hub.Core
 				BasePath = gateway.Host,
 				AccessToken = (scope != null ? GenerateScopeToken(gateway, privateKey, scope.Value, isValidHealthGuid ? _guid : null).Token : null) ?? string.Empty,
                 RemoteCertificateValidationCallback = (sender, certificate, chain, sslPolicyErrors) =>
-                    certificate is not null && chain is not null && GatewayCertificateValidation(gateway, (X509Certificate2)certificate, chain, probe)
+                    certificate is not null && chain is not null
+                    && ((sslPolicyErrors & (SslPolicyErrors.RemoteCertificateNameMismatch | SslPolicyErrors.RemoteCertificateNotAvailable)) == 0
+                        || ((X509Certificate2)certificate).Thumbprint == gateway.CertificateThumbprint)
+                    && GatewayCertificateValidation(gateway, (X509Certificate2)certificate, chain, probe)
             };
         }
 
