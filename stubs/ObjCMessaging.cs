@@ -89,6 +89,9 @@ namespace ObjCRuntime
 
 		public static T GetNSObject<T>(IntPtr handle, IntPtr selector, RuntimeMethodHandle method, bool evenInFinalizerQueue) where T : NSObject => GetNSObject<T>(handle);
 
+		/// <summary>The native object behind the handle (objects here are all NSObjects); owns has no retain to take over.</summary>
+		public static T GetINativeObject<T>(IntPtr handle, bool owns) where T : class, INativeObject => GetNSObject(handle) as T;
+
 		public static IntPtr AllocGCHandle(object value) => GCHandle.ToIntPtr(GCHandle.Alloc(value));
 
 		// Nothing native is retained by the stand-in.

@@ -20,7 +20,7 @@ namespace Daldevel.Protocols.Mac
         /// </summary>
         public static KeychainCertificate FromIdentity(NativeHandle identityHandle)
         {
-            if (Runtime.GetNSObject(identityHandle.Handle) is not SecIdentity identity)
+            if (Runtime.GetINativeObject<SecIdentity>(identityHandle.Handle, false) is not SecIdentity identity)
             {
                 return null;
             }
