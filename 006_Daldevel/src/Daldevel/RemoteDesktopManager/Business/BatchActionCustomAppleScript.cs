@@ -170,7 +170,7 @@ public class BatchActionCustomAppleScript : BaseBatchAction
     private bool IsPasswordEditCommand(string script)
     {
         script = script.ToLower();
-        var passwordPatternCount = System.Text.RegularExpressions.Regex.Matches(script, "password").Count;
+        var passwordPatternCount = System.Text.RegularExpressions.Regex.Matches(script, "password|passphrase").Count;
         var passwordControlIdPatternCount = System.Text.RegularExpressions.Regex.Matches(script, "passwordcontrolid").Count;
         return (script.Contains("password") || script.Contains("passphrase")) && (passwordPatternCount != passwordControlIdPatternCount);
     }
