@@ -274,6 +274,7 @@ namespace Daldevel.RemoteDesktopManager.Business
             scriptBuilder.AppendLine("\t\t\tset theDelay to 0");
             scriptBuilder.AppendLine();
             scriptBuilder.AppendLine("\t\t\trepeat until (tunnelblickPassphraseWindow is not null) or (theDelay ≥ maxDelay)");
+            scriptBuilder.AppendLine("\t\t\t\tdelay 1");
             scriptBuilder.AppendLine("\t\t\t\trepeat with tunnelblickWindow in windows");
             scriptBuilder.AppendLine("\t\t\t\t\tif name of tunnelblickWindow is equal to passphraseWindowName then");
             scriptBuilder.AppendLine("\t\t\t\t\t\tset tunnelblickPassphraseWindow to tunnelblickWindow");
