@@ -91,7 +91,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                         if (!File.Exists(configuration.ProfilePath))
                             return null;
 
-                        argument.Append(" --import-profile=" + configuration.ProfilePath);
+                        argument.Append($" --import-profile=\"{configuration.ProfilePath}\"");
                         break;
                     case OpenVPNConnectProfileType.List:
                         try
@@ -103,7 +103,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                             LogManager.LogSilentErrorWithoutErrorHandling(e);
                         }
 
-                        argument.Append(" --import-profile=" + tempProfilePath);
+                        argument.Append($" --import-profile=\"{tempProfilePath}\"");
                         break;
                 }
 
