@@ -526,7 +526,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                                     openVPNConfiguration.TLSKeyFile = File.ReadAllBytes(System.IO.Path.Combine(fileInfo.DirectoryName, splittedLine[1]));
                                 }
 
-                                openVPNConfiguration.TLSType = Convert.ToInt32(splittedLine[2]);
+                                openVPNConfiguration.TLSType = splittedLine.Length > 2 ? Convert.ToInt32(splittedLine[2]) : 2;
                                 break;
                             case "verb":
                                 openVPNConfiguration.Verb = Convert.ToInt32(splittedLine[1]);
