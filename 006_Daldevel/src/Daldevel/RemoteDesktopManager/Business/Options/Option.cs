@@ -1139,7 +1139,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public EventMessagePromptMode BeforeConnectionEventMessagePromptMode { get; set; }
 
         [DefaultValue(true)]
-        public bool BroadcastCopyMessage { get; set; }
+        public bool BroadcastCopyMessage { get; set; } = true;
 
         [DefaultValue(true)]
         public bool CapitalizeRibbonTitles { get; set; }
@@ -1811,7 +1811,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         [DefaultValue("")]
         public string HyperVInstallationPath { get; set; }
         [DefaultValue(true)]
-        public bool CheckForServerCertificateRevocation { get; set; }
+        public bool CheckForServerCertificateRevocation { get; set; } = true;
 
         [DefaultValue(IntelAMTKVMRedirectionType.SOL)]
         public IntelAMTKVMRedirectionType IntelAMTKVMRedirectionType { get; set; }
@@ -1918,7 +1918,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public DateFilter LoginAttemptDateFilter { get; set; }
 
         [DefaultValue(true)]
-        public bool LoginAttemptDateUsed { get; set; }
+        public bool LoginAttemptDateUsed { get; set; } = true;
 
         [DefaultValue("")]
         public string LoginAttemptFailType { get; set; }
@@ -2839,7 +2839,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         public bool UseOldWebBrowserEngine { get; set; }
 
         [DefaultValue(true)]
-        public bool UseOpenGLRenderingInVNC { get; set; }
+        public bool UseOpenGLRenderingInVNC { get; set; } = true;
 
         [DefaultValue(DateFilter.LastMonth)]
         public DateFilter UserAccessDateFilter { get; set; }
