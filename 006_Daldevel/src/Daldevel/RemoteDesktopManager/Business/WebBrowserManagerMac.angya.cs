@@ -140,35 +140,33 @@ namespace Daldevel.RemoteDesktopManager.Business
         }
         private static async Task<bool> ProcessPasswordWebViewAsync(WKWebView webView, string value)
         {
-            string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\n\r\nfor (var i = 1; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        element.value = " + value + ";\r\n        break;\r\n    }\r\n}\r\n";
+            string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\nvar filled = false;\r\n\r\nfor (var i = 0; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        element.value = " + value + ";\r\n        filled = true;\r\n        break;\r\n    }\r\n}\r\nfilled;\r\n";
 
             try
             {
-                await webView.EvaluateJavaScriptAsync(javascriptCode);
+                var result = await webView.EvaluateJavaScriptAsync(javascriptCode);
+                return result is NSNumber nsResult && nsResult.BoolValue;
             }
             catch (Exception ex)
             {
                 LogManager.LogDebugErrorWithoutErrorHandling(ex);
                 return false;
             }
-
-            return true;
         }
         private static async Task<bool> ProcessUserNameWebViewAsync(WKWebView webView, string value)
         {
-            string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\n\r\nfor (var i = 1; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        var usernamePosition = i - 1;\r\n        elements[usernamePosition].value = " + value + ";\r\n        break;\r\n    }\r\n}";
+            string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\nvar filled = false;\r\n\r\nfor (var i = 1; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        var usernamePosition = i - 1;\r\n        elements[usernamePosition].value = " + value + ";\r\n        filled = true;\r\n        break;\r\n    }\r\n}\r\nfilled;\r\n";
 
             try
             {
-                await webView.EvaluateJavaScriptAsync(javascriptCode);
+                var result = await webView.EvaluateJavaScriptAsync(javascriptCode);
+                return result is NSNumber nsResult && nsResult.BoolValue;
             }
             catch (Exception ex)
             {
                 LogManager.LogDebugErrorWithoutErrorHandling(ex);
                 return false;
             }
-
-            return true;
         }
         private static async Task<bool> SetElementValueJavascriptWebViewAsync(string controlId, string value, string formId, string inputType, WKWebView webView, List<string>? frameNames = null, bool checkPasswordInput = false)
         {
@@ -268,6 +266,7 @@ namespace Daldevel.RemoteDesktopManager.Business
             try
             {
                 await webView.EvaluateJavaScriptAsync(javascriptCode);
+                return true;
             }
             catch (Exception ex)
             {
