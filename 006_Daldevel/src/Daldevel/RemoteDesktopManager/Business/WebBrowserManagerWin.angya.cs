@@ -431,7 +431,11 @@ namespace Daldevel.RemoteDesktopManager.Business
             ModifiedSinceResponse response = new ModifiedSinceResponse();
 
             var webResponse = IsResourceModified(url!, lastModifiedUtc);
-            response.StatusCode = webResponse!.StatusCode;
+            if (webResponse == null)
+            {
+                return null;
+            }
+            response.StatusCode = webResponse.StatusCode;
 
             if (webResponse.StatusCode == HttpStatusCode.NotModified || webResponse.StatusCode == HttpStatusCode.NotFound || webResponse.StatusCode == HttpStatusCode.Forbidden)
             {
@@ -523,7 +527,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 dataStream.Write(bytes, 0, bytes.Length);
             }
 
-            using var response = (HttpWebResponse)webRequest.GetResponse();
+            var response = (HttpWebResponse)webRequest.GetResponse();
             return response;
         }
         private static HttpWebResponse? IsResourceModified(string url, DateTime dateTime)
