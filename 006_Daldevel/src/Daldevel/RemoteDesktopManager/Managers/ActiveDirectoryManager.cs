@@ -103,7 +103,7 @@ public static class ActiveDirectoryManager
 				System.Reflection.BindingFlags.GetProperty, null, adsLargeInteger, null);
 			int lowPart = (int)adsLargeInteger.GetType().InvokeMember("LowPart",
 				System.Reflection.BindingFlags.GetProperty, null, adsLargeInteger, null);
-			return highPart * ((long)uint.MaxValue + 1) + lowPart;
+			return highPart * ((long)uint.MaxValue + 1) + (uint)lowPart;
 		}
 		catch (Exception ex)
 		{
@@ -621,7 +621,7 @@ public static class ActiveDirectoryManager
 			{
 				string filterTypeString = filterString.Substring(startPos);
 				var closingParenthesis = filterTypeString.IndexOf(')');
-				filterTypeString = filterTypeString.Substring(0, closingParenthesis);
+				filterTypeString = closingParenthesis >= 0 ? filterTypeString.Substring(0, closingParenthesis) : filterTypeString;
 				
 				if (filterTypeString.Contains(":="))
 				{
