@@ -15,6 +15,13 @@ namespace AppKit
 				return strings.TryGetValue(type, out var value) ? value : null;
 		}
 
+		public nint ClearContents()
+		{
+			lock (strings)
+				strings.Clear();
+			return 0;
+		}
+
 		public bool SetStringForType(string value, string type)
 		{
 			lock (strings)

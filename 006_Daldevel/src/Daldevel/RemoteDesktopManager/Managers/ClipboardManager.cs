@@ -14,6 +14,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static void Copy(ConnectionEngine engine, string text)
         {
+            NSPasteboard.GeneralPasteboard.ClearContents();
             NSPasteboard.GeneralPasteboard.SetStringForType(text, NSPasteboard.NSPasteboardTypeString);
         }
     }
