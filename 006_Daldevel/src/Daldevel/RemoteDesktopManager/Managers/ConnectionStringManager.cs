@@ -82,12 +82,24 @@ namespace Daldevel.RemoteDesktopManager.Managers
         /// </summary>
         public static string GetParamValueFromConnectionString(string connectionString, IEnumerable<string> paramNames)
         {
-            var builder = Parse(connectionString, false);
+            DbConnectionStringBuilder builder;
+            try
+            {
+                builder = Parse(connectionString, false);
+            }
+            catch (ArgumentException)
+            {
+                builder = Parse(connectionString, true);
+            }
 
             foreach (var name in paramNames)
             {
                 if (builder.TryGetValue(name, out var value))
-                    return value?.ToString();
+                {
+                    var text = value?.ToString();
+                    // a value in ODBC's quoting: {...}, a } doubled
+                    return text != null && text.Length > 1 && text.StartsWith('{') && text.EndsWith('}') ? text[1..^1].Replace("}}", "}") : text;
+                }
             }
 
             return null;
@@ -106,6 +118,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             return builder.ConnectionString;
         }
+
 
         private static DbConnectionStringBuilder Parse(string connectionString, bool useOdbcRules)
         {
