@@ -1091,6 +1091,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return string.Empty;
             }
 
+            EngineCurrencyManager.AssertNotNull(ref engine);
+
             var desc = engine.Descriptor.FindConnectionTypeDescriptor(connection);
 
             if (desc == null)
