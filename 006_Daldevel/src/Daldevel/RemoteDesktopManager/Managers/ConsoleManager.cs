@@ -180,6 +180,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
 		{
 			CommandLineManager.Reset();
 			Init();
+			helpFound = false;
+			connectionIDs = null;
+			dataSourceID = null;
+			department = domain = filter = hostName = newPassword = password = port = tabPage = tabTitle = templateID = userName = null;
 		}
 
 		public static int? Run(string[] args)
@@ -349,7 +353,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 							ConnectionManager.FocusConnection(connection);
 						}
 
-						return null;
+						exitCode = null;
 					}
 					else
 					{
@@ -691,6 +695,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
 				if (connections?.Any() ?? false)
 				{
 					Connection connection = FindMainConnection(connections);
+
+					if (connection == null)
+						return AttachParentProcess;
 
 					if (connection.OpenEmbedded)
 					{
