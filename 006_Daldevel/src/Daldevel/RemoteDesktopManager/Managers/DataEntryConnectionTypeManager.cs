@@ -103,7 +103,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     return ConnectionDisplayMode.Popup;
 
                 case ConnectionDisplayMode.Embedded:
-                    return ConnectionDisplayMode.Popup;
+                    return ConnectionDisplayMode.Embedded;
 
                 default:
                     return ConnectionDisplayMode.Popup;
@@ -146,7 +146,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 }
             }
 
-            switch (connection.DataEntry.DefaultAction)
+            switch (defaultAction)
             {
                 case DefaultEntryAction.None:
                 {
@@ -163,7 +163,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 case DefaultEntryAction.ViewWebBrowser:
                 case DefaultEntryAction.ViewWebBrowserPopup:
                     {
-                        bool detached = (connection.DataEntry.DefaultAction == DefaultEntryAction.ViewWebBrowserPopup ||
+                        bool detached = (defaultAction == DefaultEntryAction.ViewWebBrowserPopup ||
                                          GetDataEntryDisplayMode(connection.DisplayMode) == ConnectionDisplayMode.Popup);
 
                         return (detached ? OpenConnectionMode.ConnectWebBrowser : OpenConnectionMode.ConnectEmbeddedWebBrowser);
