@@ -166,7 +166,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             if (includeDiagnostic)
             {
-                content += "\r\n\r\n" + DiagnosticService.CreateDiagnosticReport(engine.Engine);
+                content += "\r\n\r\n" + DiagnosticService.CreateDiagnosticReport(engine?.Engine);
             }
 
             return content;
