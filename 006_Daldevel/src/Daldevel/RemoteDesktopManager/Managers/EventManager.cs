@@ -223,7 +223,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             if (!IsRiskyEvent(connectionEvent))
                 return false;
 
-            if (PolicyManager.Policy.AllowSyncAllVaultsBackground == 3)
+            if (PolicyManager.Policy.SessionEventsExecution == 3)
                 return true;
 
             RiskyEvents setting = RiskyEventsSettings(engine);
@@ -263,7 +263,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     else
                     {
                         // pwsh is very picky about how it has to be executed
-                        BusinessHelper.RunCommandLine(engine, "pwsh -c '" + powerScript + "'", info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
+                        BusinessHelper.RunCommandLine(engine, "pwsh -c '" + info.EmbeddedPowerShellScript.Replace("\n", ";").Replace("'", "'\\''") + "'", info.UseDefaultWorkingDirectory, waitForExit: info.WaitForExit, timeout: info.Timeout, runAsAdmin: info.RunAsAdmin, validateResult: true, pause: info.Pause, waitBeforeStart: info.WaitBeforeStart);
                     }
                     return true;
                 case ConnectionEventType.CommandLine:
