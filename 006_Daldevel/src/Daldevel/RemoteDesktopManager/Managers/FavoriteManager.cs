@@ -4,11 +4,13 @@ using Daldevel.RemoteDesktopManager.Kernel;
 namespace Daldevel.RemoteDesktopManager.Managers
 {
     /// <summary>
-    /// The favourite folders of the data source in use, kept in its favourite folder list (read on first use).
+    /// The favourite folders of the data source in use, kept in its favourite folder list (read on first use of each data source).
     /// </summary>
     public static class FavoriteManager
     {
         private static List<FavoriteFolder> folders;
+
+        private static string foldersFileName;
 
         public static ICustomConnectionFolder[] Folders => LoadedFolders.ToArray<ICustomConnectionFolder>();
 
@@ -16,9 +18,10 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             get
             {
-                if (folders == null)
+                string fileName = FileManager.GetCurrentFavoriteFolderListFileName(ConnectionManager.DataSource);
+                if (folders == null || fileName != foldersFileName)
                 {
-                    string fileName = FileManager.GetCurrentFavoriteFolderListFileName(ConnectionManager.DataSource);
+                    foldersFileName = fileName;
                     folders = File.Exists(fileName)
                         ? ((FavoriteFolder[])SerializationManager.LoadObjectFromFile(fileName, typeof(FavoriteFolder[]))).ToList()
                         : new List<FavoriteFolder>();
