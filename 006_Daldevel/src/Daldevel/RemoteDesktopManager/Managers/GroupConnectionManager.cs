@@ -565,7 +565,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
         }
         private static object HandleGroupListNodeSelection(ITreeListNode node)
         {
-            return node.ParentNode.ParentNode.Tag is int ? string.Empty : node.ParentNode.Tag;
+            return node.ParentNode.ParentNode.Tag is int ? string.Empty : node.ParentNode.ParentNode.Tag;
         }
 
         private static object HandleGroupNodeSelection(ITreeListNode node)
