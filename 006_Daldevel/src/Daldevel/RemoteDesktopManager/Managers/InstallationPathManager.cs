@@ -191,7 +191,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         {
                             if (withDefault && installationPathInfo.DefaultPaths != null)
                             {
-                                var defaultPath = installationPathInfo.DefaultPaths.FirstOrDefault(Directory.Exists);
+                                var defaultPath = installationPathInfo.DefaultPaths.Select(t => FileUtils.TrimIllegalPathChars(VariableManager.ExpandVariables(engine, t.NullToEmpty()))).FirstOrDefault(Directory.Exists);
                                 if (!string.IsNullOrEmpty(defaultPath))
                                     return new string[] { defaultPath };
                             }
@@ -205,7 +205,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 if (withDefault && installationPathInfo.DefaultPaths != null)
                 {
-                    var defaultPath = installationPathInfo.DefaultPaths.FirstOrDefault(Directory.Exists);
+                    var defaultPath = installationPathInfo.DefaultPaths.Select(t => FileUtils.TrimIllegalPathChars(VariableManager.ExpandVariables(engine, t.NullToEmpty()))).FirstOrDefault(Directory.Exists);
                     if (!string.IsNullOrEmpty(defaultPath))
                         return new string[] { defaultPath };
                 }
