@@ -135,6 +135,8 @@ namespace AppKit
 
 		public bool Active { get; private set; }
 
+		public static NSRunningApplication CurrentApplication => new NSRunningApplication { ProcessIdentifier = Environment.ProcessId };
+
 		public static NSRunningApplication[] GetRunningApplications(string bundleIdentifier)
 		{
 			return Process.GetProcesses().Where(p => ProgramName(p) == bundleIdentifier).Select(p => new NSRunningApplication { ProcessIdentifier = p.Id }).ToArray();

@@ -13,7 +13,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
             var apps = NSRunningApplication.GetRunningApplications(NSBundle.MainBundle.BundleIdentifier);
             if (apps.Length > 0)
             {
-                apps[0].Activate(NSApplicationActivationOptions.ActivateIgnoringOtherWindows);
+                var app = apps.Length > 1 && apps[0].ProcessIdentifier == NSRunningApplication.CurrentApplication.ProcessIdentifier ? apps[1] : apps[0];
+                app.Activate(NSApplicationActivationOptions.ActivateIgnoringOtherWindows);
                 var process = SystemManager.Process;
             }
         }
