@@ -47,6 +47,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
     public static class KeychainManager
     {
         static readonly Hashtable certificateCache = new Hashtable();
+        static IdentityPanelDelegate pendingIdentityPanelDelegate;
 
         public static bool DeleteObjectFromKeychain(string serviceName, string accountName)
         {
@@ -301,7 +302,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             ChooseIdentityPanel panel = ChooseIdentityPanel.SharedChooseIdentityPanel;
             panel.AlternateButtonTitle = UIResources.lblCancel;
 
-            var handler = new IdentityPanelDelegate(completeHandler);
+            var handler = pendingIdentityPanelDelegate = new IdentityPanelDelegate(completeHandler);
             panel.BeginSheet(sheetHost, handler.Handle, new Selector("createPanelDidEnd:returnCode:contextInfo:"), IntPtr.Zero, NSArray.FromIntPtrs(identities), title);
         }
 
