@@ -57,7 +57,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 LogManager.LogError($"{nameof(PMProManager)}: {result.GetProperty("message").GetString()}");
             }
-            catch (Exception ex) when (ex is HttpRequestException || ex is JsonException || ex is InvalidOperationException || ex is System.Collections.Generic.KeyNotFoundException)
+            catch (Exception ex) when (ex is HttpRequestException || ex is JsonException || ex is InvalidOperationException || ex is System.Collections.Generic.KeyNotFoundException || ex is OperationCanceledException)
             {
                 LogManager.LogError($"{nameof(PMProManager)}: {ex.Message}");
             }
