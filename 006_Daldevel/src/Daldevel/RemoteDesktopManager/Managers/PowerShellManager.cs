@@ -16,7 +16,8 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             string Quote(string value) => "'" + (value ?? string.Empty).Replace("'", "''") + "'";
             var variables = $"$RDMName={Quote(connection.Name)};$RDMHost={Quote(connection.Host)};$RDMUserName={Quote(connection.HostUserName)};$connection=$RDMName;";
-            BusinessHelper.RunCommandLine(engine, "pwsh -c \"" + variables.Replace("$", "\\$") + script + "\"", true, waitForExit: true, validateResult: true);
+            string Escape(string value) => value.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("`", "\\`").Replace("$", "\\$");
+            BusinessHelper.RunCommandLine(engine, "pwsh -c \"" + Escape(variables) + script.Replace("`", "\\`").Replace("$", "\\$") + "\"", true, waitForExit: true, validateResult: true);
         }
 
         /// <summary>
