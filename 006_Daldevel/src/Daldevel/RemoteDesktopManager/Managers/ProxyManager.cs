@@ -21,6 +21,7 @@ public static class ProxyManager
                     request.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Direct:
+                    request.Proxy = null;
                     request.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Custom:
@@ -50,6 +51,7 @@ public static class ProxyManager
                     client.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Direct:
+                    client.Proxy = null;
                     client.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Custom:
@@ -76,6 +78,7 @@ public static class ProxyManager
                     httpClient.UseDefaultCredentials = true;
                     break;
                 case ProxySettingType.Direct:
+                    httpClient.UseProxy = false;
                     httpClient.Proxy = null;
                     httpClient.UseDefaultCredentials = true;
                     break;
