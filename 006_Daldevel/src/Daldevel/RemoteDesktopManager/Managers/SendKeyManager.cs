@@ -77,6 +77,11 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 curChar = kp.Key + kp.Value.Item2.Length;
             }
 
+            if (curChar < sequence.Length)
+            {
+                result.Add(new VNCCommand(sequence.Substring(curChar)));
+            }
+
             return result.ToArray();
         }
 
@@ -425,7 +430,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     {
                         ThreadManager.Invoke(() => { System.Windows.Forms.SendKeys.Send("{{}"); });
                     }
-                    else if (command.StartsWith('{') && command.EndsWith('}') && command.Length > 3)
+                    else if (command.StartsWith('{') && command.EndsWith('}') && command.Length > 2)
                     {
                         ThreadManager.Invoke(() =>
                         {
