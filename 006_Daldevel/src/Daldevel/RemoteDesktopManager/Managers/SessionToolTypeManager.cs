@@ -140,7 +140,7 @@ public static class SessionToolTypeManager
             return null;
         }
         
-        return GetTypeID(connection.Tools.ConnectionType, connection.ConnectionSubType);
+        return GetTypeID(connection.Tools.ConnectionType, connection.Tools.ConnectionSubType);
     }
     
     /// <summary>
@@ -312,9 +312,12 @@ public static class SessionToolTypeManager
         }
 
         subData.Restore(finalObject);
-        finalObject.Tools.UserName = connection.Tools.UserName;
-        finalObject.Tools.Domain = connection.Tools.Domain;
-        finalObject.Tools.Password = connection.Tools.Password;
+        if (connection is not null)
+        {
+            finalObject.Tools.UserName = connection.Tools.UserName;
+            finalObject.Tools.Domain = connection.Tools.Domain;
+            finalObject.Tools.Password = connection.Tools.Password;
+        }
 
         if (sessionTool.TempConnectionData.ParentLegacy is not null)
         {
