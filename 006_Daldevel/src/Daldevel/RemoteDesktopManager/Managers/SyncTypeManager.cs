@@ -395,6 +395,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 				foreach (var (currentEngine, connection) in syncs)
 				{
 					var result = new SyncConnectionResult(1, currentEngine.DataSource.IDString, currentEngine.DataSource.RepositoryID);
+					var started = false;
 					try
 					{
 						if (Disabled)
@@ -425,13 +426,17 @@ namespace Daldevel.RemoteDesktopManager.Managers
 						{
 							continue;
 						}
+						started = true;
 
 						DoSynchronize(currentEngine, result, connection, false);
 						ProcessResult(currentEngine, result);
 					}
 					finally
 					{
-						FinishSync(engine, connection, result);
+						if (started)
+						{
+							FinishSync(engine, connection, result);
+						}
 					}
 				}
 			});
@@ -682,6 +687,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 			task.ContinueWith(_ =>
 			{
 				var log = ProcessResult(engine, result2);
+				UIService.HideWaitProgress();
 
 				if (AutoOpenManager.CloseOnDisconnnect && EmbeddedViewService.ConnectionCount == 0)
 				{
