@@ -1865,7 +1865,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return false;
             }
 
-            SaveDefaultTypeTemplate(engine, defaultTemplateTypeId, connection);
+            SaveDefaultTypeTemplate(engine, Path.GetFileNameWithoutExtension(GetDefaultTypeTemplateFileName(defaultTemplateTypeId, subTemplateId)), connection);
 
             return true;
         }
