@@ -41,6 +41,9 @@ namespace AppKit
 
 		public NSAppearance Appearance { get; set; }
 
+		/// <summary>The appearance in effect: the application's own, else the system's (Light here).</summary>
+		public NSAppearance EffectiveAppearance => Appearance ?? NSAppearance.GetAppearance(NSAppearance.NameAqua);
+
 		public bool Terminated { get; private set; }
 
 		/// <summary>The application's windows are hidden (Hide), until it is activated again.</summary>

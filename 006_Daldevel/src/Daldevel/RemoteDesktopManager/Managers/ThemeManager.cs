@@ -19,7 +19,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     case CommonUITheme.Light:
                         return WindowsUITheme.Light;
                     default:
-                        return NSApplication.SharedApplication.Appearance?.Name == NSAppearance.NameDarkAqua ? WindowsUITheme.Dark : WindowsUITheme.Light;
+                        return NSApplication.SharedApplication.EffectiveAppearance?.Name == NSAppearance.NameDarkAqua ? WindowsUITheme.Dark : WindowsUITheme.Light;
                 }
             }
         }
