@@ -710,7 +710,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     return null;
                 }
                 
-                var vpnLinkConnectionID = vpnConnection.VPNLinkMacID;
+                var vpnLinkConnectionID = vpnConnection.VPNLinkWindowsID;
                 if (!string.IsNullOrEmpty(vpnLinkConnectionID) && !engine.Role.CanExecute(EngineCurrencyManager.CurrentUIEngine.FindConnection(vpnLinkConnectionID)) && !engine.Role.CanExecute(EngineCurrencyManager.GlobalEngine.FindConnection(vpnLinkConnectionID)))
                 {
                     LogManager.LogDebug("OpenVPN: Need execute permission on linked entry");
