@@ -30,7 +30,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 					foreach (var client in runningClients)
 					{
 						if (client.IsStarted) 
-							RaiseOnClientStarted(client);
+							value(client);
 					}
 				}
 
