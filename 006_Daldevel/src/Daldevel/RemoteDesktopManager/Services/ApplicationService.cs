@@ -51,7 +51,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public bool IsRemoteDesktopManager => ApplicationManager.IsRemoteDesktopManager;
 
-        public bool IsRemoteDesktopManagerOrLauncher => ApplicationManager.IsRemoteDesktopManager;
+        public bool IsRemoteDesktopManagerOrLauncher => ApplicationManager.IsRemoteDesktopManager || ApplicationManager.IsLauncher;
 
         public bool IsSleeping => ApplicationManager.IsSleeping;
 
