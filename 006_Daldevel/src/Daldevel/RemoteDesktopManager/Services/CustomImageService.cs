@@ -21,7 +21,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 
         public Image LoadCustomSmallImage(string imageName)
         {
-            return CustomImageManager.LoadCustomLargeImage(imageName);
+            return CustomImageManager.LoadCustomSmallImage(imageName);
         }
 
         public void SaveImage(ConnectionEngine engine, Business.Connection connection, bool cacheOnly = false)
