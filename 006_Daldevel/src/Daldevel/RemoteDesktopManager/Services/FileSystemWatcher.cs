@@ -93,7 +93,7 @@ namespace Daldevel.RemoteDesktopManager.Services
 			if ((filters & NotifyFilters.CreationTime) != 0)
 				flags |= FSEventStreamEventFlags.ItemCreated;
 			if ((filters & NotifyFilters.DirectoryName) != 0 || (filters & NotifyFilters.FileName) != 0)
-				flags |= FSEventStreamEventFlags.ItemRenamed;
+				flags |= FSEventStreamEventFlags.ItemRenamed | FSEventStreamEventFlags.ItemCreated | FSEventStreamEventFlags.ItemRemoved;
 			if ((filters & NotifyFilters.LastWrite) != 0)
 				flags |= CoreServices.FSEventStreamEventFlags.ItemModified;
 			
