@@ -26,6 +26,8 @@ namespace Daldevel.RemoteDesktopManager.Services
 		// Auto-incrementing ID of the next hotkey to add.
 		private static uint currentHotKeyID = 1;
 		private static nint hotKeyEventHandler;
+		// Kept alive for as long as the native handler may call it.
+		private static readonly HotKeyEventHandler hotKeyEventCallback = OnHotKeyEvent;
 		private static bool? hotKeyHandlingInitialized;
 		// NSEventModifierMask's and Carbon's modifier constants are different values. For a reference to Carbon's constants,
 		// see: https://developer.apple.com/library/archive/documentation/Carbon/Reference/Carbon_Event_Manager_Ref/Reference/reference.html#//apple_ref/doc/constant_group/Keyboard_Events.
@@ -164,8 +166,8 @@ namespace Daldevel.RemoteDesktopManager.Services
 			// EventTypeSpec kEventClassKeyboard, kEventHotKeyPressed
 			var hotKeyEventTypes = new uint[] { 1801812322, 5 };
 
-			hotKeyHandlingInitialized = InstallEventHandler(GetEventDispatcherTarget(), OnHotKeyEvent,
-				2, hotKeyEventTypes, IntPtr.Zero, out hotKeyEventHandler) == 0;
+			hotKeyHandlingInitialized = InstallEventHandler(GetEventDispatcherTarget(), hotKeyEventCallback,
+				1, hotKeyEventTypes, IntPtr.Zero, out hotKeyEventHandler) == 0;
 		}
 
 		// C# delegate to Carbon API requires int.
