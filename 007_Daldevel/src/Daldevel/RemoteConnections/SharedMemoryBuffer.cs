@@ -5,8 +5,8 @@ namespace Daldevel.RemoteConnections {
     public class SharedMemoryBuffer : IMemoryBuffer {
         private const int O_RDONLY = 0x00000000; ///* open for reading only */
         private const int O_RDWR = 0x00000002; ///* open for reading and writing */
-        private const int O_CREAT = 0x00000040; //* create if nonexistant */
-        private const int O_EXCL = 0x00000080; ///* error if already exists */
+        private const int O_CREAT = 0x00000200; //* create if nonexistant */
+        private const int O_EXCL = 0x00000800; ///* error if already exists */
 
         private bool unlink;
 
