@@ -57,6 +57,9 @@ namespace Daldevel.Cryptography
         /// <exception cref="DaldevelCryptoException">The value is not one, or the password is not its own.</exception>
         public static string DecryptWithPasswordAsUtf8String(string value, string password, int iterations, byte[] salt)
         {
+            if (value == null)
+                return null;
+
             try
             {
                 var data = Convert.FromBase64String(value);
