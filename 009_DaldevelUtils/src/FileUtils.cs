@@ -77,9 +77,15 @@ namespace Daldevel.Utils
                 {
                     if (excludedFiles.Contains(file) || excludedExtensions.Contains(Path.GetExtension(file)))
                         continue;
-                    if (deleteReadOnly)
-                        File.SetAttributes(file, FileAttributes.Normal);
-                    File.Delete(file);
+                    try
+                    {
+                        if (deleteReadOnly)
+                            File.SetAttributes(file, FileAttributes.Normal);
+                        File.Delete(file);
+                    }
+                    catch (Exception e) when (ignoreErrors && (e is IOException || e is UnauthorizedAccessException))
+                    {
+                    }
                 }
                 if (recursive)
                 {
