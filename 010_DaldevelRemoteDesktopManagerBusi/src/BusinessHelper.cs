@@ -43,7 +43,14 @@ namespace Daldevel.RemoteDesktopManager.Business
                 return true;
 
             if (!process.WaitForExit(timeout > 0 ? timeout * 1000 : -1))
+            {
                 process.Kill(true);
+                if (validateResult)
+                {
+                    RemoteDesktopManager.Kernel.UIService.ShowErrorMessage($"{commandLine}: timed out");
+                    return false;
+                }
+            }
             else if (validateResult && process.ExitCode != 0)
             {
                 RemoteDesktopManager.Kernel.UIService.ShowErrorMessage($"{commandLine}: exit code {process.ExitCode}");
