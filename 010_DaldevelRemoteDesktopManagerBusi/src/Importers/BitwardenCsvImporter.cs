@@ -37,16 +37,16 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
 
             void SetGroup(CsvRow csvRow, Connection connection)
             {
-                var groups = GetGroup(csvRow, csv.Header, mapping.GroupFieldName, baseGroup).Split(Separators.COMMA);
+                var groups = GetGroup(csvRow, csv.Header, mapping.GroupFieldName, string.Empty).Split(Separators.COMMA);
 
-                connection.Group = ArrayUtils.IsNullOrEmpty(groups) ? string.Empty : groups[0];
+                connection.Group = ArrayUtils.IsNullOrEmpty(groups) ? baseGroup ?? string.Empty : FileUtils.Combine(baseGroup ?? string.Empty, groups[0]);
 
                 if (groups.Length > 1)
                 {
                     foreach (var group in groups[1..])
                     {
                         var newConnection = connection.Clone(false, false);
-                        newConnection.Group = group;
+                        newConnection.Group = FileUtils.Combine(baseGroup ?? string.Empty, group);
                         result.Add(newConnection);
                     }
                 }
