@@ -45,7 +45,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Importers
                     : this.context.CreateConnectionByTypeName(Field("ConnectionType"), Field("ConnectionSubType"));
                 if (connection == null)
                 {
-                    this.context.LogSilentError($"CSV import: no entry made for the row {string.Join(",", row.Values)}");
+                    this.context.LogSilentError($"CSV import: no entry made for the row of type {Field("ConnectionType")} {Field("ConnectionSubType")}");
                     continue;
                 }
 
