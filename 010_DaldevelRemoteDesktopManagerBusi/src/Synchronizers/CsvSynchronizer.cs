@@ -54,21 +54,7 @@ namespace Daldevel.RemoteDesktopManager.Business.Synchronizers
                     var groupPath = string.Empty;
                     foreach (var subGroup in this.Context?.SplitGroupPath(group) ?? [])
                     {
-                        if (string.IsNullOrEmpty(groupPath))
-                        {
-                            groupPath = subGroup;
-                        }
-                        else
-                        {
-                            if (connection.ConnectionType == ConnectionType.Group)
-                            {
-                                groupPath += "\\" + subGroup + "\\" + connection.Name;
-                            }
-                            else
-                            {
-                                groupPath += "\\" + subGroup;
-                            }
-                        }
+                        groupPath = string.IsNullOrEmpty(groupPath) ? subGroup : groupPath + "\\" + subGroup;
 
                         var existingGroupConnection = this.Context?.FindConnectionGroup(groupPath);
 
