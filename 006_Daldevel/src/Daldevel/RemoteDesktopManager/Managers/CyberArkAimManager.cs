@@ -36,7 +36,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 Fail($"{answer?.ErrorCode}: {answer?.ErrorMsg}");
             }
-            catch (AggregateException ex) when (ex.InnerException is HttpRequestException || ex.InnerException is System.Text.Json.JsonException)
+            catch (AggregateException ex) when (ex.InnerException is HttpRequestException || ex.InnerException is System.Text.Json.JsonException || ex.InnerException is OperationCanceledException)
             {
                 Fail(ex.InnerException.Message);
             }
