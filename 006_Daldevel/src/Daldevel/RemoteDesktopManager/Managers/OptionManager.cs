@@ -232,6 +232,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     case ProxySettingType.Custom:
                         WebRequest.DefaultWebProxy = ProxyManager.GetCustomWebProxy();
                         break;
+                    case ProxySettingType.Direct:
+                        WebRequest.DefaultWebProxy = null;
+                        break;
                 }
             }
             catch (Exception ex)
