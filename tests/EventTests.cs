@@ -86,6 +86,11 @@ namespace Daldevel.Tests
             Assert.Equal(RiskyEvents.AlwaysDisable, new EventService().RiskyEventsSettings(engine));
             Assert.True(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
 
+            PolicyManager.Policy = new ApplicationPolicy { AllowSyncAllVaultsBackground = 3 };   // a sync policy: the event runs
+            Assert.True(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
+            Assert.True(File.Exists(Path.Combine(folder, "ran")));
+            File.Delete(Path.Combine(folder, "ran"));
+
             PolicyManager.Policy = new ApplicationPolicy { SessionEventsExecution = 3 };
             Assert.Equal(RiskyEvents.UseRiskLevelDefinition, EventManager.RiskyEventsSettings(engine));
             Assert.True(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
@@ -95,6 +100,40 @@ namespace Daldevel.Tests
             entry.Events.BeforeConnection.PromptMessage = "Maintenance tonight";
             Assert.False(EventManager.ContainsRiskyEvent(entry));
             Assert.True(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
+        }
+
+        [Fact]
+        public void AScriptStillRunningAtItsTimeoutFailsTheEvent()
+        {
+            var entry = Entry("sleep 5");
+            entry.Events.BeforeConnection.Timeout = 1;
+            Assert.False(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
+        }
+
+        [Fact]
+        public void EmbeddedPowerShellScriptsReachPwshAsWrittenWithTheEntrysVariables()
+        {
+            var pwsh = Path.Combine(folder, "pwsh");
+            File.WriteAllText(pwsh, "#!/bin/sh\nprintf '%s|' \"$2\" >> \"$(dirname \"$0\")/scripts.txt\"\n");
+            File.SetUnixFileMode(pwsh, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                var entry = new Connection { Name = "web \"01\"", Host = "h1", Events = { BeforeConnection = { EventType = ConnectionEventType.EmbeddedPowerShellScript, WaitForExit = true } } };
+                foreach (var script in new[] { "Write-Output 'it''s \"ok\"'", "Write-Output \"$RDMName on $RDMHost\"" })
+                {
+                    entry.Events.BeforeConnection.EmbeddedPowerShellScript = script;
+                    Assert.True(EventManager.ExecuteOnBeforeConnect(engine, entry, null));
+                }
+
+                Assert.Equal("Write-Output 'it''s \"ok\"'|$RDMName='web \"01\"';$RDMHost='h1';$RDMUserName='';$connection=$RDMName;Write-Output \"$RDMName on $RDMHost\"|",
+                    File.ReadAllText(Path.Combine(folder, "scripts.txt")));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         [Fact]
