@@ -42,13 +42,14 @@ namespace Daldevel.Tests
             return (local, entry);
         }
 
-        // In this order: once a run asked for help, the command line keeps showing it (the app runs one command).
         // What a link or an .rdm file hands on is opened once the app has started (AutoOpenManager.Open, which the start
         // calls when the command line keeps the app running), and only once; /Close closes the entry's sessions.
         [Fact]
         public void AnUnknownSwitchIsRefusedEntriesAreOpenedByIDLinkOrFileAndClosedAndHelpListsTheSwitches()
         {
             var (local, entry) = MakeEntry();
+            var other = new Connection { ID = Guid.NewGuid(), Name = "wiki", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://127.0.0.1:9/wiki" } };
+            local.SaveConnections(null, new[] { entry, other });
             var file = Path.Combine(folder, "intranet.rdm");
             var saved = new Connection { Name = "intranet file", ConnectionType = ConnectionType.WebBrowser, Web = { Url = "http://127.0.0.1:9/" }, OpenEmbedded = true };
             File.WriteAllText(file, SerializationManager.SaveObjectToString(new[] { saved }));
@@ -82,6 +83,15 @@ namespace Daldevel.Tests
             (code, output, _) = Run("/?");
             Assert.Equal(-1, code);
             Assert.Contains("/session:<value>", output);
+
+            // Help was for its own run; the entries after one that is already open are opened too.
+            (code, output, _) = Run($"/DataSource:{local.ID}", $"/Session:{entry.ID};{other.ID}");
+            Assert.Contains("Opening session wiki...", output);
+            Assert.Contains(ConnectionManager.OpenedConnections, r => r.Connection.ID == other.ID);
+
+            var notes = Path.Combine(folder, "notes.rdm");    // nothing in it opens
+            File.WriteAllText(notes, SerializationManager.SaveObjectToString(new[] { new Connection { Name = "a", ConnectionType = ConnectionType.Note }, new Connection { Name = "b", ConnectionType = ConnectionType.Note } }));
+            Assert.Equal(-1, Run(notes).Item1);
         }
 
         [Fact]
