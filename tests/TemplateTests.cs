@@ -77,6 +77,11 @@ namespace Daldevel.Tests
             Assert.Equal(ConnectionType.RDP, TemplateManager.CreateDefaultTypeTemplate(engine, typeId, null, true, "A").ConnectionType);
             TemplateManager.ResetDefaultTypeTemplate(typeId);
             Assert.False(TemplateManager.HasDefaultTypeTemplate(typeId, null));
+
+            Assert.True(TemplateManager.EditDefaultTypeTemplate(engine, typeId, "Gw"));    // a sub type's template: its own file
+            Assert.True(TemplateManager.HasDefaultTypeTemplate(typeId, "Gw"));
+            Assert.False(TemplateManager.HasDefaultTypeTemplate(typeId, null));
+            TemplateManager.ResetDefaultTypeTemplate(typeId + "_Gw");
         }
 
         [Fact]
