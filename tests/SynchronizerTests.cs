@@ -128,6 +128,20 @@ namespace Daldevel.Tests
             Assert.Equal($"Found entries: 2{Environment.NewLine}Deleted the entry db01{Environment.NewLine}Added the entry app01", log.Message);
         }
 
+        [Fact]
+        public void CsvSynchronizerMakesEachFolderOfAFolderRowsPathOnce()
+        {
+            var file = Path.Combine(folder, "folders.csv");
+            File.WriteAllText(file, "Name,Host,ConnectionType,Group\nC,,Group,A\\B\\C\nweb01,10.0.0.1,RDP,A\\B\\C\n");
+            var syncEntry = new Connection { Name = "CSV", ConnectionType = ConnectionType.Synchronizer };
+            syncEntry.Sync.FileName = file;
+            syncEntry.Sync.DestinationGroup = "Servers";
+
+            Run(new CsvSynchronizer(context), syncEntry);
+
+            Assert.Equal(new[] { "Servers", "Servers\\A", "Servers\\A\\B", "Servers\\A\\B\\C" }, context.Entries.Where(c => c.ConnectionType == ConnectionType.Group).Select(c => c.Group).Order());
+        }
+
         const string sshKey = @"{""id"":""k1"",""type"":5,""name"":""deploy key"",""sshKey"":{""privateKey"":""-----BEGIN KEY-----""}}";
         const string vault = @"{""profile"":{""organizations"":[{""id"":""o1"",""name"":""Acme""}]},
             ""folders"":[{""id"":""f1"",""name"":""Servers/Linux""}], ""collections"":[{""id"":""c1"",""name"":""Ops"",""organizationId"":""o1""}],
