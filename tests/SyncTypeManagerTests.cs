@@ -242,6 +242,24 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void ASynchronizerThatAnotherRunHoldsIsLeftToThatRun()
+        {
+            var csv = new Connection { Name = "CSV", ConnectionType = ConnectionType.Synchronizer };
+            csv.Sync.FileName = Path.Combine(folder, "none.csv");
+            engine.SaveConnection(csv, null, true, true, false);
+            SyncTypeManager.RunningSynchronizerIDs.Add(csv.ID);
+            try
+            {
+                SyncTypeManager.SynchronizeAll(engine);
+                Assert.False(SpinWait.SpinUntil(() => !SyncTypeManager.RunningSynchronizerIDs.Contains(csv.ID), 2000));
+            }
+            finally
+            {
+                SyncTypeManager.RunningSynchronizerIDs.Remove(csv.ID);
+            }
+        }
+
+        [Fact]
         public void TheAutomaticSynchronizersRunOnceTheAppHasTickedLongEnough()
         {
             using var slapd = new Slapd();
