@@ -103,6 +103,7 @@ namespace Daldevel.Tests
             Assert.Equal("echo 'db01 & co' alice secret; exit 3", prepared.Tools.CommandLine);
             Assert.Equal("tool-user", prepared.Tools.UserName);
             Assert.NotSame(tool, prepared);
+            Assert.Equal(tool.Tools.CommandLine, SessionToolTypeManager.Prepare(engine, tool, null).Tools.CommandLine);     // without an entry: nothing to fill in
 
             var result = SessionToolTypeManager.Run(engine, prepared, server);
             Assert.Equal((3, "db01 & co alice secret\n", false), (result.ExitCode, result.Output, result.TimedOut));
@@ -135,6 +136,7 @@ namespace Daldevel.Tests
                 service.UpdateConnectionStringToNewValue(sql, service.UserIdParamNames, "admin", ConnectionStringDataProviderType.SqlClient),
                 service.PasswordParamNames, "p;w", ConnectionStringDataProviderType.SqlClient));
             Assert.Equal("driver={PostgreSQL};pwd={p;w}", service.UpdateConnectionStringToNewValue("Driver={PostgreSQL};Pwd=old", service.PasswordParamNames, "p;w", ConnectionStringDataProviderType.Odbc));
+            Assert.Equal("p;w", service.GetParamValueFromConnectionString("driver={PostgreSQL};pwd={p;w}", service.PasswordParamNames));
 
             var provider = service.GetDataProvidersDisplayNamesFromDataSource(service.GetDataSourceTypeFromDisplayName("PostgreSQL"))[0];
             Assert.Equal(ConnectionStringDataProviderType.Npgsql, service.GetDataProviderTypeFromDisplayName(provider));
@@ -251,6 +253,15 @@ namespace Daldevel.Tests
 
             Assert.Equal(("server01", 3390, "server01:3390"), (ConnectionTypeManager.GetHost(engine, rdp), ConnectionTypeManager.GetHostPort(engine, rdp), ConnectionTypeManager.GetHostWithPort(engine, rdp)));
             Assert.Equal(("alice", "CORP", "s3cret"), (info.UserName, info.Domain, info.Password));
+            EngineCurrencyManager.CurrentEngine = engine;
+            try
+            {
+                Assert.Equal("s3cret", ConnectionTypeManager.GetHostPassword(null, rdp));    // the engine in use
+            }
+            finally
+            {
+                EngineCurrencyManager.CurrentEngine = null;
+            }
 
             var web = new Connection { ConnectionType = ConnectionType.WebBrowser, WebBrowserUrl = "https://portal.test:8443/login" };
             Assert.Equal(("portal.test", 8443), (ConnectionTypeManager.GetHost(engine, web), ConnectionTypeManager.GetHostPort(engine, web)));
