@@ -159,6 +159,10 @@ namespace Daldevel.Tests
             Assert.Contains(NSAppleScript.Executed, s => s == "tell application \"Tunnelblick\" to connect \"Remote Desktop Manager - Office Test\"");
             Assert.Contains(NSAppleScript.Executed, s => s.Contains("to \"alice\"") && s.Contains("to \"s3cret\""));
             Assert.Equal("127.0.0.1", OpenVPNHelper.Import(Path.Combine(resources, "config.ovpn")).HostConfigurations[0].Host);
+
+            File.WriteAllText(Path.Combine(folder, "ta.key"), "key");
+            File.WriteAllText(Path.Combine(folder, "tls.ovpn"), "client\nremote 127.0.0.1 1194\ntls-auth ta.key\n");    // no key direction
+            Assert.Equal(2, OpenVPNHelper.Import(Path.Combine(folder, "tls.ovpn")).TLSType);
         }
 
         [Fact]
@@ -213,10 +217,11 @@ namespace Daldevel.Tests
             Assert.Equal("--minimize --connect-shortcut=p1", File.ReadAllText(output).Trim());
             Assert.Null(opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Home", ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = "/none.ovpn" }.ToXml(), null, new Connection()));
 
-            var profile = Path.Combine(folder, "home.ovpn");                 // a file not imported yet: imported first
+            var profile = Path.Combine(folder, "my home.ovpn");              // a file not imported yet: imported first
             File.WriteAllText(profile, "client");
+            File.WriteAllText(Path.Combine(folder, "OpenVPN Connect.app/Contents/MacOS/OpenVPN Connect"), $"#!/bin/sh\nprintf '[%s]' \"$@\" >> '{output}'\n");
             opener.Open(engine, new OpenVPNConnectConfiguration { ProfileName = "Home", ProfileType = OpenVPNConnectProfileType.Path, ProfilePath = profile }.ToXml(), null, new Connection());
-            Assert.Contains($"--import-profile={profile} --name=Home", File.ReadAllText(output));
+            Assert.Contains($"[--import-profile={profile}][--name=Home]", File.ReadAllText(output));
         }
 
         [Fact]
