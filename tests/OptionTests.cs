@@ -16,12 +16,15 @@ namespace Daldevel.Tests
         {
             var service = new OptionService();
             service.PingTimeout = 250;
+            OptionManager.Options.CheckForServerCertificateRevocation = true;     // its default: not written, read back
             service.SaveOptions(true);
             service.PingTimeout = 1;
+            OptionManager.Options.CheckForServerCertificateRevocation = false;
 
             service.LoadOptions();
 
             Assert.Equal(250, service.PingTimeout);
+            Assert.True(OptionManager.Options.CheckForServerCertificateRevocation);
             Assert.StartsWith(Path.Combine(folder, "config"), new FileService().CurrentOptionFileName);
             Assert.Contains("<PingTimeout>250</PingTimeout>", File.ReadAllText(FileManager.CurrentOptionFileName));
         }
@@ -91,6 +94,8 @@ namespace Daldevel.Tests
 
             OptionManager.Options.DefaultProxy.ProxySettingType = ProxySettingType.Direct;
             Assert.Null(new ProxyService().GetWebProxy());
+            ProxyManager.ApplyProxy(request);
+            Assert.Null(request.Proxy);
         }
 
         [Fact]
