@@ -56,6 +56,11 @@ namespace Daldevel.Tests
             SendKeyManager.SendInternal(null, "$PASSWORD$.", 0, 0, connection, includePassword: false);
             WaitFor(() => Unread >= 22);
             Assert.Equal("$PASSWORD$.", Typed());
+
+            SendKeyManager.SendInternal(null, "1{+}2", 0, 0, connection);     // a braced character: its key, as SendKeys sends it
+            WaitFor(() => Unread >= 4);
+            Assert.Equal("12", Typed());
+            Assert.Contains("{+}", SendKeys.Sent);
         }
 
         [Fact]
