@@ -83,6 +83,9 @@ namespace Daldevel.Tests
             // A custom field without its "name: value" form fails the row.
             Assert.Equal(1, importer.ErrorCount);
             Assert.Contains("Import error at row 2", context.Messages);
+
+            // Under a base group, every collection's copy goes in it
+            Assert.Equal(new[] { Path.Combine("Imported", "Ops"), Path.Combine("Imported", "Team") }, importer.Import(csv, ConnectionType.Credential, "Imported").Select(e => e.Group));
         }
 
         [Fact]
