@@ -207,8 +207,18 @@ namespace Daldevel.Tests
 
             device.Requests.Clear();
             connection.Intel.Password = "wrong";
-            IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOn, "Power on");
+            var (error, stderr) = (new StringWriter(), Console.Error);
+            Console.SetError(error);
+            try
+            {
+                IntelAMTManager.RequestPowerStateChange(engine, connection, PowerState.PowerOn, "Power on");
+            }
+            finally
+            {
+                Console.SetError(stderr);
+            }
             Assert.Empty(device.Requests);
+            Assert.Contains("401", error.ToString());    // shown to the user
         }
     
 
