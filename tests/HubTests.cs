@@ -1,4 +1,5 @@
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using Daldevel.Cloud.ApiWrapper.Models;
 using Daldevel.Cryptography;
@@ -183,6 +184,18 @@ namespace Daldevel.Tests
             Assert.True(rsa.VerifyData(Encoding.ASCII.GetBytes(token[0] + "." + token[1]), System.Buffers.Text.Base64Url.DecodeFromChars(token[2]), HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1));
             Assert.Contains($"\"jet_gw_id\":\"{gateway.Id}\",\"scope\":\"gateway.sessions.read\"", Encoding.UTF8.GetString(System.Buffers.Text.Base64Url.DecodeFromChars(token[1])));
             Assert.Empty(HubGatewayUtils.CreateConfiguration(back.Gateway, key, null).AccessToken);
+
+            // The gateway's certificate: trusted, but another host's name is refused unless it is the one the gateway pins.
+            using var certificateKey = RSA.Create(2048);
+            using var certificate = new CertificateRequest("CN=elsewhere.test", certificateKey, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1).CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddDays(1));
+            using var chain = new X509Chain();
+            chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+            chain.ChainPolicy.CustomTrustStore.Add(certificate);
+            var validate = HubGatewayUtils.CreateConfiguration(back.Gateway, key, null).RemoteCertificateValidationCallback;
+            Assert.True(validate(null, certificate, chain, System.Net.Security.SslPolicyErrors.None));
+            Assert.False(validate(null, certificate, chain, System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch));
+            back.Gateway.CertificateThumbprint = certificate.Thumbprint;
+            Assert.True(validate(null, certificate, chain, System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch));
         }
 
         [Fact]
