@@ -72,7 +72,7 @@ namespace RemoteDesktopManager.AddOn
 
                     arguments.AddSwitchAndValue("F",
                         ProcessArgumentBuilder.QuoteString(
-                            VariableManager.ExpandVariables(EngineCurrencyManager.E17132, configuration.SharedSessionsDirectory)));
+                            VariableManager.ExpandVariables(EngineCurrencyManager.CurrentEngine, configuration.SharedSessionsDirectory)));
                 }
 
                 arguments.AddSwitchAndValue("S", ProcessArgumentBuilder.QuoteString(configuration.SessionName));

@@ -27,7 +27,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
                 if (!string.IsNullOrEmpty(webConnection.UserNameControlId))
                 {
-                    username = VariableManager.ExpandVariables(EngineCurrencyManager.E17132, webConnection.WebBrowserUserName!);
+                    username = VariableManager.ExpandVariables(EngineCurrencyManager.CurrentEngine, webConnection.WebBrowserUserName!);
                     isSetUserName = await SetElementValueJavascriptWebViewAsync(webConnection.UserNameControlId, username, webConnection.FormId, "text", webView, frameNames, checkPasswordInput: false);
 
                     if (!isSetUserName)
@@ -44,7 +44,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                 {
                     isSetPassword = await SetElementValueJavascriptWebViewAsync(
                         webConnection.PasswordControlId,
-                        VariableManager.ExpandVariables(EngineCurrencyManager.E17132, webConnection.WebBrowserPassword!),
+                        VariableManager.ExpandVariables(EngineCurrencyManager.CurrentEngine, webConnection.WebBrowserPassword!),
                         webConnection.FormId,
                         "password",
                         webView,
@@ -66,7 +66,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
                 if (!string.IsNullOrEmpty(webConnection.DomainControlId))
                 {
-                    username = VariableManager.ExpandVariables(EngineCurrencyManager.E17132, webConnection.WebBrowserDomain!);
+                    username = VariableManager.ExpandVariables(EngineCurrencyManager.CurrentEngine, webConnection.WebBrowserDomain!);
                     if (!await SetElementValueJavascriptWebViewAsync(webConnection.DomainControlId, username, webConnection.FormId, "text", webView, frameNames, checkPasswordInput: false))
                     {
                         await SetElementValueJavascriptWebViewAsync(webConnection.DomainControlId, username, webConnection.FormId, "password", webView, frameNames, checkPasswordInput: false);
@@ -75,7 +75,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
                 if (!string.IsNullOrEmpty(webConnection.OTPControlId))
                 {
-                    var otpResult = OtpHelper.Generate(EngineCurrencyManager.E17132, connection, useMetadata: true);
+                    var otpResult = OtpHelper.Generate(EngineCurrencyManager.CurrentEngine, connection, useMetadata: true);
                     if (otpResult != null && otpResult.Status == OTPResultStatus.Success)
                     {
                         await SetElementValueJavascriptWebViewAsync(webConnection.OTPControlId, otpResult.Code, webConnection.FormId, "text", webView, frameNames, checkPasswordInput: false);
@@ -95,7 +95,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
                 if (!string.IsNullOrEmpty(webConnection.CustomJavaScript))
                 {
-                    string javascriptCode = VariableManager.ReplaceVariables(EngineCurrencyManager.E17132, webConnection.CustomJavaScript, connection, useScriptVariable: true, escapeForJavaScript: false, useJavascriptListString: true)!;
+                    string javascriptCode = VariableManager.ReplaceVariables(EngineCurrencyManager.CurrentEngine, webConnection.CustomJavaScript, connection, useScriptVariable: true, escapeForJavaScript: false, useJavascriptListString: true)!;
 
                     try
                     {
@@ -177,7 +177,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                     return false;
                 }
 
-                value = VariableManager.ExpandVariables(EngineCurrencyManager.E17132, value);
+                value = VariableManager.ExpandVariables(EngineCurrencyManager.CurrentEngine, value);
 
                 value = value.Replace("\\", "\\\\");
                 value = value.Replace("\"", "\\\"");

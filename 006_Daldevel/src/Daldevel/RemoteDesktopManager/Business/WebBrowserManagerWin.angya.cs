@@ -106,7 +106,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
             if (!string.IsNullOrEmpty(webConnection.OTPControlId))
             {
-                OtpResult otpResult = OtpHelper.Generate(EngineCurrencyManager.E17132, connection, useMetadata: true)!;
+                OtpResult otpResult = OtpHelper.Generate(EngineCurrencyManager.CurrentEngine, connection, useMetadata: true)!;
                 if (otpResult != null && otpResult.Status == OTPResultStatus.Success)
                 {
                     SetElementValue(webFrame, webConnection.OTPControlId, otpResult.Code, webConnection.FormId, "text");

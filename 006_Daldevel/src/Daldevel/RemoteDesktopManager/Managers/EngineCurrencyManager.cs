@@ -35,10 +35,6 @@ namespace Daldevel.RemoteDesktopManager.Managers
             engine ??= useMainEngine ? MainEngine : CurrentEngine;
         }
 
-        /// <summary>
-        /// The current engine, under the name that some callers use.
-        /// </summary>
-        public static ConnectionEngine E17132 => CurrentEngine;
 
         /// <summary>
         /// The engine that the sessions open through (the current one).

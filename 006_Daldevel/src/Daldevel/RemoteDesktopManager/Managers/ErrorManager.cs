@@ -772,7 +772,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 LogManager.LogDebug(exception);
                 //We ignore the offline modes and we go directly offline
                 exception = new TryGoOfflineException(exception.Message, exception);
-                ProcessConnectionException(EngineCurrencyManager.E17132, exception, null, false, showPrompt);
+                ProcessConnectionException(EngineCurrencyManager.CurrentEngine, exception, null, false, showPrompt);
 
                 return true;
             }
@@ -782,7 +782,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 LogManager.LogDebug(exception);
                 //We ignore the offline modes and we go directly offline
                 exception = new TryGoOfflineException(exception.Message, exception);
-                ProcessConnectionException(EngineCurrencyManager.E17132, exception, null, false, true);
+                ProcessConnectionException(EngineCurrencyManager.CurrentEngine, exception, null, false, true);
 
                 return true;
             }
@@ -795,7 +795,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                     ShowKerberosConfigurationHelpPage();
                 });
 
-                ProcessConnectionException(EngineCurrencyManager.E17132, exception, null);
+                ProcessConnectionException(EngineCurrencyManager.CurrentEngine, exception, null);
                 return true;
             }
 

@@ -473,18 +473,18 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 case AfterConnectionMacroMode.Embedded:
                     if (!OptionManager.Options.DisableExecuteTypingMacroBalloon)
                     {
-                        var notification = string.Format(MsgResources.ExecutingMacroForX, customTimer.Connection.GetNameFormatted(EngineCurrencyManager.E17132));
+                        var notification = string.Format(MsgResources.ExecutingMacroForX, customTimer.Connection.GetNameFormatted(EngineCurrencyManager.CurrentEngine));
                         TrayNotifierManager.ShowStatusToolTip(ApplicationService.ApplicationName, notification, ImageResources.RibbonExecuteMacroLarge);
                     }
 
-                    SendKeyManager.Send(EngineCurrencyManager.E17132, customTimer.Connection.Events.AfterConnectionTypingMacro, customTimer.Connection.Events.AfterConnectionTypingMacroDelayValue,
+                    SendKeyManager.Send(EngineCurrencyManager.CurrentEngine, customTimer.Connection.Events.AfterConnectionTypingMacro, customTimer.Connection.Events.AfterConnectionTypingMacroDelayValue,
                         customTimer.Connection.Events.AfterConnectionTypingMacroCommandDelayValue, customTimer.Connection, customTimer.Connection.AllowPasswordVariable && ConnectionManager.DataSource.Context.AllowSendKeyPassword);
 
                     break;
 
                 case AfterConnectionMacroMode.Reference:
                     var macro = EngineCurrencyManager.DataSourceEngine.FindConnection(customTimer.Connection.Events.AfterConnectionTypingMacroID);
-                    ActionService.ExecuteTypingMacro(EngineCurrencyManager.E17132, macro);
+                    ActionService.ExecuteTypingMacro(EngineCurrencyManager.CurrentEngine, macro);
                     break;
             }
         }

@@ -126,7 +126,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
         public static void Send(string sequence)
         {
-            Send(EngineCurrencyManager.E17132, sequence, 300);
+            Send(EngineCurrencyManager.CurrentEngine, sequence, 300);
         }
 
         public static void Send(string sequence, int delay)
