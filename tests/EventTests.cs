@@ -7,7 +7,7 @@ using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.Tests
 {
-    // [J] an entry's events before and after its session: scripts, Wake-on-LAN, port knocking, messages, and the rules
+    // An entry's events before and after its session: scripts, Wake-on-LAN, port knocking, messages, and the rules
     // that let them run.
     [Collection("App state")]
     public class EventTests : DataFolderTests

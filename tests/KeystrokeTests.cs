@@ -8,7 +8,7 @@ using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.Tests
 {
-    // [J] keystrokes: macros typed into the focused window or a terminal, through the keyboard-input records.
+    // Keystrokes: macros typed into the focused window or a terminal, through the keyboard-input records.
     [Collection("App state")]
     public class KeystrokeTests
     {

@@ -11,7 +11,7 @@ using Daldevel.RemoteDesktopManager.UI;
 
 namespace Daldevel.Tests
 {
-    // [G] templates, folders and organising entries.
+    // Templates, folders and organising entries.
     [Collection("App state")]
     public class OrganisingTests : DataFolderTests
     {

@@ -12,7 +12,7 @@ using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.Tests
 {
-    // [J] opening a session: reachability, Wake-on-LAN, ports.
+    // Opening a session: reachability, Wake-on-LAN, ports.
     [Collection("App state")]
     public class SessionTests : DataFolderTests
     {

@@ -9,7 +9,7 @@ using Daldevel.RemoteDesktopManager.Services.Managers;
 
 namespace Daldevel.Tests
 {
-    // [G] templates, my personal credentials, quick connect and play lists.
+    // Templates, my personal credentials, quick connect and play lists.
     [Collection("App state")]
     public class TemplateTests : DataFolderTests
     {

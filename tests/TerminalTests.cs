@@ -5,7 +5,7 @@ using Daldevel.RemoteDesktopManager.Services;
 
 namespace Daldevel.Tests
 {
-    // [J] SSH terminal prompts: the server's keyboard-interactive prompts, its unknown fingerprint, the algorithms offered.
+    // SSH terminal prompts: the server's keyboard-interactive prompts, its unknown fingerprint, the algorithms offered.
     [Collection("App state")]
     public class TerminalTests
     {
