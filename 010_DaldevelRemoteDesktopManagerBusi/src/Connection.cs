@@ -117,7 +117,7 @@ namespace Daldevel.RemoteDesktopManager.Business
 
         /// <summary>
         /// A copy of the entry: a shallow one shares the sub-objects (credentials, web...), a deep one has its own;
-        /// a renewed one has a new ID.
+        /// a renewed deep copy has a new ID (a shallow copy shares the entry's parts, so it stays the same entry).
         /// </summary>
         public Connection Clone(bool shallow, bool renew = false)
         {
