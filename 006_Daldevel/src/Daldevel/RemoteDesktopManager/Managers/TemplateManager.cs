@@ -1796,7 +1796,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
             return string.IsNullOrEmpty(connection.Credentials.UserName) && string.IsNullOrEmpty(connection.Credentials.Password);
         }
 
-        private static void SaveDefaultTypeTemplate(ConnectionEngine engine, string defaultTemplateTypeId, Connection connection)
+        private static void SaveDefaultTypeTemplate(ConnectionEngine engine, string defaultTemplateTypeId, string subTemplateId, Connection connection)
         {
             EngineCurrencyManager.AssertNotNull(ref engine);
 
@@ -1811,7 +1811,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 IncludeRelated = false
             };
 
-            ImportExportManager.ExportToRDMFile(engine, GetDefaultTypeTemplateFileName(defaultTemplateTypeId, null), conn, settings, true);
+            ImportExportManager.ExportToRDMFile(engine, GetDefaultTypeTemplateFileName(defaultTemplateTypeId, subTemplateId), conn, settings, true);
         }
 
         public static void ClearMyPersonalCredentials(ConnectionEngine engine)
@@ -1865,7 +1865,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                 return false;
             }
 
-            SaveDefaultTypeTemplate(engine, Path.GetFileNameWithoutExtension(GetDefaultTypeTemplateFileName(defaultTemplateTypeId, subTemplateId)), connection);
+            SaveDefaultTypeTemplate(engine, defaultTemplateTypeId, subTemplateId, connection);
 
             return true;
         }
