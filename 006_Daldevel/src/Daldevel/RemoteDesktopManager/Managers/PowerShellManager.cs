@@ -16,8 +16,9 @@ namespace Daldevel.RemoteDesktopManager.Managers
         {
             string Quote(string value) => "'" + (value ?? string.Empty).Replace("'", "''") + "'";
             var variables = $"$RDMName={Quote(connection.Name)};$RDMHost={Quote(connection.Host)};$RDMUserName={Quote(connection.HostUserName)};$connection=$RDMName;";
-            string Escape(string value) => value.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("`", "\\`").Replace("$", "\\$");
-            BusinessHelper.RunCommandLine(engine, "pwsh -c \"" + Escape(variables) + script.Replace("`", "\\`").Replace("$", "\\$") + "\"", true, waitForExit: true, validateResult: true);
+            // The script comes with its double quotes escaped already; the values are escaped here.
+            string Unexpanded(string value) => value.Replace("`", "\\`").Replace("$", "\\$");
+            BusinessHelper.RunCommandLine(engine, "pwsh -c \"" + Unexpanded(variables.Replace("\\", "\\\\").Replace("\"", "\\\"")) + Unexpanded(script) + "\"", true, waitForExit: true, validateResult: true);
         }
 
         /// <summary>
