@@ -142,21 +142,19 @@ namespace Daldevel.RemoteDesktopManager.Business
         {
             string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\nvar filled = false;\r\n\r\nfor (var i = 0; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        element.value = " + value + ";\r\n        filled = true;\r\n        break;\r\n    }\r\n}\r\nfilled;\r\n";
 
-            try
-            {
-                var result = await webView.EvaluateJavaScriptAsync(javascriptCode);
-                return result is NSNumber nsResult && nsResult.BoolValue;
-            }
-            catch (Exception ex)
-            {
-                LogManager.LogDebugErrorWithoutErrorHandling(ex);
-                return false;
-            }
+            return await EvaluateBooleanJavascriptAsync(webView, javascriptCode);
         }
         private static async Task<bool> ProcessUserNameWebViewAsync(WKWebView webView, string value)
         {
             string javascriptCode = "var elements = window.document.getElementsByTagName(\"input\")\r\nvar filled = false;\r\n\r\nfor (var i = 1; i < elements.length; i++)\r\n{\r\n    var element = elements[i];\r\n    var elementType = element.type;\r\n\r\n    if (elementType.toLowerCase() === \"password\")\r\n    {\r\n        var usernamePosition = i - 1;\r\n        elements[usernamePosition].value = " + value + ";\r\n        filled = true;\r\n        break;\r\n    }\r\n}\r\nfilled;\r\n";
 
+            return await EvaluateBooleanJavascriptAsync(webView, javascriptCode);
+        }
+        /// <summary>
+        /// The script's result, when it gives a boolean: false when it gives none or fails (the failure logged).
+        /// </summary>
+        private static async Task<bool> EvaluateBooleanJavascriptAsync(WKWebView webView, string javascriptCode)
+        {
             try
             {
                 var result = await webView.EvaluateJavaScriptAsync(javascriptCode);
@@ -219,21 +217,7 @@ namespace Daldevel.RemoteDesktopManager.Business
                     javascriptCode = checkPasswordInput ? "var fieldToFill = " + frameWord + "document.forms[\"" + formId + "\"][\"" + controlId + "\"]; if (fieldToFill && fieldToFill.type.toLowerCase() === \"password\") { " + filler + "; true; } else { false; }" : "var fieldToFill = " + frameWord + "document.forms[\"" + formId + "\"][\"" + controlId + "\"]; if (fieldToFill) { " + filler + "; true; } else { false; }";
                 }
 
-                try
-                {
-                    var result = await webView.EvaluateJavaScriptAsync(javascriptCode);
-
-                    if (result is NSNumber nsResult)
-                    {
-                        return nsResult.BoolValue;
-                    }
-                }
-                catch (Exception ex)
-                {
-                    LogManager.LogDebugErrorWithoutErrorHandling(ex);
-                }
-
-                return false;
+                return await EvaluateBooleanJavascriptAsync(webView, javascriptCode);
             }
             catch (Exception ex)
             {
