@@ -191,7 +191,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
                         {
                             if (withDefault && installationPathInfo.DefaultPaths != null)
                             {
-                                var defaultPath = installationPathInfo.DefaultPaths.Select(t => FileUtils.TrimIllegalPathChars(VariableManager.ExpandVariables(engine, t.NullToEmpty()))).FirstOrDefault(Directory.Exists);
+                                var defaultPath = FirstExistingDefaultPath(engine, installationPathInfo);
                                 if (!string.IsNullOrEmpty(defaultPath))
                                     return new string[] { defaultPath };
                             }
@@ -205,7 +205,7 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
                 if (withDefault && installationPathInfo.DefaultPaths != null)
                 {
-                    var defaultPath = installationPathInfo.DefaultPaths.Select(t => FileUtils.TrimIllegalPathChars(VariableManager.ExpandVariables(engine, t.NullToEmpty()))).FirstOrDefault(Directory.Exists);
+                    var defaultPath = FirstExistingDefaultPath(engine, installationPathInfo);
                     if (!string.IsNullOrEmpty(defaultPath))
                         return new string[] { defaultPath };
                 }
@@ -376,6 +376,14 @@ namespace Daldevel.RemoteDesktopManager.Managers
 
             paths = new string[] { defaultPath };
             return true;
+        }
+
+        /// <summary>
+        /// The first of the default paths, its variables expanded, that exists.
+        /// </summary>
+        private static string FirstExistingDefaultPath(ConnectionEngine engine, InstallationPathInfo installationPathInfo)
+        {
+            return installationPathInfo.DefaultPaths.Select(t => FileUtils.TrimIllegalPathChars(VariableManager.ExpandVariables(engine, t.NullToEmpty()))).FirstOrDefault(Directory.Exists);
         }
         #endregion
         #endregion
