@@ -134,6 +134,13 @@ namespace Daldevel.Tests
             var entry = ConnectionManager.OpenedConnections.Last().Connection;
             Assert.Equal(("web01", 3390, "alice", true), (entry.Host, entry.HostPort, entry.HostUserName, entry.TempConnectionData.IsQuickConnect));
             Assert.Equal(("web01:3390", "RDP"), (OptionManager.Options.QuickConnect[0], OptionManager.OptionExtension.QuickConnectDetails[0].QuickConnectType));
+
+            // "save to vault" was chosen once with "remember my choice": each later quick connect is saved on closing, other entries not
+            (OptionManager.Options.QuickConnectCloseDontAskAgain, OptionManager.Options.QuickConnectCloseRememberedAction) = (true, QuickConnectCloseAction.SaveToVault);
+            Assert.Equal(QuickConnectCloseAction.SaveToVault, QuickConnectManager.ShowQuickConnectClosePrompt(engine, entry));
+            Assert.Equal(QuickConnectCloseAction.NoAction, QuickConnectManager.ShowQuickConnectClosePrompt(engine, new Connection()));
+            OptionManager.Options.QuickConnectCloseDontAskAgain = false;
+
             Assert.True(QuickConnectManager.SaveQuickConnectWithSeparateCredentials(engine, entry));
             Assert.Equal(engine.Connections[0].IDString, engine.Connections[1].CredentialConnectionID);
             Assert.Equal(("alice", ""), (engine.Connections[0].HostUserName, engine.Connections[1].HostUserName));

@@ -1,3 +1,5 @@
+using Daldevel.RemoteDesktopManager.Services.Managers;
+
 namespace Daldevel.RemoteDesktopManager.Business.Options
 {
     public partial class Option
@@ -6,5 +8,10 @@ namespace Daldevel.RemoteDesktopManager.Business.Options
         /// Closing a quick-connect session no longer asks whether to save the entry.
         /// </summary>
         public bool QuickConnectCloseDontAskAgain { get; set; }
+
+        /// <summary>
+        /// What closing a quick-connect session does once the choice is remembered.
+        /// </summary>
+        public QuickConnectCloseAction QuickConnectCloseRememberedAction { get; set; }
     }
 }

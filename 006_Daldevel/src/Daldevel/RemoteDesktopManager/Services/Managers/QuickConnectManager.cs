@@ -317,7 +317,7 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
                 return QuickConnectCloseAction.NoAction;
 
             if (OptionManager.Options.QuickConnectCloseDontAskAgain)
-                return QuickConnectCloseAction.NoAction;
+                return connection.TempConnectionData.IsQuickConnect ? OptionManager.Options.QuickConnectCloseRememberedAction : QuickConnectCloseAction.NoAction;
 
             if (!connection.TempConnectionData.IsQuickConnect)
                 return QuickConnectCloseAction.NoAction;
@@ -341,23 +341,21 @@ namespace Daldevel.RemoteDesktopManager.Services.Managers
             var choiceResult = AvaloniaDialogHelper.ShowChoicePrompt(new ChoicePromptParameters(engine, 
                 MsgResources.SaveQuickConnect, "QuickConnect", choiceItems.ToArray(), showRememberChoice: true){Connection = connection});
 
-            if (choiceResult.RememberMyChoice)
-            {
-                OptionManager.Options.QuickConnectCloseDontAskAgain = true;
-                OptionManager.SaveOptions(false);
-            }
-
-            if (choiceResult.Cancelled)
-            {
-                return QuickConnectCloseAction.NoAction;
-            }
-
-            return choiceResult.Result switch
+            var action = choiceResult.Cancelled ? QuickConnectCloseAction.NoAction : choiceResult.Result switch
             {
                 0 => QuickConnectCloseAction.SaveToVault,
                 1 => QuickConnectCloseAction.SaveCredentialsSeparately,
                 _ => QuickConnectCloseAction.NoAction
             };
+
+            if (choiceResult.RememberMyChoice)
+            {
+                OptionManager.Options.QuickConnectCloseDontAskAgain = true;
+                OptionManager.Options.QuickConnectCloseRememberedAction = action;
+                OptionManager.SaveOptions(false);
+            }
+
+            return action;
         }
         
         private static void AddQuickConnectTemplate(ConnectionEngine engine, List<Connection> templates, ConnectionType connectionType)
