@@ -126,7 +126,8 @@ namespace Daldevel.Tests
         {
             var png = Png(10, 10);
             var entry = new Connection { Name = "a", Image = png, ImageMD5 = "md5" };
-            var engine = EntryTypeTests.Engine(entry, new Connection { Name = "no image" });
+            var same = new Connection { Name = "b", Image = png.ToArray(), ImageMD5 = "md5" };
+            var engine = EntryTypeTests.Engine(entry, new Connection { Name = "no image" }, same);
             var local = new XmlConnectionDataSource { FileName = Path.Combine(folder, "Connections.xml") };
             engine.DataSource = local;
             EngineCurrencyManager.CurrentEngine = engine;
@@ -137,6 +138,7 @@ namespace Daldevel.Tests
             var image = Assert.Single(CustomImageManager.Images);
             Assert.Equal(png, image.CustomImage.Image);
             Assert.Equal((image.ID.ToString(), false), (entry.CustomImageID, entry.HasImage));
+            Assert.Equal(image.ID.ToString(), same.CustomImageID);     // one system image for the two entries that share it
             var saved = local.LoadConnections().ToDictionary(c => c.ID);
             Assert.Equal((null, image.ID.ToString()), (saved[image.ID].CustomImageID, saved[entry.ID].CustomImageID));
             Assert.Equal(png, saved[image.ID].CustomImage.Image);

@@ -342,7 +342,7 @@ public static partial class CustomImageManager
 
                 foreach (Connection connection in customImages.Keys.SelectMany(key => customImages[key]))
                 {
-                    (string imageId, Connection image) = FindOrCreateSystemImage(connection, folder);
+                    (string imageId, Connection image) = FindOrCreateSystemImage(connection, folder, customImagesToAdd);
 
                     if (string.IsNullOrEmpty(imageId))
                     {
@@ -397,7 +397,7 @@ public static partial class CustomImageManager
 
                     foreach (Connection connection in customImages[key])
                     {
-                        (string imageId, Connection image) = FindOrCreateSystemImage(connection, folder);
+                        (string imageId, Connection image) = FindOrCreateSystemImage(connection, folder, customImagesToAdd);
 
                         if (string.IsNullOrEmpty(imageId))
                         {
@@ -450,8 +450,16 @@ public static partial class CustomImageManager
         descriptors.Add(key, connectionTypeDescriptor);
     }
 
-    private static (string imageId, Connection connection) FindOrCreateSystemImage(Connection image, string folder)
+    private static (string imageId, Connection connection) FindOrCreateSystemImage(Connection image, string folder, List<Connection> imagesToAdd)
     {
+        // an entry with the same image as one before it in this migration takes the system image made for that one
+        Connection added = imagesToAdd.FirstOrDefault(item => item.CustomImage.Image.SequenceEqual(image.Image));
+
+        if (added != null)
+        {
+            return (added.ID.ToString(), null);
+        }
+
         foreach (Connection item in EngineCurrencyManager.GlobalEngine.GlobalCustomImages)
         {
             if (item.CustomImage.ImageMD5 != image.ImageMD5)
