@@ -119,14 +119,19 @@ namespace Daldevel.Tests
         {
             var entry = WebEntry("http://127.0.0.1/login");
             entry.Web.Password = "a\"b";
+            (entry.OTP.Key, entry.Web.OTPControlId, entry.Web.OTPCodeSize, entry.Web.OTPHashAlgorithm) = ("JBSWY3DPEHPK3PXP", "otp", OTPCodeSize.Eight, OTPHashAlgorithm.SHA256);
             var webView = Daldevel.Utils.WebViewUtils.CreateWebView(new CoreGraphics.CGRect(), new WKWebViewConfiguration());
 
             // the stand-in runs no script: nothing reports a field set, so nothing is submitted
             Assert.Equal((false, false), await WebBrowserManager.FillAutoLoginAsync(new ManagedWebView(webView), entry.Web, entry, false));
-            Assert.Equal(4, webView.EvaluatedScripts.Count);
+            Assert.Equal(5, webView.EvaluatedScripts.Count);
             Assert.StartsWith("var fieldToFill = document.forms[\"login\"][\"user\"]; if (fieldToFill) { fieldToFill.value = \"alice\";", webView.EvaluatedScripts[0]);
             Assert.StartsWith("var fieldToFill = document.forms[\"login\"][\"pass\"]; if (fieldToFill) { fieldToFill.value = \"a\\\"b\";", webView.EvaluatedScripts[3]);
+            // the one-time password has the entry's eight digits and hash
+            var code = System.Text.RegularExpressions.Regex.Match(webView.EvaluatedScripts[4], "\\[\"otp\"\\]; if \\(fieldToFill\\) \\{ fieldToFill.value = \"(\\d+)\"").Groups[1].Value;
+            Assert.True(new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes("JBSWY3DPEHPK3PXP"), 30, OtpNet.OtpHashMode.Sha256, 8).VerifyTotp(code, out _, new OtpNet.VerificationWindow(previous: 1)));
         }
+
 
         [Fact]
         public void TheLoginFieldsOfAPageAreDiscovered()

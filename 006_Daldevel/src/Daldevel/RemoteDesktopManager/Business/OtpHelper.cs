@@ -23,7 +23,8 @@ namespace Daldevel.RemoteDesktopManager.Business
         }
 
         /// <summary>
-        /// The time-based one-time password (RFC 6238) of the entry's key at this moment; null when it has no key.
+        /// The time-based one-time password (RFC 6238) of the entry's key at this moment, with the code size, hash and
+        /// time step that a web or credential entry sets; null when it has no key.
         /// </summary>
         public static OtpResult Generate(ConnectionEngine engine, Connection connection, bool useMetadata)
         {
@@ -33,9 +34,17 @@ namespace Daldevel.RemoteDesktopManager.Business
                 return null;
             }
 
+            var (codeSize, hashAlgorithm, timeStep) = connection.ConnectionType switch
+            {
+                ConnectionType.WebBrowser => (connection.Web.OTPCodeSize, connection.Web.OTPHashAlgorithm, connection.Web.OTPTimeStep),
+                ConnectionType.Credential => (connection.Credentials.OTPCodeSize, connection.Credentials.OTPHashAlgorithm, connection.Credentials.OTPTimeStep),
+                _ => (OTPCodeSize.Six, OTPHashAlgorithm.SHA1, info.TimeStep)
+            };
+
             try
             {
-                var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(info.Key.Replace(" ", string.Empty)), info.TimeStep > 0 ? info.TimeStep : 30);
+                var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(info.Key.Replace(" ", string.Empty)), timeStep > 0 ? timeStep : 30,
+                    Enum.Parse<OtpNet.OtpHashMode>(FromOTPHashAlgorithm(hashAlgorithm), true), FromOTPCodeSize(codeSize));
                 return new OtpResult { Code = totp.ComputeTotp(), Status = OTPResultStatus.Success };
             }
             catch (ArgumentException)
