@@ -296,6 +296,9 @@ namespace Daldevel.Tests
             Assert.True(success);
             Assert.Equal("WEB01", Assert.Single(computers).Name);
             Assert.Equal(2, service.GetDomainComputers("LDAP://127.0.0.1", new ActiveDirectoryFilter { OtherFilter = "cn=*0*" }).computers.Length);
+            // a path starts the search in its unit, and the base scope reads that unit alone, which is no computer
+            Assert.Equal("WEB01", Assert.Single(service.GetDomainComputers("LDAP://127.0.0.1/ou=Web,ou=Servers,dc=example,dc=test").computers).Name);
+            Assert.Empty(service.GetDomainComputers("LDAP://127.0.0.1/ou=Servers,dc=example,dc=test", null, IActiveDirectoryService.SearchScope.BASE).computers);
             Assert.Equal(["Servers", "Web"], service.GetDomainGroups("127.0.0.1").groups.Select(g => g.Name).Order());
             Assert.Equal((false, 0), (service.GetDomainGroups("").success, service.GetDomainComputers("", null).computers.Length));
         }

@@ -310,8 +310,11 @@ public static class ActiveDirectoryManager
 		LDAPFilter computerFilter = Parse(computerFilterString, 1,
 			computerFilterString.Length - 1, 0);
 
-		foreach (var computerLdapEntry in LdapConnection.Search(LdapConnection.DefaultNamingContext,
-			         LDAPScope.SUBTREE, computerFilter, pageSize: 500).Entries)
+		// The domain's own path (LDAP://host/OU=...,DC=...) is where the search starts, else the whole domain.
+		string searchBase = new LDAPUrl(ldapDomain.Split("\n").First()).DN;
+
+		foreach (var computerLdapEntry in LdapConnection.Search(string.IsNullOrEmpty(searchBase) ? LdapConnection.DefaultNamingContext : searchBase,
+			         searchScope == IActiveDirectoryService.SearchScope.BASE ? LDAPScope.BASE : LDAPScope.SUBTREE, computerFilter, pageSize: 500).Entries)
 		{
 			computers.Add(new ActiveDirectoryComputer(computerLdapEntry));
 		}
@@ -356,7 +359,7 @@ public static class ActiveDirectoryManager
 			FilterComponents = objectClassFilters.ToArray()
 		};
 		
-		foreach (var groupEntry in LdapConnection.Search(LdapConnection.DefaultNamingContext, LDAPScope.SUBTREE, filter, pageSize: 500).Entries)
+		foreach (var groupEntry in LdapConnection.Search(LdapConnection.DefaultNamingContext, searchScope == IActiveDirectoryService.SearchScope.BASE ? LDAPScope.BASE : LDAPScope.SUBTREE, filter, pageSize: 500).Entries)
 		{
 			groups.Add(new ActiveDirectoryGroup(groupEntry, String.Empty));
 		}
