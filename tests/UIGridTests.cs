@@ -113,6 +113,9 @@ namespace Daldevel.Tests
             Assert.Equal("rdp", hosts.GetSelectedItem().RowData["name"].ToString());
             hosts.NativeTable.SelectRow(2, false);
             Assert.Equal("ssh", hosts.GetSelectedItem().RowData["name"].ToString());
+
+            // a list without a width has columns of the least width, whatever its height
+            Assert.Equal(30, new UIMultiColumnListCell(300, [("name", "Name", 0f)]).NativeTable.TableColumns()[0].Width);
         }
 
         [Fact]

@@ -24,7 +24,7 @@ namespace Daldevel.UIGrid
 		{
 			this.height = height;
 			this.columns = columns;
-			Initialize(height, sort);
+			Initialize(sort: sort);
 		}
 
 		public override float Height => height;
