@@ -290,7 +290,9 @@ namespace Daldevel.Tests
         {
             using var slapd = new Slapd();
             var service = new ActiveDirectoryService();
-            Assert.True(service.Connect(slapd.Synchronizer()));
+            var entry = slapd.Synchronizer();
+            entry.Sync.Domain = null;   // left empty: the user name names the domain itself
+            Assert.True(service.Connect(entry));
 
             var (computers, success) = service.GetDomainComputers("LDAP://127.0.0.1", new ActiveDirectoryFilter { ComputerType = ActiveDirectoryComputerType.Server });
             Assert.True(success);

@@ -45,9 +45,9 @@ public static class ActiveDirectoryManager
 		var host = connection.Sync.Host;
 		var port = connection.Sync.ActiveDirectoryLDAPSCustomPort;
 		var isLDAPS = connection.Sync.ActiveDirectoryIsLDAPS;
-		LdapConnection.Login = connection.Sync.UserName.Split("\\").Last();
+		LdapConnection.Login = connection.Sync.UserName?.Split("\\").Last();
 		LdapConnection.Password = connection.Sync.Password;
-		LdapConnection.Domain = connection.Sync.Domain.Split("\\").First();
+		LdapConnection.Domain = connection.Sync.Domain?.Split("\\").First();
 
 		// Check if a domain selection is made (as an alternative to using the host).
 		if (connection.Sync.DomainControllerSelection == ActiveDirectoryDomainType.Domain)
