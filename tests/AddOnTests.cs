@@ -48,6 +48,16 @@ namespace Daldevel.Tests
         }
 
         [Fact]
+        public void ZocOpensAnSSHSessionWhoseUserAndPasswordWithASpaceAreOneArgument()
+        {
+            var output = Install("zoc9", "zoc9");
+            File.WriteAllText(Path.Combine(folder, "zoc9.app", "Contents", "MacOS", "zoc9"), $"#!/bin/sh\nprintf '%s\\n' \"$@\" >> '{output}'\n");   // an argument a line
+            var settings = new ZocTerminalConfiguration { Mode = ZocTerminalMode.SSH, HostName = "web01", UserName = "alice", Password = "correct horse", Tabbed = true }.ToXml();
+
+            Assert.Equal("/SSH:alice:correct horse@web01\n/TABBED", Run(new ZocTerminalAddOnConnector().ConnectExternal(settings, new Connection()), output));
+        }
+
+        [Fact]
         public void AnApplicationThatIsNotInstalledStartsNothing()
         {
             Assert.Null(new ZocTerminalAddOnConnector().ConnectExternal(null, new Connection()));

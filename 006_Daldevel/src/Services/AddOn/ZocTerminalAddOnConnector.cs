@@ -43,11 +43,11 @@ namespace Services.AddOn
                 case ZocTerminalMode.SSH:
                     if (!string.IsNullOrEmpty(configuration.UserName) && !string.IsNullOrEmpty(configuration.Password))
                     {
-                        processBuilder.AddValue($"/SSH:{configuration.UserName}:{configuration.Password}@{configuration.HostName}");
+                        processBuilder.AddValue($"/SSH:\"{configuration.UserName}:{configuration.Password}@{configuration.HostName}\"");
                     }
                     else if (!string.IsNullOrEmpty(configuration.UserName))
                     {
-                        processBuilder.AddValue($"/SSH:{configuration.UserName}@{configuration.HostName}");
+                        processBuilder.AddValue($"/SSH:\"{configuration.UserName}@{configuration.HostName}\"");
                     }
                     else
                     {
