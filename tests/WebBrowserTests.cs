@@ -132,7 +132,6 @@ namespace Daldevel.Tests
             Assert.True(new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes("JBSWY3DPEHPK3PXP"), 30, OtpNet.OtpHashMode.Sha256, 8).VerifyTotp(code, out _, new OtpNet.VerificationWindow(previous: 1)));
         }
 
-
         [Fact]
         public void TheLoginFieldsOfAPageAreDiscovered()
         {
